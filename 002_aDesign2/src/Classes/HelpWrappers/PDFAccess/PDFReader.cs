@@ -1,0 +1,38 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Windows.Forms;
+using System.Drawing;
+
+
+namespace aDesign2.Classes.HelpWrappers.PDFAccess
+{
+    class PDFReader
+    {
+        public static Bitmap getPDF_Bitmap(string fileS)
+        {
+            string path = Path.GetTempPath();
+            string fileD = "\"" + path + "" + Guid.NewGuid().ToString().ToUpper() + ".png" + "\"";
+
+            Process process = new Process();
+            string executable = Application.StartupPath + "" + "\\PDFLib\\PDFLib_Wrapper.exe";
+            process.StartInfo = new ProcessStartInfo() { FileName = executable, Arguments = "\"" + fileS + "\"" + " " + fileD };
+            
+            process.Start();
+            process.WaitForExit(15000);
+            
+            string pngFile = fileD.Replace("\"", "");
+            Bitmap bitmap;
+            using (Image image = Image.FromFile(pngFile))
+            {
+                bitmap = new Bitmap(image);
+            }
+
+            if (File.Exists(pngFile))
+            {
+                File.Delete(pngFile);
+            }
+            return bitmap;
+        }
+    }
+}

@@ -1,0 +1,64 @@
+using System;
+using System.Drawing;
+using System.Drawing.Text;
+using System.Runtime.InteropServices;
+
+
+
+namespace Dalbebex.Galledex.WYSWYGControls
+{
+    public class Win32
+    {
+        [DllImportAttribute("gdi32.dll", EntryPoint = "SelectObject", SetLastError = true, ExactSpelling = true)]
+        public static extern IntPtr SelectObject(IntPtr hDc, IntPtr hObj);
+
+        [DllImport("gdi32.dll", EntryPoint = "GetTextMetrics", CharSet = CharSet.Auto)]
+        public static extern int GetTextMetrics(IntPtr hDc, ref TextMetrics tm);
+
+        [DllImport("user32")]
+        public static extern IntPtr GetDC(IntPtr hWnd);
+
+        [DllImport("user32.dll", EntryPoint = "ReleaseDC")]
+        static extern bool ReleaseDC(IntPtr hWnd, IntPtr hDC);
+
+        public struct TextMetrics
+        {
+            public int Ascent;
+            public int AveCharWidth;
+            public byte BreakChar;
+            public byte CharSet;
+            public byte DefaultChar;
+            public int Descent;
+            public int DigitizedAspectX;
+            public int DigitizedAspectY;
+            public int ExternalLeading;
+            public byte FirstChar;
+            public int Height;
+            public int InternalLeading;
+            public byte Italic;
+            public byte LastChar;
+            public int MaxCharWidth;
+            public int Overhang;
+            public byte PitchAndFamily;
+            public byte StruckOut;
+            public byte Underlined;
+            public int Weight;
+        }
+
+        public static Win32.TextMetrics GetTextMetrics(Font textMetricsFont)
+        {
+            return GetTextMetrics(textMetricsFont.ToHfont());
+        }
+
+        public static Win32.TextMetrics GetTextMetrics(IntPtr hObj)
+        {
+            IntPtr hDc = GetDC(IntPtr.Zero);
+            IntPtr res = SelectObject(hDc, hObj);
+            Win32.TextMetrics tmResult = new Win32.TextMetrics();
+            GetTextMetrics(hDc, ref tmResult);
+            SelectObject(hDc, res);
+            ReleaseDC(IntPtr.Zero, hDc);
+            return tmResult;
+        }
+    }
+}

@@ -1,0 +1,14 @@
+/*
+ * Declares an empty class whose only member is a parameterless constructor.
+ */
+namespace Labelparser
+{
+    public class Definitions
+    {
+        public Definitions()
+        {
+        }
+    }
+
+    
+}

@@ -1,0 +1,9 @@
+namespace Labelparser
+{
+    public class Definitions
+    {
+        public Definitions()
+        {
+        }
+    }
+}

@@ -1,0 +1,19 @@
+namespace Labelparser.MessageSymbols
+{
+    public enum MessageSymbolCharacterEnum
+    {
+        V,
+        A,
+        N,
+        C,
+        D,
+        H,
+        F,
+        W,
+        Y,
+        Z,
+        K,
+        S,
+        UNDEFINED
+    }
+}

@@ -1,0 +1,10 @@
+namespace Labelparser.MessageSymbols
+{
+    public sealed class MessageSymbolChecksum : BaseMessageSymbol
+    {
+        public MessageSymbolChecksum()
+        {
+            Symbol = MessageSymbolCharacterEnum.S;
+        }
+    }
+}
