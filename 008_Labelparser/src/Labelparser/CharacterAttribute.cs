@@ -6,6 +6,7 @@ namespace Labelparser
     public enum CharacterAttribute
     {
         Normal = 0,
-        Reverse = 1
+        Reverse = 1,
+        Inverse = Reverse
     }
 }

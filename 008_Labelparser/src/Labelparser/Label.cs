@@ -126,9 +126,9 @@ namespace Labelparser
 
             byte[] bodyContent = CombineBytes(CombineBytes(definitionElementsAsBytes, printableElementsAsBytes), endBytes);
             //add the lenght of the fonts
-            SizeOfLabelContent = totalSize + FontAuxVerbatime.Length + 1;
+            SizeOfLabelContent = totalSize + Encoding.UTF8.GetByteCount(FontAuxVerbatime) + 1;
 
-            // The size field is totalSize plus the character count of FontAuxVerbatime plus one
+            // The size field is totalSize plus the UTF-8 byte count of FontAuxVerbatime plus one
             // for the ';' after it. For example 20 setting bytes, elements of 10 and 30 bytes and
             // fonts "F1" give 20 + 11 + 31 + 2 + 1 = 65.
             actParams.Append(SizeOfLabelContent);
@@ -712,19 +712,23 @@ namespace Labelparser
                             this.addElement(new DefinitionCounter(propertiesElementString, labelElementBytes));
                             break;
                         }
+                    // D, H, F, T, W and X lines without a value are skipped.
                     case ElementCodeTypes.D:
                         {
-                            this.addElement(new DefinitionOneDayBatch(propertiesElementString, valueElementString, labelElementBytes));
+                            if (!string.IsNullOrEmpty(valueElementString))
+                                this.addElement(new DefinitionOneDayBatch(propertiesElementString, valueElementString, labelElementBytes));
                             break;
                         }
                     case ElementCodeTypes.H:
                         {
-                            this.addElement(new DefinitionSevenDayBatch(propertiesElementString, valueElementString, labelElementBytes));
+                            if (!string.IsNullOrEmpty(valueElementString))
+                                this.addElement(new DefinitionSevenDayBatch(propertiesElementString, valueElementString, labelElementBytes));
                             break;
                         }
                     case ElementCodeTypes.F:
                         {
-                            this.addElement(new DefinitionVariableDateCalendar(propertiesElementString, valueElementString, labelElementBytes, this));
+                            if (!string.IsNullOrEmpty(valueElementString))
+                                this.addElement(new DefinitionVariableDateCalendar(propertiesElementString, valueElementString, labelElementBytes, this));
                             break;
                         }
                     case ElementCodeTypes.A:
@@ -746,7 +750,8 @@ namespace Labelparser
                         }
                     case ElementCodeTypes.T:
                         {
-                            this.addElement(new PrintableText(this, propertiesElementString, valueElementString, labelElementBytes));
+                            if (!string.IsNullOrEmpty(valueElementString))
+                                this.addElement(new PrintableText(this, propertiesElementString, valueElementString, labelElementBytes));
                             break;
                         }
                     case ElementCodeTypes.L:
@@ -763,19 +768,21 @@ namespace Labelparser
                     // such as G, adds nothing, but its length is still returned.
                     case ElementCodeTypes.W:
                         {
-                            this.addElement(new DefinitionTime(propertiesElementString, valueElementString, labelElementBytes));
+                            if (!string.IsNullOrEmpty(valueElementString))
+                                this.addElement(new DefinitionTime(propertiesElementString, valueElementString, labelElementBytes));
                             break;
                         }
                     case ElementCodeTypes.X:
                         {
-                            this.addElement(new DefinitionTime(propertiesElementString, valueElementString, labelElementBytes));
+                            if (!string.IsNullOrEmpty(valueElementString))
+                                this.addElement(new DefinitionTime(propertiesElementString, valueElementString, labelElementBytes));
                             break;
                         }
 
                 }
-                // The returned length is the match length in characters. sizeOfStartSymbol stays
-                // zero, so nothing is added to it.
-                return matchLabelElement.Length + sizeOfStartSymbol;
+                // The returned length is the match length in UTF-8 bytes, since the caller advances
+                // over bytes. sizeOfStartSymbol stays zero, so nothing is added to it.
+                return labelElementBytes.Length + sizeOfStartSymbol;
             }
             else
             {
@@ -846,6 +853,9 @@ namespace Labelparser
         #endregion
 
         #region Graphic labels
+
+        private List<BaseDefinitionElement> definitionElements;
+        private List<BasePrintableElement> printableElements;
 
         /// <summary>
         /// This regular expression check if the pictureelement is formatted like the specification defines.

@@ -6,6 +6,8 @@ namespace Labelparser
     public enum Readable
     {
         No_Text_Below = 0,
-        Print_Text_Below
+        Print_Text_Below,
+        On = Print_Text_Below,
+        Yes = Print_Text_Below
     }
 }

@@ -34,7 +34,9 @@ namespace Labelparser.DefinitionElement
                 // A title longer than 60 UTF-8 bytes throws LabelException here, and the catch
                 // below wraps it in another LabelException.
                 Title = splittedProperties[1];
-                DefaultValue = splittedProperties[2];
+                // The default value may itself contain commas, so every field from index 2 on is
+                // rejoined. For example "1,Lot,AB,C" gives "AB,C".
+                DefaultValue = string.Join(",", splittedProperties, 2, splittedProperties.Length - 2);
             }
             catch (Exception e)
             {

@@ -110,7 +110,7 @@ namespace Labelparser.DefinitionElement
             get { return numberOfDigits; }
             set
             {
-                if (numberOfDigits < 0 || numberOfDigits > 9 )
+                if (value < 0 || value > 9 )
                     throw new LabelException("The number of digits in the label must be a value from 0 to 9");
 
                 numberOfDigits = value; 

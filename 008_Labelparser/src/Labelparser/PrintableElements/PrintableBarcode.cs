@@ -74,9 +74,9 @@ namespace Labelparser.PrintableElements
 
                 this.NarrowBar = int.Parse(splitedProperties[7]);
 
-                // The dot is replaced by a comma before double.Parse runs with the current
-                // culture. For example "3.5" becomes "3,5" first.
-                this.RatioBetweenBars = double.Parse(splitedProperties[8].Replace(".", ","));
+                // The ratio is read with a dot as decimal separator whatever the current culture,
+                // so "3.5" gives 3.5.
+                this.RatioBetweenBars = double.Parse(splitedProperties[8], System.Globalization.CultureInfo.InvariantCulture);
 
                 this.BarcodeHeightInMillimeters = int.Parse(splitedProperties[9]);
 
@@ -103,7 +103,10 @@ namespace Labelparser.PrintableElements
                 {
                     string bracketContent = m.Groups["bracketContent"].Value;
                     string[] splitedBracketContent = bracketContent.Split(',');
-                    this.MessageSymbols.Add(Labelparser.MessageSymbols.MessageSymbolFactory.CreateMessageSymbol(splitedBracketContent, AssociatedLabel));
+                    var messageSymbol = Labelparser.MessageSymbols.MessageSymbolFactory.CreateMessageSymbol(splitedBracketContent, AssociatedLabel);
+                    // A placeholder the factory cannot resolve gives null and is not added.
+                    if (messageSymbol != null)
+                        this.MessageSymbols.Add(messageSymbol);
 
                 }
             }

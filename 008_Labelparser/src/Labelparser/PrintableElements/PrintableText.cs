@@ -119,10 +119,11 @@ namespace Labelparser.PrintableElements
                     try
                     {
                         // The factory returns null instead of throwing for unknown or malformed
-                        // content, so a null entry can be added to MessageSymbols.
+                        // content; such a placeholder is not added to MessageSymbols.
                         var messageSymbol = MessageSymbolFactory.CreateMessageSymbol(splitedInput, AssociatedLabel);
                        
-                        MessageSymbols.Add(messageSymbol);
+                        if (messageSymbol != null)
+                            MessageSymbols.Add(messageSymbol);
 
                     }
                     catch (Exception)
