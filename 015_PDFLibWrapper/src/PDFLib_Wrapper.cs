@@ -16,6 +16,20 @@ namespace PDFLib_Wrapper
 
         }
 
+        // PDFLib_Wrapper.exe "<in.pdf>" "<out.png>": page 1 as PNG; exit code 0, or 1 when the PDF can't be rendered
+        public static int Main(string[] args)
+        {
+            if (args.Length < 2)
+                return 2;
+            using (Bitmap bmp = new PDFLib_Wrapper().createBitmapFromPDF(args[0]))
+            {
+                if (bmp == null)
+                    return 1;
+                bmp.Save(args[1], ImageFormat.Png);
+            }
+            return 0;
+        }
+
         private Bitmap createBitmapFromPDF(string sPDF_Path)
         {
             try
