@@ -357,11 +357,11 @@ namespace SylaRix
                     if (msgElement.DefinitionElementReference != null)
                         switch (msgElement.DefinitionElementReference.ElementCode)
                         {
-                            case ElementCodeTypes.Counter:
-                            case ElementCodeTypes.Date:
-                            case ElementCodeTypes.Formula:
-                            case ElementCodeTypes.FreeVariable:
-                            case ElementCodeTypes.Variable:
+                            case ElementCodeTypes.VC:
+                            case ElementCodeTypes.VD:
+                            case ElementCodeTypes.VF:
+                            case ElementCodeTypes.VX:
+                            case ElementCodeTypes.VI:
                                 // Contains uses the elements' equality, so a definition used by
                                 // several printables is listed only once.
                                 if (!list.Contains(msgElement.DefinitionElementReference))

@@ -65,7 +65,7 @@ namespace SylaRix.DefinitionElement
                 this.MinSize = Int16.Parse(this.ElementString.Substring(4, 5));
                 this.ECC = (ECC)Int16.Parse(this.ElementString.Substring(9, 1));
                 this.InputMode = (InputMode)Int16.Parse(this.ElementString.Substring(10, 1));
-                this.GS1 = this.ElementString.Substring(12, 1) == "1";
+                this.GS1 = this.ElementString.Substring(11, 1) == "1";
                 EvaluateDefinitions();
 
 
@@ -83,6 +83,7 @@ namespace SylaRix.DefinitionElement
             stBuilder.Append(this.ModulSize.ToString("00"));
             stBuilder.Append(this.MinSize.ToString("00000"));
             stBuilder.Append(((int)this.ECC).ToString("0"));
+            stBuilder.Append(((int)this.InputMode).ToString("0"));
             if (GS1)
                 stBuilder.Append("1");
             else

@@ -1,4 +1,4 @@
-namespace Tortalin.Labelparser.SELRATRA
+namespace SylaRix
 {
     /// <summary>
     /// Empty holder type; it has no members or behaviour.

@@ -5,7 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Text;
 
-namespace Tortalin.Labelparser.SELRATRA
+namespace SylaRix
 {
     /// <summary>
     /// Byte and string helpers for raw label data, where one char maps to one byte for values up to

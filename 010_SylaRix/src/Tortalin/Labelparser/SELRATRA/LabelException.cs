@@ -1,6 +1,6 @@
 using System;
 
-namespace Tortalin.Labelparser.SELRATRA
+namespace SylaRix
 {
     /// <summary>
     /// Parse and lookup failure raised by Label.

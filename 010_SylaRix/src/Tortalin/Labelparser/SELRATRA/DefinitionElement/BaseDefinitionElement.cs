@@ -1,7 +1,7 @@
 using System;
 using System.Text;
 
-namespace Tortalin.Labelparser.SELRATRA.DefinitionElement
+namespace SylaRix.DefinitionElement
 {
     /// <summary>
     ///     A helper class for all definitions elements

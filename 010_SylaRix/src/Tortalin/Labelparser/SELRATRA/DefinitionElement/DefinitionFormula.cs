@@ -1,4 +1,4 @@
-namespace Tortalin.Labelparser.SELRATRA.DefinitionElement
+namespace SylaRix.DefinitionElement
 {
     using System;
     using System.Text;

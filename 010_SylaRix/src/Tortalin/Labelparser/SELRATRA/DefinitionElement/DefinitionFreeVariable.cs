@@ -1,8 +1,8 @@
-using Tortalin.Labelparser.SELRATRA.MessageSymbols;
+using SylaRix.MessageSymbols;
 using System;
 using System.Text;
 
-namespace Tortalin.Labelparser.SELRATRA.DefinitionElement
+namespace SylaRix.DefinitionElement
 {
     /// <summary>
     ///     The DefinitionFreeVariable

@@ -1,8 +1,8 @@
 using System.Collections.Generic;
-using Tortalin.Labelparser.SELRATRA.DefinitionElement;
-using Tortalin.Labelparser.SELRATRA.MessageSymbols;
+using SylaRix.DefinitionElement;
+using SylaRix.MessageSymbols;
 
-namespace Tortalin.Labelparser.SELRATRA.PrintableElements
+namespace SylaRix.PrintableElements
 {
     /// <summary>
     /// Base class for items drawn on the label; MessageSymbols link an item to the definitions it

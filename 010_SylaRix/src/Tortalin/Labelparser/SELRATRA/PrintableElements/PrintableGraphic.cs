@@ -4,10 +4,10 @@ using System.Drawing;
 using System.Linq;
 using System.Text;
 
-using Tortalin.Labelparser.SELRATRA.Barcode;
-using Tortalin.Labelparser.SELRATRA.MessageSymbols;
+using SylaRix.DefinitionElement;
+using SylaRix.MessageSymbols;
 
-namespace Tortalin.Labelparser.SELRATRA.PrintableElements
+namespace SylaRix.PrintableElements
 {
     /// <summary>
     ///     The printable graphic

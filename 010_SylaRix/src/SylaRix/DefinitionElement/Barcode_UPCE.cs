@@ -1,0 +1,90 @@
+using System;
+using System.Text;
+
+namespace SylaRix.DefinitionElement
+{
+    /// <summary>
+    /// Parameters of a UPC E barcode, the block after the TAB of a #B element:
+    /// Height (5) + Width_NarrowBar (2) + Width_WideBar (2) + HumanReadable (1) + CheckSum (1)
+    /// </summary>
+    public class Barcode_UPCE : Barcode
+    {
+        public Barcode_UPCE(Label label, byte[] elementBytes)
+        {
+            Label = label;
+            ElementBytes = elementBytes;
+            ElementCode = ElementCodeTypes.B;
+            BarcodeContent = Encoding.GetEncoding(1252).GetString(elementBytes);
+            ParseProperties();
+        }
+
+        public int Height
+        {
+            get;
+            set;
+        }
+
+        public int Width_NarrowBar
+        {
+            get;
+            set;
+        }
+
+        public int Width_WideBar
+        {
+            get;
+            set;
+        }
+
+        public HumanReadable HumanReadable
+        {
+            get;
+            set;
+        }
+
+        public bool CheckSum
+        {
+            get;
+            set;
+        }
+
+        internal void ParseProperties()
+        {
+            try
+            {
+                this.Height = Int16.Parse(this.ElementString.Substring(0, 5));
+                this.Width_NarrowBar = Int16.Parse(this.ElementString.Substring(5, 2));
+                this.Width_WideBar = Int16.Parse(this.ElementString.Substring(7, 2));
+                this.HumanReadable = (HumanReadable)Int16.Parse(this.ElementString.Substring(9, 1));
+                this.CheckSum = this.ElementString.Substring(10, 1) == "1";
+                EvaluateDefinitions();
+            }
+            catch (Exception ex)
+            {
+                throw new LabelException("Error while parsing a Barcode_UPCE", ex);
+            }
+        }
+
+        public override byte[] AssembleString()
+        {
+            StringBuilder stBuilder = new StringBuilder();
+            stBuilder.Append(Height.ToString("00000"));
+            stBuilder.Append(Width_NarrowBar.ToString("00"));
+            stBuilder.Append(Width_WideBar.ToString("00"));
+            stBuilder.Append(((int)HumanReadable).ToString("0"));
+            stBuilder.Append(CheckSum ? "1" : "0");
+
+            BarcodeContent = stBuilder.ToString();
+
+            byte[] resultBytes = Encoding.GetEncoding(1252).GetBytes(BarcodeContent);
+            ElementBytes = resultBytes;
+            return resultBytes;
+        }
+
+        internal override void EvaluateDefinitions()
+        {
+            LineModuleWidth = Width_NarrowBar;
+            HasReadableLine = HumanReadable != HumanReadable.None;
+        }
+    }
+}
