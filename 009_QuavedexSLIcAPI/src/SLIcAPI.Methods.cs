@@ -906,7 +906,7 @@ namespace Quavedex.SLIcAPI
                 // to all intents and purposes an enumerable type rather than having to access and
                 // set things manually as required for the "TriggerPrint" method, so the overhead
                 // is low-impact.
-                case (byte)SLIcAPI.VariableType.Number:
+                case (byte)SLIcAPI.VariableType.Text:
                 {
                         return new VariableObject(msg);
                 }

@@ -300,6 +300,7 @@ namespace Quavedex.SLIcAPI
             Encryption,
             FormatOrientation,
             FormatSpecificConfig,
+            LanguageSet,
             Locale,
             LogEnabled,
             LogFileMaxFiles,
@@ -350,10 +351,13 @@ namespace Quavedex.SLIcAPI
         public enum DeviceInfoKey
         {
             AvailabeSerializationElements,
+            Count,
             Date,
             ID,
             LabelName,
             MACID,
+            MessageName,
+            MessagePrintsToPerform,
             Name,
             Pressure,
             PrintAreaX,
@@ -992,7 +996,7 @@ namespace Quavedex.SLIcAPI
         /// <returns>true on success import</returns>
         public bool ImportRSAKeyPair(string publicPrivateKeyXMLFile)
         {
-            return Crypt.ImportRSAKeyPair(Passphrase);
+            return Crypt.ImportRSAKeyPair(publicPrivateKeyXMLFile);
         }
 
         /// <summary>

@@ -188,7 +188,7 @@ namespace Quavedex.SLIcAPI.Messages
         /// <summary>
         /// Gain access to any underlying error information just set by the server or system
         /// </summary>
-        Quavedex.SLIcAPI.ErrorInfo Error { get; set; }
+        Quavedex.SLIcAPI.SLIcAPI.ErrorInfo Error { get; set; }
         /// <summary>
         /// Gets the message creation date and time
         /// </summary>

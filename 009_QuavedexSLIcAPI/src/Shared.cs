@@ -23,7 +23,7 @@ using System.ServiceModel.Configuration;
 
 namespace Quavedex.SLIcAPI
 {
-    class Shared
+    static class Shared
     {
    
         /// <summary>
@@ -92,7 +92,7 @@ namespace Quavedex.SLIcAPI
         /// 10000 bytes with the default 4096 give 4096, 4096 and 1808. An empty source gives an
         /// empty list. A chunkLength of zero throws DivideByZeroException while the query runs.
         /// </summary>
-        public static List<byte[]> SplitByteArray(byte[] source, int chunkLength = 4096)
+        public static List<byte[]> SplitByteArray(this byte[] source, int chunkLength = 4096)
         {
             return source
                 .Select((s, i) => new { Value = s, Index = i })
@@ -162,7 +162,7 @@ namespace Quavedex.SLIcAPI
         /// Every quoted "$id" in the text becomes "id" before parsing, whether it appears as a
         /// property name or as a string value.
         /// </summary>
-        public static T Deserialize<T>(string toDeserialize)
+        public static T Deserialize<T>(this string toDeserialize)
         {
             return JsonConvert.DeserializeObject<T>(
                 toDeserialize.Replace(@"""$id""", @"""id"""));
@@ -242,7 +242,7 @@ namespace Quavedex.SLIcAPI
         /// with its RSA key and key container name, then writes the resulting XML to the console
         /// and returns it. Failures are wrapped the same way as in XMLSerialize.
         /// </summary>
-        public static string XMLDecrypt(string sEncryptedString)
+        public static string XMLDecrypt(this string sEncryptedString)
         {
             try
             {

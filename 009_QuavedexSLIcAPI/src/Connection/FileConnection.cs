@@ -1,9 +1,9 @@
 /*
  * Implements IConnection over a file instead of a device. Open checks that the file exists and
- * remembers it. Send ignores the data it is given and reloads the whole file into the pending
- * buffer. Read hands the file's bytes to the caller, keeps the part from offset onward as pending
- * data, and raises DataReceived each time it runs; AvailableBytes reports the size of that pending
- * buffer.
+ * remembers it. Send ignores the data it is given, reloads the whole file into the pending buffer
+ * and raises DataReceived, so the file is replayed as the device's answer. Read hands the file's
+ * bytes to the caller and keeps the part from offset onward as pending data; AvailableBytes reports
+ * the size of that pending buffer.
  */
 using System;
 using System.Globalization;
@@ -81,12 +81,14 @@ namespace Quavedex.SLIcAPI.Connection
 
 
             // Pending data is reset to empty, then replaced by the whole file when FileInfo names
-            // a file that exists.
+            // a file that exists, and announced to the reader.
             _buffer = new byte[0];
             if (FileInfo != null && File.Exists(FileInfo.FullName))
             {
                 _buffer = File.ReadAllBytes(FileInfo.FullName);
             }
+            if (DataReceived != null)
+                DataReceived(this, null);
         }
 
         byte[] _buffer;
@@ -126,12 +128,8 @@ namespace Quavedex.SLIcAPI.Connection
             // copy bytes
             Buffer.BlockCopy(buffer, offset, _buffer, 0, count);
 
-            // DataReceived is raised with null event arguments before the pending count is
-            // returned.
             var bytesRead = buffer.Length;
             // check bytes read
-            if (DataReceived != null)
-                DataReceived(this, null);
             if (bytesRead < 0) return 0;
 
             return _buffer.Length;

@@ -39,7 +39,7 @@ namespace Quavedex.SLIcAPI.Messages
             {
                 base.Messagetypes = Quavedex.SLIcAPI.Messagetypes.ErrorResponse;
                 Response.MESSAGE_TYPE = (byte)Quavedex.SLIcAPI.Messagetypes.ErrorResponse;
-                Error = new Quavedex.SLIcAPI.ErrorInfo { Module = (Module)(Enum.Parse(typeof(Module), x[0])), ID = (Error)(Enum.Parse(typeof(Error), x[1])), Text = x[2], Detail = x[3] };
+                Error = new Quavedex.SLIcAPI.SLIcAPI.ErrorInfo { Module = (Module)(Enum.Parse(typeof(Module), x[0])), ID = (Error)(Enum.Parse(typeof(Error), x[1])), Text = x[2], Detail = x[3] };
             }
         }
 
