@@ -58,7 +58,8 @@ namespace Dalbebex.Galledex.WYSWYGControls
         {
             Left = 0,
             Center = 1,
-            Right = 2
+            Right = 2,
+            Justify = 3
         }
 
         public enum LoadBy

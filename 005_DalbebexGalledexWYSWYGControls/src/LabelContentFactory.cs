@@ -208,7 +208,7 @@ namespace Dalbebex.Galledex.WYSWYGControls
                 var position = GetBeginLabelDataPosition(labelViewer.FileContentString, 0);
 
                 // the UTF8 and current encoding provide different offsets
-                var headerByteIndex = labelViewer.CurrentEncoding.GetBytes(labelViewer.FileContentString.Substring(0, position + 1))
+                var headerByteIndex = labelViewer.CurrentEncoding.GetBytes(labelViewer.FileContentString.Substring(0, position))
                     .Length;
 
                 var headerString = labelViewer.FileContentUTF8String;

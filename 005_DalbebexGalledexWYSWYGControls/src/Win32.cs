@@ -47,7 +47,12 @@ namespace Dalbebex.Galledex.WYSWYGControls
 
         public static Win32.TextMetrics GetTextMetrics(Font textMetricsFont)
         {
-            return GetTextMetrics(textMetricsFont.ToHfont());
+            // Managed metrics in screen pixels (96 dpi): user32/gdi32 are not there under Mono.
+            var family = textMetricsFont.FontFamily;
+            var pixelsPerUnit = textMetricsFont.SizeInPoints * 96f / 72f / family.GetEmHeight(textMetricsFont.Style);
+            var tm = new Win32.TextMetrics { Ascent = (int)(family.GetCellAscent(textMetricsFont.Style) * pixelsPerUnit + 0.5f), Descent = (int)(family.GetCellDescent(textMetricsFont.Style) * pixelsPerUnit + 0.5f) };
+            tm.Height = tm.Ascent + tm.Descent;
+            return tm;
         }
 
         public static Win32.TextMetrics GetTextMetrics(IntPtr hObj)

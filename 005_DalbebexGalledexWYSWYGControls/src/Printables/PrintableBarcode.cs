@@ -952,6 +952,12 @@ namespace Dalbebex.Galledex.WYSWYGControls.Printables
                     h.Barcode(graph, 0.0f, 0.0f);
                 }
                 bitmap.Dispose();
+                if (h.Status.CompareTo("OK") != 0)
+                {
+                    // The DataBar component could not draw (not available): show the placeholder.
+                    h.Dispose();
+                    return GetNotImplementedBarcode(BarcodeType);
+                }
 
                 if (Caption.CompareTo(h.String2) != 0)
                 {
