@@ -1,15 +1,17 @@
 /*
  * Stand-in for the ZintNet barcode library, which no registry serves. Only the members
  * PrintableBarcode calls are here (its enums Symbology and EncodingMode come from ZintEncs.cs in
- * 005's tree); CreateBarcode hands the encoding on to ZXing.Net, for Data Matrix only, with GS1
- * (FNC1 first) when EncodingMode is GS1. DrawBarcode draws modules ElementXDimension millimetres
- * (times Multiplier) wide at the Graphics' resolution. The text settings are kept, not drawn.
+ * 005's tree); CreateBarcode hands the encoding on to ZXing.Net, for square Data Matrix only, with
+ * GS1 (FNC1 first, GS as FNC1 between fields) when EncodingMode is GS1. DrawBarcode draws modules
+ * ElementXDimension millimetres (times Multiplier) wide at the Graphics' resolution. The text
+ * settings are kept, not drawn.
  */
 using System;
 using System.Collections.Generic;
 using System.Drawing;
 using ZXing;
 using ZXing.Common;
+using ZXing.Datamatrix.Encoder;
 
 namespace ZintNet
 {
@@ -47,7 +49,13 @@ namespace ZintNet
                 throw new ZintNetDLLException(symbology + " is not available in this replacement", null);
             try
             {
-                var hints = new Dictionary<EncodeHintType, object> { { EncodeHintType.MARGIN, 0 }, { EncodeHintType.GS1_FORMAT, EncodingMode == EncodingMode.GS1 } };
+                var hints = new Dictionary<EncodeHintType, object> { { EncodeHintType.MARGIN, 0 }, { EncodeHintType.DATA_MATRIX_SHAPE, SymbolShapeHint.FORCE_SQUARE } };
+                if (EncodingMode == EncodingMode.GS1)
+                {
+                    // ZXing writes GS1 (a leading FNC1, GS as FNC1 between fields) in its compact encoder only.
+                    hints[EncodeHintType.GS1_FORMAT] = true;
+                    hints[EncodeHintType.DATA_MATRIX_COMPACT] = true;
+                }
                 symbol = new MultiFormatWriter().encode(barcodeData, BarcodeFormat.DATA_MATRIX, 0, 0, hints);
             }
             catch (Exception ex)

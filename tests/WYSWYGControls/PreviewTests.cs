@@ -68,6 +68,17 @@ namespace Tests.WYSWYGControls
             return count;
         }
 
+        // Reads the label's barcode back from its bounds, with a quiet zone around them.
+        static Result Read(LabelContainer container, BarcodeFormat format)
+        {
+            var view = Viewer(container).LabelView;
+            var area = Element<PrintableBarcode>(container).Bounds;
+            area.Inflate(16, 16);
+            area.Intersect(new Rectangle(Point.Empty, view.Size));
+            using (var crop = view.Clone(area, view.PixelFormat))
+                return new BarcodeReader { Options = { TryHarder = true, PossibleFormats = new[] { format } } }.Decode(crop);
+        }
+
         [Fact]
         public void LoadedBytesDrawTextFrameGraphicAndBarcode()
         {
@@ -76,7 +87,6 @@ namespace Tests.WYSWYGControls
             Assert.True(container.Load(Li("DejaVu Sans", Sample)), container.Error?.ToString());
 
             var view = Viewer(container).LabelView;
-            view.Save("/tmp/label.png", ImageFormat.Png);
             Assert.Null(container.Error);
             Assert.Equal(new Size(1200, 300), view.Size);
             Assert.Equal(5, container.DefinitionList.Count);
@@ -88,9 +98,180 @@ namespace Tests.WYSWYGControls
             Assert.Equal(new Rectangle(960, 236, 60, 40), graphic.Bounds);
             Assert.Equal(Color.Red.ToArgb(), view.GetPixel(990, 256).ToArgb());
             Assert.All(container.PrintableList.OfType<PrintableText>(), text => Assert.True(DarkPixels(view, text.Bounds) > 20));
-            var barcode = Element<PrintableBarcode>(container);
-            var read = new BarcodeReader { Options = { TryHarder = true } }.Decode(view);
-            Assert.Equal("00008", read?.Text);
+            Assert.Equal("00008", Read(container, BarcodeFormat.CODE_128)?.Text);
+
+            // As LorbeLia's preview tab shows it: the container twice the label's size, stretched.
+            container.Height = container.LabelSize.Height * 2;
+            container.Width = container.LabelSize.Width * 2;
+            container.Stretch();
+            Assert.Equal(new Size(2400, 600), Viewer(container).LabelView.Size);
+            Assert.Equal(Color.Red.ToArgb(), Viewer(container).LabelView.GetPixel(1980, 512).ToArgb());
+        }
+
+        [Fact]
+        public void MliLabelLoadsFromAFile()
+        {
+            var path = Path.GetTempFileName();
+            try
+            {
+                File.WriteAllText(path, "<MLI Test,FORMAT_WIDTH=500,FORMAT_HEIGHT=200;L,10,190,1,2,480,180,0\r>", Encoding.ASCII);
+                var container = new LabelContainer();
+
+                Assert.True(container.Load(path), container.Error?.ToString());
+
+                var view = Viewer(container).LabelView;
+                Assert.Equal(Enumerations.PrinterType.MLI, Viewer(container).PrinterType);
+                Assert.Equal(new Size(600, 240), view.Size);
+                Assert.Equal(Color.Black.ToArgb(), view.GetPixel(12, 100).ToArgb());
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
+
+        [Fact]
+        public void PlaceholdersResolveThroughTheDefinitions()
+        {
+            var today = (int)DateTime.Now.DayOfWeek + 1;
+            var container = new LabelContainer();
+            container.Load(Li("", "A,1,Lot,AB,C", "N,1,Qty,125,5,2", "C,1,2,7,1,100,5", "D,1,1,0,0,0,0,.;D:2,M:2,A:4",
+                "F,2,0,1,0,0,0,/;D:1,M:3,A:2;Exp,5,3,2024", "K,1," + today + ",S1,0,1440", "K,2,0,S2,-1,-1",
+                "T,10,30,1,2,8,100,0;Lot [|A,1,1,0|]", "T,10,60,1,2,8,100,0;[|N,1,0,0|]", "T,10,90,1,2,8,100,0;[|C,1|]",
+                "T,10,120,1,2,8,100,0;[|C,1|]", "T,10,150,1,2,8,100,0;[|D,1|]", "T,10,180,1,2,8,100,0;[|F,2|]",
+                "T,10,210,1,2,8,100,0;[|K,1|] [|K,2|]", "T,10,240,1,2,8,100,0;[|K,2|]"));
+
+            Assert.Null(container.Error);
+            Assert.Equal(new[] { "Lot Lot AB,C", "1.25", "00007", "00008", DateTime.Now.AddDays(1).ToString("dd.MM.yyyy"), "5/Apr/24", "MF", "K002" },
+                container.PrintableList.OfType<PrintableText>().Select(t => t.Text));
+            Assert.Equal("S1", container.DefinitionList.Single(d => d.Is("K,1")).GetValue());
+        }
+
+        [Fact]
+        public void ZoomAndStretchResizeTheView()
+        {
+            var container = new LabelContainer();
+            container.Load(Li("", "L,10,240,1,3,980,230,0"));
+
+            container.ZoomFactor = 0.5;
+            Assert.Equal(new Size(600, 150), Viewer(container).LabelView.Size);
+            Assert.Equal(new Rectangle(6, 6, 588, 138), Element<PrintableFrame>(container).Bounds);
+            container.ZoomFactor = 12;
+            Assert.Equal(0.5, container.ZoomFactor);
+
+            container.Size = new Size(2400, 900);
+            container.Stretch();
+            Assert.Equal(new Size(2400, 600), Viewer(container).LabelView.Size);
+            container.StretchVertical();
+            Assert.Equal(new Size(3600, 900), Viewer(container).LabelView.Size);
+            Assert.Equal(new Size(3600, 900), container.LabelSize);
+        }
+
+        [Fact]
+        public void ClickSelectsTheElementUnderTheMouse()
+        {
+            var container = new LabelContainer();
+            container.Load(Li("", "T,100,100,1,2,8,100,0;Click", "L,10,240,1,3,980,230,0"));
+            var viewer = Viewer(container);
+            var clicked = new List<IPrintableElement>();
+            container.LabelElementClicked += (sender, e) => clicked.Add(e.Element);
+            Action<int, int> click = (x, y) => typeof(Control).GetMethod("OnMouseDown", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(viewer, new object[] { new MouseEventArgs(MouseButtons.Left, 1, x, y, 0) });
+            var text = Element<PrintableText>(container);
+            var frame = Element<PrintableFrame>(container);
+
+            click(text.Bounds.X + 5, text.Bounds.Y + 5);
+            click(12, 150);
+            click(600, 150);
+            container.MarginToleranceSelector = 6;
+            click(7, 150);
+
+            Assert.Equal(new IPrintableElement[] { text, frame, null, frame }, clicked);
+            Assert.True(frame.Selected);
+            Assert.False(text.Selected);
+            using (var canvas = new Bitmap(1200, 300))
+            using (var gx = Graphics.FromImage(canvas))
+            {
+                frame.DrawSelected(gx);
+                Assert.Equal(Color.Red.ToArgb(), canvas.GetPixel(12, 150).ToArgb());
+            }
+        }
+
+        [Fact]
+        public void BrokenScriptRaisesErrorInsteadOfThrowing()
+        {
+            var container = new LabelContainer();
+            var errors = 0;
+            container.LabelError += (sender, e) => errors++;
+
+            Assert.False(container.Load(Encoding.ASCII.GetBytes("<LI,Broken,5,x;")));
+            Assert.NotNull(container.Error);
+            Assert.False(container.Load("/nonexistent/label.prn"));
+            Assert.Equal("The label file not exist", container.Error.Message);
+            Assert.True(container.Load(Li("", "G,10,100,1,4,\u0001\u0002\u0003\u0004", "L,10,240,1,3,980,230,0")));
+            Assert.IsType<ArgumentException>(container.Error);
+            Assert.Equal(3, errors);
+        }
+
+        [Theory]
+        [InlineData(1, "590123412345", BarcodeFormat.EAN_13, "5901234123457")]
+        [InlineData(2, "9638507", BarcodeFormat.EAN_8, "96385074")]
+        [InlineData(3, "03600029145", BarcodeFormat.UPC_A, "036000291452")]
+        [InlineData(4, "Ab-123", BarcodeFormat.CODE_128, "Ab-123")]
+        [InlineData(4, "\u0086(01)09501101530003", BarcodeFormat.CODE_128, "0109501101530003")]
+        [InlineData(5, "978316148410", BarcodeFormat.EAN_13, "9783161484100")]
+        [InlineData(6, "CODE93", BarcodeFormat.CODE_93, "CODE93")]
+        [InlineData(7, "CODE39", BarcodeFormat.CODE_39, "CODE39")]
+        [InlineData(8, "1234567", BarcodeFormat.ITF, "12345670")]
+        [InlineData(9, "1540014128876", BarcodeFormat.ITF, "15400141288763")]
+        [InlineData(15, "HELLO 15", BarcodeFormat.DATA_MATRIX, "HELLO 15")]
+        public void BarcodeReplacementsEncodeEachServedType(int type, string data, BarcodeFormat format, string expected)
+        {
+            var container = new LabelContainer();
+            // A Data Matrix hangs from its location, the 1D codes stand on it.
+            container.Load(Li("", "B,300," + (type == 15 ? 20 : 200) + ",1,1,1,0," + type + ",2,2.5,120;" + data));
+
+            Assert.Null(container.Error);
+            Assert.Equal(expected, Read(container, format)?.Text);
+        }
+
+        [Fact]
+        public void Gs1DataMatrixStartsWithFnc1()
+        {
+            var container = new LabelContainer();
+            container.Load(Li("", Encoding.GetEncoding(1252).GetBytes("B,300,20,1,1,0,0,15,2,2.5,120;\u00e80109501101530003")));
+
+            Assert.Equal("]d2", Read(container, BarcodeFormat.DATA_MATRIX)?.ResultMetadata[ResultMetadataType.SYMBOLOGY_IDENTIFIER]);
+        }
+
+        [Fact]
+        public void DataBarAndUnknownTypesDrawThePlaceholder()
+        {
+            var container = new LabelContainer();
+            container.Load(Li("", "B,100,200,1,1,1,0,10,2,2.5,80;0950110153000", "B,500,200,1,1,1,0,16,2,2.5,80;123"));
+
+            Assert.Null(container.Error);
+            var view = Viewer(container).LabelView;
+            foreach (var barcode in container.PrintableList.OfType<PrintableBarcode>())
+            {
+                Assert.Equal(new Size(96, 96), barcode.Bounds.Size);
+                var center = new Rectangle(barcode.Bounds.X + 43, barcode.Bounds.Y + 43, 10, 10);
+                Assert.True(DarkPixels(view, center) > 0);
+            }
+        }
+
+        [Fact]
+        public void TurnedAndReversedTextKeepTheirBox()
+        {
+            var container = new LabelContainer();
+            container.Load(Li("", "T,100,200,1,2,8,100,0;Upright", "T,300,50,2,2,8,100,0;Upright", "T,500,200,1,2,8,100,1;Upright"));
+
+            var texts = container.PrintableList.OfType<PrintableText>().ToArray();
+            var view = Viewer(container).LabelView;
+            Assert.Equal(new Size(texts[0].Bounds.Height, texts[0].Bounds.Width), texts[1].Bounds.Size);
+            Assert.Equal(new Size(texts[0].Bounds.Height, texts[0].Bounds.Width), texts[1].TextImage.Size);
+            Assert.Equal(Color.Black.ToArgb(), view.GetPixel(texts[2].Bounds.X + 1, texts[2].Bounds.Y + 1).ToArgb());
+            Assert.Equal(240, texts[0].Bounds.Top + texts[0].FontMetrix.Ascent);
         }
     }
 }
