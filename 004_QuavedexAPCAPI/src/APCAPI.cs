@@ -10,7 +10,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using Quavedex.APCAPI.APCResources;
 using Quavedex.APCAPI.Connection;
-using Quavedex.APCAPI.Errors;
+using static Quavedex.APCAPI.Errors;
 using Quavedex.APCAPI.Messages;
 using Quavedex.APCAPI.Variables;
 using Quavedex.APCAPI.Webservice;
@@ -22,7 +22,7 @@ namespace Quavedex.APCAPI
     /// <summary>
     /// Driver to communicate with APC Printer
     /// </summary>
-    public class APCAPI
+    public partial class APCAPI
     {
         #region Commandline Commands and values    
 

@@ -922,12 +922,12 @@ namespace Quavedex.APCAPI {
 				var j = 0;
 				foreach (var s in Encoding.UTF8.GetString(result.GetData()).Split("\0".ToCharArray())) {
 					resl.AddRange(Encoding.UTF8.GetBytes(s.Trim()));
-					if (j > 0) resl.AddRange(Encoding.UTF8.GetBytes(Environment.NewLine));
+					if (j > 0) resl.AddRange(Encoding.UTF8.GetBytes("\r\n"));
 					j++;
 				}
 				resl.Add(0x00);
 				((ResponseMessage)result).Response.DATA = resl.ToArray();
-				if (result.PlainText != Environment.NewLine) {
+				if (result.PlainText != "\r\n") {
 					break;
 				}
 			}
@@ -1183,12 +1183,12 @@ namespace Quavedex.APCAPI {
 				var j = 0;
 				foreach (var s in Encoding.UTF8.GetString(result.GetData()).Split("\0".ToCharArray())) {
 					resl.AddRange(Encoding.UTF8.GetBytes(s.Trim()));
-					if (j > 0) resl.AddRange(Encoding.UTF8.GetBytes(Environment.NewLine));
+					if (j > 0) resl.AddRange(Encoding.UTF8.GetBytes("\r\n"));
 					j++;
 				}
 				resl.Add(0x00);
 				((ResponseMessage)result).Response.DATA = resl.ToArray();
-				if (result.PlainText != Environment.NewLine) {
+				if (result.PlainText != "\r\n") {
 					break;
 				}
 			}
@@ -1508,12 +1508,12 @@ namespace Quavedex.APCAPI {
 				var j = 0;
 				foreach (var s in Encoding.UTF8.GetString(result.GetData()).Split("\0".ToCharArray())) {
 					resl.AddRange(Encoding.UTF8.GetBytes(s));
-					if (j > 0) resl.AddRange(Encoding.UTF8.GetBytes(Environment.NewLine));
+					if (j > 0) resl.AddRange(Encoding.UTF8.GetBytes("\r\n"));
 					j++;
 				}
 				resl.Add(0x00);
 				((ResponseMessage)result).Response.DATA = resl.ToArray();
-				if (result.PlainText != Environment.NewLine) {
+				if (result.PlainText != "\r\n") {
 					break;
 				}
 			}

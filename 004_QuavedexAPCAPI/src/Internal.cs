@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using static Quavedex.APCAPI.APCAPI;
 
 namespace Quavedex.APCAPI
 {

@@ -6,7 +6,7 @@ using System.Text;
 
 namespace Quavedex.APCAPI
 {
-  internal class Shared
+  internal static class Shared
   {
     /// <summary>
     ///   Tries to split source byte array by occurrences of separator
@@ -14,7 +14,7 @@ namespace Quavedex.APCAPI
     /// <param name="source">The source.</param>
     /// <param name="separator">The separator.</param>
     /// <returns></returns>
-    internal static IEnumerable<byte[]> Separate(byte[] source, byte[] separator)
+    internal static IEnumerable<byte[]> Separate(this byte[] source, byte[] separator)
     {
       var arbb = new List<byte[]>();
       int start = 0;

@@ -3,6 +3,7 @@ using Quavedex.APCAPI.Connection;
 using Quavedex.APCAPI.Variables;
 using System.IO;
 using Quavedex.APCAPI;
+using static Quavedex.APCAPI.APCAPI;
 
 namespace Quavedex.APCAPI
 {
@@ -114,7 +115,7 @@ namespace Quavedex.APCAPI.Messages
 		/// <summary>
 		/// the type of message...
 		/// </summary>
-		Quavedex.APCAPI.MESSAGETYPES Messagetype { get; }
+		Quavedex.APCAPI.APCAPI.MESSAGETYPES Messagetype { get; }
 
 		/// <summary>
 		/// plain text interpretation

@@ -199,6 +199,7 @@ namespace Quavedex.APCAPI.Connection
             return count;
         }
         #endregion
+    }
 
         //  Checks to see if host is on network by sending a ping on the local LAN.
         internal class cPing
@@ -217,5 +218,4 @@ namespace Quavedex.APCAPI.Connection
                 return false;
             }
         }
-    }
 }

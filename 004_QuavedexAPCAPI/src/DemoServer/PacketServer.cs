@@ -39,7 +39,7 @@ namespace Quavedex.APCAPI.DemoServer
             {
                 // Continuously read all available data
                 while (_socket != null &&
-                       _socket.IsBound &&
+                       _socket.Connected &&
                        listener != null &&
                        !_doClose)
                 {

@@ -107,6 +107,7 @@ namespace Quavedex.APCAPI.DemoServer
 		private static byte _currentStreamID;
 
 		private static Packet _packet;
+		private static Socket _socket;
 
 		//The mainloopcnt
 		private static uint _mainloopcnt;
@@ -131,6 +132,7 @@ namespace Quavedex.APCAPI.DemoServer
 			var msg = new NotificationMessage(notificationMessage).GetBytes();
 			var packet = new Packet(msg, (MessageFlags)(int)_packet.PACKET.Flags);
 			var bytesToSend = packet.GetBytes();
+			_socket?.Send(bytesToSend);
 			Thread.Sleep(5);
 		}
 		#endregion
@@ -148,6 +150,7 @@ namespace Quavedex.APCAPI.DemoServer
 		{
 			//Remember the packet for ouselves
 			_packet = packet;
+			_socket = socket;
 			IMessage message = packet.Message;
 			lock (message)
 			{
@@ -293,21 +296,21 @@ namespace Quavedex.APCAPI.DemoServer
 					var retVal = new List<byte>();
 					if (!_errorReset)
 					{
-						retVal.AddRange(new byte[] { 0x03, 0x60 });
+						retVal.AddRange(new byte[] { 0x03, 0x00, 0x60 });
 						retVal.AddRange(Encoding.ASCII.GetBytes("_This is a demo only"));
 						retVal.AddRange(Encoding.ASCII.GetBytes("\0"));
 						retVal.AddRange(Encoding.ASCII.GetBytes(
 							"localhost (127.0.0.1) is a MLi demo printer to show a:control UI"));
 						retVal.AddRange(Encoding.ASCII.GetBytes("\0"));
 
-						retVal.AddRange(new byte[] { 0x03, 0x62 });
+						retVal.AddRange(new byte[] { 0x03, 0x00, 0x62 });
 						retVal.AddRange(Encoding.ASCII.GetBytes("_Hardware failure - Demo"));
 						retVal.AddRange(Encoding.ASCII.GetBytes("\0"));
 						retVal.AddRange(Encoding.ASCII.GetBytes(
 							"The hardware is not installed. You cannot print with this printer"));
 						retVal.AddRange(Encoding.ASCII.GetBytes("\0"));
 
-						retVal.AddRange(new byte[] { 0x01, 0x61 });
+						retVal.AddRange(new byte[] { 0x01, 0x00, 0x61 });
 						retVal.AddRange(Encoding.ASCII.GetBytes("_Ribbon out"));
 						retVal.AddRange(Encoding.ASCII.GetBytes("\0"));
 						retVal.AddRange(Encoding.ASCII.GetBytes("Please insert a new ribbon"));
@@ -332,9 +335,9 @@ namespace Quavedex.APCAPI.DemoServer
 					ushort printsPerformed = _printsPerformed;
 					ushort printsPerform = _printsToPerform;
 					//Write current number of prints
-					retVal.AddRange(BitConverter.GetBytes(printsPerformed));
+					retVal.AddRange(BitConverter.GetBytes(printsPerformed).Reverse());
 					//Write number of prints to perform
-					retVal.AddRange(BitConverter.GetBytes(printsPerform));
+					retVal.AddRange(BitConverter.GetBytes(printsPerform).Reverse());
 					//Add Label
 					retVal.AddRange(Encoding.ASCII.GetBytes(_labelName));
 					retVal.AddRange(Encoding.ASCII.GetBytes("\0"));
@@ -482,9 +485,9 @@ namespace Quavedex.APCAPI.DemoServer
 					//Increment the prints as if it has been printing..
 					_printsPerformed++;
 					//Write current number of prints
-					retVal.AddRange(BitConverter.GetBytes(_printsPerformed));
+					retVal.AddRange(BitConverter.GetBytes(_printsPerformed).Reverse());
 					//Write number of prints to perform
-					retVal.AddRange(BitConverter.GetBytes(_printsToPerform));
+					retVal.AddRange(BitConverter.GetBytes(_printsToPerform).Reverse());
 					var response = new RESPONSE
 					{
 						MESSAGE_TYPE = 0x30,
@@ -784,7 +787,7 @@ namespace Quavedex.APCAPI.DemoServer
 								retVal += ",";
 							bool dovLong = true;
 							if (fileData.Length > 1)
-								if (fileData[1] == "" || fileData[1] == "\0" || fileData[1] == "f")
+								if (fileData[1] == "" || fileData[1] == "\0" || fileData[1].StartsWith("f"))
 								{
 									retVal += fileInfo.Name;
 									dovLong = false;

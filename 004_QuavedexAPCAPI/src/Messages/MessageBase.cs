@@ -1,6 +1,6 @@
 using System;
 using System.Text;
-using Quavedex.APCAPI.Errors;
+using static Quavedex.APCAPI.Errors;
 
 namespace Quavedex.APCAPI.Messages
 {

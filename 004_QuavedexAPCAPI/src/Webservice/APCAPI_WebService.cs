@@ -6,7 +6,6 @@ using System.Diagnostics;
 using System.Globalization;
 using System.IdentityModel.Selectors;
 using System.IdentityModel.Tokens;
-using System.Link2APC;
 using System.Linq;
 using System.Security.Principal;
 using System.ServiceModel;

@@ -4,8 +4,8 @@ using System.Linq;
 using System.ServiceModel;
 using System.Windows.Forms;
 using Quavedex.APCAPI;
-using Quavedex.APCAPI.Errors;
-using Quavedex.APCAPI.Methods;
+using static Quavedex.APCAPI.Errors;
+using static Quavedex.APCAPI.Methods;
 using Quavedex.APCAPI.Variables;
 namespace Quavedex.APCAPI.Webservice
 {
