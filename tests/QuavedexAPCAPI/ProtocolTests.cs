@@ -1,0 +1,98 @@
+using System;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Text;
+using Quavedex.APCAPI;
+using Quavedex.APCAPI.Connection;
+using Quavedex.APCAPI.Messages;
+using Xunit;
+
+namespace Tests.QuavedexAPCAPI
+{
+    // Packet and message encoding, the CRC class, and replies replayed from a file (FileConnection)
+    // for the paths the DemoServer never takes: a bad value-type range and an error response.
+    [Collection("APCAPI")]
+    public class ProtocolTests
+    {
+        static byte[] ResponsePacket(ushort commandId, ushort error, byte[] data)
+        {
+            var response = new ResponseMessage(new RESPONSE { MESSAGE_TYPE = 0x30, COMMAND_ID = commandId, COMMAND_SEQUENCE_ID = 7, COMMAND_ERROR = error, DATA = data });
+            return new Packet(response.GetBytes(), MessageFlags.Response).GetBytes();
+        }
+
+        // The file holds recorded replies; the client takes the next one for each command.
+        static T WithReplayedReplies<T>(Func<APCAPI, T> job, params byte[][] packets)
+        {
+            string file = Path.GetTempFileName();
+            File.WriteAllBytes(file, packets.SelectMany(p => p).ToArray());
+            var api = new APCAPI();
+            try
+            {
+                Assert.IsType<FileConnection>(api.Open(file));
+                return job(api);
+            }
+            finally
+            {
+                api.CloseDevice();
+                File.Delete(file);
+            }
+        }
+
+        [Fact]
+        public void PacketsAndMessagesEncodeBigEndian()
+        {
+            var command = new CommandMessage(new COMMAND { MESSAGE_TYPE = 0x10, COMMAND_ID = 0xB1, COMMAND_SEQUENCE_ID = 0x0102, DATA = new byte[300] });
+            byte[] bytes = new Packet(command.GetBytes(), MessageFlags.Response).GetBytes();
+            Assert.Equal(new byte[] { 0x80, 0x04, 0x01, 0x31, 0x10, 0x00, 0xB1, 0x01, 0x02 }, bytes.Take(9));
+
+            var packet = new Packet(new PacketData { Magic = bytes[0], Flags = bytes[1], LengthHigh = bytes[2], LengthLow = bytes[3], Payload = bytes.Skip(4).ToArray() });
+            var decoded = Assert.IsType<CommandMessage>(packet.Message);
+            Assert.Equal("CONFIG_GET", decoded.Plain());
+            Assert.Equal(0x0102, decoded.SequenceID);
+            Assert.Equal(300, decoded.GetData().Length);
+
+            byte[] reply = ResponsePacket(0x74, 0x1601, new byte[] { 9 });
+            var response = new ResponseMessage(reply.Skip(4).ToArray());
+            Assert.Equal(0x1601, response.ErrorID);
+            Assert.True(response.HasMultipleResponse());
+            Assert.Equal(new byte[] { 9 }, response.GetData());
+        }
+
+        [Fact]
+        public void CrcOfTheStandardCheckString()
+        {
+            Assert.Equal(0xCBF43926u, new CRC().Get(Encoding.ASCII.GetBytes("123456789")));
+        }
+
+        [Fact]
+        public void PicChecksumFailsWithoutTheCrcTool()
+        {
+            Assert.Throws<APCException>(() => new CRC().CalculateChecksum(new byte[] { 1, 2, 3 }));
+        }
+
+        [Fact]
+        public void ValueTypeWithBadRangeGivesNoLimits()
+        {
+            Configuration.strucColumnInfo info = WithReplayedReplies(api => api.Configuration.GetColumnInfo(APCAPI.CONFIGKEY.IM_FORWARD_HEAD_SPEED),
+                ResponsePacket(0x33, 0, Encoding.ASCII.GetBytes("TEMPERATURE\0")),
+                ResponsePacket(0xB2, 0, Encoding.ASCII.GetBytes("IM_FORWARD_HEAD_SPEED\0")),
+                ResponsePacket(0xB3, 0, Encoding.ASCII.GetBytes("\0\0\0mm/s\0uint16[fast,75]\0")));
+
+            Assert.Equal("uint16", info.Type);
+            Assert.Equal(0u, info.Max);
+            Assert.False(info.IsNumeric);
+            Assert.Null(info.Name);
+        }
+
+        [Fact]
+        public void ErrorResponseIsNamedAndExplained()
+        {
+            APCAPI.PRINTTRIGGER trigger = WithReplayedReplies(api => api.Methods.PRINT_TRIGGER(), ResponsePacket(0x80, 0x1305, new byte[0]));
+
+            Assert.Equal("1305", trigger.ERROR.ErrorId);
+            Assert.Equal("ERROR_MACHINE_RIBBON_SENSOR", trigger.ERROR.ErrorText);
+            Assert.Equal("Ribbon sensor reports a wrong status", Errors.APCRes_ErrorDetail(0x1305, CultureInfo.InvariantCulture));
+        }
+    }
+}
