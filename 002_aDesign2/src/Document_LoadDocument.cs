@@ -507,7 +507,7 @@ namespace aDesign2 {
                                         }
 
 
-                                    PrinterDriverDLL.HelpWrappers.InternalFont internalFontObjLoc = null;
+                                    PrinterDriverDLL.Encoders.InternalFont internalFontObjLoc = null;
                                     var newFontLoc = new System.Drawing.Font("Arial", Classes.Config.MyConfig.GetInstance().DefaultFontSize, fStyle);
                                     try {
                                         newFontLoc = Classes.PrinterDrivers.PrinterConversion.Convert(conversion,

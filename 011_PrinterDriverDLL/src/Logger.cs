@@ -3,11 +3,17 @@ using System.Collections;
 using System.Reflection;
 using System.Security.Cryptography;
 using System.Text;
+using System.Runtime.CompilerServices;
 using log4net;
 
-namespace PrinterDriverDLL
+[assembly: InternalsVisibleTo("SysRegister")]
+
+namespace Tortalin.Common.Logging
 {
-    public static class Logger
+    /// <summary>
+    /// The one logger. PrinterDriverDLL.Logger (below) is the same class under its second name.
+    /// </summary>
+    public class Logger
     {
         private static readonly ILog log =
             LogManager.GetLogger(MethodBase.GetCurrentMethod().DeclaringType); // provide access to the logger
@@ -77,5 +83,18 @@ namespace PrinterDriverDLL
             var result = md5.ComputeHash(defaultBytes);
             return BitConverter.ToString(result).Replace("-", "");
         }
+    }
+}
+
+namespace PrinterDriverDLL
+{
+    /// <summary>
+    /// Second name of Tortalin.Common.Logging.Logger: the same static methods through
+    /// inheritance. Internal, so callers importing both namespaces see only one Logger; the
+    /// registration program, which names PrinterDriverDLL.Logger, is let in by InternalsVisibleTo
+    /// at the top of this file.
+    /// </summary>
+    internal class Logger : Tortalin.Common.Logging.Logger
+    {
     }
 }

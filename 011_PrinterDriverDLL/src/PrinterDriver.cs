@@ -15,7 +15,6 @@ using PrinterDriverDLL.Components;
 using PrinterDriverDLL.DataSources.Sources;
 using PrinterDriverDLL.DataSources.ViewLayer;
 using PrinterDriverDLL.Encoders;
-using PrinterDriverDLL.LabelProperties;
 
 namespace PrinterDriverDLL
 {
@@ -782,6 +781,14 @@ namespace PrinterDriverDLL
       return new byte[0];
     }
 
+    /// <summary>
+    /// Sends a command that expects no reply (length 0).
+    /// </summary>
+    public string SendSequence(string sequence)
+    {
+      return SendSequence(sequence, 0);
+    }
+
     public virtual byte CreateDocument()
     {
       return 0;
@@ -1082,10 +1089,8 @@ namespace PrinterDriverDLL
       {
         for (xC = 0; xC < w; xC += 3)
         {
-          // The row offset uses Width * 3 and ignores bd.Stride, which is only the same when Width
-          // * 3 is a multiple of 4, e.g. a width of 100 gives 300 bytes, but a width of 101 gives
-          // 303 against a stride of 304.
-          PixelData* pixel = (PixelData*) (curpos + xC + (yC * w));
+          // Rows start every bd.Stride bytes, which is Width * 3 rounded up to a multiple of 4.
+          PixelData* pixel = (PixelData*) (curpos + xC + (yC * bd.Stride));
           // Only the red channel is kept; the bitmap is taken to be black and white.
           tmp[xC, yC] = (*pixel).Red;
         }
@@ -1560,7 +1565,7 @@ namespace PrinterDriverDLL
                         application.InputFields[application.InputFields.Length - 1].ParsedValue =
                           part.Substring(iPos + application.AI_NumberLength);
                         if (application.NeedsTag) application.InputFields[application.InputFields.Length - 1].ParsedTag =
-                          part.Substring(iPos - 1,
+                          part.Substring(iPos + application.AI_NumberLength - 1,
                             1);
                         // The same AiList object is added, so its InputFields are overwritten if
                         // the AI shows up again; repeated AIs in one input all print the last
@@ -2172,7 +2177,8 @@ namespace PrinterDriverDLL
     public enum PrinterAction
     {
       Default,
-      ShowDateTables
+      ShowDateTables,
+      TimeAndDate
     }
 
     [Serializable]

@@ -64,7 +64,7 @@ namespace PrinterDriverDLL
             // digits.
             sReplaced = inStr.Replace("<UNIC(0x", "u").Replace(")>", "");
             //es gibt augenscheinlich noch Druckvorlagen, wo Sonderzeichen als unicodes direkt in die Beschriftung gespeichert wurden.
-            if (Regex.Match(inStr, ".*\\\\u.*").Success)
+            if (Regex.Match(sReplaced, ".*\\\\u.*").Success)
             {
                 Regex rgx = new Regex(@"\\[uU]([0-9A-F]{4})");
                 // Substring(2) skips the backslash and the u, and the four digits are parsed as

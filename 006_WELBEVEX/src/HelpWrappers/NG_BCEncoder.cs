@@ -1,7 +1,8 @@
 using System;
 using System.Linq;
 using System.Text;
-using PrinterDriverDLL.DataSources;
+using PrinterDriverDLL.DataSources.Sources;
+using PrinterDriverDLL.DataSources.ViewLayer;
 using PrinterDriverDLL;
 using System.Drawing;
 using System.Windows.Forms;
@@ -186,7 +187,7 @@ namespace WELBEVEX.HelpWrappers
                     break;
             }
 
-            if (oBarcode.BarcodeType == BarcodeProxy.eBarcodeType.EAN128)
+            if (oBarcode.BarcodeType == BarcodeProxy.eBarcodeType.EAN_128)
             {
                 //If there is no readable line, correct by a few points towards the left-hand side
                 if (oBarcode.HasReadableLine == false)
@@ -285,7 +286,7 @@ namespace WELBEVEX.HelpWrappers
                     break;
             }
 
-            if (oBarcode.BarcodeType == BarcodeProxy.eBarcodeType.EAN128)
+            if (oBarcode.BarcodeType == BarcodeProxy.eBarcodeType.EAN_128)
             {
                 //If there is no readable line, correct by a few points towards the left-hand side
                 if (oBarcode.HasReadableLine == false)
@@ -337,7 +338,7 @@ namespace WELBEVEX.HelpWrappers
 
             switch (oBarcode.BarcodeType)
             {
-                case BarcodeProxy.eBarcodeType.Code128:
+                case BarcodeProxy.eBarcodeType.Code_128:
                     {
                         thisbarcode += (newheight.ToString("00000"));//barcode height is 5 characters
                         thisbarcode += (oBarcode.LineWidth.ToString("00"));//thin line 2
@@ -346,7 +347,7 @@ namespace WELBEVEX.HelpWrappers
                         break;
                     }
 
-                case BarcodeProxy.eBarcodeType.EAN128:
+                case BarcodeProxy.eBarcodeType.EAN_128:
                     {
                         thisbarcode += (newheight.ToString("00000"));//barcode height is 5 characters
                         thisbarcode += (oBarcode.LineWidth.ToString("00"));//thin line 2
@@ -391,7 +392,7 @@ namespace WELBEVEX.HelpWrappers
                         thisbarcode += (oBarcode.EncodingType).ToString("00");
                         break;
                     }
-                case BarcodeProxy.eBarcodeType.TwoOfFiveInterleaved:
+                case BarcodeProxy.eBarcodeType.Interleaved_2of5:
                     {
                         thisbarcode += (newheight.ToString("00000"));//barcode height is 5 characters
                         thisbarcode += (oBarcode.LineWidth.ToString("00"));//thin line 2
@@ -462,7 +463,7 @@ namespace WELBEVEX.HelpWrappers
                         break;
                     }
                 case BarcodeProxy.eBarcodeType.QRCode:
-                case BarcodeProxy.eBarcodeType.DataMatrix:
+                case BarcodeProxy.eBarcodeType.Datamatrix:
                     {
                         //Version Part
                         int iEccLevel = 1;
@@ -514,7 +515,7 @@ namespace WELBEVEX.HelpWrappers
                         thisbarcode += Convert.ToInt32(oBarcode.IsGs1Conform).ToString("0"); ;//1D
                         break;
                     }
-                case BarcodeProxy.eBarcodeType.HanXin:
+                case BarcodeProxy.eBarcodeType.Hanxin:
                     {
                         //Version Part
                         int iEccLevel = 1;
@@ -824,11 +825,11 @@ namespace WELBEVEX.HelpWrappers
                 return "12";
             }
 
-            if (oBarcode.BarcodeType == BarcodeProxy.eBarcodeType.Code128)
+            if (oBarcode.BarcodeType == BarcodeProxy.eBarcodeType.Code_128)
             {
                 return "00";
             }
-            else if (oBarcode.BarcodeType == BarcodeProxy.eBarcodeType.EAN128)
+            else if (oBarcode.BarcodeType == BarcodeProxy.eBarcodeType.EAN_128)
             {
                 return "01";
             }
@@ -868,11 +869,11 @@ namespace WELBEVEX.HelpWrappers
             {
                 return "10";
             }
-            else if (oBarcode.BarcodeType == BarcodeProxy.eBarcodeType.HanXin)
+            else if (oBarcode.BarcodeType == BarcodeProxy.eBarcodeType.Hanxin)
             {
                 return "11";
             }
-            else if (oBarcode.BarcodeType == BarcodeProxy.eBarcodeType.TwoOfFiveInterleaved)
+            else if (oBarcode.BarcodeType == BarcodeProxy.eBarcodeType.Interleaved_2of5)
             {
                 return "12";
             }
@@ -880,7 +881,7 @@ namespace WELBEVEX.HelpWrappers
             {
                 return "13";
             }
-            else if (oBarcode.BarcodeType == BarcodeProxy.eBarcodeType.DataMatrix)
+            else if (oBarcode.BarcodeType == BarcodeProxy.eBarcodeType.Datamatrix)
             {
                 return "14";
             }

@@ -19,7 +19,7 @@ namespace PrinterDriverDLL.Components
 
         /// <summary>
         /// Returns null when the file name is empty or the file does not exist. Each child of the
-        /// document's first node is one identifier, its first child holding the numeric ID. A
+        /// document's root element is one identifier, its first child holding the numeric ID. A
         /// missing element or a value that cannot be parsed throws here.
         /// </summary>
         public ApplicationIdentifier[] ReadFile()
@@ -34,7 +34,7 @@ namespace PrinterDriverDLL.Components
             XmlDocument xml = new XmlDocument();
             xml.Load(FileName);
 
-            foreach (XmlNode nAIs in xml.FirstChild.ChildNodes)
+            foreach (XmlNode nAIs in xml.DocumentElement.ChildNodes)
             {
                 ApplicationIdentifier newAI = new ApplicationIdentifier();
 

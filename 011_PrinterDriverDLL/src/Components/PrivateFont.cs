@@ -42,6 +42,8 @@ namespace PrinterDriverDLL.Components
                 InstalledFontCollection installedFontCollection = new InstalledFontCollection();
                 for (int i = 0; i < installedFontCollection.Families.Length; i++)
                 {
+                    // A family name listed twice (libgdiplus does so) keeps its first entry.
+                    if (_htFonts.ContainsKey(installedFontCollection.Families[i].Name + "_" + FontStyle.Regular.ToString())) continue;
                     Font font = null;
                     if (installedFontCollection.Families[i].IsStyleAvailable(FontStyle.Strikeout))
                     {
@@ -74,8 +76,7 @@ namespace PrinterDriverDLL.Components
                         font = new Font(installedFontCollection.Families[i], 10f, FontStyle.Regular);
                     }
 
-                    // Always added, so every installed family has a "_Regular" key; a family name
-                    // occurring twice would make Add throw and abort the type initializer.
+                    // Always added, so every installed family has a "_Regular" key.
                     _htFonts.Add(installedFontCollection.Families[i].Name + "_" + FontStyle.Regular.ToString(), font);
                 }
 

@@ -92,12 +92,20 @@ namespace PrinterDriverDLL.Components
             };
             barcodeProxy.ValueWithoutChecksum = valueWithoutChecksum;
             barcodeProxy.Width = width;
+            // isCounter and isVariable follow from the data source the caller assigns.
+            barcodeProxy.BarcodeType = (BarcodeProxy.eBarcodeType)barcodeType;
+            barcodeProxy.IsGraphic = isGraphic;
+            barcodeProxy.IsInverted = isInverted;
+            barcodeProxy.LineHeight = lineHeight;
+            barcodeProxy.SetReadableAlignment(readableAlignment);
+            barcodeProxy.SetReadablePosition(readablePosition);
             return barcodeProxy;
         }
 
         public VariableText GetVariableTextProxy(string name, int angle)
         {
-            return new VariableText();
+            // A data source has no angle; the angle belongs to the element that shows it.
+            return new VariableText { Name = name };
         }
     }
 }

@@ -1,5 +1,3 @@
-using PrinterDriverDLL.Base;
-
 namespace PrinterDriverDLL.DataSources.Sources
 {
     /// <summary>

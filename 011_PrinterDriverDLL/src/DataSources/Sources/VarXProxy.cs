@@ -1,5 +1,4 @@
 using System;
-using PrinterDriverDLL.Base;
 
 namespace PrinterDriverDLL.DataSources.Sources
 {

@@ -209,7 +209,10 @@ namespace PrinterDriverDLL.DataSources.ViewLayer
             Hanxin,
             PDF417,
             DatamatrixZ,
-            MicroQRCode
+            MicroQRCode,
+            // Added after the stored members for the NG driver's barcode encoder.
+            Maxicode,
+            RSSExpanded
         }
 
         #endregion Members

@@ -1,5 +1,4 @@
 using Tortalin.Common.Logging;
-using PrinterDriverDLL.DataSources.Formulas.Functions;
 using System;
 using System.Collections;
 using System.Collections.Generic;
