@@ -263,6 +263,10 @@ namespace Quavedex.APCAPI
             DELAY_PRINTSTROKE_BREAK = 60,
 
             FORMAT_SPECIFIC_CONFIG = 61,
+            // Keys the NW MLi model (013) reads.
+            PRINTHEAD_ENABLE = 62,
+
+            TPH_CURRENT_TEMPERATURE = 63,
         }
 
         public struct CONFIG_TYPE
@@ -327,6 +331,13 @@ namespace Quavedex.APCAPI
             READY = 0x0004,
 
             PRINTING = 0x0008,
+
+            // States the NW MLi model (013) tests for.
+            NOTREADY = 0x0010,
+
+            ERROR = 0x0020,
+
+            UNKNOWN = 0x0040,
         }
 
         public struct DIAGNOSTICS

@@ -213,7 +213,7 @@ namespace Quavedex.APCAPI
         /// <param name="printHeadNumber">0-based print head reference</param>
         /// <param name="timeoutMs"></param>
         /// <returns></returns>
-        public APCAPI.PRINT_INFO GET_PRINT_INFO(byte printHeadNumber, int timeoutMs = 1000)
+        public APCAPI.PRINT_INFO GET_PRINT_INFO(byte printHeadNumber = 0, int timeoutMs = 1000)
         {
             var printInfo = new APCAPI.PRINT_INFO();
             try
@@ -541,7 +541,7 @@ namespace Quavedex.APCAPI
         /// <returns> create image </returns>
         [SecurityCritical]
         [HandleProcessCorruptedStateExceptions]
-        public unsafe byte[] LABEL_POSTVIEW(byte printhead, APCAPI.IMAGEFORMAT imageformat, bool showOffsets = true)
+        public unsafe byte[] LABEL_POSTVIEW(byte printhead, APCAPI.IMAGEFORMAT imageformat = APCAPI.IMAGEFORMAT.PNG, bool showOffsets = true)
         {
             int printHeadWidth = 672;
 

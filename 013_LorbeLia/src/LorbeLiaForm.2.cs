@@ -9,7 +9,7 @@ using System.Globalization;
 using ListViewItem = System.Windows.Forms.ListViewItem;
 using TabControl = System.Windows.Forms.TabControl;
 using TabPage = System.Windows.Forms.TabPage;
-using PrinterDriverDLL.PrinterDriver;
+using static PrinterDriverDLL.PrinterDriver;
 using Application = System.Windows.Forms.Application;
 using CheckBox = System.Windows.Forms.CheckBox;
 using DialogResult = System.Windows.Forms.DialogResult;
@@ -25,7 +25,6 @@ using LorbeLia.LorbeLiaResources;
 using Cursor = System.Windows.Forms.Cursor;
 using Cursors = System.Windows.Forms.Cursors;
 using Label = System.Windows.Forms.Label;
-using ListViewItemComparer = LorbeLia.LorbeLiaResources.ListViewItemComparer;
 
 namespace LorbeLia
 {

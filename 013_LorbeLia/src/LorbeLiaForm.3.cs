@@ -6,7 +6,8 @@ using System.Text;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using Tortalin.Common.Logging;
-using Tortalin.Labelparser.RENRIRIA;
+using Labelparser;
+using PrinterDriverDLL.Properties;
 using MaterialSkin.Controls;
 using LorbeLia.HelpWrappers;
 using Dalbebex.Galledex.WYSWYGControls;
@@ -681,7 +682,7 @@ namespace LorbeLia
                         var res = _nwPrinterDriver.SendSequenceBytes(sCmd, -1, 0);
                         if (res != null && res.Length > 0 && Encoding.UTF8.GetString(res).StartsWith("<", StringComparison.Ordinal))
                         {
-                            var lbl = new Tortalin.Labelparser.RENRIRIA.Label();
+                            var lbl = new Labelparser.Label();
                             lbl.Load(res);
                             lbl.Rebuild();
                             res = lbl.LabelContentBytes;

@@ -6,16 +6,10 @@ using MaterialSkin.Controls;
 using MaterialSkinPlus.Controls;
 using LorbeLia.HelpWrappers;
 using LorbeLia.LorbeLiaResources;
-using LorbeLia.Properties;
-using LorbeLia.SummaryForms;
-using LorbeLia.Utils;
-using PDITWWyswyg;
 using PrinterDriverDLL;
 using PrinterDriverDLL.Components;
 using PrinterDriverDLL.Components.Forms;
 using PrinterDriverDLL.Components.Settings;
-using PrinterDriverDLL.Parser.Utils;
-using PrinterDriverDLL.Utils;
 using static Tortalin.Common.Logging.Logger;
 
 namespace LorbeLia;

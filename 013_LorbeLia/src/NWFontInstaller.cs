@@ -15,7 +15,7 @@ using PrinterDriverDLL.Components.Settings;
 using PrinterDriverDLL.Components.UserControls;
 using MaterialSkinPlus.Controls;
 using MaterialSkin.Controls;
-using PrinterDriverDLL.Components.PrivateFont;
+using static PrinterDriverDLL.Components.PrivateFont;
 
 namespace LorbeLia
 {

@@ -13,13 +13,6 @@ using System.Text;
 using System.Threading;
 using System.Windows.Forms;
 using Tortalin.Common.Logging;
-using Tortalin.Controllib.DeviceCommunication.Protocols;
-using Tortalin.Controllib.IO;
-using Tortalin.Labelparser.RENRIRIA;
-using Tortalin.Labelparser.RENRIRIA.LabelComponents.Commands.Elements.Printheads;
-using Tortalin.Labelparser.RENRIRIA.LabelComponents.Enums;
-using Tortalin.Labelparser.RENRIRIA.Misc;
-using Tortalin.Printerapi.API.Structs.Common_Structures;
 using LorbeLia.HelpWrappers;
 using LorbeLia.LorbeLiaResources;
 using PrinterDriverDLL;
@@ -256,7 +249,7 @@ namespace LorbeLia
         {
             get
             {
-                return PrinterCon != null && PrinterCon.ConStream != null && GetResponse() && PrinterCon.IsConnected;
+                return base.IsConnected && PrinterCon != null && PrinterCon.ConStream != null && GetResponse() && PrinterCon.IsConnected;
             }
         }
 
@@ -395,7 +388,7 @@ namespace LorbeLia
             }
         }
 
-        public virtual List<string> Formats
+        public override List<string> Formats
         {
             get
             {
@@ -623,12 +616,14 @@ namespace LorbeLia
 
         public override void ShowFontInstallerDialog(Form form)
         {
+#if NWFONTINSTALLER // issue 11: NWFontInstaller.cs joins the build there; these two lines go then
             Cursor.Current = Cursors.WaitCursor;
             NWFontInstaller oFontInstaller = new NWFontInstaller(this);
             oFontInstaller.BringToFront();
             oFontInstaller.TopMost = true;
             Cursor.Current = Cursors.Default;
             oFontInstaller.ShowDialog(form);
+#endif
         }
 
         public void RequestInstalledFonts(string printerName)
@@ -1184,6 +1179,8 @@ namespace LorbeLia
         public override bool CreateConnection(string sType, string sConString)
         {
             PrinterCon = new MyConnection();
+            // A new link clears an offline flag that was written to IsConnected.
+            IsConnected = true;
             return PrinterCon.OpenConnection(sType, sConString, true);
         }
 
@@ -1522,7 +1519,7 @@ namespace LorbeLia
                                 case "Line":
                                     // Dashed or graphic lines cannot use the "L" record, so they
                                     // are rasterised and sent as an image.
-                                    if (oPrintObj.IsGraphic || oPrintObj.DStyle != LineStyle.SolidLine)
+                                    if (oPrintObj.IsGraphic || oPrintObj.DStyle != System.Drawing.Drawing2D.DashStyle.Solid)
                                     {
                                         imageBytes = ConvertToImageArray(oPrintObj, i);
                                         // Standard protocol: the image is stored under an
@@ -1752,7 +1749,7 @@ namespace LorbeLia
                                     aStart = aRepository;
                                     break;
                                 case "Rectangle":
-                                    if (oPrintObj.DStyle != LineStyle.SolidLine)
+                                    if (oPrintObj.DStyle != System.Drawing.Drawing2D.DashStyle.Solid)
                                     {
                                         imageBytes = ConvertToImageArray(oPrintObj, i);
                                         if (!IsUnicodePrinter)
@@ -1838,7 +1835,7 @@ namespace LorbeLia
                     catch (Exception exception)
                     {
                         Logger.Log(exception, "", this);
-                        MessageBox.Show(LorbeLiaRes.NWPrinterDriver_CreateDocument_Error_with_ + ": " + oPrintObj.Name + Environment.NewLine + exception.Message,
+                        MessageBox.Show(string.Format(LorbeLiaRes.NWPrinterDriver_CreateDocument_Error_with_, oPrintObj.Name, exception.Message),
                             Application.ProductName,
                             MessageBoxButtons.OK,
                             MessageBoxIcon.Asterisk,
@@ -1892,7 +1889,7 @@ namespace LorbeLia
                 {
                     try
                     {
-                        Tortalin.Labelparser.RENRIRIA.Label l = new Tortalin.Labelparser.RENRIRIA.Label();
+                        Labelparser.Label l = new Labelparser.Label();
                         l.Load(this.PrintFormat);
                         l.Load(l.Rebuild());
                         this.PrintFormat = this.Finalize(l.LabelContentBytes, DocumentFactory.GetInstance().DataSourceList.SourceList);
@@ -1900,7 +1897,7 @@ namespace LorbeLia
                     catch (Exception ex)
                     {
                         Logger.Log(ex, "", this);
-                        MessageBox.Show(LorbeLiaRes.MsgErrorFormat + ":" + Environment.NewLine + ex.Message);
+                        MessageBox.Show(string.Format(LorbeLiaRes.MsgErrorFormat, ex.Message));
                         return 0;
                     }
                 }
@@ -2899,7 +2896,7 @@ namespace LorbeLia
             return oldText;
         }
 
-        public virtual string Filter => LorbeLiaRes.NWPrinterDriver_SaveDocumentToFile_imp;
+        public virtual string Filter => "@ (*@)|*@".Replace("@", Suffix);
 
         public virtual bool FileNameUpperCase => true;
 

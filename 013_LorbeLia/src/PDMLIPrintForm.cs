@@ -9,7 +9,7 @@ using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading;
 using System.Windows.Forms;
-using Tortalin.APCAPI;
+using Quavedex.APCAPI;
 using Tortalin.Common.Logging;
 using MaterialSkin.Controls;
 using LorbeLia.HelpWrappers;

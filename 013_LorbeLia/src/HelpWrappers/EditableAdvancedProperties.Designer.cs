@@ -4,7 +4,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using System.Drawing;
-using PrinterDriverDLL.PrinterDriver;
+using static PrinterDriverDLL.PrinterDriver;
 
 namespace LorbeLia.HelpWrappers
 {

@@ -1,10 +1,8 @@
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
-using Tortalin.Common.Collections;
 using PrinterDriverDLL;
 using PrinterDriverDLL.Encoders;
-using PrinterDriverDLL.PrinterComponents;
 using static PrinterDriverDLL.PrinterDriver;
 
 namespace LorbeLia.LTIModels

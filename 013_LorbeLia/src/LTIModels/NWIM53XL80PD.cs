@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using PrinterDriverDLL;
 using PrinterDriverDLL.Encoders;
-using PrinterDriverDLL.PrinterComponents;
 using static PrinterDriverDLL.PrinterDriver;
 
 namespace LorbeLia.LTIModels

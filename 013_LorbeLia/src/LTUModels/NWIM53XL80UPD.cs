@@ -7,7 +7,7 @@ namespace LorbeLia.LTUModels
     using Tortalin.Common.Logging;
     using PrinterDriverDLL.Components.Settings;
     using PrinterDriverDLL.Encoders;
-    using PrinterDriverDLL.PrinterDriver;
+    using static PrinterDriverDLL.PrinterDriver;
     using LorbeLia.LorbeLiaResources;
 
     /// <summary>

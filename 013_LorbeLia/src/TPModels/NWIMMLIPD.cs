@@ -13,21 +13,23 @@ using System.Runtime.InteropServices;
 using System.Text;
 using System.Threading;
 using System.Windows.Forms;
-using Tortalin.APCAPI;
-using Tortalin.APCAPI.Connection;
-using Tortalin.APCAPI.DemoServer;
+using Quavedex.APCAPI;
+using Quavedex.APCAPI.Connection;
+using Quavedex.APCAPI.DemoServer;
 using Tortalin.Common.Logging;
-using Tortalin.Labelparser.RENRIRIA;
-using Tortalin.Labelparser.RENRIRIA.DefinitionElement;
-using Tortalin.Labelparser.RENRIRIA.MessageSymbols;
-using Tortalin.Labelparser.RENRIRIA.PrintableElements;
+using Labelparser;
+using Labelparser.DefinitionElement;
+using Labelparser.MessageSymbols;
+using Labelparser.PrintableElements;
 using LorbeLia.HelpWrappers;
 using PrinterDriverDLL;
 using PrinterDriverDLL.Components;
 using PrinterDriverDLL.DataSources.Sources;
 using PrinterDriverDLL.DataSources.ViewLayer;
 using PrinterDriverDLL.Encoders;
-using APCAPI = Tortalin.APCAPI.APCAPI;
+using APCAPI = Quavedex.APCAPI.APCAPI;
+using Logger = Tortalin.Common.Logging.Logger;
+using PrinterDriverDLL.Properties;
 using Settings = PrinterDriverDLL.Components.Settings;
 
 namespace LorbeLia.TPModels {
@@ -361,7 +363,7 @@ namespace LorbeLia.TPModels {
       return base.RequestConfiguration(configKey);
     }
 
-    private string GetErrorText(Tortalin.APCAPI.Errors.ACPError error)
+    private string GetErrorText(Quavedex.APCAPI.Errors.ACPError error)
     {
       return "Error " + error.ErrorId + Environment.NewLine + error.CommandText + Environment.NewLine +
              error.ErrorText;
@@ -603,7 +605,7 @@ namespace LorbeLia.TPModels {
     private byte[] GetMLiElements(byte[] labelContentBytes, List<DataSourceProxy> sourceList)
     {
       var elements = new List<byte>();
-      var label = new Tortalin.Labelparser.RENRIRIA.Label();
+      var label = new Labelparser.Label();
       label.Load(labelContentBytes);
       var formatHeight = 0;
       _usedSymbols = new Dictionary<BaseMessageSymbol, string>();
@@ -647,8 +649,8 @@ namespace LorbeLia.TPModels {
             {
               content = content.Replace(c29.ToString(), "");
               var zintContent = content;
-              if (barcode.BarcodeType == BarcodeTypes.DatabarStacked ||
-                  barcode.BarcodeType == BarcodeTypes.DatabarStackedOmni)
+              if (barcode.BarcodeType == Labelparser.BarcodeTypes.DatabarStacked ||
+                  barcode.BarcodeType == Labelparser.BarcodeTypes.DatabarStackedOmni)
               {
                 // Stacked Databar types get the AI 01 prefix directly, without the zint
                 // conversion.
@@ -719,81 +721,81 @@ namespace LorbeLia.TPModels {
             var textFactor = 5f;
             switch (barcode.BarcodeType)
             {
-              case BarcodeTypes.EAN8:
+              case Labelparser.BarcodeTypes.EAN8:
                 command = command.Replace("@BARCODETYPE", "15");
                 break;
-              case BarcodeTypes.UPCA:
+              case Labelparser.BarcodeTypes.UPCA:
                 command = command.Replace("@BARCODETYPE", "17");
                 textFactor = 4f;
                 break;
-              case BarcodeTypes.UPCE:
+              case Labelparser.BarcodeTypes.UPCE:
                 command = command.Replace("@BARCODETYPE", "18");
                 textFactor = 4f;
                 break;
-              case BarcodeTypes.Code93:
+              case Labelparser.BarcodeTypes.Code93:
                 command = command.Replace("@BARCODETYPE", "22");
                 break;
-              case BarcodeTypes.Code39:
+              case Labelparser.BarcodeTypes.Code39:
                 command = command.Replace("@BARCODETYPE", "21");
                 break;
-              case BarcodeTypes.Interleaved2of5:
+              case Labelparser.BarcodeTypes.Interleaved2of5:
                 command = command.Replace("@BARCODETYPE", "23");
                 break;
-              case BarcodeTypes.ITF14:
+              case Labelparser.BarcodeTypes.ITF14:
                 command = command.Replace("@BARCODETYPE", "19");
                 break;
-              case BarcodeTypes.EAN13:
+              case Labelparser.BarcodeTypes.EAN13:
                 command = command.Replace("@BARCODETYPE", "13");
                 break;
               // For QR and Han Xin the options are taken from NumberOfHumanReadable and
               // RatioBetweenBars; these properties are reused to carry the 2D code parameters.
-              case BarcodeTypes.QRCode:
+              case Labelparser.BarcodeTypes.QRCode:
                 command = command.Replace("@BARCODETYPE", "0");
                 command = command.Replace("@OPTION_0", "0");
                 command = command.Replace("@OPTION_1", barcode.NumberOfHumanReadable.ToString());
                 command = command.Replace("@OPTION_2", barcode.RatioBetweenBars.ToString());
                 command = command.Replace("@MODULE_SIZE", barcode.NarrowBar.ToString());
                 break;
-              case BarcodeTypes.HanXin:
+              case Labelparser.BarcodeTypes.HanXin:
                 command = command.Replace("@BARCODETYPE", "24");
                 command = command.Replace("@OPTION_0", "0");
                 command = command.Replace("@OPTION_1", barcode.NumberOfHumanReadable.ToString());
                 command = command.Replace("@OPTION_2", barcode.RatioBetweenBars.ToString());
                 command = command.Replace("@MODULE_SIZE", barcode.NarrowBar.ToString());
                 break;
-              case BarcodeTypes.DataMatrix:
+              case Labelparser.BarcodeTypes.DataMatrix:
                 command = command.Replace("@BARCODETYPE", "1");
                 command = command.Replace("@OPTION_0", "0");
                 command = command.Replace("@OPTION_1", "0");
                 command = command.Replace("@OPTION_2", barcode.RatioBetweenBars.ToString());
                 break;
-              case BarcodeTypes.Code128:
+              case Labelparser.BarcodeTypes.Code128:
                 command = command.Replace("@BARCODETYPE", "8");
                 textFactor = 4f;
                 break;
-              case BarcodeTypes.EAN128:
+              case Labelparser.BarcodeTypes.EAN128:
                 command = command.Replace("@BARCODETYPE", "9");
                 textFactor = 4f;
                 break;
-              case BarcodeTypes.ISBN:
+              case Labelparser.BarcodeTypes.ISBN:
                 command = command.Replace("@BARCODETYPE", "16");
                 break;
-              case BarcodeTypes.DatabarOmni:
+              case Labelparser.BarcodeTypes.DatabarOmni:
                 command = command.Replace("@BARCODETYPE", "2");
                 textFactor = 4f;
                 break;
-              case BarcodeTypes.DatabarTruncated:
+              case Labelparser.BarcodeTypes.DatabarTruncated:
                 command = command.Replace("@BARCODETYPE", "2");
                 textFactor = 4f;
                 break;
-              case BarcodeTypes.DatabarLimited:
+              case Labelparser.BarcodeTypes.DatabarLimited:
                 command = command.Replace("@BARCODETYPE", "4");
                 textFactor = 4f;
                 break;
-              case BarcodeTypes.DatabarStacked:
+              case Labelparser.BarcodeTypes.DatabarStacked:
                 command = command.Replace("@BARCODETYPE", "5");
                 break;
-              case BarcodeTypes.DatabarStackedOmni:
+              case Labelparser.BarcodeTypes.DatabarStackedOmni:
                 command = command.Replace("@BARCODETYPE", "6");
                 switch (barcode.PrintDirection)
                 {
@@ -816,22 +818,22 @@ namespace LorbeLia.TPModels {
                     throw new ArgumentOutOfRangeException();
                 }
                 break;
-              case BarcodeTypes.DatabarExpanded:
+              case Labelparser.BarcodeTypes.DatabarExpanded:
                 command = command.Replace("@BARCODETYPE", "3");
                 break;
-              case BarcodeTypes.DatabarExpandedStacked:
+              case Labelparser.BarcodeTypes.DatabarExpandedStacked:
                 command = command.Replace("@BARCODETYPE", "7");
                 break;
-              case BarcodeTypes.PDF417:
+              case Labelparser.BarcodeTypes.PDF417:
                 command = command.Replace("@BARCODETYPE", "25");
                 break;
-              case BarcodeTypes.PDF417HIBC:
+              case Labelparser.BarcodeTypes.PDF417HIBC:
                 command = command.Replace("@BARCODETYPE", "27");
                 break;
-              case BarcodeTypes.MicroPDF417HIBC:
+              case Labelparser.BarcodeTypes.MicroPDF417HIBC:
                 command = command.Replace("@BARCODETYPE", "28");
                 break;
-              case BarcodeTypes.MicroPDF417:
+              case Labelparser.BarcodeTypes.MicroPDF417:
                 command = command.Replace("@BARCODETYPE", "29");
                 break;
               default:
@@ -843,7 +845,7 @@ namespace LorbeLia.TPModels {
             command = command.Replace("@X", GetXHead(barcode.XPosition - 2).ToString());
             command = command.Replace("@MODULE_SIZE", barcode.NarrowBar.ToString());
             var textSize = (int)(barcode.NarrowBar * textFactor / 2f);
-            if (barcode.HumanReadable == Readable.Yes && barcode.BarcodeType == BarcodeTypes.DatabarLimited)
+            if (barcode.HumanReadable == Readable.Yes && barcode.BarcodeType == Labelparser.BarcodeTypes.DatabarLimited)
             {
               // For Databar Limited with text, the height includes the text block; once @HEIGHT is
               // replaced here the generic replacement below finds nothing left to change.
@@ -861,7 +863,7 @@ namespace LorbeLia.TPModels {
               whitespace = barcode.Whitespace;
             }
 
-            if (barcode.BarcodeType == BarcodeTypes.QRCode || barcode.BarcodeType == BarcodeTypes.DataMatrix)
+            if (barcode.BarcodeType == Labelparser.BarcodeTypes.QRCode || barcode.BarcodeType == Labelparser.BarcodeTypes.DataMatrix)
             {
               textSize = 0;
               whitespace = barcode.NarrowBar * 2;
@@ -995,17 +997,17 @@ namespace LorbeLia.TPModels {
       return elements.ToArray();
     }
 
-    private bool IsDatabar(BarcodeTypes barcodeType)
+    private bool IsDatabar(Labelparser.BarcodeTypes barcodeType)
     {
       switch (barcodeType)
       {
-        case BarcodeTypes.DatabarOmni:
-        case BarcodeTypes.DatabarTruncated:
-        case BarcodeTypes.DatabarLimited:
-        case BarcodeTypes.DatabarStacked:
-        case BarcodeTypes.DatabarStackedOmni:
-        case BarcodeTypes.DatabarExpanded:
-        case BarcodeTypes.DatabarExpandedStacked:
+        case Labelparser.BarcodeTypes.DatabarOmni:
+        case Labelparser.BarcodeTypes.DatabarTruncated:
+        case Labelparser.BarcodeTypes.DatabarLimited:
+        case Labelparser.BarcodeTypes.DatabarStacked:
+        case Labelparser.BarcodeTypes.DatabarStackedOmni:
+        case Labelparser.BarcodeTypes.DatabarExpanded:
+        case Labelparser.BarcodeTypes.DatabarExpandedStacked:
           return true;
       }
 
@@ -1016,14 +1018,14 @@ namespace LorbeLia.TPModels {
     /// Despite the name this also covers the stacked types; these receive the special GS1 handling
     /// in GetMLiElements.
     /// </summary>
-    private bool IsDatabarExp(BarcodeTypes barcodeType)
+    private bool IsDatabarExp(Labelparser.BarcodeTypes barcodeType)
     {
       switch (barcodeType)
       {
-        case BarcodeTypes.DatabarStacked:
-        case BarcodeTypes.DatabarStackedOmni:
-        case BarcodeTypes.DatabarExpanded:
-        case BarcodeTypes.DatabarExpandedStacked:
+        case Labelparser.BarcodeTypes.DatabarStacked:
+        case Labelparser.BarcodeTypes.DatabarStackedOmni:
+        case Labelparser.BarcodeTypes.DatabarExpanded:
+        case Labelparser.BarcodeTypes.DatabarExpandedStacked:
           return true;
       }
 
@@ -1473,7 +1475,7 @@ namespace LorbeLia.TPModels {
       return content;
     }
 
-    private string GetBarcodeContent(PrintableBarcode printableText, Tortalin.Labelparser.RENRIRIA.Label label)
+    private string GetBarcodeContent(PrintableBarcode printableText, Labelparser.Label label)
     {
       var content = Escape(printableText.MessageContent);
       foreach (BaseMessageSymbol symbol in printableText.MessageSymbols)
@@ -1688,8 +1690,8 @@ namespace LorbeLia.TPModels {
           {
             Logger.Log(ex, "", this);
             MessageBox.Show(
-              LorbeLiaResources.LorbeLiaRes.NWPrinterDriver_CreateDocument_Error_with_ + printable.Name +
-              Environment.NewLine + ex.Message, Application.ProductName, MessageBoxButtons.OK,
+              string.Format(LorbeLiaResources.LorbeLiaRes.NWPrinterDriver_CreateDocument_Error_with_, printable.Name,
+              ex.Message), Application.ProductName, MessageBoxButtons.OK,
               MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
           }
         }
@@ -2117,7 +2119,7 @@ namespace LorbeLia.TPModels {
           try
           {
             var tFormats =
-               Api.Commands.FILE_STORAGE_LIST("*", "LABELS", APCAPI.FILEMODE.NAMEINFO).PlainText.Replace(Environment.NewLine,
+               Api.Commands.FILE_STORAGE_LIST("*", "LABELS", APCAPI.FILEMODE.FS_DIR_MODE_FILENAME).PlainText.Replace(Environment.NewLine,
                     "");
             if (tFormats.Length > 0)
             {
@@ -2344,13 +2346,13 @@ namespace LorbeLia.TPModels {
       return _connection != null;
     }
 
-    private void OnResponseRecieved(object sender, Tortalin.APCAPI.Messages.IMessage eventdata)
+    private void OnResponseRecieved(object sender, Quavedex.APCAPI.Messages.IMessage eventdata)
     {
     }
 
-    private void OnNotificationRecieved(object sender, Tortalin.APCAPI.Messages.IMessage eventdata)
+    private void OnNotificationRecieved(object sender, Quavedex.APCAPI.Messages.IMessage eventdata)
     {
-      var message = eventdata as Tortalin.APCAPI.Messages.NotificationMessage;
+      var message = eventdata as Quavedex.APCAPI.Messages.NotificationMessage;
 
       if (message == null) return;
 
@@ -2589,8 +2591,10 @@ namespace LorbeLia.TPModels {
 
     public override void ShowPrinterDialog(PrinterDriver.PrinterAction action)
     {
+#if PDMLIPRINTFORM // issue 10: PDMLIPrintForm joins the build there; these two lines go then
       var formPrint = new PDMLIPrintForm(this);
       formPrint.ShowDialog();
+#endif
     }
 
     public override string GetPrinterErrors(string errorId = "")
@@ -2677,7 +2681,7 @@ namespace LorbeLia.TPModels {
         {
           var stateCode = 0; //"OFFLINE";
           var devStatus = default(APCAPI.DEVICE_STATUS);
-          var trans = (Tortalin.APCAPI.Messages.ResponseMessage)_api.Commands.GET_DEVICE_STATUS();
+          var trans = (Quavedex.APCAPI.Messages.ResponseMessage)_api.Commands.GET_DEVICE_STATUS();
           if (trans.Response.DATA.Length > 0)
           {
             devStatus = (APCAPI.DEVICE_STATUS)trans.Response.DATA[0];

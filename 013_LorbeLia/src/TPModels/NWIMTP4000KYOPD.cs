@@ -5,7 +5,6 @@ using System.Drawing;
 using System.Linq;
 using System.Globalization;
 using System.IO;
-using LorbeLia.TP4000;
 using PrinterDriverDLL;
 
 namespace LorbeLia.TPModels

@@ -8,7 +8,7 @@ using System.Linq;
 using PrinterDriverDLL.Components;
 using PrinterDriverDLL.Components.Settings;
 using PrinterDriverDLL.Encoders;
-using PrinterDriverDLL.PrinterDriver;
+using static PrinterDriverDLL.PrinterDriver;
 using LorbeLia.LorbeLiaResources;
 
 
