@@ -176,11 +176,12 @@ namespace Tests.SysRegister
                 {
                     timer.Tick += (s, e) =>
                     {
-                        Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "DialogForm");
-                        if (dialog == null) return;
+                        Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "DialogForm" && f.Visible);
+                        ComboBox name = dialog?.Controls.OfType<ComboBox>().FirstOrDefault(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle != ComboBoxStyle.DropDownList);
+                        if (name == null || !(dialog.AcceptButton is Button accept)) return;
                         timer.Stop();
-                        dialog.Controls.OfType<ComboBox>().First(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle != ComboBoxStyle.DropDownList).Text = lic;
-                        ((Button)dialog.AcceptButton).PerformClick();
+                        name.Text = lic;
+                        accept.PerformClick();
                     };
                     timer.Start();
                     Click(form, "btnOpen_Click");
