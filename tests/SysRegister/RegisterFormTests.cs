@@ -184,6 +184,8 @@ namespace Tests.SysRegister
                         accept.PerformClick();
                     };
                     timer.Start();
+                    // The dialog starts on the desktop folder, as on a desktop machine.
+                    Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.Desktop));
                     Click(form, "btnOpen_Click");
 
                     Assert.Equal("PD94bWwgdmVyc2lvbj0iMS4wIj8+", Get<TextBox>(form, "txtUnlockKey").Text);
