@@ -235,6 +235,8 @@ namespace WELBEVEX
             this.fontListBox1.DrawMode = System.Windows.Forms.DrawMode.OwnerDrawFixed;
             this.fontListBox1.FormattingEnabled = true;
             resources.ApplyResources(this.fontListBox1, "fontListBox1");
+            // The serialized font items are left out of the .resx: FontListBox fills itself.
+#if false
             this.fontListBox1.Items.AddRange(new object[] {
             resources.GetObject("fontListBox1.Items"), resources.GetObject("fontListBox1.Items1"), resources.GetObject("fontListBox1.Items2"), resources.GetObject("fontListBox1.Items3"),
             resources.GetObject("fontListBox1.Items4"), resources.GetObject("fontListBox1.Items5"), resources.GetObject("fontListBox1.Items6"), resources.GetObject("fontListBox1.Items7"),
@@ -368,6 +370,7 @@ namespace WELBEVEX
             resources.GetObject("fontListBox1.Items516"), resources.GetObject("fontListBox1.Items517"), resources.GetObject("fontListBox1.Items518"), resources.GetObject("fontListBox1.Items519"),
             resources.GetObject("fontListBox1.Items520"), resources.GetObject("fontListBox1.Items521"), resources.GetObject("fontListBox1.Items522"), resources.GetObject("fontListBox1.Items523"),
             resources.GetObject("fontListBox1.Items524"), resources.GetObject("fontListBox1.Items525"), resources.GetObject("fontListBox1.Items526"), resources.GetObject("fontListBox1.Items527")});
+#endif
             this.fontListBox1.Name = "fontListBox1";
             this.fontListBox1.SelectedIndexChanged += new System.EventHandler(this.fontListBox1_SelectedIndexChanged);
             // 

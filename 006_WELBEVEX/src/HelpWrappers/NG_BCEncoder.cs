@@ -463,7 +463,7 @@ namespace WELBEVEX.HelpWrappers
                         break;
                     }
                 case BarcodeProxy.eBarcodeType.QRCode:
-                case BarcodeProxy.eBarcodeType.Datamatrix:
+                case BarcodeProxy.eBarcodeType.MicroQRCode:
                     {
                         //Version Part
                         int iEccLevel = 1;
@@ -489,7 +489,7 @@ namespace WELBEVEX.HelpWrappers
                         thisbarcode += Convert.ToInt32(oBarcode.IsGs1Conform).ToString("0"); ;//1D
                         break;
                     }
-                case BarcodeProxy.eBarcodeType.MicroQRCode:
+                case BarcodeProxy.eBarcodeType.Datamatrix:
                     {
                         //Version Part
                         int iEccLevel = 1;
