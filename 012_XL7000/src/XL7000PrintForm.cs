@@ -20,7 +20,8 @@ using System.Text.RegularExpressions;
 using System.Threading;
 using System.Windows.Forms;
 using Tortalin.Common.Logging;
-using Tortalin.SLIcAPI;
+using Logger = Tortalin.Common.Logging.Logger;
+using Quavedex.SLIcAPI;
 using MaterialSkinPlus.Controls;
 using PrinterDriverDLL;
 using PrinterDriverDLL.Components;
@@ -347,8 +348,8 @@ namespace XL7000
                 // it keeps its previous value.
                 if (DateTime.TryParseExact(s, "HHmmss", CultureInfo.InvariantCulture, DateTimeStyles.None, out var result))
                 {
-                    this.pickerTime.MinDate = DateTime.MinValue;
-                    this.pickerTime.MaxDate = DateTime.MaxValue;
+                    this.pickerTime.MinDate = DateTimePicker.MinimumDateTime;
+                    this.pickerTime.MaxDate = DateTimePicker.MaximumDateTime;
                     this.pickerTime.Value = result;
                 }
                 this.pickerDate.Format = DateTimePickerFormat.Custom;
@@ -359,8 +360,8 @@ namespace XL7000
                 {
                     try
                     {
-                        this.pickerDate.MinDate = DateTime.MinValue;
-                        this.pickerDate.MaxDate = DateTime.MaxValue;
+                        this.pickerDate.MinDate = DateTimePicker.MinimumDateTime;
+                        this.pickerDate.MaxDate = DateTimePicker.MaximumDateTime;
                         this.pickerDate.Value = result;
                     }
                     catch (Exception)
@@ -404,8 +405,8 @@ namespace XL7000
                     {
                         try
                         {
-                            this.pickerTime.MinDate = DateTime.MinValue;
-                            this.pickerTime.MaxDate = DateTime.MaxValue;
+                            this.pickerTime.MinDate = DateTimePicker.MinimumDateTime;
+                            this.pickerTime.MaxDate = DateTimePicker.MaximumDateTime;
                             this.pickerTime.Value = this._printerProperties.Time;
                         }
                         catch (Exception)
@@ -419,8 +420,8 @@ namespace XL7000
                     {
                         try
                         {
-                            this.pickerDate.MinDate = DateTime.MinValue;
-                            this.pickerDate.MaxDate = DateTime.MaxValue;
+                            this.pickerDate.MinDate = DateTimePicker.MinimumDateTime;
+                            this.pickerDate.MaxDate = DateTimePicker.MaximumDateTime;
                             this.pickerDate.Value = this._printerProperties.Date;
                         }
                         catch (Exception)
@@ -884,9 +885,10 @@ namespace XL7000
 			        var text = ip.Value;
 			        if (columnInfo2.Type == "onoff")
 			        {
-			            // A stored "0" is shown as Off, and any other value as On.
+			            // A stored "0" is shown as Off, and any other value as On. The row's Tag
+			            // then holds the stored text's bytes.
 			            text = text == "0" ? "Off" : "On";
-			            this.Tag = Encoding.UTF8.GetBytes(ip.Value);
+			            listViewItem.Tag = Encoding.UTF8.GetBytes(ip.Value);
 			        }
 			        var listViewSubItem = new ListViewItem.ListViewSubItem(listViewItem, text);
 			        listViewItem.SubItems.Add(listViewSubItem);
@@ -1941,8 +1943,8 @@ namespace XL7000
 				if (columnInfo.Type != null)
 				{
 					var cancel = false;
-					// Only the descriptor whose Name equals listView.LI.Text is checked.
-					if (columnInfo.Name == listView.LI.Text)
+					// Only the descriptor whose Description equals listView.LI.Text is checked.
+					if (columnInfo.Description == listView.LI.Text)
 					{
 						// Date values must match the current short date pattern plus " HH:mm:ss",
 						// the same form GetStringFromBytes produces.
@@ -2231,7 +2233,8 @@ namespace XL7000
             this.PrinterDriver.Api.OnProgress += this.Api_OnProgress;
             try
             {
-                this.PrinterDriver.Api.Methods.Firmware_Set(text, "");
+                if (!this.PrinterDriver.Api.Methods.Firmware_Set(text, ""))
+                    throw new InvalidOperationException(XL7000_Res.txtUpdateFailed);
                 // A call with empty caption and 0/0 progress hides the progress window.
                 this.Api_OnProgress(this, "", 0, 0);
                 this.PrinterDriver.Api.OnProgress -= this.Api_OnProgress;
@@ -2461,8 +2464,8 @@ namespace XL7000
 	        {
 	            // Copies the PC date into the picker. ValueChanged marks it, and the next save
 	            // writes the clock.
-	            this.pickerDate.MinDate = DateTime.MinValue;
-	            this.pickerDate.MaxDate = DateTime.MaxValue;
+	            this.pickerDate.MinDate = DateTimePicker.MinimumDateTime;
+	            this.pickerDate.MaxDate = DateTimePicker.MaximumDateTime;
 	            this.pickerDate.Value = DateTime.Now;
 	        }
 	        catch (Exception ex)
@@ -2475,8 +2478,8 @@ namespace XL7000
 	    {
 	        try
 	        {
-	            this.pickerTime.MinDate = DateTime.MinValue;
-	            this.pickerTime.MaxDate = DateTime.MaxValue;
+	            this.pickerTime.MinDate = DateTimePicker.MinimumDateTime;
+	            this.pickerTime.MaxDate = DateTimePicker.MaximumDateTime;
 	            this.pickerTime.Value = DateTime.Now;
 	        }
 	        catch (Exception ex)

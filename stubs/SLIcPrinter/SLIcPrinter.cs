@@ -5,13 +5,17 @@
  * set in Rsa; the answer is encrypted the same way) and RAW (magic 0x81, flags, decimal length, 0,
  * payload; flag 0x80 = payload encrypted with Passphrase, SHA-256 key, IV first). It keeps
  * configuration and device-info values, label files in a folder, variables, pending errors and
- * print counters, and answers Echo, Command_List, Config_*, DeviceInfo_*, Label_*, File_Get,
- * Variable_*, Errors_Get/Reset, TriggerPrint and Stop; any other command gets an error response
+ * print counters and its clock, and answers Echo, Command_List, Config_*, DeviceInfo_*, Label_*,
+ * File_Get, Variable_*, Errors_Get/Reset, TriggerPrint, Stop and Date_Set; Label_Postview gives a
+ * plain picture of the loaded label's name (it renders no label); any other command gets an error response
  * (type 0x50: module, error, text, detail). Started by the tests, or from the command line by
  * Program.Main.
  */
 using System;
 using System.Collections.Generic;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -31,13 +35,13 @@ namespace SLIcPrinter
     public class SLIcPrinterServer : IDisposable
     {
         private const byte RawMagic = 0x81, Response = 0x30, ErrorResponse = 0x50;
-        private const string Counter32 = "uint32[4294967295,0]", Text64 = "utf8[64]";
+        private const string Counter32 = "uint32[4294967295,0]", Text64 = "utf8[64]", DateFormat = "yyyyMMddHHmmss";
         private static readonly string[] Handled =
         {
-            "Command_List", "Config_Exists", "Config_Get", "Config_List", "Config_Set", "Config_Type",
+            "Command_List", "Config_Exists", "Config_Get", "Config_List", "Config_Set", "Config_Type", "Date_Set",
             "DeviceInfo_Exists", "DeviceInfo_Get", "DeviceInfo_List", "DeviceInfo_Type", "Echo", "Errors_Get",
             "Errors_Reset", "File_Get", "Label_Delete", "Label_DeleteAll", "Label_Exists", "Label_Get",
-            "Label_List", "Label_Set", "Stop", "TriggerPrint", "Variable_Exists", "Variable_Get",
+            "Label_List", "Label_Postview", "Label_Set", "Stop", "TriggerPrint", "Variable_Exists", "Variable_Get",
             "Variable_List", "Variable_Set"
         };
 
@@ -52,6 +56,7 @@ namespace SLIcPrinter
         private readonly List<byte[]> _errors = new List<byte[]>();
         private string _label = "";
         private int _toPerform, _performed, _total;
+        private TimeSpan _clock = TimeSpan.Zero;
 
         /// <summary>Folder of the label files the printer keeps.</summary>
         public string LabelFolder { get; }
@@ -81,6 +86,7 @@ namespace SLIcPrinter
             AddInfo("PrintsPerformed", Counter32, () => Number(_performed));
             AddInfo("Count", Counter32, () => Number(_performed));
             AddInfo("PrintsTotal", Counter32, () => Number(_total));
+            AddInfo("Date", Text64, () => Text(DateTime.Now.Add(_clock).ToString(DateFormat, CultureInfo.InvariantCulture)));
 
             // Mono's CryptoConfig lacks the XML encryption name that EncryptedXml.DecryptDocument looks up.
             CryptoConfig.AddAlgorithm(typeof(RijndaelManaged), EncryptedXml.XmlEncAES256Url);
@@ -447,12 +453,36 @@ namespace SLIcPrinter
                         _performed++;
                         _total++;
                         return new byte[0];
+                    case "Date_Set":
+                        if (!DateTime.TryParseExact(text, DateFormat, CultureInfo.InvariantCulture, DateTimeStyles.None, out var date))
+                            return Fail(out error, "General", "InvalidData", "Date expected as " + DateFormat, text);
+                        _clock = date - DateTime.Now;
+                        return new byte[0];
+                    case "Label_Postview":
+                        if (_label == "") return Fail(out error, "Machine", "NoFormat", "No label loaded", "");
+                        return Postview(_label);
                     case "Stop":
                         if (data.Length == 0) _label = "";
                         return BitConverter.GetBytes((ushort)_performed);
                 }
             }
             return Fail(out error, "General", "General", "Unknown command", command);
+        }
+
+        /// <summary>A PNG of the label's name on white (the stand-in renders no label).</summary>
+        private static byte[] Postview(string label)
+        {
+            using (var bitmap = new Bitmap(400, 200))
+            using (var graphics = Graphics.FromImage(bitmap))
+            using (var font = new Font(FontFamily.GenericSansSerif, 16f))
+            using (var png = new MemoryStream())
+            {
+                graphics.Clear(Color.White);
+                graphics.DrawRectangle(Pens.Black, 0, 0, 399, 199);
+                graphics.DrawString(label, font, Brushes.Black, 10f, 85f);
+                bitmap.Save(png, ImageFormat.Png);
+                return png.ToArray();
+            }
         }
 
         /// <summary>Error types: 0 all, 1 errors, 2 warnings (the notification type byte).</summary>
