@@ -16,6 +16,8 @@ namespace PrinterDriverDLL.Components
     /// </summary>
     public class PrivateFont
     {
+        private static readonly ArrayList loadedCollections = new ArrayList();
+
         [DllImport("gdi32.dll")]
         private static extern IntPtr AddFontMemResourceEx(IntPtr pbFont, uint cbFont, IntPtr pdv, [In] ref uint pcFonts);
 
@@ -292,12 +294,10 @@ namespace PrinterDriverDLL.Components
                         PrivateFontCollection privateFontCollection = new PrivateFontCollection();
                         privateFontCollection.AddFontFile(text2);
                         fontFamily = privateFontCollection.Families[0];
-                        // The directory is deleted once the family has been taken from the
-                        // collection.
-                        if (Directory.Exists(text))
-                        {
-                            Directory.Delete(text, true);
-                        }
+                        // The collection and its file stay for the life of the process: the
+                        // family belongs to the collection, and libgdiplus reads the file when
+                        // it draws.
+                        loadedCollections.Add(privateFontCollection);
                     }
                     else
                     {
