@@ -64,17 +64,27 @@ namespace Tests.PrinterDriverDLL
             {
                 new PrinterDriver.strucAdvancedLabelProperties { Key = "XOffset", Value = "12" }
             };
-            settings.Save(true);
+            try
+            {
+                settings.Save(true);
 
-            var nextStart = (SettingsProxy)Activator.CreateInstance(typeof(SettingsProxy), true);
+                var nextStart = (SettingsProxy)Activator.CreateInstance(typeof(SettingsProxy), true);
 
-            Assert.Same(settings, SettingsProxy.GetInst());
-            Assert.Equal("Line 3", nextStart.PrinterName);
-            Assert.Equal("150", nextStart.Speed_InDoc);
-            Assert.Equal("", nextStart.Density_InDoc);
-            Assert.Equal("true", nextStart.SaveInPrinterMemory);
-            Assert.True(nextStart.SavePrinterSettings);
-            Assert.Equal("12", Assert.Single(nextStart.AdvancedLabelProperties_InDoc).Value);
+                Assert.Same(settings, SettingsProxy.GetInst());
+                Assert.Equal("Line 3", nextStart.PrinterName);
+                Assert.Equal("150", nextStart.Speed_InDoc);
+                Assert.Equal("", nextStart.Density_InDoc);
+                Assert.Equal("true", nextStart.SaveInPrinterMemory);
+                Assert.True(nextStart.SavePrinterSettings);
+                Assert.Equal("12", Assert.Single(nextStart.AdvancedLabelProperties_InDoc).Value);
+            }
+            finally
+            {
+                // The drivers' tests in this process share the instance.
+                settings.Speed_InDoc = settings.SaveInPrinterMemory = "";
+                settings.AdvancedLabelProperties_InDoc = new List<PrinterDriver.strucAdvancedLabelProperties>();
+                settings.Save(true);
+            }
         }
 
         [Fact]
