@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using System.Xml;
 using aDesign2.Classes.LabelObjects;
 using aDesign2.Classes.PrinterObject;
+using Tortalin.Common.Logging;
 using WeifenLuo.WinFormsUI.Docking;
 
 namespace aDesign2 {
@@ -914,6 +915,9 @@ namespace aDesign2 {
                                         fontsize = Convert.ToSingle(node.InnerText);
 
                                     var tmpCounter = new Classes.DataSourceObjects.DSCounter();
+                                    node = objectNodeList[anz].SelectSingleNode("Name");
+                                    if (node != null)
+                                        tmpCounter.Name = node.InnerText;
 
                                     node = objectNodeList[anz].SelectSingleNode("StartValue");
                                     if (node != null)

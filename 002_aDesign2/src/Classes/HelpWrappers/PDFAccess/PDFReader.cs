@@ -15,7 +15,7 @@ namespace aDesign2.Classes.HelpWrappers.PDFAccess
             string fileD = "\"" + path + "" + Guid.NewGuid().ToString().ToUpper() + ".png" + "\"";
 
             Process process = new Process();
-            string executable = Application.StartupPath + "" + "\\PDFLib\\PDFLib_Wrapper.exe";
+            string executable = Path.Combine(Application.StartupPath, "PDFLib", "PDFLib_Wrapper.exe"); // joined with backslashes, Mono starts it with the wrong folder for its libraries
             process.StartInfo = new ProcessStartInfo() { FileName = executable, Arguments = "\"" + fileS + "\"" + " " + fileD };
             
             process.Start();
