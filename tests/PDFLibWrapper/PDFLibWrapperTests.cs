@@ -3,6 +3,8 @@ using System.Diagnostics;
 using System.Drawing;
 using System.IO;
 using System.Text;
+using Microsoft.CSharp;
+using System.CodeDom.Compiler;
 using Xunit;
 
 namespace Tests.PDFLibWrapper
@@ -61,6 +63,34 @@ namespace Tests.PDFLibWrapper
                     // the box: x 10..60 pt, y 10..62 pt from the top, at 304/72 px per pt
                     Assert.InRange(left, 41, 43); Assert.InRange(right, 252, 254);
                     Assert.InRange(top, 41, 43); Assert.InRange(bottom, 260, 262);
+                }
+            }
+            finally { File.Delete(pdf); File.Delete(png); }
+        }
+
+        [Fact]
+        public void DesignersPDFReaderReturnsPage1AsABitmap()
+        {
+            // PDFReader starts the renderer beside the program (Application.StartupPath), which in a test run is the
+            // test host's folder: a small program in the test folder makes the call, as the designer does.
+            string dir = AppDomain.CurrentDomain.BaseDirectory, exe = Path.Combine(dir, "pdf-host.exe");
+            var options = new CompilerParameters(new[] { "System.dll", "System.Drawing.dll" }, exe, false) { GenerateExecutable = true };
+            CompilerResults built = new CSharpCodeProvider().CompileAssemblyFromSource(options,
+                "class Host { static void Main(string[] a) { var reader = System.Type.GetType(\"aDesign2.Classes.HelpWrappers.PDFAccess.PDFReader, aDesign2\");"
+                + " ((System.Drawing.Bitmap)reader.GetMethod(\"getPDF_Bitmap\").Invoke(null, new object[] { a[0] })).Save(a[1]); } }");
+            Assert.Empty(built.Errors);
+
+            string pdf = Path.GetTempFileName(), png = pdf + ".png";
+            File.WriteAllBytes(pdf, Pdf());
+            try
+            {
+                using (Process host = Process.Start(new ProcessStartInfo("mono", "\"" + exe + "\" \"" + pdf + "\" \"" + png + "\"") { UseShellExecute = false }))
+                    Assert.True(host.WaitForExit(60000) && host.ExitCode == 0);
+                using (var bmp = new Bitmap(png))
+                {
+                    Assert.Equal(new Size(608, 304), bmp.Size);
+                    Assert.True(bmp.GetPixel(150, 150).GetBrightness() < 0.5f); // in the box
+                    Assert.True(bmp.GetPixel(400, 150).GetBrightness() > 0.5f);
                 }
             }
             finally { File.Delete(pdf); File.Delete(png); }
