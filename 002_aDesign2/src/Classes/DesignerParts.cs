@@ -22,8 +22,8 @@ namespace aDesign2.Classes.Config {
             return CultureInfo.GetCultureInfo(languageId);
         }
 
-        /// <summary>The user's language; the culture the program started with.</summary>
-        public string LanguageID { get; set; } = CultureInfo.CurrentCulture.Name;
+        /// <summary>The user's language: the system's.</summary>
+        public string LanguageID { get; set; } = CultureInfo.InstalledUICulture.Name;
         public string DefaultFontName { get; set; } = FontFamily.GenericSansSerif.Name;
         public float DefaultFontSize { get; set; } = 10f;
         public List<string> RecentFiles { get; } = new List<string>();
