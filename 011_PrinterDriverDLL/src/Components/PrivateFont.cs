@@ -16,8 +16,6 @@ namespace PrinterDriverDLL.Components
     /// </summary>
     public class PrivateFont
     {
-        private static readonly ArrayList loadedCollections = new ArrayList();
-
         [DllImport("gdi32.dll")]
         private static extern IntPtr AddFontMemResourceEx(IntPtr pbFont, uint cbFont, IntPtr pdv, [In] ref uint pcFonts);
 
@@ -293,11 +291,16 @@ namespace PrinterDriverDLL.Components
                         File.WriteAllBytes(text2, array);
                         PrivateFontCollection privateFontCollection = new PrivateFontCollection();
                         privateFontCollection.AddFontFile(text2);
-                        fontFamily = privateFontCollection.Families[0];
-                        // The collection and its file stay for the life of the process: the
-                        // family belongs to the collection, and libgdiplus reads the file when
-                        // it draws.
-                        loadedCollections.Add(privateFontCollection);
+                        // libgdiplus can name a family of a private collection but not measure
+                        // or draw it, so the installed family of that name is taken (fontconfig
+                        // substitutes a similar one where it is not installed).
+                        fontFamily = new FontFamily(privateFontCollection.Families[0].Name);
+                        // The directory is deleted once the family has been taken from the
+                        // collection.
+                        if (Directory.Exists(text))
+                        {
+                            Directory.Delete(text, true);
+                        }
                     }
                     else
                     {
