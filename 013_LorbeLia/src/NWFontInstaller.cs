@@ -16,6 +16,7 @@ using PrinterDriverDLL.Components.UserControls;
 using MaterialSkinPlus.Controls;
 using MaterialSkin.Controls;
 using static PrinterDriverDLL.Components.PrivateFont;
+using WELBEVEX.WELBEVEXResources.HelpWrappers;
 
 namespace LorbeLia
 {
@@ -638,7 +639,7 @@ namespace LorbeLia
             this.cmdSave = new MaterialSkinPlus.Controls.MaterialFlatButton();
             this.pdFont = new PrinterDriverDLL.Components.UserControls.PropertyDivisor();
             this.pdFontlist = new PrinterDriverDLL.Components.UserControls.PropertyDivisor();
-            this.fontListBox1 = new LorbeLia.HelpWrappers.FontListBox();
+            this.fontListBox1 = new WELBEVEX.WELBEVEXResources.HelpWrappers.FontListBox();
             this.cmdFontUpload = new MaterialSkinPlus.Controls.MaterialFlatButton();
             this.cmdDelAllFonts = new MaterialSkinPlus.Controls.MaterialFlatButton();
             this.cmdActivateFont = new MaterialSkinPlus.Controls.MaterialFlatButton();
@@ -822,6 +823,8 @@ namespace LorbeLia
             this.fontListBox1.DrawMode = System.Windows.Forms.DrawMode.OwnerDrawFixed;
             this.fontListBox1.FormattingEnabled = true;
             resources.ApplyResources(this.fontListBox1, "fontListBox1");
+            // The serialized font items are left out of the .resx: FontListBox fills itself.
+#if false
             this.fontListBox1.Items.AddRange(new object[] {
             resources.GetObject("fontListBox1.Items"),
             resources.GetObject("fontListBox1.Items1"),
@@ -1867,6 +1870,7 @@ namespace LorbeLia
             resources.GetObject("fontListBox1.Items1041"),
             resources.GetObject("fontListBox1.Items1042"),
             resources.GetObject("fontListBox1.Items1043")});
+#endif
             this.fontListBox1.Name = "fontListBox1";
             this.fontListBox1.SelectedIndexChanged += new System.EventHandler(this.fontListBox1_SelectedIndexChanged);
             // 

@@ -314,6 +314,8 @@ namespace LorbeLia
 
                 return _internalFonts;
             }
+            // The font dialog sets it after saving: the installed fonts are read from the config again.
+            set => _installedFonts = new List<InstalledFontObj>();
         }
 
         public List<InstalledFontObj> InstalledFonts
@@ -616,14 +618,12 @@ namespace LorbeLia
 
         public override void ShowFontInstallerDialog(Form form)
         {
-#if NWFONTINSTALLER // issue 11: NWFontInstaller.cs joins the build there; these two lines go then
             Cursor.Current = Cursors.WaitCursor;
             NWFontInstaller oFontInstaller = new NWFontInstaller(this);
             oFontInstaller.BringToFront();
             oFontInstaller.TopMost = true;
             Cursor.Current = Cursors.Default;
             oFontInstaller.ShowDialog(form);
-#endif
         }
 
         public void RequestInstalledFonts(string printerName)

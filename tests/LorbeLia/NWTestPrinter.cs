@@ -11,11 +11,11 @@ namespace Tests.LorbeLia
     /// </summary>
     sealed class NWTestPrinter : IDisposable
     {
-        public NWTestPrinter(string model, string protocol)
+        public NWTestPrinter(string model, string protocol, string printerName = null)
         {
             Printer = new NWPrinterServer(0, protocol);
             Printer.Start();
-            Driver = LorbeLiaDriver.Create(model, model);
+            Driver = LorbeLiaDriver.Create(model, printerName ?? model);
             Assert.True(Driver.CreateConnection("Netzwerk", "127.0.0.1:" + Printer.Port));
         }
 
