@@ -837,10 +837,10 @@ namespace LorbeLia
 		{
 			try
 			{
-				// The range is widened before Now is assigned, so a narrower MinDate or MaxDate
-				// does not throw on assignment.
-				pickerTime.MinDate = DateTime.MinValue;
-				pickerTime.MaxDate = DateTime.MaxValue;
+				// The range is widened (to the widest the control takes) before Now is assigned,
+				// so a narrower MinDate or MaxDate does not throw on assignment.
+				pickerTime.MinDate = System.Windows.Forms.DateTimePicker.MinimumDateTime;
+				pickerTime.MaxDate = System.Windows.Forms.DateTimePicker.MaximumDateTime;
 				pickerTime.Value = DateTime.Now;
 			}
 			catch (Exception ex)
@@ -853,8 +853,8 @@ namespace LorbeLia
 		{
 			try
 			{
-				pickerDate.MinDate = DateTime.MinValue;
-				pickerDate.MaxDate = DateTime.MaxValue;
+				pickerDate.MinDate = System.Windows.Forms.DateTimePicker.MinimumDateTime;
+				pickerDate.MaxDate = System.Windows.Forms.DateTimePicker.MaximumDateTime;
 				pickerDate.Value = DateTime.Today;
 			}
 			catch (Exception ex)

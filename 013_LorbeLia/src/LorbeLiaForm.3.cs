@@ -684,8 +684,7 @@ namespace LorbeLia
                         {
                             var lbl = new Labelparser.Label();
                             lbl.Load(res);
-                            lbl.Rebuild();
-                            res = lbl.LabelContentBytes;
+                            res = lbl.Rebuild();
                             var location = new LabelContainer
                             {
                                 ZoomFactor = 1.0

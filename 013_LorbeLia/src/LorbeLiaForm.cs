@@ -43,6 +43,8 @@ public partial class LorbeLiaForm : CustomMaterialRoundedForm
     public LorbeLiaForm(PrinterDriver printerDriver)
     {
         InitializeComponent();
+        // Enter and Esc reach NWPrinterForm_KeyDown from whichever control has the focus.
+        KeyPreview = true;
 
         // The "no quantity restriction" label is placed 1 px down and 2 px right of nmQuantity so
         // that it lies over the quantity field.
@@ -264,20 +266,21 @@ public partial class LorbeLiaForm : CustomMaterialRoundedForm
     {
         try
         {
-            // The parameter panel is hidden while the values are filled. It is shown again only
-            // after the try block finishes normally or through the catch.
-            pnlParameter.Visible = false;
-            Cursor.Current = Cursors.WaitCursor;
-            Cursor = Cursors.WaitCursor;
-
             // The connection is checked again before reading, because the printer may have gone
-            // offline since the form opened.
+            // offline since the form opened. Offline, the panel stays as it is and shows the
+            // offline settings.
             CheckConnection();
 
             if (!_nwPrinterDriver.IsConnected)
             {
                 return;
             }
+
+            // The parameter panel is hidden while the values are filled. It is shown again only
+            // after the try block finishes normally or through the catch.
+            pnlParameter.Visible = false;
+            Cursor.Current = Cursors.WaitCursor;
+            Cursor = Cursors.WaitCursor;
 
             // PrinterSettings
             _printerProperties = _nwPrinterDriver.ReadPrinterProperties();
@@ -331,9 +334,9 @@ public partial class LorbeLiaForm : CustomMaterialRoundedForm
             if (pickerDate.Enabled)
             {
                 // The range is widened before Value is set, because DateTimePicker rejects a Value
-                // outside MinDate and MaxDate.
-                pickerDate.MinDate = DateTime.MinValue;
-                pickerDate.MaxDate = DateTime.MaxValue;
+                // outside MinDate and MaxDate (to the widest it takes: Mono rejects Min/MaxValue).
+                pickerDate.MinDate = DateTimePicker.MinimumDateTime;
+                pickerDate.MaxDate = DateTimePicker.MaximumDateTime;
                 pickerDate.Value = _printerProperties.Date;
             }
 

@@ -66,12 +66,9 @@ namespace LorbeLia.HelpWrappers
 				{
 					//Must be that value before saving (Otherwise will the AdvancedLabelPropertieses not saved)
 					var value = EditBox.Text; 
-                    if (Val(value) >= alp.Min && Val(value) <= alp.Max)
+                    if (Val(value) < alp.Min || Val(value) > alp.Max)
                     {
                         value = alp.Value;
-                    }
-                    else
-                    {
                         EditBox.Text = li.SubItems[_subItemSelected].Text;
                     }
 					var apSelected = new strucAdvancedLabelProperties
