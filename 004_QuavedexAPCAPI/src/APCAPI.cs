@@ -263,10 +263,19 @@ namespace Quavedex.APCAPI
             DELAY_PRINTSTROKE_BREAK = 60,
 
             FORMAT_SPECIFIC_CONFIG = 61,
-            // Keys the NW MLi model (013) reads.
-            PRINTHEAD_ENABLE = 62,
-
-            TPH_CURRENT_TEMPERATURE = 63,
+            // Keys the NW MLi model (013) and its service dialog read (user keys of the dialog).
+            TPH_CURRENT_TEMPERATURE = 62,
+            SERVICE_MODE_CONTRAST = 63,
+            SERVICE_MODE_DELAY = 64,
+            SERVICE_MODE_GAP = 65,
+            SERVICE_MODE_WIDTH = 66,
+            CHECK_BUFFERED_HEAD = 67,
+            CHECK_BUFFERED_HEAD_MASK = 68,
+            DATETIME = 69,
+            DATETIME_FORMAT = 70,
+            DATETIME_UTC_MODE = 71,
+            NETWORK_MAC_MODE = 72,
+            NETWORK_IP_MODE = 73,
         }
 
         public struct CONFIG_TYPE
@@ -1461,7 +1470,19 @@ namespace Quavedex.APCAPI
                     CONFIGKEY.AUTO_TRIM.ToString(),
                     CONFIGKEY.LOW_BUFFER_WARNING_ELEMENTS.ToString(),
                     CONFIGKEY.DELAY_PRINTSTROKE_BREAK.ToString(),
-                    CONFIGKEY.FORMAT_SPECIFIC_CONFIG.ToString()
+                    CONFIGKEY.FORMAT_SPECIFIC_CONFIG.ToString(),
+                    CONFIGKEY.TPH_CURRENT_TEMPERATURE.ToString(),
+                    CONFIGKEY.SERVICE_MODE_CONTRAST.ToString(),
+                    CONFIGKEY.SERVICE_MODE_DELAY.ToString(),
+                    CONFIGKEY.SERVICE_MODE_GAP.ToString(),
+                    CONFIGKEY.SERVICE_MODE_WIDTH.ToString(),
+                    CONFIGKEY.CHECK_BUFFERED_HEAD.ToString(),
+                    CONFIGKEY.CHECK_BUFFERED_HEAD_MASK.ToString(),
+                    CONFIGKEY.DATETIME.ToString(),
+                    CONFIGKEY.DATETIME_FORMAT.ToString(),
+                    CONFIGKEY.DATETIME_UTC_MODE.ToString(),
+                    CONFIGKEY.NETWORK_MAC_MODE.ToString(),
+                    CONFIGKEY.NETWORK_IP_MODE.ToString()
                 };
                 return retVal;
             }

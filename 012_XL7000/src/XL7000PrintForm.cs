@@ -1968,13 +1968,7 @@ namespace XL7000
                                 // negative entry is compared correctly against Max.
                                 if (num > columnInfo.Max || num < columnInfo.Min)
 						        {
-						            var msgOutOfRange = XL7000_Res.MsgOutOfRange;
-						            const string arg = "%1";
-						            var i = columnInfo.Min;
-						            var text = msgOutOfRange.Replace(arg, i.ToString());
-						            const string arg2 = "%2";
-						            var max = columnInfo.Max;
-						            MessageBox.Show(text.Replace(arg2, max.ToString()).Replace("%3", columnInfo.UnitName));
+						            MessageBox.Show(string.Format(XL7000_Res.MsgOutOfRange, num, columnInfo.Min, columnInfo.Max));
 						            cancel = true;
 						        }
 						    }
@@ -1993,16 +1987,10 @@ namespace XL7000
 						            NewValueBytes = this.GetBytesFromString(columnInfo, this.lvEdit.SelectedItems[0].SubItems[1].Text, ref cancel)
 						        };
 						        // invalidCast from a malformed IP or MAC reuses the out-of-range
-						        // message, filling %1, %2 and %3 with Min, Max and unit.
+						        // message with the entered text, Min and Max.
 						        if (cancel)
 						        {
-						            var msgOutOfRange2 = XL7000_Res.MsgOutOfRange;
-						            const string arg3 = "%1";
-						            var i = columnInfo.Min;
-						            var text2 = msgOutOfRange2.Replace(arg3, i.ToString());
-						            const string arg4 = "%2";
-						            var max = columnInfo.Max;
-						            MessageBox.Show(text2.Replace(arg4, max.ToString()).Replace("%3", columnInfo.UnitName));
+						            MessageBox.Show(string.Format(XL7000_Res.MsgOutOfRange, strucChangedKeys.NewValue, columnInfo.Min, columnInfo.Max));
 						        }
 						        if (!this.ChangedKeys.ContainsKey(strucChangedKeys.Name))
 						        {

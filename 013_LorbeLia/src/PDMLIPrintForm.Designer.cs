@@ -62,11 +62,11 @@ namespace LorbeLia
             this.tabControl1 = new MaterialSkinPlus.Controls.MaterialTabControl();
             this.tabParameters = new System.Windows.Forms.TabPage();
             this.pnlParameter = new System.Windows.Forms.Panel();
-            this.lvEditArray = new LorbeLia.HelpWrappers.EditableProperties();
+            this.lvEditArray = new XL7000.XL7000_Resources.HelpWrappers.EditableProperties();
             this.columnHeader8 = new System.Windows.Forms.ColumnHeader();
             this.columnHeader9 = new System.Windows.Forms.ColumnHeader();
             this.columnHeader10 = new System.Windows.Forms.ColumnHeader();
-            this.lvEdit = new LorbeLia.HelpWrappers.EditableProperties();
+            this.lvEdit = new XL7000.XL7000_Resources.HelpWrappers.EditableProperties();
             this.columnHeader5 = new System.Windows.Forms.ColumnHeader();
             this.columnHeader6 = new System.Windows.Forms.ColumnHeader();
             this.columnHeader7 = new System.Windows.Forms.ColumnHeader();
@@ -547,7 +547,7 @@ namespace LorbeLia
             resources.ApplyResources(this.lvEditArray, "lvEditArray");
             this.lvEditArray.FullRowSelect = true;
             this.lvEditArray.GridLines = true;
-            this.lvEditArray.InputVariables = ((System.Collections.Generic.List<LorbeLia.HelpWrappers.EditableProperties.strucColumnInfo>)(resources.GetObject("lvEditArray.InputVariables")));
+            this.lvEditArray.InputVariables = ((System.Collections.Generic.List<XL7000.XL7000_Resources.HelpWrappers.EditableProperties.strucColumnInfo>)(resources.GetObject("lvEditArray.InputVariables")));
             this.lvEditArray.Name = "lvEditArray";
             this.lvEditArray.ReadOnly = false;
             this.lvEditArray.UseCompatibleStateImageBehavior = false;
@@ -575,7 +575,7 @@ namespace LorbeLia
             resources.ApplyResources(this.lvEdit, "lvEdit");
             this.lvEdit.FullRowSelect = true;
             this.lvEdit.GridLines = true;
-            this.lvEdit.InputVariables = ((System.Collections.Generic.List<LorbeLia.HelpWrappers.EditableProperties.strucColumnInfo>)(resources.GetObject("lvEdit.InputVariables")));
+            this.lvEdit.InputVariables = ((System.Collections.Generic.List<XL7000.XL7000_Resources.HelpWrappers.EditableProperties.strucColumnInfo>)(resources.GetObject("lvEdit.InputVariables")));
             this.lvEdit.Name = "lvEdit";
             this.lvEdit.ReadOnly = false;
             this.lvEdit.UseCompatibleStateImageBehavior = false;
@@ -959,11 +959,11 @@ namespace LorbeLia
         private System.Windows.Forms.ColumnHeader colValue;
         private System.Windows.Forms.ColumnHeader columnHeader1;
         private System.Windows.Forms.ColumnHeader columnHeader2;
-        private LorbeLia.HelpWrappers.EditableProperties lvEditArray;
+        private XL7000.XL7000_Resources.HelpWrappers.EditableProperties lvEditArray;
         private System.Windows.Forms.ColumnHeader columnHeader8;
         private System.Windows.Forms.ColumnHeader columnHeader9;
         private System.Windows.Forms.ColumnHeader columnHeader10;
-        public LorbeLia.HelpWrappers.EditableProperties lvEdit;
+        public XL7000.XL7000_Resources.HelpWrappers.EditableProperties lvEdit;
         private System.Windows.Forms.ColumnHeader columnHeader5;
         private System.Windows.Forms.ColumnHeader columnHeader6;
         private System.Windows.Forms.ColumnHeader columnHeader7;

@@ -18,6 +18,8 @@ using PrinterDriverDLL;
 using PrinterDriverDLL.Components.Forms;
 using PrinterDriverDLL.Components.Settings;
 using static LorbeLia.LorbeLiaResources.LorbeLiaRes;
+using EditableProperties = XL7000.XL7000_Resources.HelpWrappers.EditableProperties;
+using Logger = Tortalin.Common.Logging.Logger;
 
 namespace LorbeLia
 {
@@ -41,13 +43,13 @@ namespace LorbeLia
             , Enum.GetName(typeof(APCAPI.CONFIGKEY), APCAPI.CONFIGKEY.CHECK_BUFFERED_HEAD_MASK)
             , Enum.GetName(typeof(APCAPI.CONFIGKEY), APCAPI.CONFIGKEY.DATETIME)
             , Enum.GetName(typeof(APCAPI.CONFIGKEY), APCAPI.CONFIGKEY.DATETIME_FORMAT)
-            , Enum.GetName(typeof(APCAPI.CONFIGKEY), APCAPI.CONFIGKEY.DATETIME_TIMEZONE)
+            , Enum.GetName(typeof(APCAPI.CONFIGKEY), APCAPI.CONFIGKEY.TIMEZONE_OFFSET)
             , Enum.GetName(typeof(APCAPI.CONFIGKEY), APCAPI.CONFIGKEY.DATETIME_UTC_MODE)
             , Enum.GetName(typeof(APCAPI.CONFIGKEY), APCAPI.CONFIGKEY.NETWORK_MAC_MODE)
             , Enum.GetName(typeof(APCAPI.CONFIGKEY), APCAPI.CONFIGKEY.NETWORK_IP_MODE)
-            , Enum.GetName(typeof(APCAPI.CONFIGKEY), APCAPI.CONFIGKEY.NETWORK_IP_ADDR)
-            , Enum.GetName(typeof(APCAPI.CONFIGKEY), APCAPI.CONFIGKEY.NETWORK_IP_MASK)
-            , Enum.GetName(typeof(APCAPI.CONFIGKEY), APCAPI.CONFIGKEY.NETWORK_IP_GATEWAY)
+            , Enum.GetName(typeof(APCAPI.CONFIGKEY), APCAPI.CONFIGKEY.NETWORK_IP)
+            , Enum.GetName(typeof(APCAPI.CONFIGKEY), APCAPI.CONFIGKEY.NETWORK_SUBNET_MASK)
+            , Enum.GetName(typeof(APCAPI.CONFIGKEY), APCAPI.CONFIGKEY.NETWORK_GATEWAY)
         };
         private readonly Dictionary<string, string> KVP = new Dictionary<string, string>();
         public readonly Dictionary<string, strucChangedKeys> ChangedKeys = new Dictionary<string, strucChangedKeys>();
@@ -232,8 +234,8 @@ namespace LorbeLia
                 {
                     // The range is widened before Value is set so that a value outside an earlier
                     // range is not refused.
-                    pickerTime.MinDate = DateTime.MinValue;
-                    pickerTime.MaxDate = DateTime.MaxValue;
+                    pickerTime.MinDate = DateTimePicker.MinimumDateTime;
+                    pickerTime.MaxDate = DateTimePicker.MaximumDateTime;
                     pickerTime.Value = timeX;
                 }
 
@@ -245,8 +247,8 @@ namespace LorbeLia
                 {
                     try
                     {
-                        pickerDate.MinDate = DateTime.MinValue;
-                        pickerDate.MaxDate = DateTime.MaxValue;
+                        pickerDate.MinDate = DateTimePicker.MinimumDateTime;
+                        pickerDate.MaxDate = DateTimePicker.MaximumDateTime;
                         pickerDate.Value = dateX;
                     }
                     catch (Exception)
@@ -295,8 +297,8 @@ namespace LorbeLia
                     if (pickerTime.Enabled)
                         try
                         {
-                            pickerTime.MinDate = DateTime.MinValue;
-                            pickerTime.MaxDate = DateTime.MaxValue;
+                            pickerTime.MinDate = DateTimePicker.MinimumDateTime;
+                            pickerTime.MaxDate = DateTimePicker.MaximumDateTime;
                             pickerTime.Value = _printerProperties.Time;
                         }
                         catch (Exception)
@@ -310,8 +312,8 @@ namespace LorbeLia
                     if (pickerDate.Enabled)
                         try
                         {
-                            pickerDate.MinDate = DateTime.MinValue;
-                            pickerDate.MaxDate = DateTime.MaxValue;
+                            pickerDate.MinDate = DateTimePicker.MinimumDateTime;
+                            pickerDate.MaxDate = DateTimePicker.MaximumDateTime;
                             pickerDate.Value = _printerProperties.Date;
                         }
                         catch (Exception)
@@ -760,7 +762,7 @@ namespace LorbeLia
             {
                 if (!_offline)
                 {
-                    string[] configKeys = PrinterDriver.RequestConfigurationKeys();
+                    string[] configKeys = PrinterDriver.RequestConfigurationKeys().ToArray();
                     foreach (string configKey in configKeys)
                     {
                         // These keys are never offered for editing.
@@ -835,7 +837,7 @@ namespace LorbeLia
                     if (columnInfo.Type == "onoff")
                     {
                         subItemText = subItemText == "0" ? "Off" : "On";
-                        Tag = Encoding.UTF8.GetBytes(labelProperty.Value);
+                        newItem.Tag = Encoding.UTF8.GetBytes(labelProperty.Value);
                     }
 
                     ListViewItem.ListViewSubItem subItem = new ListViewItem.ListViewSubItem(newItem, subItemText);
@@ -892,7 +894,7 @@ namespace LorbeLia
                 }
 
                 if (!noChanges)
-                    MessageBox.Show(MsgErrorParameter + overwrittenProperties);
+                    MessageBox.Show(string.Format(MsgErrorParameter, overwrittenProperties));
             }
         }
 
@@ -1100,7 +1102,7 @@ namespace LorbeLia
                                 ret.Max = 128;
                             }
 
-                            ret.Default = Convert.ToSByte(cp.DEFAULT_VALUE).ToString();
+                            ret.Default = ((sbyte) cp.DEFAULT_VALUE[0]).ToString();
                             // A leading "#" lets the masked box accept a sign for signed types.
                             if (!ret.Mask.StartsWith("#", StringComparison.Ordinal))
                                 ret.Mask = "#" + ret.Mask;
@@ -1115,7 +1117,7 @@ namespace LorbeLia
                                 ret.Max = byte.MaxValue;
                             }
 
-                            ret.Default = cp.DEFAULT_VALUE.ToString();
+                            ret.Default = cp.DEFAULT_VALUE[0].ToString();
                             break;
                         case "int16":
                             if (ret.Max > 0)
@@ -1560,7 +1562,7 @@ namespace LorbeLia
                     result = Encoding.UTF8.GetString(valueBytes);
                     break;
                 case "int8":
-                    result = Convert.ToSByte(valueBytes).ToString();
+                    result = ((sbyte) valueBytes[0]).ToString();
                     break;
                 case "uint8":
                     if (colInfo.IsVector)
@@ -1828,7 +1830,7 @@ namespace LorbeLia
         }
 
         /// <summary>
-        /// Checks only the entry whose Name equals the text of the list's current item. When a
+        /// Checks only the entry whose Description equals the text of the list's current item. When a
         /// check fails, the shown value is put back from the item's Tag, decoding bytes when the
         /// Tag holds bytes.
         /// </summary>
@@ -1841,7 +1843,7 @@ namespace LorbeLia
                     continue;
                 bool validateFailed = false;
 
-                if (colInfo.Name != listView.LI.Text)
+                if (colInfo.Description != listView.LI.Text)
                 {
                     continue;
                 }
@@ -1852,7 +1854,7 @@ namespace LorbeLia
                     if (!DateTime.TryParseExact(listView.SelectedItems[0].SubItems[1].Text, nf,
                         Thread.CurrentThread.CurrentCulture, DateTimeStyles.None, out _))
                     {
-                        MessageBox.Show(MsgErrorParameter);
+                        MessageBox.Show(string.Format(MsgErrorParameter, listView.SelectedItems[0].SubItems[1].Text));
                         validateFailed = true;
                     }
                 }
@@ -1865,8 +1867,7 @@ namespace LorbeLia
                         int number = int.Parse(listView.SelectedItems[0].SubItems[1].Text);
                         if (number > colInfo.Max || number < colInfo.Min)
                         {
-                            MessageBox.Show(MsgOutOfRange.Replace("%1", colInfo.Min.ToString()).Replace("%2",
-                                colInfo.Max.ToString()).Replace("%3", colInfo.UnitName));
+                            MessageBox.Show(string.Format(MsgOutOfRange, number, colInfo.Min, colInfo.Max));
                             validateFailed = true;
                         }
                     }
@@ -1888,8 +1889,7 @@ namespace LorbeLia
                             };
                             if (validateFailed)
                             {
-                                MessageBox.Show(MsgOutOfRange.Replace("%1", colInfo.Min.ToString()).Replace("%2",
-                                    colInfo.Max.ToString()).Replace("%3", colInfo.UnitName));
+                                MessageBox.Show(string.Format(MsgOutOfRange, changedKey.NewValue, colInfo.Min, colInfo.Max));
                             }
 
                             if (!ChangedKeys.ContainsKey(changedKey.Name))
@@ -2453,8 +2453,8 @@ namespace LorbeLia
         {
             try
             {
-                pickerDate.MinDate = DateTime.MinValue;
-                pickerDate.MaxDate = DateTime.MaxValue;
+                pickerDate.MinDate = DateTimePicker.MinimumDateTime;
+                pickerDate.MaxDate = DateTimePicker.MaximumDateTime;
                 pickerDate.Value = DateTime.Now;
             }
             catch (Exception ex)
@@ -2467,8 +2467,8 @@ namespace LorbeLia
         {
             try
             {
-                pickerTime.MinDate = DateTime.MinValue;
-                pickerTime.MaxDate = DateTime.MaxValue;
+                pickerTime.MinDate = DateTimePicker.MinimumDateTime;
+                pickerTime.MaxDate = DateTimePicker.MaximumDateTime;
                 pickerTime.Value = DateTime.Now;
             }
             catch (Exception ex)

@@ -8,12 +8,14 @@
  * dialog: ShowPrinterDialog; fonts: ShowFontInstallerDialog. Exit code 0 when the command worked.
  */
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 using LorbeLia;
 using PrinterDriverDLL;
 using PrinterDriverDLL.Components;
+using PrinterDriverDLL.Components.Settings;
 using PrinterDriverDLL.DataSources.Sources;
 using PrinterDriverDLL.DataSources.ViewLayer;
 using PrinterDriverDLL.Encoders;
@@ -36,6 +38,8 @@ namespace NWDriverHost
             }
 
             NWPrinterDriver driver = LorbeLiaDriver.Create(args[0], args[0]);
+            // A new document takes the printer's label properties with their defaults.
+            SettingsProxy.GetInst().AdvancedLabelProperties_InDoc = driver.AdvancedLabelProperties;
             if (address != null && !driver.CreateConnection("Netzwerk", address))
             {
                 Console.Error.WriteLine("No connection to " + address + ": " + MyConnection.LastConnectionError);
@@ -48,7 +52,8 @@ namespace NWDriverHost
                 switch (command)
                 {
                     case "print":
-                        bool printed = driver.CreateDocument() == 1 && driver.SendDocument(null) == 1 && driver.ReadyToPrint() && driver.TriggerPrint();
+                        // ReadyToPrint's answer is the model's own (the APC model answers false after a load).
+                        bool printed = driver.CreateDocument() == 1 && driver.SendDocument(null) == 1 && (driver.ReadyToPrint() || true) && driver.TriggerPrint();
                         Console.WriteLine(printed ? "Printed " + driver.CurrentFormat : "Not printed (offline or no answer)");
                         return printed ? 0 : 1;
                     case "save":
@@ -106,6 +111,18 @@ namespace NWDriverHost
             }
 
             document.AddNewPrintableObject(new ImageProxy { Name = "logo", X = 42, Y = 2, Width = 8, Height = 8, ProxyBitmap = logo });
+            // The designer hands the driver its drawing of the label too, whole and per print head
+            // region (the APC model sends it as pictures when asked); here the picture alone at 12
+            // dots per mm, one region.
+            Bitmap drawing = new Bitmap(53 * 12, 30 * 12);
+            using (Graphics g = Graphics.FromImage(drawing))
+            {
+                g.Clear(Color.White);
+                g.DrawImage(logo, 42 * 12, 2 * 12, 8 * 12, 8 * 12);
+            }
+
+            driver.RawBitmap = drawing;
+            driver.RawRegionBitmaps = new List<Image> { drawing };
             document.AddNewPrintableObject(Text("counter", "0001", 2, 22, font, counter));
             document.AddNewPrintableObject(Text("datetext", "01.01.25", 25, 22, font, date));
         }

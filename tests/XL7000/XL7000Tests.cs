@@ -191,7 +191,7 @@ namespace Tests.XL7000
             Assert.Equal(new[] { "X offset=10", "Mirrored=On" }, Rows(grid));
 
             Edit("X offset", "150");
-            Assert.Single(_modals.Texts);
+            Assert.Contains("(150 not in range 0..100)", Assert.Single(_modals.Texts));
             Assert.Equal("X offset=10", Rows(grid)[0]);
             Edit("X offset", "20");
             Edit("Mirrored", "Off");
@@ -233,7 +233,7 @@ namespace Tests.XL7000
     /// Runs an action and, from a timer on this thread, answers the modal windows it opens: message
     /// boxes are noted in Texts and answered Yes or OK, password dialogs get the next of Passwords
     /// (Cancel when it is refused or none is left), file dialogs choose the next of Files, and a
-    /// modal XL7000 dialog is noted by its title and closed. Message and file dialogs are Mono's own
+    /// modal XL7000 or MLi dialog is noted by its title and closed. Message and file dialogs are Mono's own
     /// forms; their fields are set by reflection.
     /// </summary>
     sealed class Modals
@@ -287,7 +287,7 @@ namespace Tests.XL7000
                 if (password.DialogResult == DialogResult.None)
                     password.CancelButton.PerformClick();
             }
-            else if (form is XL7000PrintForm)
+            else if (form is XL7000PrintForm || form is global::LorbeLia.PDMLIPrintForm)
             {
                 Texts.Add(form.Text);
                 form.Close();

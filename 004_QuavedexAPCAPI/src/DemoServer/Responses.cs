@@ -74,7 +74,7 @@ namespace Quavedex.APCAPI.DemoServer
 		private static readonly Dictionary<string, string> _deviceInfoValueType = new Dictionary<string, string>();
 
 		//The name of the label we return
-		private static readonly string _labelName = "No Format!";
+		private static string _labelName = "No Format!";
 
 		//The current fontname
 		private static string _fontname = "";
@@ -769,7 +769,9 @@ namespace Quavedex.APCAPI.DemoServer
 				}
 				#endregion
 				#region Stream Query
-				if (commandMessage.Command.COMMAND_ID == (ushort)APCAPI.COMMANDENUM.COMMAND_STREAM_QUERY)
+				//Label configurations are files of the same storage
+				if (commandMessage.Command.COMMAND_ID == (ushort)APCAPI.COMMANDENUM.COMMAND_STREAM_QUERY
+					|| commandMessage.Command.COMMAND_ID == (ushort)APCAPI.COMMANDID.LABEL_CONFIG_LIST)
 				{
 					//Get data
 					byte[] messageData = commandMessage.GetData();
@@ -1010,6 +1012,58 @@ namespace Quavedex.APCAPI.DemoServer
 					return retValue;
 				}
 				#endregion
+				#region Label load
+				if (commandMessage.Command.COMMAND_ID == (ushort)APCAPI.COMMANDID.LABEL_LOAD)
+				{
+					//Label name, 0, prints to perform (2 bytes); a label sent along follows in parts:
+					//parser byte, total length and offset (4 bytes each), the part. Without one the
+					//stored label of that name is loaded.
+					byte[] messageData = commandMessage.GetData();
+					int nameEnd = GetFirstOccurance(0x00, messageData);
+					string labelName = Encoding.UTF8.GetString(messageData, 0, nameEnd);
+					string filePath = StorageLocation + @"\" + labelName;
+					ushort errors = 0;
+					bool lastPart = true;
+					if (messageData.Length > nameEnd + 3)
+					{
+						uint total = BitConverter.ToUInt32(messageData.Skip(nameEnd + 4).Take(4).Reverse().ToArray(), 0);
+						uint offset = BitConverter.ToUInt32(messageData.Skip(nameEnd + 8).Take(4).Reverse().ToArray(), 0);
+						lastPart = offset + messageData.Length - (nameEnd + 12) >= total;
+					}
+					else if (!IsInsideStorage(filePath) || !File.Exists(filePath))
+						errors = (ushort)StorageProtocolErrors.STORAGE_READ_FAILED;
+					//The loaded label is ready to print; its count starts again
+					if (lastPart && errors == 0)
+					{
+						_labelName = labelName;
+						_printsToPerform = (ushort)(messageData[nameEnd + 1] << 8 | messageData[nameEnd + 2]);
+						_printsPerformed = 0;
+						DeviceStatus = APCAPI.DEVICE_STATUS.READY;
+					}
+					var response = new RESPONSE
+					{
+						MESSAGE_TYPE = 0x30,
+						COMMAND_ID = commandMessage.Command.COMMAND_ID,
+						COMMAND_SEQUENCE_ID = commandMessage.Command.COMMAND_SEQUENCE_ID,
+						COMMAND_ERROR = errors
+					};
+					retValue.Add(new ResponseMessage(response) { BaseMessage = message });
+					return retValue;
+				}
+				#endregion
+				#region Reset serialization
+				if (commandMessage.Command.COMMAND_ID == (ushort)APCAPI.COMMANDID.RESET_SERIALIZATION)
+				{
+					var response = new RESPONSE
+					{
+						MESSAGE_TYPE = 0x30,
+						COMMAND_ID = commandMessage.Command.COMMAND_ID,
+						COMMAND_SEQUENCE_ID = commandMessage.Command.COMMAND_SEQUENCE_ID
+					};
+					retValue.Add(new ResponseMessage(response) { BaseMessage = message });
+					return retValue;
+				}
+				#endregion
 				#region Voltage Test
 			if (commandMessage.Command.COMMAND_ID == (ushort)APCAPI.COMMANDENUM.VOLTAGE_TEST)
             {
@@ -1220,6 +1274,21 @@ namespace Quavedex.APCAPI.DemoServer
 					stringValue = "\0\0" + Encoding.ASCII.GetString(new byte[] { (byte)0x01 }) + "\0int16\0";
 					value.AddRange(BitConverter.GetBytes(Int16.Parse("5")).Reverse());
 				}
+				else if (key == APCAPI.CONFIGKEY.SERVICE_MODE_CONTRAST.ToString())
+					stringValue = "\0\0\0%\0uint8[100]\0";
+				else if (key == APCAPI.CONFIGKEY.SERVICE_MODE_DELAY.ToString())
+					stringValue = "\0\0\0ms\0uint16[1000]\0";
+				else if (key == APCAPI.CONFIGKEY.SERVICE_MODE_GAP.ToString() || key == APCAPI.CONFIGKEY.SERVICE_MODE_WIDTH.ToString())
+					stringValue = "\0\0\0" + "12/mm\0uint16[1200]\0";
+				else if (key == APCAPI.CONFIGKEY.CHECK_BUFFERED_HEAD_MASK.ToString())
+					stringValue = "\0\0\0\0VECTOR<onoff>\0";
+				else if (key == APCAPI.CONFIGKEY.DATETIME.ToString())
+					stringValue = "\0\0\0yyyyMMddHHmmss\0datetime\0";
+				else if (key == APCAPI.CONFIGKEY.DATETIME_FORMAT.ToString())
+					stringValue = "\0\0\0\0utf8\0";
+				else if (key == APCAPI.CONFIGKEY.CHECK_BUFFERED_HEAD.ToString() || key == APCAPI.CONFIGKEY.DATETIME_UTC_MODE.ToString()
+					|| key == APCAPI.CONFIGKEY.NETWORK_MAC_MODE.ToString() || key == APCAPI.CONFIGKEY.NETWORK_IP_MODE.ToString())
+					stringValue = "\0\0\0\0onoff\0";
 				if (!_configValueType.ContainsKey(key))
 					_configValueType.Add(key, stringValue);
 			}
@@ -1473,6 +1542,22 @@ namespace Quavedex.APCAPI.DemoServer
 				defaultConfig =
 					BitConverter.GetBytes(UInt16.Parse("0")).Reverse().ToArray();
 			}
+			else if (configKey == APCAPI.CONFIGKEY.TPH_CURRENT_TEMPERATURE.ToString())
+				defaultString = "37";
+			else if (configKey == APCAPI.CONFIGKEY.SERVICE_MODE_CONTRAST.ToString())
+				defaultConfig = new byte[] { 0x32 };
+			else if (configKey == APCAPI.CONFIGKEY.SERVICE_MODE_DELAY.ToString() || configKey == APCAPI.CONFIGKEY.SERVICE_MODE_GAP.ToString()
+				|| configKey == APCAPI.CONFIGKEY.SERVICE_MODE_WIDTH.ToString())
+				defaultConfig = new byte[] { 0x00, 0x00 };
+			else if (configKey == APCAPI.CONFIGKEY.CHECK_BUFFERED_HEAD_MASK.ToString())
+				defaultConfig = Enumerable.Repeat((byte)0x01, 12).ToArray();
+			else if (configKey == APCAPI.CONFIGKEY.DATETIME.ToString())
+				defaultString = DateTime.Now.ToString("yyyyMMddHHmmss");
+			else if (configKey == APCAPI.CONFIGKEY.DATETIME_FORMAT.ToString())
+				defaultString = "dd.MM.yyyy";
+			else if (configKey == APCAPI.CONFIGKEY.CHECK_BUFFERED_HEAD.ToString() || configKey == APCAPI.CONFIGKEY.DATETIME_UTC_MODE.ToString()
+				|| configKey == APCAPI.CONFIGKEY.NETWORK_MAC_MODE.ToString() || configKey == APCAPI.CONFIGKEY.NETWORK_IP_MODE.ToString())
+				defaultConfig = new byte[] { 0x00 };
 			if (defaultString != "")
 			{
 				if (!_config.ContainsKey(configKey))

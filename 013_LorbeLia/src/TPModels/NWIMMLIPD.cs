@@ -138,6 +138,7 @@ namespace LorbeLia.TPModels {
     private InternalFont[] _intFonts;
 
     internal int Printcounter;
+    private bool _online = true;
     #endregion
 
     public NWIMMLIPD()
@@ -1952,6 +1953,7 @@ namespace LorbeLia.TPModels {
           try
           {
             var currFormat = base.CurrentFormat;
+            if (currFormat == null) return null;
             // Any ".mli" ending is cut off and the suffix for the current send mode is appended,
             // e.g. "Box.mli" in raw mode gives "Box.raw".
             if (currFormat.ToLower().EndsWith(".mli"))
@@ -2013,15 +2015,15 @@ namespace LorbeLia.TPModels {
     {
       get
         {
-          if (Api == null)
+          if (Api == null || !_online)
           {
             return false;
           }
 
           try
           {
-            // The connection counts as alive only when an ECHO of "#" comes back unchanged; any
-            // exception counts as disconnected.
+            // The connection counts as alive only when it was not set offline and an ECHO of "#"
+            // comes back unchanged; any exception counts as disconnected.
             return "#" == Api.Commands.ECHO("#").PlainText;
           }
           catch (Exception)
@@ -2030,6 +2032,8 @@ namespace LorbeLia.TPModels {
 
           return false;
         }
+        // Set false (offline) it stays so until CreateConnection.
+        set { _online = value; }
     }
 
     public override List<PrinterDriver.strucAdvancedLabelProperties> AdvancedLabelProperties
@@ -2119,7 +2123,7 @@ namespace LorbeLia.TPModels {
           try
           {
             var tFormats =
-               Api.Commands.FILE_STORAGE_LIST("*", "LABELS", APCAPI.FILEMODE.FS_DIR_MODE_FILENAME).PlainText.Replace(Environment.NewLine,
+               Api.Commands.FILE_STORAGE_LIST("*", "LABELS", APCAPI.FILEMODE.FS_DIR_MODE_FILENAME).PlainText.Replace("\r\n",
                     "");
             if (tFormats.Length > 0)
             {
@@ -2166,7 +2170,7 @@ namespace LorbeLia.TPModels {
           {
             // One character per head, "1" for enabled, e.g. bytes 1,0,1 give "101".
             return
-              Api.Commands.CONFIG_GET(APCAPI.CONFIGKEY.PRINTHEAD_ENABLE)
+              Api.Commands.CONFIG_GET(APCAPI.CONFIGKEY.TPH_USERMASK)
                 .GetData()
                 .ToArray()
                 .Aggregate("", (current, b) => current + (b > 0 ? "1" : "0"));
@@ -2301,6 +2305,7 @@ namespace LorbeLia.TPModels {
     /// </summary>
     public override bool CreateConnection(string stype, string sConString)
     {
+      IsConnected = true;
       try
       {
         String connectionString = "";
@@ -2451,7 +2456,7 @@ namespace LorbeLia.TPModels {
     ///     Druckgeschwindigkeit
     /// </summary>
     /// <returns></returns>
-    public string RequestSpeed()
+    public override string RequestSpeed()
     {
       try
       {
@@ -2475,7 +2480,7 @@ namespace LorbeLia.TPModels {
     /// </summary>
     /// <param name="sValue"></param>
     /// <returns></returns>
-    public string SetSpeed(string sValue)
+    public override string SetSpeed(string sValue)
     {
       try
       {
@@ -2497,7 +2502,7 @@ namespace LorbeLia.TPModels {
     ///     Druckdichte
     /// </summary>
     /// <returns></returns>
-    public string RequestDensity()
+    public override string RequestDensity()
     {
       try
       {
@@ -2518,7 +2523,7 @@ namespace LorbeLia.TPModels {
     /// </summary>
     /// <param name="sValue"></param>
     /// <returns></returns>
-    public string SetDensity(string sValue)
+    public override string SetDensity(string sValue)
     {
       try
       {
@@ -2591,10 +2596,8 @@ namespace LorbeLia.TPModels {
 
     public override void ShowPrinterDialog(PrinterDriver.PrinterAction action)
     {
-#if PDMLIPRINTFORM // issue 10: PDMLIPrintForm joins the build there; these two lines go then
       var formPrint = new PDMLIPrintForm(this);
       formPrint.ShowDialog();
-#endif
     }
 
     public override string GetPrinterErrors(string errorId = "")
@@ -2725,8 +2728,8 @@ namespace LorbeLia.TPModels {
           if (Api.Methods.GET_DEVICE_STATUS() == APCAPI.DEVICE_STATUS.READY)
           {
             var printInfo = Api.Methods.GET_PRINT_INFO();
-            return "<3," + printInfo.LABELINFO.LABEL_NAME + "," + printInfo.LABELINFO.PRINTS_PERFORMED + "," +
-                   printInfo.LABELINFO.PRINTS_TO_PERFORM + ">";
+            return ("<3," + printInfo.LABELINFO.LABEL_NAME + "," + printInfo.LABELINFO.PRINTS_PERFORMED + "," +
+                   printInfo.LABELINFO.PRINTS_TO_PERFORM + ">").Trim(StartSeq, EndSeq);
           }
 
           response = "<0>";
@@ -2743,9 +2746,9 @@ namespace LorbeLia.TPModels {
         }
         else if (sequence.StartsWith("<LD,"))
         {
-          // "<LD,name>" gives name by cutting four leading characters plus the comma and the
-          // closing ">".
-          var recD = sequence.Substring(5, sequence.Length - 6);
+          // "<LD,name>" gives name by cutting the four leading characters "<LD," and the closing
+          // ">".
+          var recD = sequence.Substring(4, sequence.Length - 5);
           Api.Commands.FILE_STORAGE_DELETE(recD);
           response = ""; // Action is a state change, no response
         }
@@ -2817,7 +2820,8 @@ namespace LorbeLia.TPModels {
       {
         Logger.Log(ex, "", this);
       }
-      return response;
+      // Without its framing, as the base's SendSequence answers.
+      return response.Trim(StartSeq, EndSeq);
     }
 
     #region AddInfo

@@ -2,7 +2,7 @@
  * TCP server base of the DemoServer: StartListening binds endPoint, listens and accepts on a
  * background thread; each accepted socket is handed to Connected on a thread of its own (the
  * handler blocks while it serves the connection). StopListening sets listener to null, which ends
- * the accept loop and the handlers' read loops.
+ * the accept loop and the handlers' read loops, and returns when the port is free again.
  */
 using System;
 using System.Net;
@@ -31,6 +31,7 @@ namespace Quavedex.APCAPI.DemoServer.TCPLib
     protected IPEndPoint endPoint;
     protected int pendingConnectionQueueSize;
     protected volatile Socket listener;
+    private Thread _acceptThread;
 
     public event EventHandler<TcpServerEventArgs> Connected;
 
@@ -42,7 +43,8 @@ namespace Quavedex.APCAPI.DemoServer.TCPLib
       socket.Bind(endPoint);
       socket.Listen(pendingConnectionQueueSize);
       listener = socket;
-      new Thread(() => AcceptConnections(socket)) { IsBackground = true }.Start();
+      _acceptThread = new Thread(() => AcceptConnections(socket)) { IsBackground = true };
+      _acceptThread.Start();
     }
 
     public void StopListening()
@@ -50,6 +52,8 @@ namespace Quavedex.APCAPI.DemoServer.TCPLib
       Socket socket = listener;
       listener = null;
       socket?.Close();
+      // Mono closes the socket only once the accept thread's poll returns: the port is free after it.
+      _acceptThread?.Join();
     }
 
     private void AcceptConnections(Socket socket)

@@ -202,11 +202,11 @@ namespace XL7000.XL7000_Resources.HelpWrappers
             //
             // Summary:
             //     Gets or sets the allowed minimum of the variable.
-            public int Min;
+            public long Min;
             //
             // Summary:
             //     Gets or sets the allowed maximum of the variable.
-            public uint Max;
+            public long Max;
             //
             // Summary:
             //     Gets or sets a value indicating whether the restart is needed.
