@@ -1128,9 +1128,9 @@ namespace Quavedex.APCAPI
                         }
                     }
 
-                    if (_parserDisabled == false && _isParsing == false)
+                    // Packets that came in one read are parsed one after another.
+                    while (_parserDisabled == false && _isParsing == false && Parse())
                     {
-                        bool packetOk = Parse();
                     }
                 }
                 catch (Exception exception)
@@ -2567,6 +2567,9 @@ namespace Quavedex.APCAPI
 
         #region Threading
 
+        // The loops below run while the connection is open: each gets a thread of its own
+        // (LongRunning), so that they start at once however busy the thread pool is.
+
         private void StartCommands()
         {
             if (_threadCommands == null)
@@ -2578,7 +2581,7 @@ namespace Quavedex.APCAPI
                     Thread.CurrentThread.CurrentUICulture = Application.CurrentCulture;
                     _threadCommands = Thread.CurrentThread;
                     SendCommandsThread();
-                });
+                }, TaskCreationOptions.LongRunning);
             }
         }
 
@@ -2668,7 +2671,7 @@ namespace Quavedex.APCAPI
                     Thread.CurrentThread.CurrentUICulture = Application.CurrentCulture;
                     _threadConnectionCheck = Thread.CurrentThread;
                     ConnectionCheckThread();
-                });
+                }, TaskCreationOptions.LongRunning);
             }
         }
 
@@ -2682,7 +2685,7 @@ namespace Quavedex.APCAPI
                     Thread.CurrentThread.CurrentUICulture = Application.CurrentCulture;
                     _threadNotifications = Thread.CurrentThread;
                     NotificationsThread();
-                });
+                }, TaskCreationOptions.LongRunning);
             }
         }
 

@@ -1,8 +1,12 @@
 using System;
+using System.Diagnostics;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Text;
+using System.Threading;
 using Quavedex.APCAPI;
 using Quavedex.APCAPI.Connection;
 using Quavedex.APCAPI.Messages;
@@ -83,6 +87,41 @@ namespace Tests.QuavedexAPCAPI
             Assert.Equal(0u, info.Max);
             Assert.False(info.IsNumeric);
             Assert.Null(info.Name);
+        }
+
+        [Fact]
+        public void PacketsThatArriveInOneReadAreEachParsed()
+        {
+            // A printer that answers each command with a notification and the response in one write.
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            new Thread(() =>
+            {
+                using (Socket socket = listener.AcceptSocket())
+                {
+                    var buffer = new byte[4096];
+                    for (int n; (n = socket.Receive(buffer)) > 0;)
+                    {
+                        var command = (CommandMessage)new Packet(new PacketData { Magic = buffer[0], Flags = buffer[1], LengthHigh = buffer[2], LengthLow = buffer[3], Payload = buffer.Skip(4).Take(n - 4).ToArray() }).Message;
+                        var notification = new NotificationMessage(new NOTIFICATION { MESSAGE_TYPE = 0x40, NOTIFICATION_ID = (ushort)APCAPI.NOTIFICATIONID.NOTIFY_IDLE, DATA = new byte[0] });
+                        socket.Send(new Packet(notification.GetBytes(), MessageFlags.Response).GetBytes().Concat(ResponsePacket(command.Command.COMMAND_ID, 0, command.GetData())).ToArray());
+                    }
+                }
+            }) { IsBackground = true }.Start();
+            var api = new APCAPI();
+            try
+            {
+                api.Open("tcpip://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port);
+                Stopwatch watch = Stopwatch.StartNew();
+                Assert.Equal("a", api.Commands.ECHO("a").PlainText);
+                Assert.Equal("b", api.Commands.ECHO("b").PlainText);
+                Assert.InRange(watch.ElapsedMilliseconds, 0, 3000);
+            }
+            finally
+            {
+                api.CloseDevice();
+                listener.Stop();
+            }
         }
 
         [Fact]

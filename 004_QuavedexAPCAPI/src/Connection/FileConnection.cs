@@ -1,7 +1,8 @@
 /*
  * Connection to a file instead of a device: the file holds recorded printer output. Open checks
- * that the file exists; each Send hands the file's bytes to the reader as if the printer answered
- * (DataReceived with their count), and Read takes them like TCPConnection.Read.
+ * that the file exists; each Send hands the next recorded packet to the reader as if the printer
+ * answered (DataReceived with its count; after the last one the first comes again), and Read takes
+ * them like TCPConnection.Read.
  */
 using System;
 using System.Collections.Generic;
@@ -19,6 +20,7 @@ namespace Quavedex.APCAPI.Connection
         public event EventHandler Disconnected;
 
         private readonly List<byte> _pendingBytes = new List<byte>();
+        private int _next;
 
         public int AvailableBytes => _pendingBytes.Count;
 
@@ -52,7 +54,12 @@ namespace Quavedex.APCAPI.Connection
             if (offset + count > buffer.Length) throw new ArgumentException("offset + count > buffer.Length");
             if (!IsConnected || !File.Exists(FileInfo.FullName)) return;
 
-            _pendingBytes.AddRange(File.ReadAllBytes(FileInfo.FullName));
+            byte[] recorded = File.ReadAllBytes(FileInfo.FullName);
+            if (_next + 4 > recorded.Length) _next = 0;
+            // A packet is the magic, flags and two length bytes (high, low), then the payload.
+            int length = recorded.Length < 4 ? recorded.Length : Math.Min(4 + recorded[_next + 2] * 0x100 + recorded[_next + 3], recorded.Length - _next);
+            _pendingBytes.AddRange(new ArraySegment<byte>(recorded, _next, length));
+            _next += length;
             if (DataReceived != null && _pendingBytes.Count > 0)
                 DataReceived(this, _pendingBytes.Count);
         }

@@ -59,7 +59,7 @@ namespace Quavedex.APCAPI.Connection
             if (!new cPing().Ping(RemoteAddress.ToString(), 1500)) return false;
             Socket = ConnectSocket(RemoteAddress, RemotePort);
             if (Socket != null)
-                ThreadPool.QueueUserWorkItem(new WaitCallback(Listener));
+                new Thread(Listener) { IsBackground = true }.Start(); // reads while open: not a pool thread
 
             return Socket != null;
         }

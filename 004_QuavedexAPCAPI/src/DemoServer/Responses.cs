@@ -769,7 +769,7 @@ namespace Quavedex.APCAPI.DemoServer
 				}
 				#endregion
 				#region Stream Query
-				//Label configurations are files of the same storage
+				//Label configurations are the .config files of the same storage
 				if (commandMessage.Command.COMMAND_ID == (ushort)APCAPI.COMMANDENUM.COMMAND_STREAM_QUERY
 					|| commandMessage.Command.COMMAND_ID == (ushort)APCAPI.COMMANDID.LABEL_CONFIG_LIST)
 				{
@@ -783,6 +783,8 @@ namespace Quavedex.APCAPI.DemoServer
 						var fileInfo = new FileInfo(file);
 						string fileInfoExtension = fileInfo.Extension.ToLower(CultureInfo.InvariantCulture).Replace(".", "");
 						string fileMask = fileData[0].ToLower(CultureInfo.InvariantCulture).Replace(".", "");
+						if (commandMessage.Command.COMMAND_ID == (ushort)APCAPI.COMMANDID.LABEL_CONFIG_LIST)
+							fileMask = "config";
 						if (fileInfoExtension == fileMask || fileMask == "*")
 						{
 							if (retVal.Length > 0)
