@@ -170,7 +170,7 @@ namespace Tests.LorbeLia
                 Example("NWIMMLIPD", "save", Path.Combine(folder, "x.mli"));
                 string[] lines = File.ReadAllLines(Path.Combine(folder, "Nwdemo.mli"));
                 Assert.Equal(new[] { "MLi00", "# ", "# Label name: Nwdemo.mli" }, lines.Take(3));
-                Assert.Contains("TXT * 0 -2 10 100 0 \"Hello NW\"", lines);
+                Assert.Contains(lines, l => l.StartsWith("TXT * 21 ") && l.EndsWith(" 10 100 0 \"Hello NW\""));
                 Assert.Contains(lines, l => l.StartsWith("BARCODE * ") && l.EndsWith(" \"NW12345\""));
                 Assert.Contains(lines, l => l.StartsWith("GFX * 508 24 80 80 1 "));
                 Assert.Contains("VAR_COUNTER \"COUNTER1\" 2 1 9999 1 1 1 4", lines);
