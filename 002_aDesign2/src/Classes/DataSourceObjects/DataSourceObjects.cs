@@ -2,12 +2,10 @@
  * Stand-in: the designer's data sources (date, counter, variable) and their list (the designer is not rebuilt).
  * They hold what Document.LoadDocument reads; a value is the source's value with its prefix and suffix.
  */
-using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Runtime.Serialization.Formatters.Binary;
+using PrinterDriverDLL.Components;
 
 namespace aDesign2.Classes.DataSourceObjects {
     public class DataSourceObject {
@@ -20,10 +18,9 @@ namespace aDesign2.Classes.DataSourceObjects {
             return Prefix + Value + Suffix;
         }
 
-        /// <summary>An object the designer stored with the .NET binary formatter, as base64 text.</summary>
+        /// <summary>An object the designer stored with the .NET binary formatter, as base64 text (read as the driver's printer config reads it).</summary>
         public static object DeserializeFromBase64String(string base64) {
-            using (var stream = new MemoryStream(Convert.FromBase64String(base64)))
-                return new BinaryFormatter().Deserialize(stream);
+            return PrinterConfig.DeserializeFromBase64String(base64);
         }
     }
 
