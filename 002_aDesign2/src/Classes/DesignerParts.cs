@@ -5,7 +5,9 @@
 using System.Collections.Generic;
 using System.Drawing;
 using System.Globalization;
+using System.Linq;
 using aDesign2.Classes.DataSourceObjects;
+using aDesign2.Classes.LabelObjects.Autocodes;
 using PrinterDriverDLL;
 using PrinterDriverDLL.DataSources.Sources;
 using PrinterDriverDLL.Encoders;
@@ -66,9 +68,10 @@ namespace aDesign2.Classes.ImageAlgorithms {
 
 namespace aDesign2.DriverInterface {
     public class DriverInterface {
-        /// <summary>A date data source as the printer driver takes it.</summary>
+        /// <summary>A date data source as the printer driver takes it, with its code properties (the substitution rules' codes).</summary>
         public static DateTimeSource ConvertDateTimeSource(DataSourceObjectList dataSources, DSDateTime dateTime) {
-            return new DateTimeSource { Name = dateTime.Name, Value = dateTime.Value, HasSubstitutionRules = dateTime.HasSubstitutionRules };
+            return new DateTimeSource { Name = dateTime.Name, Value = dateTime.Value, HasSubstitutionRules = dateTime.HasSubstitutionRules,
+                DateProperties = dateTime.CodeProperties.Cast<DateProperty>().Select(p => new DatePropertyProxy(p.Name, p.Code)).ToList() };
         }
     }
 }
