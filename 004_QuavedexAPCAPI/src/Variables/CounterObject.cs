@@ -5,16 +5,10 @@ using Quavedex.APCAPI.Messages;
 
 namespace Quavedex.APCAPI.Variables
 {
-    public class CounterObject : IVariable
+    public class CounterObject : VariableObject
     {
-        public CounterObject(IMessage message)
+        public CounterObject(IMessage message) : base(message)
         {
-            Message = message;
-            VariableInfo = VariableObject.Parse(message, APCAPI.VARIABLE_TYPE.VARIABLE_COUNTER, this);
         }
-
-        public IMessage Message { get; }
-
-        public APCAPI.VARIABLEINFO VariableInfo { get; set; }
     }
 }

@@ -5,16 +5,10 @@ using Quavedex.APCAPI.Messages;
 
 namespace Quavedex.APCAPI.Variables
 {
-    public class DateObject : IVariable
+    public class DateObject : VariableObject
     {
-        public DateObject(IMessage message)
+        public DateObject(IMessage message) : base(message)
         {
-            Message = message;
-            VariableInfo = VariableObject.Parse(message, APCAPI.VARIABLE_TYPE.VARIABLE_DATE, this);
         }
-
-        public IMessage Message { get; }
-
-        public APCAPI.VARIABLEINFO VariableInfo { get; set; }
     }
 }

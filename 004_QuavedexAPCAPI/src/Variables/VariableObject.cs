@@ -14,16 +14,7 @@ namespace Quavedex.APCAPI.Variables
         public VariableObject(IMessage message)
         {
             Message = message;
-            VariableInfo = Parse(message, (APCAPI.VARIABLE_TYPE)message.GetData()[0], this);
-        }
-
-        public IMessage Message { get; }
-
-        public APCAPI.VARIABLEINFO VariableInfo { get; set; }
-
-        internal static APCAPI.VARIABLEINFO Parse(IMessage message, APCAPI.VARIABLE_TYPE type, object owner)
-        {
-            var variableInfo = new APCAPI.VARIABLEINFO { VARIABLE_TYPE = type };
+            var variableInfo = new APCAPI.VARIABLEINFO { VARIABLE_TYPE = (APCAPI.VARIABLE_TYPE)message.GetData()[0] };
             try
             {
                 byte[][] parts = message.GetData().Skip(1).ToArray().Separate(new byte[] { 0x00 }).ToArray();
@@ -32,9 +23,13 @@ namespace Quavedex.APCAPI.Variables
             }
             catch (Exception ex)
             {
-                Logger.Log(ex, "", owner);
+                Logger.Log(ex, "", this);
             }
-            return variableInfo;
+            VariableInfo = variableInfo;
         }
+
+        public IMessage Message { get; }
+
+        public APCAPI.VARIABLEINFO VariableInfo { get; set; }
     }
 }
