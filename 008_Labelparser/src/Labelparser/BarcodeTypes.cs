@@ -1,7 +1,7 @@
 /*
  * Barcode type numbers. Code128 and EAN_128 share the value 4, so Enum.Parse of either name gives
  * 4, while turning 4 back into a name yields only one of them. The values 18 and 19 have no
- * member. The names after PDF417MICRO are aliases of the values above; Ean128/EAN128 is GS1-128
+ * member. The names after PDF417MICRO are aliases of the values above; EAN128 is GS1-128
  * (22), not Code128.
  */
 namespace Labelparser
@@ -36,43 +36,24 @@ namespace Labelparser
         PDF417HIBCMICRO = 27,
         PDF417MICRO = 28,
 
-        // Names the printer models use for the same values.
-        Ean13 = 1,
+        // Names the TP printer model uses for the same values.
         EAN13 = 1,
-        Ean8 = 2,
         EAN8 = 2,
-        UpcA = 3,
         UPCA = 3,
-        Isbn = 5,
         ISBN = 5,
         Interleaved2of5 = 8,
-        Itf14 = 9,
         ITF14 = 9,
-        Gs1Databar = 10,
         DatabarOmni = 10,
-        Gs1DatabarTruncated = 11,
         DatabarTruncated = 11,
-        Gs1DatabarLimited = 12,
         DatabarLimited = 12,
-        Gs1DatabarStacked = 13,
         DatabarStacked = 13,
-        Gs1DatabarStackedOmni = 14,
         DatabarStackedOmni = 14,
-        Gs1DatabarExpanded = 16,
         DatabarExpanded = 16,
-        Gs1DatabarExpandedStacked = 17,
         DatabarExpandedStacked = 17,
-        QrCode = 20,
-        UpcE = 21,
         UPCE = 21,
-        Ean128 = 22,
         EAN128 = 22,
         HanXin = 23,
-        Pdf417 = 24,
-        Pdf417Hibc = 26,
-        MicroPdf417Hibc = 27,
         MicroPDF417HIBC = 27,
-        MicroPdf417 = 28,
         MicroPDF417 = 28
     } ;
 }

@@ -7,7 +7,6 @@ namespace Labelparser
     {
         No_Text_Below = 0,
         Print_Text_Below,
-        On = Print_Text_Below,
         Yes = Print_Text_Below
     }
 }
