@@ -52,8 +52,10 @@ namespace NWDriverHost
                 switch (command)
                 {
                     case "print":
-                        // ReadyToPrint's answer is the model's own (the APC model answers false after a load).
-                        bool printed = driver.CreateDocument() == 1 && driver.SendDocument(null) == 1 && (driver.ReadyToPrint() || true) && driver.TriggerPrint();
+                        bool printed = driver.CreateDocument() == 1 && driver.SendDocument(null) == 1;
+                        // ReadyToPrint selects the label; its answer is left aside (the APC model answers false after a load).
+                        if (printed) driver.ReadyToPrint();
+                        printed = printed && driver.TriggerPrint();
                         Console.WriteLine(printed ? "Printed " + driver.CurrentFormat : "Not printed (offline or no answer)");
                         return printed ? 0 : 1;
                     case "save":
