@@ -123,6 +123,22 @@ namespace Tests.Labelparser
         }
 
         [Fact]
+        public void NumericDefinitionIsRebuiltTheSameInEveryCulture()
+        {
+            var saved = Thread.CurrentThread.CurrentCulture;
+            try
+            {
+                Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+                var rebuilt = new global::Labelparser.Label(Script()).Rebuild();
+                Assert.Contains("\rN,1,Qty,00125,5,2\r", Encoding.UTF8.GetString(rebuilt));
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = saved;
+            }
+        }
+
+        [Fact]
         public void MalformedScriptsGiveLabelException()
         {
             Assert.Throws<LabelException>(() => new global::Labelparser.Label(Encoding.UTF8.GetBytes("<LI,Broken,0,F1;x,y;\rT,1\r>")));

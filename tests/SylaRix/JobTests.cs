@@ -118,6 +118,17 @@ namespace Tests.SylaRix
         }
 
         [Fact]
+        public void TextWithCharactersAbove255IsRebuiltAndParsedAgain()
+        {
+            var label = new Label(Job());
+            ((PrintableText)label.PrintableElements[1]).MessageString = "FStraße € Łódź";
+
+            var again = new Label(label.Rebuild());
+
+            Assert.Equal("Straße € Łódź", ((PrintableText)again.PrintableElements[1]).Value);
+        }
+
+        [Fact]
         public void WarnsOfDuplicateAndUnusedDefinitionsAndListsTheUsedVariables()
         {
             var label = new Label(Job(E + "VILOT" + T + "C3" + T + "Again" + T + "0 00000010" + T + T));

@@ -84,7 +84,7 @@ namespace Labelparser.DefinitionElement
             }
             formatstring += "}";
 
-            return string.Format(formatstring, value).Replace(".","");
+            return string.Format(System.Globalization.CultureInfo.InvariantCulture, formatstring, value).Replace(".","");
 
         }
 

@@ -145,9 +145,7 @@ namespace SylaRix
                 {
                     foreach (var bUnicodeStart in StringToByteArray(@"\<UNIC(0x"))
                         alMessageBytes.Add(bUnicodeStart);
-                    // DecToHex has no padding, so the digit count is fixed only for values 0x1000
-                    // and up; 0x100 gives "100", three digits, which DeUnicode reads as four.
-                    foreach (var bUnicodeBytes in StringToByteArray(DecToHex(iChar)))
+                    foreach (var bUnicodeBytes in StringToByteArray(iChar.ToString("X4")))
                         alMessageBytes.Add(bUnicodeBytes);
                     foreach (var bUnicodeEnd in StringToByteArray(@")>"))
                         alMessageBytes.Add(bUnicodeEnd);
