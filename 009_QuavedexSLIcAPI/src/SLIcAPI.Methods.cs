@@ -624,7 +624,7 @@ namespace Quavedex.SLIcAPI
         /// <param name="filename"></param>
         public bool Label_Delete(string filename)
         {
-            return _api.Commands.Label_Delete(filename, CMD_TIMEOUT).Error.ID != SLIcAPI.Error.NoError;
+            return _api.Commands.Label_Delete(filename, CMD_TIMEOUT).Error.ID == SLIcAPI.Error.NoError;
         }
 
         public bool Label_Delete(SLIcAPI.LabelInfo label)

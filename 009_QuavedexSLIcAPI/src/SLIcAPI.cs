@@ -1160,7 +1160,7 @@ namespace Quavedex.SLIcAPI
                     {
                         var data = PendingMessages[message].GetBytes();
 
-                        ResponseMessage m1 = new ResponseMessage(data, false);
+                        ResponseMessage m1 = new ResponseMessage(data, false) { Error = PendingMessages[message].Error };
 
                         PendingMessages.Remove(message);
 
@@ -1493,6 +1493,7 @@ namespace Quavedex.SLIcAPI
             else if (message.Messagetype == Messagetypes.ErrorResponse)
             {
                 _responseMessage = message;
+                _message = (ResponseMessage)message;
                 OnError?.Invoke(this, message);
                 OnResponseRecieved?.Invoke(this, message);
             }

@@ -123,6 +123,19 @@ namespace Tests.QuavedexAPCAPI
         }
 
         [Fact]
+        public void VariablesAreListedByNameAndReadBack()
+        {
+            Open();
+            _api.Methods.VARIABLE_SET(new APCAPI.VARIABLEINFO { VARIABLE_TYPE = APCAPI.VARIABLE_TYPE.VARIABLE_TEXT, VARIABLE_NAME = "LOTNR", VARIABLE_VALUEBYTES = Encoding.UTF8.GetBytes("L42") });
+            _api.Methods.VARIABLE_SET(new APCAPI.VARIABLEINFO { VARIABLE_TYPE = APCAPI.VARIABLE_TYPE.VARIABLE_TEXT, VARIABLE_NAME = "SHIFTNAME", VARIABLE_VALUEBYTES = Encoding.UTF8.GetBytes("Night") });
+
+            Assert.Equal(new[] { "LOTNR", "SHIFTNAME" }, _api.Methods.VARIABLE_LISTKEYS(APCAPI.VARIABLELISTMODE.ALLVARIABLES));
+            APCAPI.VARIABLEINFO lot = _api.Methods.VARIABLE_GET("LOTNR").VariableInfo;
+            Assert.Equal("LOTNR", lot.VARIABLE_NAME);
+            Assert.Equal("L42", Encoding.UTF8.GetString(lot.VARIABLE_VALUEBYTES));
+        }
+
+        [Fact]
         public void DeviceInformation()
         {
             Open();
@@ -172,6 +185,15 @@ namespace Tests.QuavedexAPCAPI
 
             Assert.Equal(trigger.PRINTS_PERFORMED, _api.Methods.STOP().PRINTS_PERFORMED);
             Assert.Equal(APCAPI.DEVICE_STATUS.IDLE, _api.Methods.GET_DEVICE_STATUS());
+        }
+
+        [Fact]
+        public void LabelLoadNotifiesTheReadyState()
+        {
+            Open();
+            _api.Methods.LABEL_LOAD(new APCAPI.LABELINFO { LABEL_NAME = "ready.mli", PRINTS_TO_PERFORM = 1 }, APCAPI.LABELCONTENTTYPE.MLI01, new byte[] { 1 });
+
+            Assert.Equal(APCAPI.PrinterState.Ready, _api.State);
         }
 
         [Fact]

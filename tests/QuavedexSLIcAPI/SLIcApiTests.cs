@@ -84,7 +84,7 @@ namespace Tests.QuavedexSLIcAPI
             Assert.Equal("First.sla", methods.DeviceInfo_GetString(DeviceInfoKey.MessageName));
             Assert.Equal("4", methods.DeviceInfo_GetString(DeviceInfoKey.MessagePrintsToPerform));
 
-            methods.Label_Delete("First.sla");
+            Assert.True(methods.Label_Delete("First.sla"));
             Assert.Equal(new[] { "Second.sla" }, methods.Label_List());
             Assert.Equal("", methods.DeviceInfo_GetString(DeviceInfoKey.LabelName));
         }
@@ -135,6 +135,20 @@ namespace Tests.QuavedexSLIcAPI
 
             Assert.True(methods.Errors_Reset());
             Assert.Empty(methods.Errors_Get());
+        }
+
+        // A refused command (error response: module, error, text, detail) returns the printer's error.
+        [Theory]
+        [InlineData(CommunicationProtocol.JSON)]
+        [InlineData(CommunicationProtocol.XML)]
+        [InlineData(CommunicationProtocol.RAW)]
+        public void RefusedCommandReturnsThePrintersError(CommunicationProtocol protocol)
+        {
+            var methods = Open(protocol);
+
+            var error = methods.TriggerPrint().Error;
+            Assert.Equal(Error.NoFormat, error.ID);
+            Assert.Equal("No label loaded", error.Text);
         }
 
         [Fact]

@@ -22,7 +22,7 @@ namespace Quavedex.APCAPI.DemoServer
 			set
 			{
 				APCAPI.NOTIFICATIONID notificationID = APCAPI.NOTIFICATIONID.NOTIFY_IDLE;
-				switch (_deviceStatus)
+				switch (value)
 				{
 					case APCAPI.DEVICE_STATUS.UNINITINALIZED:
 						break;
@@ -935,11 +935,9 @@ namespace Quavedex.APCAPI.DemoServer
 				if (commandMessage.Command.COMMAND_ID == (ushort)APCAPI.COMMANDENUM.COMMAND_PRINTER_VARIABLE_SET)
 				{
 					string[] messageData = Encoding.UTF8.GetString(commandMessage.GetData()).Split("\0".ToCharArray()[0]);
-					string key = messageData[0];
-					//Remove border
-					var chars = messageData[0].Skip(3).ToArray();
-
-					string value = new string(chars);
+					//Type byte and name, then the value: kept whole, as Variable Get answers it
+					string key = messageData[0].Substring(1);
+					string value = Encoding.UTF8.GetString(commandMessage.GetData());
 					ushort errors = 0;
 
 					if (!_printerVars.ContainsKey(key))
@@ -980,7 +978,7 @@ namespace Quavedex.APCAPI.DemoServer
 				#region Printer Variable Query
 				if (commandMessage.Command.COMMAND_ID == (ushort)APCAPI.COMMANDENUM.COMMAND_PRINTER_VARIABLE_QUERY)
 				{
-					string strings = _printerVars.Aggregate("", (current, kvp) => current + (kvp.Key + "\0"));
+					string strings = _printerVars.Aggregate("", (current, kvp) => current + (kvp.Value[0] + "\0" + kvp.Key + "\0"));
 					if (strings.Length == 0) //CFW responds with double 0x00 when nothing is defined
 						strings = "\0";
 					var response = new RESPONSE

@@ -20,7 +20,11 @@ namespace Quavedex.SLIcAPI.Messages
         {
             Response = response;
             base.Messagetypes = Quavedex.SLIcAPI.Messagetypes.Response;
-
+            if (response.MESSAGE_TYPE == (byte)Quavedex.SLIcAPI.Messagetypes.ErrorResponse)
+            {
+                base.Messagetypes = Quavedex.SLIcAPI.Messagetypes.ErrorResponse;
+                Error = new ResponseMessage(response.DATA, true).Error;
+            }
         }
         /// <summary>
         /// Initializes a new instance of a message of the specified bytes
