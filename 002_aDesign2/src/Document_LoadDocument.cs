@@ -23,7 +23,7 @@ namespace aDesign2 {
             xmlDoc.XmlResolver = null;
             try {
 
-                System.Windows.Forms.Application.CurrentCulture = aDesign2.Classes.Config.MyConfig.GetCulture("de");
+                System.Threading.Thread.CurrentThread.CurrentCulture = aDesign2.Classes.Config.MyConfig.GetCulture("de");
 
                 if (filepathOrXML != "") {
                     int anz = 0;
@@ -93,6 +93,7 @@ namespace aDesign2 {
                     if (objLoadFailed) {
                         this.Cursor = System.Windows.Forms.Cursors.Default;
                         MessageBox.Show(Resources.MyResource.MsgErrorOpenDocument + " " + filepathOrXML, MainForm.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                        Close();
                         return;
                     }
 
@@ -872,12 +873,12 @@ namespace aDesign2 {
                                     }
                                     tmpDateTime.CodeProperties = CodePropList;
 
-                                    System.Windows.Forms.Application.CurrentCulture = aDesign2.Classes.Config.MyConfig.GetCulture(aDesign2.Classes.Config.MyConfig.GetInstance().LanguageID);
+                                    System.Threading.Thread.CurrentThread.CurrentCulture = aDesign2.Classes.Config.MyConfig.GetCulture(aDesign2.Classes.Config.MyConfig.GetInstance().LanguageID);
 
                                     if (Driver != null)
                                         tmpDateTime.DisplayValue = Driver.DateEncoder.GetDateValue(tmpDateTime.Value, DriverInterface.DriverInterface.ConvertDateTimeSource(DataSourceObjList, tmpDateTime));
 
-                                    System.Windows.Forms.Application.CurrentCulture = aDesign2.Classes.Config.MyConfig.GetCulture("de");
+                                    System.Threading.Thread.CurrentThread.CurrentCulture = aDesign2.Classes.Config.MyConfig.GetCulture("de");
 
                                     DataSourceObjList.AddNewObject(tmpDateTime);
 
@@ -1371,7 +1372,7 @@ namespace aDesign2 {
                 Close();
             } finally {
                 try {
-                System.Windows.Forms.Application.CurrentCulture = aDesign2.Classes.Config.MyConfig.GetCulture(aDesign2.Classes.Config.MyConfig.GetInstance().LanguageID);
+                System.Threading.Thread.CurrentThread.CurrentCulture = aDesign2.Classes.Config.MyConfig.GetCulture(aDesign2.Classes.Config.MyConfig.GetInstance().LanguageID);
 
                 RefreshVariablesToFormulas();
                 Memorize(); // Set change-memory for undo-redo operations

@@ -152,6 +152,31 @@ namespace Tests.SolutionRunner
             }
         }
 
+        [Fact]
+        public void PackageDocumentDecimalValuesLoadAsWritten()
+        {
+            string package = Package("Decimal.acc", "<?xml version=\"1.0\"?><Format><FormatName>Decimal</FormatName><Object><Type>Variable</Type><Name>V</Name><X>12,5</X>"
+                + "<Font>" + FontFamily.GenericSansSerif.Name + "</Font><FontSize>9,5</FontSize></Object><Object><Type>Rectangle</Type><Name>R</Name><PenWidth>2.5</PenWidth></Object></Format>");
+            try { RunProgram(package); }
+            finally { File.Delete(package); }
+            Document document = MainForm.DefInstance.Documents.Single(d => d.DocumentName == "Decimal");
+            var text = (MyText)document.MyGraphicObjList.Single(o => o.Name == "TextV");
+            Assert.Equal(new[] { 12.5f, 9.5f, 2.5f * document.ZoomFactor }, new[] { text.X, text.InnerTextBox.Font.Size, document.MyGraphicObjList.Single(o => o.Name == "R").PenWidth });
+        }
+
+        [Fact]
+        public void UnreadablePackageDocumentIsClosedAndNotListed()
+        {
+            string package = Package("Short.acc", "short!");
+            var solution = new List<string>();
+            try
+            {
+                Assert.StartsWith(MyResource.MsgErrorOpenDocument + " ", Assert.Single(RunProgram(package, solution)));
+            }
+            finally { File.Delete(package); }
+            Assert.Equal(new[] { "Solution", "Label A", "Label B" }, solution);
+        }
+
         const string Font = "{font}";
 
         [Theory]
@@ -211,7 +236,7 @@ namespace Tests.SolutionRunner
 
         [Theory]
         [InlineData("<?xml version=\"1.0\"?><Format><FormatWidth>wide</FormatWidth></Format>", "\n", true)] // read, but not a document
-        [InlineData("short", " ", false)] // neither XML nor long enough to be encrypted
+        [InlineData("short", " ", true)] // neither XML nor long enough to be encrypted
         public void BrokenDocumentTakesTheLoadErrorPath(string text, string separator, bool closed)
         {
             string path = Path.GetTempFileName();
