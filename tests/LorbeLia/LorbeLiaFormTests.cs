@@ -49,6 +49,7 @@ namespace Tests.LorbeLia
             _documentHead = (_document.DocumentName, _document.DocumentBounds, _document.OptimizedDocumentBounds, _document.PrintToFile);
             _sources = _document.DataSourceList.SourceList.ToList();
             _objects = _document.PrintableObjectList.Cast<PrintableObject>().ToList();
+            _modals.Other = Answer;
         }
 
         public void Dispose()
@@ -79,21 +80,8 @@ namespace Tests.LorbeLia
             _form.Show();
         });
 
-        /// <summary>Runs the action while Modals answers its windows and a timer here answers the others.</summary>
-        void Run(Action action) => _modals.Run(() =>
-        {
-            var answered = new HashSet<Form>();
-            using (var timer = new Timer { Interval = 100 })
-            {
-                timer.Tick += (s, e) =>
-                {
-                    foreach (var form in Application.OpenForms.Cast<Form>().Where(f => f.Modal && answered.Add(f)).ToList())
-                        form.BeginInvoke((Action)(() => Answer(form)));
-                };
-                timer.Start();
-                action();
-            }
-        });
+        /// <summary>Runs the action while Modals answers its windows, and Answer here the others.</summary>
+        void Run(Action action) => _modals.Run(action);
 
         /// <summary>A modal service dialog is noted by its title and closed; the RS prompt (InputBox) gets the next input.</summary>
         void Answer(Form form)

@@ -233,7 +233,7 @@ namespace Tests.XL7000
     /// Runs an action and, from a timer on this thread, answers the modal windows it opens: message
     /// boxes are noted in Texts and answered Yes or OK, password dialogs get the next of Passwords
     /// (Cancel when it is refused or none is left), file dialogs choose the next of Files, and a
-    /// modal XL7000 or MLi dialog is noted by its title and closed. Message and file dialogs are Mono's own
+    /// modal XL7000 or MLi dialog is noted by its title and closed; Other answers the rest. Message and file dialogs are Mono's own
     /// forms; their fields are set by reflection.
     /// </summary>
     sealed class Modals
@@ -241,6 +241,8 @@ namespace Tests.XL7000
         public readonly Queue<string> Passwords = new Queue<string>();
         public readonly Queue<string> Files = new Queue<string>();
         public readonly List<string> Texts = new List<string>();
+        /// <summary>Answers the windows that none of the cases below takes.</summary>
+        public Action<Form> Other;
 
         public void Run(Action action)
         {
@@ -298,6 +300,8 @@ namespace Tests.XL7000
                 typeof(FileDialog).GetField("disable_form_closed_event", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(file, true);
                 form.DialogResult = DialogResult.OK;
             }
+            else
+                Other?.Invoke(form);
         }
     }
 }
