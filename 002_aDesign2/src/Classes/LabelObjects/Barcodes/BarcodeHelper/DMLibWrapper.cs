@@ -127,7 +127,7 @@ namespace aDesign2.Classes.LabelObjects.Barcodes.BarcodeHelper
       if (dmSize.Width > 0 && dmSize.Height > 0)
       {
         bmp = new Bitmap(dmSize.Width, dmSize.Height);
-        Graphics graphic = Graphics.FromImage(bmp);
+        using (Graphics graphic = Graphics.FromImage(bmp))
 
         if (listDrawRects.Count > 0)
         {
