@@ -55,8 +55,10 @@ namespace aDesignForms
                                 aDesign2.MainForm.DefInstance.OpenACCDocument(fileName, true, false);
                             }
                         }
-                        catch (Exception)
-                        { }
+                        catch (Exception ex)
+                        {
+                            System.Windows.Forms.MessageBox.Show(ze.FileName + ": " + ex.Message);
+                        }
                     }
                     Form solutionForm = aDesign2.Dialoge.Solution.LoadDocument(ACM, true);
                     Cursor.Current = Cursors.Default;
