@@ -63,41 +63,47 @@ namespace Quavedex.APCAPI {
 
     public bool CalculateChecksum(byte[] picFirmwareBytes) {
       try {
-        string exeFile = Path.GetTempFileName() + ".exe";
+        string tempName = Path.GetTempFileName();
+        string exeFile = tempName + ".exe";
+        string file = null;
 
-        File.WriteAllBytes(exeFile, Resources.PIC_CRC);
+        try {
+          File.WriteAllBytes(exeFile, Resources.PIC_CRC);
 
-        string file = Path.GetTempFileName();
-        File.WriteAllBytes(file, picFirmwareBytes);
+          file = Path.GetTempFileName();
+          File.WriteAllBytes(file, picFirmwareBytes);
 
-        if (File.Exists(file)) {
-          Process process = new Process {
-              StartInfo = new ProcessStartInfo {
-                  FileName               = exeFile,
-                  Arguments              = file,
-                  UseShellExecute        = false,
-                  RedirectStandardOutput = true,
-                  CreateNoWindow         = true
+          if (File.Exists(file)) {
+            using (Process process = new Process {
+                StartInfo = new ProcessStartInfo {
+                    FileName               = exeFile,
+                    Arguments              = file,
+                    UseShellExecute        = false,
+                    RedirectStandardOutput = true,
+                    CreateNoWindow         = true
+                }
+            }) {
+              process.Start();
+              while (!process.StandardOutput.EndOfStream) {
+                string line = process.StandardOutput.ReadLine();
+
+                if (line.StartsWith("START:"))
+                  StartAddress = uint.Parse(line.Replace("START:", "").Trim());
+                else if (line.StartsWith("LEN:"))
+                  Len = uint.Parse(line.Replace("LEN:", "").Trim());
+                else if (line.StartsWith("CRC:"))
+                  Crc = ushort.Parse(line.Replace("CRC:", "").Trim());
               }
-          };
-
-          process.Start();
-          while (!process.StandardOutput.EndOfStream) {
-            string line = process.StandardOutput.ReadLine();
-
-            if (line.StartsWith("START:"))
-              StartAddress = uint.Parse(line.Replace("START:", "").Trim());
-            else if (line.StartsWith("LEN:"))
-              Len = uint.Parse(line.Replace("LEN:", "").Trim());
-            else if (line.StartsWith("CRC:"))
-              Crc = ushort.Parse(line.Replace("CRC:", "").Trim());
+              process.Close();
+            }
+            Thread.Sleep(200);
           }
-          process.Close();
-          Thread.Sleep(200);
         }
-
-        if (File.Exists(exeFile)) File.Delete(exeFile);
-        if (File.Exists(file)) File.Delete(file);
+        finally {
+          if (File.Exists(exeFile)) File.Delete(exeFile);
+          if (File.Exists(file)) File.Delete(file);
+          if (File.Exists(tempName)) File.Delete(tempName);
+        }
 
         return true;
       }
