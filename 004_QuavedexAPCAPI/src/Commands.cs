@@ -1367,7 +1367,7 @@ namespace Quavedex.APCAPI {
 						  select part;
 			var proceededSize = 0;
 
-			var fontextension = "." + fontName.Split('.').Last().ToLower(CultureInfo.InvariantCulture);
+			var fontextension = fontName.Contains('.') ? "." + fontName.Split('.').Last().ToLower(CultureInfo.InvariantCulture) : "";
 			var fontFilename = fontName.Substring(0, fontName.Length - fontextension.Length);
 			fontFilename = CultureInfo.CurrentCulture.TextInfo.ToTitleCase(fontFilename.ToLower(CultureInfo.InvariantCulture));
 			fontName = fontFilename + fontextension.ToLower(CultureInfo.InvariantCulture);
@@ -1392,7 +1392,7 @@ namespace Quavedex.APCAPI {
 				COMMAND_ID = 0x88,
 				COMMAND_SEQUENCE_ID = sequenceID
 			};
-			var fontextension = "." + fontName.Split('.').Last().ToLower(CultureInfo.InvariantCulture);
+			var fontextension = fontName.Contains('.') ? "." + fontName.Split('.').Last().ToLower(CultureInfo.InvariantCulture) : "";
 			var fontFilename = fontName.Substring(0, fontName.Length - fontextension.Length);
 			fontFilename = CultureInfo.CurrentCulture.TextInfo.ToTitleCase(fontFilename.ToLower(CultureInfo.InvariantCulture));
 			fontName = fontFilename + fontextension.ToLower(CultureInfo.InvariantCulture);
@@ -1647,8 +1647,8 @@ namespace Quavedex.APCAPI {
 		/// <param name="timeoutMs">default: 90000 ms</param>
 		public IMessage FONT_LOAD(string fontName, ushort sequenceID = 0x00, int timeoutMs = 90000) {
 			var fontInfo = new APCAPI.FONTINFO();
+			fontInfo.FONT_NAME = fontName;
 			if (fontName.ToUpper().EndsWith(".TTF", StringComparison.Ordinal)) {
-				fontInfo.FONT_NAME = fontName;
 				fontInfo.ERROR = new Errors.ACPError();
 				fontInfo.FONT_TYPE = APCAPI.FONTCONTENTTYPE.TTF;
 			}
@@ -1922,7 +1922,7 @@ namespace Quavedex.APCAPI {
 							true); //"x.x-12345" normal firmware version, "i.y-vnnn.mmm.ppp" OpenPrinting firmware version
 					var version = versionInfo.Split("-".ToCharArray())[0];
 					try {
-						mainFirmwareVersion = Convert.ToDecimal(version);
+						mainFirmwareVersion = Convert.ToDecimal(version, CultureInfo.InvariantCulture);
 					}
 					catch (Exception) {
 						mainFirmwareVersion = Convert.ToDecimal(version.Replace('.', ','));
