@@ -54,13 +54,15 @@ namespace Quavedex.APCAPI {
     }
 
     /// <summary>
-    /// Returns a custom enumerator that uses our lock object to lock the enumerator while outputting results.
+    /// Returns a custom enumerator over a snapshot of the queue taken while holding our lock object.
     /// </summary>
     public IEnumerator<T> GetEnumerator() {
+      T[] items;
       lock (SyncRoot) {
-        foreach (T item in _queue) {
-          yield return item;
-        }
+        items = _queue.ToArray();
+      }
+      foreach (T item in items) {
+        yield return item;
       }
     }
 
