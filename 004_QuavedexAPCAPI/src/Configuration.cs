@@ -67,7 +67,7 @@ namespace Quavedex.APCAPI
         public List<string> RequestConfigurationKeys(List<string> configurationKeys)
         {
             List<string> keys = RequestConfigurationKeys();
-            if (configurationKeys.Count == 0) return keys;
+            if (keys == null || configurationKeys.Count == 0) return keys;
 
             return (from q in keys.Where(configurationKeys.Contains) orderby q select q).ToList();
         }
@@ -253,7 +253,7 @@ namespace Quavedex.APCAPI
                         case "mac":
                             result.Alphanumeric = true;
                             if (result.Max != 0) result.Mask = new string('a', Convert.ToInt32(result.Max.ToString().Length));
-                            result.Default = System.BitConverter.ToUInt32(valueType.DEFAULT_VALUE.Reverse().ToArray(), 0).ToString();
+                            result.Default = string.Join(":", valueType.DEFAULT_VALUE.Select(x => x.ToString("X2")).ToArray());
                             break;
                         case "ascii":
                             result.Alphanumeric = true;
@@ -307,7 +307,7 @@ namespace Quavedex.APCAPI
                             if (result.Min == 0 && result.Max == 0)
                             {
                                 result.Min = -128;
-                                result.Max = 128;
+                                result.Max = 127;
                             }
 
                             result.Default = valueType.DEFAULT_VALUE.Length > 0 ? ((sbyte)valueType.DEFAULT_VALUE[0]).ToString() : "";
@@ -323,7 +323,8 @@ namespace Quavedex.APCAPI
                                 result.Max = 32767;
                             }
 
-                            result.Default = BitConverter.ToInt16(valueType.DEFAULT_VALUE.Reverse().ToArray(), 0).ToString();
+                            if (valueType.DEFAULT_VALUE.Length == 2)
+                                result.Default = BitConverter.ToInt16(valueType.DEFAULT_VALUE.Reverse().ToArray(), 0).ToString();
                             if (!result.Mask.StartsWith("#", StringComparison.Ordinal))
                                 result.Mask = "#" + result.Mask;
                             break;
@@ -336,7 +337,8 @@ namespace Quavedex.APCAPI
                                 result.Max = 2147483647;
                             }
 
-                            result.Default = BitConverter.ToInt32(valueType.DEFAULT_VALUE.Reverse().ToArray(), 0).ToString();
+                            if (valueType.DEFAULT_VALUE.Length == 4)
+                                result.Default = BitConverter.ToInt32(valueType.DEFAULT_VALUE.Reverse().ToArray(), 0).ToString();
                             if (!result.Mask.StartsWith("#", StringComparison.Ordinal))
                                 result.Mask = "#" + result.Mask;
                             break;
@@ -462,7 +464,7 @@ namespace Quavedex.APCAPI
 
         private static bool IsMAC(string mac)
         {
-            return Regex.IsMatch(mac, @"^([0-9A-F]{2}[:-]){5}([0-9A-F]{2})$");
+            return Regex.IsMatch(mac, @"^([0-9A-F]{2}[:-]){5}([0-9A-F]{2})$", RegexOptions.IgnoreCase);
         }
 
         private static byte[] HexStringToByteArray(String hex)
@@ -603,7 +605,7 @@ namespace Quavedex.APCAPI
                     }
                     break;
                 case "int8":
-                    rStream = BitConverter.GetBytes(Convert.ToInt16(Convert.ToSByte(valueString)));
+                    rStream = new[] {(byte)Convert.ToSByte(valueString)};
                     break;
                 case "int16":
                     if (colInfo.IsVector)
@@ -782,7 +784,23 @@ namespace Quavedex.APCAPI
                     }
                     break;
                 case "int32":
-                    valueString = BitConverter.ToInt32(valueBytes.Reverse().ToArray(), 0x00).ToString();
+                    if (colInfo.IsVector)
+                    {
+                        for (int x = 0; x < valueBytes.Length / 4; ++x)
+                        {
+                            byte bh = valueBytes[x * 4];
+                            byte bm1 = valueBytes[(x * 4) + 1];
+                            byte bm2 = valueBytes[(x * 4) + 2];
+                            byte bl = valueBytes[(x * 4) + 3];
+                            int a = System.BitConverter.ToInt32(new[] {bl, bm2, bm1, bh}, 0x00);
+                            valueString += "," + a;
+                        }
+                        valueString = valueString.Substring(1);
+                    }
+                    else
+                    {
+                        valueString = BitConverter.ToInt32(valueBytes.Reverse().ToArray(), 0x00).ToString();
+                    }
                     break;
                 case "timespan":
                     valueString = System.Text.Encoding.ASCII.GetString(valueBytes);
@@ -827,7 +845,7 @@ namespace Quavedex.APCAPI
                     string numbersString = "";
                     string[] numbers = valueString.Split(",".ToCharArray()[0]);
                     foreach (string number in numbers)
-                        numbersString += "," + (int)(Val(number) * 0.0833333333 + 0.5);
+                        numbersString += "," + (number.StartsWith("-", StringComparison.Ordinal) ? "-" : "") + (int)(Val(number.TrimStart('-')) * 0.0833333333 + 0.5);
                     valueString = numbersString.Substring(1);
                 }
                 else
