@@ -35,6 +35,8 @@ namespace Quavedex.APCAPI.Connection
         public static bool LinuxOS => Path.DirectorySeparatorChar == '/'; // Is OS Linux, to use different SerialPort handling.
 
         private bool _isOpen = false;
+        private int _readGeneration = 0;
+        [ThreadStatic] private static int _readThreadGeneration;
 
         public static Platform CurrentPlatform
         {
@@ -86,7 +88,7 @@ namespace Quavedex.APCAPI.Connection
                 if (SerialPort.BaudRate < 300) throw new Exception("Baudrate < 300 in connectionstring" + connectionString);
 
                 SerialPort.DataBits = int.Parse(match.Groups["dataBits"].Value);
-                if ((SerialPort.DataBits < 6) || (SerialPort.DataBits > 10)) throw new Exception("Data bits must be between 6 and 10");
+                if ((SerialPort.DataBits < 5) || (SerialPort.DataBits > 8)) throw new Exception("Data bits must be between 5 and 8");
 
                 switch (match.Groups["parity"].Value)
                 {
@@ -155,8 +157,10 @@ namespace Quavedex.APCAPI.Connection
                 if (LinuxOS)
                 {
                     _isOpen = true;
+                    int generation = ++_readGeneration;
                     Task f = Task.Factory.StartNew(() =>
                     {
+                        _readThreadGeneration = generation;
                         Thread.CurrentThread.CurrentCulture = System.Windows.Forms.Application.CurrentCulture;
                         Thread.CurrentThread.CurrentUICulture = System.Windows.Forms.Application.CurrentCulture;
                         ReadThread();
@@ -179,7 +183,7 @@ namespace Quavedex.APCAPI.Connection
         }      
         private void ReadThread()
         {
-            while (_isOpen)
+            while (_isOpen && _readThreadGeneration == _readGeneration)
             {
                 try
                 {
@@ -191,7 +195,14 @@ namespace Quavedex.APCAPI.Connection
                             DataReceived(this, read);
                         }
                     }
-                } catch (Exception) { };
+                } catch (Exception)
+                {
+                    if (_isOpen && _readThreadGeneration == _readGeneration)
+                    {
+                        Disconnected?.Invoke(this, EventArgs.Empty);
+                        break;
+                    }
+                };
                 Thread.Sleep(10);
             }
         }
@@ -236,17 +247,22 @@ namespace Quavedex.APCAPI.Connection
             {
                 SerialPort.Write(buffer, offset, count);
                 // APC Send log
-                if (APCAPI.CommandLogPath != "")
+                try
                 {
-                    using (var fs = new
-                        FileStream(APCAPI.CommandLogPath + @"\mli_out.log", FileMode.Append, FileAccess.Write))
+                    if (APCAPI.CommandLogPath != "")
                     {
-                        using (var bw = new BinaryWriter(fs))
+                        using (var fs = new
+                            FileStream(Path.Combine(APCAPI.CommandLogPath, "mli_out.log"), FileMode.Append, FileAccess.Write))
                         {
-                            bw.Write(buffer, offset, count);
+                            using (var bw = new BinaryWriter(fs))
+                            {
+                                bw.Write(buffer, offset, count);
+                            }
                         }
                     }
                 }
+                catch (Exception)
+                { } // logging is best effort; the port write already succeeded
             }
             catch (Exception)
             {
