@@ -70,6 +70,8 @@ namespace Quavedex.APCAPI.DemoServer
                             if ((b == (128 + Packet.ProtocolNumber)) && _waitMagic && !_readPayload)
                                 if (buffer.Count >= (offset + 4))
                                 {
+                                    for (int i = 0; i < offset; i++)
+                                        _staging.Dequeue();
                                     packetData.Magic = (byte)(128 + Packet.ProtocolNumber);
                                     packetData.Flags = buffer[offset + 1];
                                     packetData.LengthHigh = buffer[offset + 2];
@@ -117,6 +119,7 @@ namespace Quavedex.APCAPI.DemoServer
             }
             catch (Exception)
             {
+                _socket?.Close();
             }
         }
 
