@@ -43,11 +43,11 @@ namespace Quavedex.APCAPI
       switch (mode)
       {
         case FileLogMode.IN:
-          return APCAPI.CommandLogPath + "\\mli_in.log";
+          return Path.Combine(APCAPI.CommandLogPath, "mli_in.log");
         case FileLogMode.OUT:
-          return APCAPI.CommandLogPath + "\\mli_out.log";
+          return Path.Combine(APCAPI.CommandLogPath, "mli_out.log");
         case FileLogMode.INOUT:
-          return APCAPI.CommandLogPath + "\\mli.log";
+          return Path.Combine(APCAPI.CommandLogPath, "mli.log");
         default:
           throw new ArgumentOutOfRangeException("mode");
       }
@@ -86,7 +86,7 @@ namespace Quavedex.APCAPI
         if ((APCAPI.CommandLogPath != "") && (Directory.Exists(APCAPI.CommandLogPath)))
           using (FileStream filestream = new FileStream(LogPath(FileLogMode.INOUT), FileMode.Append, FileAccess.Write))
           {
-            using (BinaryWriter binaryReader = new BinaryWriter(filestream))
+            using (StreamWriter binaryReader = new StreamWriter(filestream))
             {
               binaryReader.Write(s);
             }
@@ -136,9 +136,12 @@ namespace Quavedex.APCAPI
         var msg = " (" + objinfo + ") " + info + " " + ex.Message + " " + ex.StackTrace;
         System.Diagnostics.Debug.WriteLine(msg);
         var hashcode = GetMd5Hash(msg);
-        if (!_htError.ContainsKey(hashcode))
+        lock (_htError)
         {
+          if (_htError.ContainsKey(hashcode)) return;
           _htError.Add(hashcode, msg);
+        }
+        {
           var version = Assembly.GetCallingAssembly().GetName();
           _log.Error(hashcode + " " + version.Version + " (" + objinfo + ") " + info, ex);
         }
