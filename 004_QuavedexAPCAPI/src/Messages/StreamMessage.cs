@@ -31,7 +31,7 @@ namespace Quavedex.APCAPI.Messages
             Stream.STREAM_SEQUENCE_ID = BitConverter.ToUInt16(new[] { payload[4], payload[5] }, 0);
             Stream.STREAM_LENGTH = BitConverter.ToUInt32(new[] { payload[6], payload[7], payload[8], payload[9] }, 0);
             Stream.STREAM_OFFSET = BitConverter.ToUInt32(new[] { payload[10], payload[11], payload[12], payload[13] }, 0);
-            Stream.DATA = payload.Skip(11).ToArray();
+            Stream.DATA = payload.Skip(14).ToArray();
         }
 
         public bool IsLastPackage { get { return Stream.STREAM_LENGTH == Stream.STREAM_OFFSET + Stream.DATA.Length; } }
@@ -51,6 +51,7 @@ namespace Quavedex.APCAPI.Messages
                 if (ms != null)
                 {
                     retvalue = new byte[ms.Length];
+                    ms.Position = 0;
                     ms.Read(retvalue, 0, (int) ms.Length);
                 }
             return retvalue;
@@ -72,7 +73,7 @@ namespace Quavedex.APCAPI.Messages
                 var msw = new StreamWriter(ms);
                 foreach (var streamMessage in _streamMessages[Stream.STREAM_SEQUENCE_ID])
                 {
-                    msw.Write(streamMessage);
+                    ms.Write(streamMessage.Stream.DATA, 0, streamMessage.Stream.DATA.Length);
                 }
                 msw.Flush();
                 _streamMessages.Remove(Stream.STREAM_SEQUENCE_ID);
@@ -91,10 +92,12 @@ namespace Quavedex.APCAPI.Messages
         {
             var retvalue = new List<byte>();
             retvalue.Add(Stream.MESSAGE_TYPE);
-            //LSB Swap
-            retvalue.AddRange(BitConverter.GetBytes(Stream.STREAM_SEQUENCE_ID).Reverse());
-            retvalue.AddRange(BitConverter.GetBytes(Stream.STREAM_LENGTH).Reverse());
-            retvalue.AddRange(BitConverter.GetBytes(Stream.STREAM_OFFSET).Reverse());
+            retvalue.Add((byte) Stream.COMMAND_ID);
+            //Same byte order as read by the payload constructor
+            retvalue.AddRange(BitConverter.GetBytes(Stream.COMMAND_SEQUENCE_ID));
+            retvalue.AddRange(BitConverter.GetBytes(Stream.STREAM_SEQUENCE_ID));
+            retvalue.AddRange(BitConverter.GetBytes(Stream.STREAM_LENGTH));
+            retvalue.AddRange(BitConverter.GetBytes(Stream.STREAM_OFFSET));
             //Add data
             if (Stream.DATA != null) retvalue.AddRange(Stream.DATA);
             return retvalue.ToArray();
