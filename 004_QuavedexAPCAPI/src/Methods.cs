@@ -241,8 +241,9 @@ namespace Quavedex.APCAPI
                         }
                     }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                printInfo.ERROR = new Errors.ACPError { ErrorText = ex.Message };
             }
             return printInfo;
         }
@@ -441,8 +442,8 @@ namespace Quavedex.APCAPI
                         if (data.Length > 5)
                             printInfo.LABELINFO = new APCAPI.LABELINFO
                             {
-                                PRINTS_PERFORMED = BitConverter.ToUInt16(new[] { data[0], data[1] }, 0),
-                                PRINTS_TO_PERFORM = BitConverter.ToUInt16(new[] { data[2], data[3] }, 0),
+                                PRINTS_PERFORMED = BitConverter.ToUInt16(new[] { data[1], data[0] }, 0),
+                                PRINTS_TO_PERFORM = BitConverter.ToUInt16(new[] { data[3], data[2] }, 0),
                                 LABEL_NAME = Encoding.UTF8.GetString(data.Skip(4).Take(data.Length - 5).ToArray())
                             };
                     }
@@ -502,6 +503,12 @@ namespace Quavedex.APCAPI
                 var l = new List<byte>();
                 l.AddRange(labelContent);
                 labelBytes.Add(labelInfo.LABEL_NAME, l);
+
+                if (!(l.Count < totalLength))
+                {
+                    labelBytes.Remove(labelInfo.LABEL_NAME);
+                    return LABEL_LOAD(labelInfo, labelContentType, labelContent);
+                }
             }
             else
             {
@@ -557,7 +564,7 @@ namespace Quavedex.APCAPI
             var msg = _api.Commands.LABEL_POSTVIEW(printhead, 0, 0, 12000);
             byte[] img = msg.GetData();
             uint imageheight = _api.MultiplePackageLength;
-            int imagewidth = (int)(imageheight / printHeadWidth) * 8;
+            int imagewidth = (int)((imageheight * 8 + printHeadWidth - 1) / printHeadWidth);
             Bitmap image = null;
             if (img.Length > 10)
                 img = img.Skip(10).ToArray();
@@ -565,14 +572,18 @@ namespace Quavedex.APCAPI
             if (imageheight == img.Length)
             {
                 if (imageformat == APCAPI.IMAGEFORMAT.RAW)
+                {
+                    image.Dispose();
                     return img;
+                }
 
                 int xpos = 0;
                 int ypos = 0;
                 int i = 0;
                 int width = image.Width * 3;
                 int height = image.Height;
-                Graphics.FromImage(image).FillRectangle(Brushes.White, new Rectangle(0, 0, width, height));
+                using (Graphics gfx = Graphics.FromImage(image))
+                    gfx.FillRectangle(Brushes.White, new Rectangle(0, 0, width, height));
                 BitmapData imageData = image.LockBits(new Rectangle(0, 0, width / 3, height), ImageLockMode.ReadWrite, image.PixelFormat);
                 try
                 {
@@ -634,7 +645,7 @@ namespace Quavedex.APCAPI
 
             if (showOffsets)
             {
-                var p = new Pen(Color.Red, 1);
+                using (var p = new Pen(Color.Red, 1))
                 using (Graphics g = Graphics.FromImage(image))
                 {
                     g.DrawLine(p, 0, startofbody, image.Width, startofbody);
@@ -646,7 +657,10 @@ namespace Quavedex.APCAPI
                 int ystart = 0;
                 var imgCropped = (Bitmap)CropImage(image, ref ystart);
                 if (imgCropped != null)
+                {
+                    image.Dispose();
                     image = imgCropped;
+                }
             }
 
             var m = new MemoryStream();
@@ -655,6 +669,7 @@ namespace Quavedex.APCAPI
             else if (imageformat == APCAPI.IMAGEFORMAT.BMP)
                 image.Save(m, ImageFormat.Bmp);
             m.Position = 0;
+            image.Dispose();
             return m.ToArray();
         }
 
@@ -677,11 +692,11 @@ namespace Quavedex.APCAPI
                 {
                     try
                     {
-                        byte* curPtr = srcPtr + (x * 4);
+                        byte* curPtr = srcPtr + (x * 3);
                         byte sB = *curPtr; //Blue
                         byte sG = *(curPtr + 1); //Green
                         byte sR = *(curPtr + 2); //Red
-                        byte sA = *(curPtr + 3); //Alpha
+                        byte sA = 0xFF; //Alpha (24bpp has none)
                         if ((c.A > 0.0 && (sB != c.B || sG != c.G || sR != c.R || sA != c.A)) || (c.A == 0.0 && sA != 0))
                         {
                             if (y < ybottom) ybottom = y;
@@ -871,7 +886,7 @@ namespace Quavedex.APCAPI
         public bool FILE_STORAGE_EXISTS(string fileName)
         {
             APCAPI.FILEINFO info = _api.Methods.FILE_STORAGE_LIST();
-            foreach (string item in info.FILE_NAMES)
+            foreach (string item in info.FILE_NAMES ?? new string[0])
                 if (item.ToUpper() == fileName.ToUpper())
                     return true;
             return false;
