@@ -39,7 +39,7 @@ namespace Quavedex.APCAPI
 
     internal static void CheckFileNameLenght(string fileName)
     {
-      string ext = "." + fileName.Split('.').Last().ToLower(CultureInfo.InvariantCulture);
+      string ext = fileName.IndexOf('.') >= 0 ? "." + fileName.Split('.').Last().ToLower(CultureInfo.InvariantCulture) : "";
       string fn = fileName.Substring(0, fileName.Length - ext.Length);
       fn = CultureInfo.CurrentCulture.TextInfo.ToTitleCase(fn.ToLower(CultureInfo.InvariantCulture));
       if (fn.Length > APCAPI.LABEL_NAME_MAXLEN - 4)
