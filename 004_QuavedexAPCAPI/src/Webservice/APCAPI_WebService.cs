@@ -29,6 +29,7 @@ namespace Quavedex.APCAPI.Webservice
         public string Password = "";
         public string UserName = "";
         private ServiceHost _serviceHost;
+        private bool _handlersAdded;
 
         public APCAPI Api { get; private set; }
 
@@ -104,13 +105,27 @@ namespace Quavedex.APCAPI.Webservice
                             {
                                 WindowsIdentity id = WindowsIdentity.GetCurrent();
                                 if (id != null) GrantPermission(id.Name, uri);
+                                _serviceHost.Abort();
+                                _serviceHost = new ServiceHost(_webservice, uri);
+                                _serviceHost.AddServiceEndpoint(typeof (ICommands), basicHttp, "");
+                                _serviceHost.Credentials.UserNameAuthentication.UserNamePasswordValidationMode =
+                                    UserNamePasswordValidationMode.Custom;
+                                _serviceHost.Credentials.UserNameAuthentication.CustomUserNamePasswordValidator =
+                                    new ServiceValidator(userName, password);
+                                _serviceHost.Description.Behaviors.Add(new ServiceMetadataBehavior {HttpGetEnabled = true});
+                                _serviceHost.Description.Behaviors.Remove<ServiceDebugBehavior>();
+                                _serviceHost.Description.Behaviors.Add(new ServiceDebugBehavior
+                                                                           {
+                                                                               IncludeExceptionDetailInFaults = true
+                                                                           });
+                                _serviceHost.Faulted += ServiceHostFaulted;
                                 _serviceHost.Open();
                                 _serviceInitialized = true;
                             }
                         }
                     }
 
-                    return true;
+                    return _serviceInitialized;
                 }
                 catch (Exception ex)
                 {
@@ -123,6 +138,8 @@ namespace Quavedex.APCAPI.Webservice
         private void AddServiceHandlers()
         {
             _webservice.Api = Api;
+            if (_handlersAdded) return;
+            _handlersAdded = true;
             _webservice.Get_Last_Error += Api.Methods.GET_LAST_ERROR;
             _webservice.Echo += Api.Methods.ECHO;
             _webservice.Get_Version_Information += Api.Methods.GET_VERSION_INFORMATION;
