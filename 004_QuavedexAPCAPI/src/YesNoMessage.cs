@@ -42,9 +42,11 @@ namespace Quavedex.APCAPI
         public static void ShowMessage(string Text)
         {
             System.Media.SystemSounds.Asterisk.Play();
-            var y = new YesNoMessage(Text) { TopMost = true };
-            y.BringToFront();
-            y.ShowDialog();
+            using (var y = new YesNoMessage(Text) { TopMost = true })
+            {
+                y.BringToFront();
+                y.ShowDialog();
+            }
         }
 
         private void cmdYes_Click(object sender, EventArgs e)
