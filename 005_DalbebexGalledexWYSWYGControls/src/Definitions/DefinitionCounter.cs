@@ -38,7 +38,7 @@ namespace Dalbebex.Galledex.WYSWYGControls.Definitions
             switch (type)
             {
                 case 0:
-                    Format = string.Empty.PadLeft(digitsNumber - initialValue.ToString().Length, ' ') + "{0}";
+                    Format = "{0," + digitsNumber + "}";
                     break;
 
                 case 1:
@@ -46,7 +46,7 @@ namespace Dalbebex.Galledex.WYSWYGControls.Definitions
                     break;
 
                 case 2:
-                    Format = string.Empty.PadLeft(digitsNumber - initialValue.ToString().Length, '0') + "{0}";
+                    Format = "{0:D" + digitsNumber + "}";
                     break;
 
                 default:
