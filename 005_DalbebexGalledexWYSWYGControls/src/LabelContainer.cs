@@ -457,7 +457,7 @@ namespace Dalbebex.Galledex.WYSWYGControls
             }
 
             this.align = value;
-            this.labelBorder.Invalidate();
+            this.Invalidate();
         }
 
         private void SetBorderColor(Color value)
@@ -478,7 +478,7 @@ namespace Dalbebex.Galledex.WYSWYGControls
             }
 
             // Check value
-            if (value < 0 && borderWidth == 0)
+            if (value < 0)
             {
                 return;
             }
