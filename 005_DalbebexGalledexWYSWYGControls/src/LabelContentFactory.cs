@@ -299,12 +299,12 @@ namespace Dalbebex.Galledex.WYSWYGControls
                                 var editDataLineByteArray = new byte[editDataLength + dataLength];
                                 Array.Copy(
                                     labelViewer.FileContentByteArray,
-                                    startIndex,
+                                    startIndex + newLineCharSkipped,
                                     editDataLineByteArray,
                                     0,
                                     editDataLength + dataLength);
                                 var editLineContentString = labelViewer.CurrentEncoding.GetString(editDataLineByteArray, 0, editDataLineByteArray.Length);
-                                startIndex = startIndex + editDataLength + dataLength;
+                                startIndex = startIndex + newLineCharSkipped + editDataLength + dataLength;
 
                                 AddElement(
                                     labelViewer,
@@ -323,8 +323,8 @@ namespace Dalbebex.Galledex.WYSWYGControls
                             var editDataLength = labelViewer.CurrentEncoding.GetBytes(editLineContentString).Length;
 
                             var editDataLineByteArray = new byte[editDataLength];
-                            Array.Copy(labelViewer.FileContentByteArray, startIndex, editDataLineByteArray, 0, editDataLength);
-                            startIndex = startIndex + editDataLength;
+                            Array.Copy(labelViewer.FileContentByteArray, startIndex + newLineCharSkipped, editDataLineByteArray, 0, editDataLength);
+                            startIndex = startIndex + newLineCharSkipped + editDataLength;
 
                             var dataRegExp = new System.Text.RegularExpressions.Regex(@"(?<tag>(\w)+),(?<properties>([^;])+)(;(?<value>(.)+))*");
                             var result = dataRegExp.Match(editLineContentString);
