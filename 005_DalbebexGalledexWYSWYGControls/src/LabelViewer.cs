@@ -171,7 +171,7 @@ namespace Dalbebex.Galledex.WYSWYGControls
                 if (this.LabelDrawing != null)
                     this.LabelDrawing(this, new EventArgs());
 
-                if (this.LabelView != null) this.LabelView.Dispose();
+                if (this.LabelView != null) { this.LabelView.Dispose(); this.LabelView = null; }
 
                 if (this.LabelSize.Width == 0)
                 {
@@ -217,9 +217,10 @@ namespace Dalbebex.Galledex.WYSWYGControls
                         }
                     }
 
-                    Region tMargemRegion = new Region(Rectangle.Ceiling(tGraphics.ClipBounds));
-
-                    tGraphics.Clip = tMargemRegion;
+                    using (Region tMargemRegion = new Region(Rectangle.Ceiling(tGraphics.ClipBounds)))
+                    {
+                        tGraphics.Clip = tMargemRegion;
+                    }
                 }
 
                 this.Refresh();
