@@ -355,16 +355,17 @@ namespace Dalbebex.Galledex.WYSWYGControls.Printables
                 
                 var text = PrintableTextBelow.TextImage;
                 var barcodeTextImage = PrintableBase.ConcatImages(barcode, TextBelow ? text : null, gap, hAlign);
-                if (barcodeTextImage == null) return;
+                if (barcodeTextImage == null) { barcode.Dispose(); return; }
                 var barcodeImageSize = barcode.Size;
                 var textImageSize = TextBelow ? text.Size : new Size(0, 0);
                 Bounds = this.CalculateBounds(barcodeImageSize, textImageSize, barcodeTextImage.Size);
                 Size = Bounds.Size;
 
-                barcodeTextImage = PrintableBase.RotateImage(barcodeTextImage, PrintDirection);
-                if (Reverse) barcodeTextImage = PrintableBase.ReverseImage(barcodeTextImage);
+                using (var concatImage = barcodeTextImage) barcodeTextImage = PrintableBase.RotateImage(concatImage, PrintDirection);
+                if (Reverse) using (var rotatedImage = barcodeTextImage) barcodeTextImage = PrintableBase.ReverseImage(rotatedImage);
                 if (BarcodeTextImage != null) BarcodeTextImage.Dispose();
                 BarcodeTextImage = barcodeTextImage;
+                if (!ReferenceEquals(barcode, barcodeTextImage)) barcode.Dispose();
             }
         }
 
@@ -382,6 +383,7 @@ namespace Dalbebex.Galledex.WYSWYGControls.Printables
                 attribut.SetColorKey(Color.White, Color.White); 
             }
             gx.DrawImage(BarcodeTextImage, this.Bounds, 0, 0, BarcodeTextImage.Width, BarcodeTextImage.Height, GraphicsUnit.Pixel, attribut);
+            attribut.Dispose();
         }
 
         /// <summary>
@@ -494,15 +496,25 @@ namespace Dalbebex.Galledex.WYSWYGControls.Printables
             }    
              
             bitmap = new Bitmap(h.ImageWidth, h.ImageHeight);
-            using (var graph = Graphics.FromImage(bitmap))
+            try
             {
-                float yUnit2d = (float)h.ImageHeight;
-                h.Barcode(graph, 0.0f, 0.0f, 0.0f, yUnit2d);
+                using (var graph = Graphics.FromImage(bitmap))
+                {
+                    float yUnit2d = (float)h.ImageHeight;
+                    h.Barcode(graph, 0.0f, 0.0f, 0.0f, yUnit2d);
+                }
+            }
+            catch
+            {
+                bitmap.Dispose();
+                h.Dispose();
+                throw;
             }
             var hasErrors = h.Status.CompareTo("OK") != 0;
             h.Dispose();
             if (hasErrors)
             {
+                bitmap.Dispose();
                 throw new Exception(String.Format("{0} : Barcode Generation Error.", BarcodeType));
             }
             return bitmap;
@@ -540,6 +552,7 @@ namespace Dalbebex.Galledex.WYSWYGControls.Printables
             h.Dispose();
             if (hasErrors)
             {
+                bitmap.Dispose();
                 throw new Exception(String.Format("{0} : Barcode Generation Error.", BarcodeType));
             }
             return bitmap;
@@ -578,6 +591,7 @@ namespace Dalbebex.Galledex.WYSWYGControls.Printables
             h.Dispose();
             if (hasErrors)
             {
+                bitmap.Dispose();
                 throw new Exception(String.Format("{0} : Barcode Generation Error.", BarcodeType));
             }
             return bitmap;
@@ -620,6 +634,7 @@ namespace Dalbebex.Galledex.WYSWYGControls.Printables
             h.Dispose();
             if (hasErrors)
             {
+                bitmap.Dispose();
                 throw new Exception(String.Format("{0} : Barcode Generation Error.", BarcodeType));
             }
             return bitmap;
@@ -663,6 +678,7 @@ namespace Dalbebex.Galledex.WYSWYGControls.Printables
             h.Dispose();
             if (hasErrors)
             {
+                bitmap.Dispose();
                 throw new Exception(String.Format("{0} : Barcode Generation Error.", BarcodeType));
             }
             return bitmap;
@@ -705,6 +721,7 @@ namespace Dalbebex.Galledex.WYSWYGControls.Printables
             h.Dispose();
             if (hasErrors)
             {
+                bitmap.Dispose();
                 throw new Exception(String.Format("{0} : Barcode Generation Error.", BarcodeType));
             }
             return bitmap;
@@ -748,6 +765,7 @@ namespace Dalbebex.Galledex.WYSWYGControls.Printables
             h.Dispose();
             if (hasErrors)
             {
+                bitmap.Dispose();
                 throw new Exception(String.Format("{0} : Barcode Generation Error.", BarcodeType));
             }
             return bitmap;
@@ -790,6 +808,7 @@ namespace Dalbebex.Galledex.WYSWYGControls.Printables
             h.Dispose();
             if (hasErrors)
             {
+                bitmap.Dispose();
                 throw new Exception(String.Format("{0} : Barcode Generation Error.", BarcodeType));
             }
             return bitmap;
@@ -809,7 +828,8 @@ namespace Dalbebex.Galledex.WYSWYGControls.Printables
             barcode.TextMargin = 0;
             barcode.BarcodeColor = Color.Black;
             barcode.BarcodeTextColor = Color.Black;
-            barcode.Font = new Font("Arial", 10, FontStyle.Regular);
+            var font = new Font("Arial", 10, FontStyle.Regular);
+            barcode.Font = font;
             barcode.Rotation = ZintNet.Rotation.Degree0;
             barcode.BarcodeHeight = linearH;
             barcode.TextVisible = false;
@@ -840,10 +860,12 @@ namespace Dalbebex.Galledex.WYSWYGControls.Printables
                 }
                 catch (ZintNetDLLException ex)
                 {
+                    font.Dispose();
                     throw new Exception(String.Format("{0} : Barcode Generation Error." + Environment.NewLine + ex.Message, BarcodeType));
                 }
             }
 
+            font.Dispose();
             return bitmap;
         }
 
@@ -885,6 +907,7 @@ namespace Dalbebex.Galledex.WYSWYGControls.Printables
             h.Dispose();
             if (hasErrors)
             {
+                bitmap.Dispose();
                 throw new Exception(String.Format("{0} : Barcode Generation Error.", BarcodeType));
             }
             return bitmap;
@@ -912,14 +935,17 @@ namespace Dalbebex.Galledex.WYSWYGControls.Printables
             using (Graphics graph = Graphics.FromImage(image))
             {
                 graph.Clear(Color.White);
-                Pen pen = new Pen(Color.Black, offset);
-                graph.DrawRectangle(pen, x, y, width, height);
-                graph.DrawLine(pen, cx1, cy1, cx2, cy2);
-                graph.DrawLine(pen, cx3, cy3, cx4, cy4);
-                graph.DrawString(barcodeType.ToString(),
-                    new Font("Tahoma", 10 * (float)ZoomFactor, FontStyle.Bold),
-                    new SolidBrush(Color.Black),
-                    5, 5, new StringFormat(StringFormatFlags.NoWrap | StringFormatFlags.NoClip));
+                using (Pen pen = new Pen(Color.Black, offset))
+                using (var font = new Font("Tahoma", 10 * (float)ZoomFactor, FontStyle.Bold))
+                using (var brush = new SolidBrush(Color.Black))
+                using (var format = new StringFormat(StringFormatFlags.NoWrap | StringFormatFlags.NoClip))
+                {
+                    graph.DrawRectangle(pen, x, y, width, height);
+                    graph.DrawLine(pen, cx1, cy1, cx2, cy2);
+                    graph.DrawLine(pen, cx3, cy3, cx4, cy4);
+                    graph.DrawString(barcodeType.ToString(), font, brush,
+                        5, 5, format);
+                }
             }
             return image;
         }
@@ -973,6 +999,7 @@ namespace Dalbebex.Galledex.WYSWYGControls.Printables
                 h.Dispose();
                 if (hasErrors)
                 {
+                    bitmap.Dispose();
                     throw new Exception(String.Format("{0} : Barcode Generation Error.", BarcodeType));
                 }
                 image = bitmap;
