@@ -250,7 +250,7 @@ namespace Dalbebex.Galledex.WYSWYGControls.Printables
 						// Bottom edge
 					else
 					{
-						hits2 = new Rectangle(left, top + height - lineWidth - marginToleranceSelector, width + 2*marginToleranceSelector, lineWidth + 2*marginToleranceSelector).Contains(x, y);
+						hits2 = new Rectangle(left - marginToleranceSelector, top + height - lineWidth - marginToleranceSelector, width + 2*marginToleranceSelector, lineWidth + 2*marginToleranceSelector).Contains(x, y);
 					}
 				}
 
