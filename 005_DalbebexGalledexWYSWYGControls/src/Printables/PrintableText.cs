@@ -134,6 +134,10 @@ namespace Dalbebex.Galledex.WYSWYGControls.Printables
 		public override void Draw(Graphics gx)
 		{
 			CalculateElement();
+			if (TextImage == null)
+			{
+				return;
+			}
 
 			var attribute = new ImageAttributes();
 			if (!Reverse)
@@ -146,6 +150,7 @@ namespace Dalbebex.Galledex.WYSWYGControls.Printables
 			// The bitmap was rendered at natural width, but Bounds carries the width factor, so
 			// stretching the image into Bounds is what applies that factor on screen.
 			gx.DrawImage(TextImage, Bounds, 0, 0, TextImage.Width, TextImage.Height, GraphicsUnit.Pixel, attribute);
+			attribute.Dispose();
 		}
 
 		/// <summary>
@@ -263,6 +268,10 @@ namespace Dalbebex.Galledex.WYSWYGControls.Printables
 			// Must run first, because the text measured and rendered below comes from it.
 			CalcultateText();
 
+			if (Font != null)
+			{
+				Font.Dispose();
+			}
 			Font = CreateFont(FontName, FontHeight);
 			// FontMetrix must be set before CalculateBounds, which reads its Ascent and Descent.
 			FontMetrix = Win32.GetTextMetrics(Font);
@@ -282,16 +291,20 @@ namespace Dalbebex.Galledex.WYSWYGControls.Printables
 
 				// The bitmap is rendered black on white at natural width, then rotated, then
 				// inverted if Reverse is set.
+				if (TextImage != null)
+				{
+					TextImage.Dispose();
+				}
 				TextImage = CreateBitmapImage(Text, Color.Black, Color.White);
 				if (TextImage == null)
 				{
 					return;
 				}
 
-				TextImage = RotateImage(TextImage, PrintDirection);
+				using (var textImage = TextImage) TextImage = RotateImage(textImage, PrintDirection);
 				if (Reverse)
 				{
-					TextImage = ReverseImage(TextImage);
+					using (var rotatedImage = TextImage) TextImage = ReverseImage(rotatedImage);
 				}
 			}
 		}
@@ -406,6 +419,11 @@ namespace Dalbebex.Galledex.WYSWYGControls.Printables
 				var size = gx.MeasureString(sImageText, font);
 				var imageSize = size.ToSize();
 				bitmap.Dispose();
+				if (imageSize.Width <= 0 || imageSize.Height <= 0)
+				{
+					font.Dispose();
+					return null;
+				}
 				bitmap = new Bitmap(imageSize.Width, imageSize.Height);
 			}
 
