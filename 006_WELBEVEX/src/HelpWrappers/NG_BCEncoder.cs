@@ -92,7 +92,7 @@ namespace WELBEVEX.HelpWrappers
                         break;
                     }
             }
-            Properties_Part = Properties_Part + Properties_Part + System.Convert.ToByte(oBarcode.HasReadableLine).ToString();
+            Properties_Part = Properties_Part + System.Convert.ToByte(oBarcode.HasReadableLine).ToString();
 
             if (oBarcode.IsCounter)
             {
@@ -397,7 +397,7 @@ namespace WELBEVEX.HelpWrappers
                         thisbarcode += (newheight.ToString("00000"));//barcode height is 5 characters
                         thisbarcode += (oBarcode.LineWidth.ToString("00"));//thin line 2
                         thisbarcode += Convert.ToInt32(oBarcode.HasReadableLine).ToString("0");//human readable line
-                        thisbarcode += Convert.ToInt32(oBarcode.IsGs1Conform).ToString("1"); ;//1D Barcode
+                        thisbarcode += Convert.ToInt32(oBarcode.IsGs1Conform).ToString("0"); ;//1D Barcode
                         thisbarcode += (oBarcode.EncodingType).ToString("00");//wide line 4
                         break;
                     }
