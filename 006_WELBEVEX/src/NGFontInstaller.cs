@@ -130,9 +130,24 @@ namespace WELBEVEX
             {
                 if (IsFontItemSelected())
                 {
-                    if (CheckFont())
+                    int index = _indexFont;
+                    InstalledFontObj font = Fonts[index];
+                    Fonts.RemoveAt(index);
+
+                    try
                     {
-                        SetTxtBoxes();
+                        if (CheckFont())
+                        {
+                            font.Nr = (nmFontNr.Value - 1).ToString(CultureInfo.InvariantCulture).PadLeft(2, '0');
+                            font.Fontname = txtFontname.Text;
+                            font.Fontfile = txtFontname.Text;
+
+                            SetTxtBoxes();
+                        }
+                    }
+                    finally
+                    {
+                        Fonts.Insert(index, font);
                     }
                 }
             }
@@ -389,13 +404,12 @@ namespace WELBEVEX
 
             if (_driver != null && _driver.IsConnected)
             {
-                // The list is emptied before the request. If the request throws, Fonts stays empty
-                // and the view still shows the old rows.
-                Fonts.Clear();
-
+                // The list is emptied only after the request succeeds. If the request throws, Fonts
+                // and the view keep the old rows.
                 try
                 {
                     var list = _driver.RequestFontList();
+                    Fonts.Clear();
 
                     // Fonts taken from the printer replace the local entries. They are not checked
                     // for duplicate numbers.
@@ -434,7 +448,14 @@ namespace WELBEVEX
                     // An empty name means the dialog was cancelled or failed.
                     if (filename != "" && File.Exists(filename))
                     {
-                        ((NGPrinterDriver)(object)_driver).SendFont((int)nmFontNr.Value, filename);
+                        try
+                        {
+                            ((NGPrinterDriver)(object)_driver).SendFont((int)nmFontNr.Value, filename);
+                        }
+                        catch (Exception exception)
+                        {
+                            Logger.Log(exception, "", this);
+                        }
                     }
 
                     Cursor.Current = Cursors.Default;
@@ -460,27 +481,28 @@ namespace WELBEVEX
         {
             try
             {
-                OpenFileDialog openFile = new OpenFileDialog
+                using (OpenFileDialog openFile = new OpenFileDialog
                 {
                     AddExtension = true,
                     FileName = ""
-                };
-
-                switch (sExt)
+                })
                 {
-                    case "ttf":
-                        openFile.DefaultExt = "ttf";
-                        openFile.Filter = "True Type Font (*.ttf)|*.ttf";
-                        break;
+                    switch (sExt)
+                    {
+                        case "ttf":
+                            openFile.DefaultExt = "ttf";
+                            openFile.Filter = "True Type Font (*.ttf)|*.ttf";
+                            break;
 
-                }
+                    }
 
-                if (openFile.ShowDialog(this) == DialogResult.OK && openFile.FileName.Length > 0)
-                {
-                    return openFile.FileName;
+                    if (openFile.ShowDialog(this) == DialogResult.OK && openFile.FileName.Length > 0)
+                    {
+                        return openFile.FileName;
+                    }
+                    else
+                        return "";
                 }
-                else
-                    return "";
             }
             catch (Exception e)
             {
