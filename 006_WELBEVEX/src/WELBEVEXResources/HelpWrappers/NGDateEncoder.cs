@@ -81,12 +81,12 @@ namespace WELBEVEX.WELBEVEXResources.HelpWrappers
                 tempList.Add(new DateFieldProxy((int)DateFieldsSet.YearCode, WELBEVEXRes.txtYearCode, false, false));
                 try
                 {
-                    // Keeps only the digits of the firmware name and compares that number with 4.
-                    // For example "V4.2" becomes "42" and qualifies, while "V3" becomes "3" and
-                    // does not. A name with no digits yields an empty string, and one with too
-                    // many digits overflows Int16. Both throw, and the catch below swallows that,
-                    // so the hour code field is simply not offered.
-                    if (!string.IsNullOrEmpty(_firmware) && Convert.ToInt16(System.Text.RegularExpressions.Regex.Replace(_firmware, "[^0-9]", "")) >= 4)
+                    // Takes the first run of digits in the firmware name, the major version, and
+                    // compares that number with 4. For example "V4.2" gives "4" and qualifies,
+                    // while "V3.1" gives "3" and does not. A name with no digits yields an empty
+                    // string, and one with too many digits overflows Int16. Both throw, and the
+                    // catch below swallows that, so the hour code field is simply not offered.
+                    if (!string.IsNullOrEmpty(_firmware) && Convert.ToInt16(System.Text.RegularExpressions.Regex.Match(_firmware, "[0-9]+").Value) >= 4)
                     {
                         // The hour substitution code is only offered from firmware 4 on, because
                         // the same parsing decides whether this field exists.
@@ -164,15 +164,14 @@ namespace WELBEVEX.WELBEVEXResources.HelpWrappers
                         // text. Text containing character 3 would end the field early.
                         builder = builder + "17" + oField.Value + Convert.ToChar(3);
                         break;
-                    case (int)DateFieldsSet.DayCode:
+                    case (int)DateFieldsSet.DoWCode:
                         // Substitution codes are only written when the source has substitution
                         // rules and the matching property exists. Otherwise the field is dropped
                         // from the sequence without a trace.
                         if (oDateTime.HasSubstitutionRules)
                         {
-                            // In this overload DayCode reads the week-day property and DoWCode
-                            // reads the day property, which is the reverse of the version-aware
-                            // overload below.
+                            // As in the version-aware overload below, DoWCode reads the week-day
+                            // property and DayCode reads the day property.
                             if (oDateTime.GetProperty("SUBSTI_weekDayCode") != null)
                             {
                                 builder = builder + "50" + oDateTime.GetProperty("SUBSTI_weekDayCode").PropertyValue;
@@ -180,7 +179,7 @@ namespace WELBEVEX.WELBEVEXResources.HelpWrappers
                         }
 
                         break;
-                    case (int)DateFieldsSet.DoWCode:
+                    case (int)DateFieldsSet.DayCode:
                         if (oDateTime.HasSubstitutionRules)
                         {
                             if (oDateTime.GetProperty("SUBSTI_dayCode") != null)
@@ -273,13 +272,12 @@ namespace WELBEVEX.WELBEVEXResources.HelpWrappers
                 offset = text7 + int5.ToString("000");
             }
 
-            // OFFSET_6 is only checked when one of OFFSET_1 to OFFSET_5 has already set an offset,
-            // and in that case it replaces it.
-            if (offset.Length == 0)
+            // OFFSET_6 is only used when none of OFFSET_1 to OFFSET_5 has set an offset.
+            if (offset.Length == 0 && oDateTime.GetProperty("OFFSET_6") == null)
             {
                 offset = "0000";
             }
-            else if (oDateTime.GetProperty("OFFSET_6") != null)
+            else if (offset.Length == 0)
             {
                 var text8 = "8";
                 var int6 = Convert.ToInt32(oDateTime.GetProperty("OFFSET_6").PropertyValue);
@@ -402,9 +400,9 @@ namespace WELBEVEX.WELBEVEXResources.HelpWrappers
                             var oProp = oDateTime.GetProperty(propString);
                             if (oProp != null)
                             {
-                                // For a separated year table, the table text is appended twice
-                                // after "57".
-                                firstChar += oProp.PropertyValue.Contains(thrChar.ToString()) ? "57" + oProp.PropertyValue + oProp.PropertyValue : "53" + oProp.PropertyValue;
+                                // For a separated year table, the table text is appended after
+                                // "57".
+                                firstChar += oProp.PropertyValue.Contains(thrChar.ToString()) ? "57" + oProp.PropertyValue : "53" + oProp.PropertyValue;
                             }
                         }
 
@@ -506,7 +504,7 @@ namespace WELBEVEX.WELBEVEXResources.HelpWrappers
             {
                 encodedOffset = "4";
                 var int8 = Convert.ToInt32(oDateTime.GetProperty("OFFSET_6").PropertyValue);
-                hourOffset = int8.ToString("000");
+                minuteOffset = int8.ToString("000");
                 var text8 = "8";
                 var int9 = Convert.ToInt32(oDateTime.GetProperty("OFFSET_6").PropertyValue);
                 offset = text8 + int9.ToString("000");
@@ -714,6 +712,12 @@ namespace WELBEVEX.WELBEVEXResources.HelpWrappers
                 // closing quote the index goes one past the end, and the loop still stops.
                 if (chr == '"')
                 {
+                    if (text2.Length > 0)
+                    {
+                        text.Add(text2);
+                        text2 = "";
+                    }
+
                     var separator = "\"".ToCharArray()[0];
                     var text3 = sExpress.Substring(num2 + 1).Split(separator)[0];
                     num2 = num2 + text3.Length + 2;
@@ -832,9 +836,9 @@ namespace WELBEVEX.WELBEVEXResources.HelpWrappers
                                     continue;
                                 case 'v':
                                     item = new DateFieldProxy((int) DateFieldsSet.YearShort, WELBEVEXRes.txtJahrShort, true, false);
-                                    // "v" maps to YearShort with a leading zero, the same as "yy",
-                                    // so converting back always writes "yy".
-                                    item.HasLeadingZero = true;
+                                    // "v" maps to YearShort without a leading zero, so converting
+                                    // back writes "v".
+                                    item.HasLeadingZero = false;
                                     arList.Add(item);
                                     continue;
                                 case 'y':
@@ -1054,8 +1058,8 @@ namespace WELBEVEX.WELBEVEXResources.HelpWrappers
             ar.Add(dtm.ToString("dd/MM/yyyy") + dateField + "dd/MM/yyyy");
             ar.Add(dtm.ToString("dd/MM/yy") + dateField + "dd/MM/yy");
             ar.Add(dtm.ToString("dd/MM") + dateField + "dd/MM");
-            // The preview is formatted with "d/M" while the stored pattern is "dd/M".
-            ar.Add(dtm.ToString("d/M") + dateField + "dd/M");
+            // The preview and the stored pattern are both "dd/M".
+            ar.Add(dtm.ToString("dd/M") + dateField + "dd/M");
             ar.Add(dtm.ToString("d/M/yy") + dateField + "d/M/yy");
             ar.Add(dtm.ToString("yyyy/MM/dd") + dateField + "yyyy/MM/dd");
             ar.Add(dtm.ToString("yy/MM/dd") + dateField + "yy/MM/dd");
@@ -1161,12 +1165,12 @@ namespace WELBEVEX.WELBEVEXResources.HelpWrappers
                 else if (obj.GetProperty("OFFSET_5") != null)
                 {
                     num1 = Convert.ToInt32(obj.GetProperty("OFFSET_5").PropertyValue);
-                    dateTime = dateTime.AddYears(num1);
+                    dateTime = dateTime.AddHours(num1);
                 }
                 else if (obj.GetProperty("OFFSET_6") != null)
                 {
                     num1 = Convert.ToInt32(obj.GetProperty("OFFSET_6").PropertyValue);
-                    dateTime = dateTime.AddYears(num1);
+                    dateTime = dateTime.AddMinutes(num1);
                 }
             }
 
