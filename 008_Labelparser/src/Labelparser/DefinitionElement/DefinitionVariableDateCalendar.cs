@@ -84,11 +84,11 @@ namespace Labelparser.DefinitionElement
             // Options are joined with commas and the last one ends with a semicolon; for example
             // options 1 and 2 give "1,2;".
             var index = PrintingOptions.Count - 1;
-            foreach (var option in PrintingOptions)
-                if (PrintingOptions.ElementAt(index).Equals(option))
-                    content.Append(option).Append(";");
+            for (var i = 0; i <= index; i++)
+                if (i == index)
+                    content.Append(PrintingOptions[i]).Append(";");
                 else
-                    content.Append(option).Append(",");
+                    content.Append(PrintingOptions[i]).Append(",");
             content.Append(Title).Append(",").Append(buildValue(VariableDate));
             var csvdatastring = Encoding.UTF8.GetBytes(content.ToString());
             ElementBytes = csvdatastring;
