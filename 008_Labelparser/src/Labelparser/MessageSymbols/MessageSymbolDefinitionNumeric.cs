@@ -15,7 +15,7 @@ namespace Labelparser.MessageSymbols
         public MessageSymbolDefinitionNumeric( DefinitionNumeric definitionElementReference, String title, String prompt)
         {
             DefinitionElementReference = definitionElementReference;
-            Symbol = MessageSymbolCharacterEnum.A;
+            Symbol = MessageSymbolCharacterEnum.N;
             parse(title, prompt);
         }
 
