@@ -28,9 +28,9 @@ namespace Labelparser.PrintableElements
 
                 YPosition = int.Parse(splitedProperties[1]);
 
-                // Here the stored digit is multiplied by 90 directly, without subtracting one
-                // first as the graphic and barcode parsers do; for example 1 becomes 90.
-                PrintDirection = (PrintDirections)(int.Parse(splitedProperties[2]) * 90);
+                // Here the stored digit is reduced by one and then multiplied by 90,
+                // as the graphic and barcode parsers do; for example 1 becomes 0.
+                PrintDirection = (PrintDirections)((int.Parse(splitedProperties[2]) - 1) * 90);
 
                 this.Thickness = int.Parse(splitedProperties[3]);
 
