@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Text;
 
 namespace Tortalin.Labelparser.RENRIRIA.DefinitionElement
@@ -79,7 +80,7 @@ namespace Tortalin.Labelparser.RENRIRIA.DefinitionElement
             }
 
             format += "}";
-            return String.Format(format, value).Replace(".", "");
+            return String.Format(CultureInfo.InvariantCulture, format, value).Replace(".", "");
         }
 
         #region Properties
@@ -101,7 +102,7 @@ namespace Tortalin.Labelparser.RENRIRIA.DefinitionElement
             get { return numberOfDigits; }
             set
             {
-                if (numberOfDigits < 0 || numberOfDigits > 9)
+                if (value < 0 || value > 9)
                     throw new LabelException("The number of digits in the label must be a value from 0 to 9");
                 numberOfDigits = value;
             }
