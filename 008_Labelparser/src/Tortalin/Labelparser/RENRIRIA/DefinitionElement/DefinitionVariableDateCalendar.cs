@@ -66,13 +66,13 @@ namespace Tortalin.Labelparser.RENRIRIA.DefinitionElement
         {
             StringBuilder builder = new StringBuilder(100);
             builder.Append("F").Append(",").Append(ElementNumber).Append(",").Append(AddDays).Append(",").Append(AddMonths).Append(",").Append(AddYears).Append(",").Append(OffsetTime).Append(",").Append(TableNumber).Append(",").Append(Seperator).Append(";");
-            // Options are separated by ','. The option equal to the last entry is followed by ';'
+            // Options are separated by ','. The last entry is followed by ';'
             // instead.
             int size = PrintingOptions.Count - 1;
-            foreach (var option in PrintingOptions)
+            for (int i = 0; i <= size; i++)
             {
-
-                if (PrintingOptions.ElementAt(size).Equals(option))
+                var option = PrintingOptions[i];
+                if (i == size)
                     builder.Append(option).Append(";");
                 else
                     builder.Append(option).Append(",");
