@@ -46,9 +46,9 @@ namespace Tortalin.Labelparser.RENRIRIA
             }
             set
             {
-                // Shifts SizeOfLabelContent by the old minus the new value, so the read must come
+                // Shifts SizeOfLabelContent by the new minus the old value, so the read must come
                 // before the field is overwritten.
-                SizeOfLabelContent += ByteCountPropertyPart - value;
+                SizeOfLabelContent += value - ByteCountPropertyPart;
                 _byteCountPropertyPart = value;
             }
         }
@@ -193,11 +193,14 @@ namespace Tortalin.Labelparser.RENRIRIA
             {
                 try
                 {
-                    Stream fileStream = File.OpenRead(path);
-                    // The whole file is read at once; the cast to int limits files to 2 GB.
-                    var bytes = new byte[fileStream.Length];
+                    var bytes = new byte[0];
+                    using (Stream fileStream = File.OpenRead(path))
+                    {
+                        // The whole file is read at once; the cast to int limits files to 2 GB.
+                        bytes = new byte[fileStream.Length];
 
-                    fileStream.Read(bytes, 0, (int)fileStream.Length);
+                        fileStream.Read(bytes, 0, (int)fileStream.Length);
+                    }
                     Load(bytes);
 
                 }
@@ -225,6 +228,7 @@ namespace Tortalin.Labelparser.RENRIRIA
             printWidth = 0;
             XOffset = 0;
             YOffset = 0;
+            SaveVariableField = false;
             LabelContentBytes = bytes;
             LabelContentString = System.Text.Encoding.UTF8.GetString(LabelContentBytes, 0, LabelContentBytes.Length);
             ParseLabel();
@@ -722,9 +726,8 @@ namespace Tortalin.Labelparser.RENRIRIA
                         break;
 
                 }
-                // Returns match.Length in characters, but the caller advances over bytes, so the
-                // two agree only while the line is single-byte text.
-                return match.Length + stringIndex;
+                // Returns the byte length of the match, because the caller advances over bytes.
+                return ContentEncoding.GetByteCount(match.Value) + stringIndex;
             }
             else
             {
