@@ -14,7 +14,7 @@ namespace Tortalin.Labelparser.RENRIRIA.MessageSymbols
                                               string prompt)
         {
             DefinitionElementReference = definitionElementReference;
-            Symbol = MessageSymbolCharacterEnum.A;
+            Symbol = MessageSymbolCharacterEnum.N;
             parse(title, prompt);
         }
 
