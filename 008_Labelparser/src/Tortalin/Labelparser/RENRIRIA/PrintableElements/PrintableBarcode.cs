@@ -44,9 +44,9 @@ namespace Tortalin.Labelparser.RENRIRIA.PrintableElements
                 Attribute = (CharacterAttribute)Int32.Parse(splitedProperties[5]);
                 BarcodeType = (BarcodeTypes)Int32.Parse(splitedProperties[6]);
                 NarrowBar = Int32.Parse(splitedProperties[7]);
-                // Swaps '.' for ',' and then parses with the current culture, so the result
-                // depends on that culture's decimal separator.
-                RatioBetweenBars = double.Parse(splitedProperties[8].Replace(".", ","));
+                // Parses with the invariant culture, so '.' is the decimal separator whatever
+                // the current culture is.
+                RatioBetweenBars = double.Parse(splitedProperties[8], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture);
                 BarcodeHeightInMillimeters = Int32.Parse(splitedProperties[9]);
                 // The eleventh field, Whitespace, is optional.
                 if (splitedProperties.Length > 10)
