@@ -21,9 +21,9 @@ namespace Tortalin.Labelparser.RENRIRIA.PrintableElements
                 var propsAsArray = properties.Split(',');
                 XPosition = Int32.Parse(propsAsArray[0]);
                 YPosition = Int32.Parse(propsAsArray[1]);
-                // Unlike barcodes and graphics there is no -1 offset here, so 1 maps to 90
+                // As with barcodes and graphics there is a -1 offset here, so 1 maps to 0
                 // degrees.
-                PrintDirection = (PrintDirections)(Int32.Parse(propsAsArray[2]) * 90);
+                PrintDirection = (PrintDirections)((Int32.Parse(propsAsArray[2]) - 1) * 90);
                 Thickness = Int32.Parse(propsAsArray[3]);
                 Length = Int32.Parse(propsAsArray[4]);
                 Height = Int32.Parse(propsAsArray[5]);
