@@ -13,6 +13,7 @@ namespace Quavedex.SLIcAPI
         public List<string> ConfigurationKeys = new List<string>();
         public List<string> DeviceInfoKeys = new List<string>();
         private List<IMessage> _notifications = new List<IMessage>();
+        internal readonly object NotificationsLock = new object();
 
         public Commands()
         {
@@ -28,7 +29,7 @@ namespace Quavedex.SLIcAPI
             get { return _notifications; }
             set
             {
-                lock (_notifications)
+                lock (NotificationsLock)
                 {
                     _notifications = value;
                     if (_notifications.Count > MAX_NOTIFICATIONS_COUNT)
@@ -42,7 +43,7 @@ namespace Quavedex.SLIcAPI
 
         public void ResetNotifications()
         {
-            lock (_notifications)
+            lock (NotificationsLock)
             {
                 _notifications.Clear();
             }
