@@ -21,7 +21,7 @@ namespace Quavedex.SLIcAPI
     public List<string> RequestConfigurationKeys(List<string> configurationKeys)
     {
       List<string> list = RequestConfigurationKeys();
-      if (configurationKeys.Count == 0)
+      if (list == null || configurationKeys.Count == 0)
       {
         return list;
       }
@@ -199,10 +199,10 @@ namespace Quavedex.SLIcAPI
             {
               string[] rangeArray = remainder.Split('[')[1].Split(']')[0].Split(',');
               colInfo.Min = 0;
-              colInfo.Max = uint.Parse(rangeArray[0]);
+              colInfo.Max = uint.Parse(rangeArray[rangeArray.Length > 2 ? 1 : 0]);
               if (rangeArray.Length > 1)
               {
-                colInfo.Min = Convert.ToInt32(rangeArray[1]);
+                colInfo.Min = Convert.ToInt32(rangeArray[rangeArray.Length > 2 ? 0 : 1]);
               }
             }
           }
@@ -234,8 +234,7 @@ namespace Quavedex.SLIcAPI
                 colInfo.Mask = new string('a', Convert.ToInt32(colInfo.Max.ToString().Length));
               }
               {
-                uint dummy = BitConverter.ToUInt32(configType.DefaultValue.Reverse().ToArray(), 0);
-                colInfo.Default = dummy.ToString();
+                colInfo.Default = string.Join(":", configType.DefaultValue.Select(x => x.ToString("X2")).ToArray());
               }
               break;
             case "ascii":
@@ -315,7 +314,7 @@ namespace Quavedex.SLIcAPI
               if (colInfo.Min == 0 && colInfo.Max == 0)
               {
                 colInfo.Min = -128;
-                colInfo.Max = 128;
+                colInfo.Max = 127;
               }
               colInfo.Default = configType.DefaultValue.Length > 0 ? ((sbyte)configType.DefaultValue[0]).ToString() : "";
               if (!colInfo.Mask.StartsWith("#", StringComparison.Ordinal))
@@ -334,7 +333,8 @@ namespace Quavedex.SLIcAPI
                 colInfo.Min = -32768;
                 colInfo.Max = 32767;
               }
-              colInfo.Default = BitConverter.ToInt16(configType.DefaultValue.Reverse().ToArray(), 0).ToString();
+              if (configType.DefaultValue.Length == 2)
+                colInfo.Default = BitConverter.ToInt16(configType.DefaultValue.Reverse().ToArray(), 0).ToString();
               if (!colInfo.Mask.StartsWith("#", StringComparison.Ordinal))
               {
                 colInfo.Mask = "#" + colInfo.Mask;
@@ -351,7 +351,8 @@ namespace Quavedex.SLIcAPI
                 colInfo.Min = Int32.MinValue;
                 colInfo.Max = Int32.MaxValue;
               }
-              colInfo.Default = BitConverter.ToInt32(configType.DefaultValue.Reverse().ToArray(), 0).ToString();
+              if (configType.DefaultValue.Length == 4)
+                colInfo.Default = BitConverter.ToInt32(configType.DefaultValue.Reverse().ToArray(), 0).ToString();
               if (!colInfo.Mask.StartsWith("#", StringComparison.Ordinal))
               {
                 colInfo.Mask = "#" + colInfo.Mask;
@@ -531,7 +532,7 @@ namespace Quavedex.SLIcAPI
     /// <param name="mac">MAC address string to check.</param>
     public static bool IsMAC(string mac)
     {
-      return Regex.IsMatch(mac, "^([0-9A-F]{2}[:-]){5}([0-9A-F]{2})$");
+      return Regex.IsMatch(mac, "^([0-9A-F]{2}[:-]){5}([0-9A-F]{2})$", RegexOptions.IgnoreCase);
     }
     public static byte[] HexStringToByteArray(string hex)
     {
@@ -699,14 +700,14 @@ namespace Quavedex.SLIcAPI
               b = new List<byte>();
               foreach (string s in valueString.Split(','))
               {
-                byte[] bytes = BitConverter.GetBytes(Convert.ToUInt16(s));
+                byte[] bytes = BitConverter.GetBytes(Convert.ToUInt16(s)).Reverse().ToArray();
                 b.AddRange(bytes);
               }
               valueBytes = b.ToArray();
             }
             else
             {
-              valueBytes = BitConverter.GetBytes(Convert.ToUInt16(valueString)).ToArray();
+              valueBytes = BitConverter.GetBytes(Convert.ToUInt16(valueString)).Reverse().ToArray();
             }
             break;
           case "uint32":
@@ -715,18 +716,18 @@ namespace Quavedex.SLIcAPI
               b = new List<byte>();
               foreach (string s in valueString.Split(','))
               {
-                byte[] bytes = BitConverter.GetBytes(Convert.ToUInt32(s));
+                byte[] bytes = BitConverter.GetBytes(Convert.ToUInt32(s)).Reverse().ToArray();
                 b.AddRange(bytes);
               }
               valueBytes = b.ToArray();
             }
             else
             {
-              valueBytes = BitConverter.GetBytes(Convert.ToUInt32(valueString)).ToArray();
+              valueBytes = BitConverter.GetBytes(Convert.ToUInt32(valueString)).Reverse().ToArray();
             }
             break;
           case "int8":
-            valueBytes = BitConverter.GetBytes(Convert.ToSByte(valueString)).ToArray();
+            valueBytes = new[] { (byte)Convert.ToSByte(valueString) };
             break;
           case "int16":
             if (colInfo.IsVector)
@@ -734,14 +735,14 @@ namespace Quavedex.SLIcAPI
               b = new List<byte>();
               foreach (string s in valueString.Split(','))
               {
-                byte[] bytes = BitConverter.GetBytes(Convert.ToInt16(s));
+                byte[] bytes = BitConverter.GetBytes(Convert.ToInt16(s)).Reverse().ToArray();
                 b.AddRange(bytes);
               }
               valueBytes = b.ToArray();
             }
             else
             {
-              valueBytes = BitConverter.GetBytes(Convert.ToInt16(valueString)).ToArray();
+              valueBytes = BitConverter.GetBytes(Convert.ToInt16(valueString)).Reverse().ToArray();
             }
             break;
           case "int32":
@@ -750,14 +751,14 @@ namespace Quavedex.SLIcAPI
               b = new List<byte>();
               foreach (string s in valueString.Split(','))
               {
-                byte[] bytes = BitConverter.GetBytes(Convert.ToInt32(s));
+                byte[] bytes = BitConverter.GetBytes(Convert.ToInt32(s)).Reverse().ToArray();
                 b.AddRange(bytes);
               }
               valueBytes = b.ToArray();
             }
             else
             {
-              valueBytes = BitConverter.GetBytes(Convert.ToInt32(valueString)).ToArray();
+              valueBytes = BitConverter.GetBytes(Convert.ToInt32(valueString)).Reverse().ToArray();
             }
             break;
           #endregion
@@ -920,8 +921,48 @@ namespace Quavedex.SLIcAPI
             }
             break;
           case "int32":
-            int newInteger = BitConverter.ToInt32(valueBytes.Reverse().ToArray(), 0);
-            strValue = newInteger.ToString();
+            if (colInfo.IsVector)
+            {
+              for (int i = 0; i < valueBytes.Length / 4; i++)
+              {
+                int value = BitConverter.ToInt32(valueBytes.Skip(i * 4).Take(4).Reverse().ToArray(), 0);
+                strValue = strValue + "," + value;
+              }
+              strValue = strValue.Substring(1);
+            }
+            else
+            {
+              int newInteger = BitConverter.ToInt32(valueBytes.Reverse().ToArray(), 0);
+              strValue = newInteger.ToString();
+            }
+            break;
+          case "float":
+            if (colInfo.IsVector)
+            {
+              for (int i = 0; i < valueBytes.Length / 4; i++)
+              {
+                strValue = strValue + "," + BitConverter.ToSingle(valueBytes, i * 4);
+              }
+              strValue = strValue.Substring(1);
+            }
+            else
+            {
+              strValue = BitConverter.ToSingle(valueBytes, 0).ToString();
+            }
+            break;
+          case "double":
+            if (colInfo.IsVector)
+            {
+              for (int i = 0; i < valueBytes.Length / 8; i++)
+              {
+                strValue = strValue + "," + BitConverter.ToDouble(valueBytes, i * 8);
+              }
+              strValue = strValue.Substring(1);
+            }
+            else
+            {
+              strValue = BitConverter.ToDouble(valueBytes, 0).ToString();
+            }
             break;
           case "timespan":
             strValue = Encoding.ASCII.GetString(valueBytes);
