@@ -121,12 +121,13 @@ namespace Quavedex.SLIcAPI.Connection
             }
 
             // count bytes
-            var count = buffer.Length - offset;
-            // An offset beyond the file's length makes count negative, and this allocation throws.
+            var count = Math.Max(0, buffer.Length - offset);
+            // An offset beyond the file's length leaves nothing pending.
             _buffer = new byte[count];
             
             // copy bytes
-            Buffer.BlockCopy(buffer, offset, _buffer, 0, count);
+            if (count > 0)
+                Buffer.BlockCopy(buffer, offset, _buffer, 0, count);
 
             var bytesRead = buffer.Length;
             // check bytes read
