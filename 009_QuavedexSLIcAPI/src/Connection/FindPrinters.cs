@@ -183,6 +183,8 @@ namespace Quavedex.SLIcAPI.Connection
 
             pProcess.Start();
             string strOutput = pProcess.StandardOutput.ReadToEnd();
+            pProcess.WaitForExit();
+            pProcess.Dispose();
 
             // The ip group takes four runs of one to three digits with optional dots, and the mac
             // group takes six hex pairs with optional hyphens, with whitespace between the two.
