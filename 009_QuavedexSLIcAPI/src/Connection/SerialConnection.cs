@@ -57,7 +57,7 @@ namespace Quavedex.SLIcAPI.Connection
             if (LinuxOS)
             {
                 var i = 1;
-                for (var k = 19; k > 0; k--)
+                for (var k = 99; k > 0; k--)
                 {
                     if (connectionString.Contains("COM" + k))
                     {
@@ -134,9 +134,9 @@ namespace Quavedex.SLIcAPI.Connection
                     throw new Exception("Baudrate < 300 in connectionstring" + connectionString);
                 }
                 SerialPort.DataBits = int.Parse(m.Groups["dataBits"].Value);
-                if (SerialPort.DataBits < 6 || SerialPort.DataBits > 10)
+                if (SerialPort.DataBits < 5 || SerialPort.DataBits > 8)
                 {
-                    throw new Exception("Data bits must be between 6 and 10");
+                    throw new Exception("Data bits must be between 5 and 8");
                 }
                 switch (m.Groups["parity"].Value) // "N", "O", "E", "M" or "S");
                 {
@@ -206,9 +206,10 @@ namespace Quavedex.SLIcAPI.Connection
                 if (LinuxOS)
                 {
                     // Mono does not handle event based serialports */
+                    var session = ++_pollSession;
                     _isOpen = true;
                     System.Threading.Tasks.Task.Factory.StartNew(() => {
-                        while (_isOpen)
+                        while (_isOpen && session == _pollSession)
                         {
                             try
                             {
@@ -338,19 +339,26 @@ namespace Quavedex.SLIcAPI.Connection
             try
             {
                 SerialPort.Write(buffer, offset, count);
-
-                if (SLIcAPI.CommandLogPath != "")
-                {
-                    using (var fs = new FileStream(SLIcAPI.CommandLogPath + "\\mli_out.log", FileMode.Append, FileAccess.Write))
-                    using (var writer = new BinaryWriter(fs))
-                    {
-                        writer.Write(buffer);
-                    }
-                }
             }
             catch (Exception)
             {
                 throw new InvalidOperationException("Port write error.");
+            }
+
+            if (SLIcAPI.CommandLogPath != "")
+            {
+                try
+                {
+                    using (var fs = new FileStream(Path.Combine(SLIcAPI.CommandLogPath, "mli_out.log"), FileMode.Append, FileAccess.Write))
+                    using (var writer = new BinaryWriter(fs))
+                    {
+                        writer.Write(buffer, offset, count);
+                    }
+                }
+                catch (Exception)
+                {
+                    // ignored
+                }
             }
         }
 
@@ -404,6 +412,8 @@ namespace Quavedex.SLIcAPI.Connection
 
         protected System.Threading.ManualResetEvent IsClosed = new System.Threading.ManualResetEvent(false);
 
-        private bool _isOpen;
+        private volatile bool _isOpen;
+
+        private volatile int _pollSession;
     }
 }
