@@ -41,6 +41,8 @@ namespace Quavedex.SLIcAPI.Connection
 
         private bool _wasConnected;
 
+        private volatile int _listenerGeneration;
+
         /// <summary>
         ///     Open a new connection based on a given connectionstring
         /// </summary>
@@ -89,13 +91,13 @@ namespace Quavedex.SLIcAPI.Connection
 
             if (Socket != null)
             {
-                Socket.Shutdown(SocketShutdown.Both);
+                Close();
             }
 
             Socket = ConnectSocket(RemoteAddress, RemotePort);
             if (Socket != null)
             {
-                ThreadPool.QueueUserWorkItem(Listener);
+                ThreadPool.QueueUserWorkItem(Listener, ++_listenerGeneration);
             }
             return Socket != null;
         }
@@ -105,7 +107,8 @@ namespace Quavedex.SLIcAPI.Connection
             try
             {
                 var sw = new Stopwatch();
-                while (Socket != null && TcpClient != null)
+                var generation = (int)o;
+                while (Socket != null && TcpClient != null && generation == _listenerGeneration)
                 {
                     if (Socket != null && !Socket.Connected)
                     {
@@ -133,7 +136,10 @@ namespace Quavedex.SLIcAPI.Connection
                                     var readBytes = new byte[bytesIn];
                                     reader.BaseStream.Read(readBytes, 0, bytesIn);
                                     sw.Stop();
-                                    _receivedBytes.AddRange(readBytes);
+                                    lock (_receivedBytes)
+                                    {
+                                        _receivedBytes.AddRange(readBytes);
+                                    }
                                     _wasConnected = true;
                                     if (DataReceived != null && _receivedBytes.Count > 0)
                                     {
@@ -157,13 +163,14 @@ namespace Quavedex.SLIcAPI.Connection
             }
         }
 
-        public static TcpClient TcpClient { get; set; }
+        public TcpClient TcpClient { get; set; }
 
-        static Socket ConnectSocket(IPAddress server, int port)
+        Socket ConnectSocket(IPAddress server, int port)
         {
             Socket s = null;
             try
             {
+                TcpClient?.Close();
                 TcpClient = null;
                 TcpClient = new TcpClient();
                 TcpClient.Connect(server, port);
@@ -269,7 +276,7 @@ namespace Quavedex.SLIcAPI.Connection
         /// </summary>
         /// <param name="buffer"> The byte[] buffer to read the data into. </param>
         /// <param name="offset"> The offset in the received data at which to begin reading. </param>
-        /// <returns> Returns the length of the buffer </returns>
+        /// <returns> Returns the number of bytes read into the buffer </returns>
         public int Read(ref byte[] buffer, int offset)
         {
             if (buffer == null)
@@ -289,9 +296,17 @@ namespace Quavedex.SLIcAPI.Connection
                 throw new ArgumentOutOfRangeException("offset > buffer.Length - 1");
             }
 
-            Buffer.BlockCopy(_receivedBytes.ToArray(), offset, buffer, 0, _receivedBytes.Count);
-            _receivedBytes.RemoveRange(0, buffer.Length);
-            return buffer.Length;
+            int count;
+            lock (_receivedBytes)
+            {
+                count = Math.Max(0, Math.Min(buffer.Length, _receivedBytes.Count - offset));
+                if (count > 0)
+                {
+                    _receivedBytes.CopyTo(offset, buffer, 0, count);
+                    _receivedBytes.RemoveRange(0, offset + count);
+                }
+            }
+            return count;
         }
         public int AvailableBytes => _receivedBytes.Count;
 
