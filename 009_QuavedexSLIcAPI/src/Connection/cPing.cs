@@ -19,8 +19,11 @@ namespace Quavedex.SLIcAPI.Connection
             try
             {
                 IPAddress addr = IPAddress.Parse(sIP);
-                System.Net.NetworkInformation.Ping pingSender = new System.Net.NetworkInformation.Ping();
-                PingReply reply = pingSender.Send(addr, iTimeout);
+                PingReply reply;
+                using (System.Net.NetworkInformation.Ping pingSender = new System.Net.NetworkInformation.Ping())
+                {
+                    reply = pingSender.Send(addr, iTimeout);
+                }
                 if (reply.Status == IPStatus.Success)
                 {
                     return true;
