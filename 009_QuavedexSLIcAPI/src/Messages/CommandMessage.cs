@@ -38,7 +38,7 @@ namespace Quavedex.SLIcAPI.Messages
 
         public override IMessage Clone()
         {
-            return new CommandMessage(GetBytes(), TimeoutMs);
+            return new CommandMessage(GetBytes().Skip(1).ToArray(), TimeoutMs);
         }
 
         public override byte[] GetData()
