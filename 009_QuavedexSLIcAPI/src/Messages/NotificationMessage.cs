@@ -71,7 +71,7 @@ namespace Quavedex.SLIcAPI.Messages
 
         public override IMessage Clone()
         {
-            return new NotificationMessage(GetBytes());
+            return new NotificationMessage(GetData());
         }
         public override byte[] GetData()
         {
@@ -86,7 +86,7 @@ namespace Quavedex.SLIcAPI.Messages
                 (byte) Notification.NotificationType,
                 (byte) Notification.Module
             };
-            var cmdNameTemp = Encoding.UTF8.GetBytes(Notification.Code);
+            var cmdNameTemp = Encoding.UTF8.GetBytes(Notification.Code ?? string.Empty);
             rtBuffer.AddRange(cmdNameTemp);
 
             rtBuffer.Add(0); // Terminating 0 for string
