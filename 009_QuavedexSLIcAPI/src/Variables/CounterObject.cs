@@ -54,9 +54,10 @@ namespace Quavedex.SLIcAPI.Variables
                 Repeats = int.Parse(arrValues[5]);
                 PadLength = int.Parse(arrValues[6]);
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-
+                if (VariableInfo.Value == null)
+                    throw new FormatException("The counter reply could not be parsed.", ex);
             }
 
         }
