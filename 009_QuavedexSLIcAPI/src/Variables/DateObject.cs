@@ -58,9 +58,8 @@ namespace Quavedex.SLIcAPI.Variables
         {
             get
             {
-               // Reads as ASCII while the setter writes UTF-8, so characters outside ASCII read
-               // back as '?'.
-               return Encoding.ASCII.GetString(VariableInfo.Value);
+               // Reads as UTF-8, matching the encoding the setter writes.
+               return Encoding.UTF8.GetString(VariableInfo.Value);
             }
             set
             {
