@@ -38,7 +38,7 @@ namespace Quavedex.SLIcAPI.Variables
 
             try
             {
-                // Any failure ends the loop and is swallowed without logging; the counters found
+                // Any failure ends the loop and is logged; the counters found
                 // so far are returned.
                 foreach (var variableInfo in _api.Methods.Variable_List(SLIcAPI.VariableListMode.Format))
                 {
@@ -47,9 +47,9 @@ namespace Quavedex.SLIcAPI.Variables
                         counterVariables.Add((CounterObject)counterObject);
                 }   
             }
-            catch (System.Exception)
+            catch (System.Exception ex)
             {
-
+                Logger.Log(ex, "", this, Logger.LogType.Error);
             }
             
             return counterVariables;
