@@ -62,9 +62,9 @@ namespace Quavedex.SLIcAPI.Variables
         {
             get
             {
-                // Uses the same ASCII read and UTF-8 write as DateObject, so non-ASCII text reads
-                // back as '?'.
-                return Encoding.ASCII.GetString(VariableInfo.Value);
+                // Reads with the same UTF-8 encoding that the setter writes, so non-ASCII text
+                // round-trips.
+                return Encoding.UTF8.GetString(VariableInfo.Value);
             }
             set
             {
