@@ -36,7 +36,7 @@ namespace SylaRix.CommandElement
 
         public override byte[] AssembleString()
         {
-            return Encoding.GetEncoding(1252).GetBytes(Label.cESC.ToString() + "X" + this.RCommand.ToString("00")
+            return Encoding.GetEncoding(1252).GetBytes(Label.cESC.ToString() + "R" + this.RCommand.ToString("00")
                  + RValue);
         }
     }
