@@ -64,7 +64,7 @@ namespace SylaRix.DefinitionElement
             }
             catch (Exception ex)
             {
-                throw new LabelException("Error while parsing an date element: " + properties, ex);
+                throw new LabelException("Error while parsing an date element: " + string.Join(Label.cTAB.ToString(), properties), ex);
             }
         }
 
@@ -409,7 +409,7 @@ namespace SylaRix.DefinitionElement
                     resultExpression += option.Value;
                     break;
                 case DateCode.AM_PM_Lowercase:
-                    resultExpression += option.Value.ToLower();
+                    resultExpression += option.Value?.ToLower();
                     break;
                 case DateCode.WeekInternatinal:
                     break;
