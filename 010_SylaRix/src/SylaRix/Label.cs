@@ -647,8 +647,8 @@ namespace SylaRix
                         // The graphic takes this entry and every entry after it, each followed by
                         // ESC, so its data runs to the end of the label.
                         var gdlData = new List<byte>();
-                        // currentLabelElementIndex is not advanced here, so the main loop still
-                        // parses each following entry as its own element.
+                        // currentLabelElementIndex is moved past the entries that the graphic data
+                        // covers, so the main loop does not parse them as their own elements.
                         for (var graphicDataIterator = currentLabelElementIndex;
                             graphicDataIterator < splittedLabel.Length;
                             graphicDataIterator++)
@@ -658,8 +658,12 @@ namespace SylaRix
                             gdlData.Add((byte)cESC);
                         }
 
-                        AddElement(new PrintableElements.PrintableGraphic(this, labelElementAscii.Substring(1),
-                            gdlData.Skip(22 /* 11 (GrapicText) + 10 (esc) + 1 (esc)  */).ToArray()));
+                        var graphic = new PrintableElements.PrintableGraphic(this, labelElementAscii.Substring(1),
+                            gdlData.Skip(22 /* 11 (GrapicText) + 10 (esc) + 1 (esc)  */).ToArray());
+                        for (var dataLeft = 22 + graphic.Width * graphic.Height - labelLine.Length - 1;
+                            dataLeft > 0 && currentLabelElementIndex + 1 < splittedLabel.Length;)
+                            dataLeft -= splittedLabel[++currentLabelElementIndex].Length + 1;
+                        AddElement(graphic);
                         break;
 
                     case 'L': // L=0x4C
