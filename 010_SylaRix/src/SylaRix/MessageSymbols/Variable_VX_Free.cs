@@ -7,7 +7,7 @@ namespace SylaRix.MessageSymbols
         public Variable_VX_Free(DefinitionFreeVariable definitionElementReference)
         {
             DefinitionElementReference = definitionElementReference;
-            Symbol = MessageSymbol.VF;
+            Symbol = MessageSymbol.VX;
         }
     }
 }
