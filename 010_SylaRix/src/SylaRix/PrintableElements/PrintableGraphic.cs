@@ -66,14 +66,14 @@ namespace SylaRix.PrintableElements
         public Bitmap Bitmap { 
             get
             {
-                if (PCXData.Length != 0)
+                if (PCXData != null && PCXData.Length != 0)
                     return GetBitmap(this.Width, this.Height);
                 else
                     return new Bitmap(this.Width, this.Height);
             }
             set {
                 PCXData = SetBitmap(value);
-                Width = value.Width / 8;
+                Width = (value.Width + 7) / 8;
                 Height = value.Height;
             }
         }
@@ -154,7 +154,7 @@ namespace SylaRix.PrintableElements
 
             BitmapData lmImgSrcBits = bmap.LockBits(
                 new Rectangle(0, 0, width/3, height)
-                , ImageLockMode.ReadWrite, bmap.PixelFormat);
+                , ImageLockMode.ReadWrite, PixelFormat.Format24bppRgb);
 
             
                 byte* pSrcBgr = (byte*)lmImgSrcBits.Scan0.ToPointer();
@@ -164,7 +164,7 @@ namespace SylaRix.PrintableElements
                 while (x < width)
                 {
                     //read pixel data
-                    str_PixelData* pd = (str_PixelData*)(pSrcBgr + x + (y * width));
+                    str_PixelData* pd = (str_PixelData*)(pSrcBgr + x + (y * lmImgSrcBits.Stride));
 
                     imgByte[x, y] = pd->Red;
 
@@ -181,7 +181,7 @@ namespace SylaRix.PrintableElements
             x = 0; y = 0;  index = 0;
              rgbByte = new StringBuilder();
             float width2 = width;
-            byte[] newBytes = new byte[(int)(((width2/8.0f) * height))];
+            byte[] newBytes = new byte[((width + 7) / 8) * height];
 
             try
             {
@@ -200,6 +200,12 @@ namespace SylaRix.PrintableElements
 
                         x += 3;
 
+                    }
+                    if (rgbByte.Length > 0)
+                    {
+                        newBytes[index] += Convert.ToByte(rgbByte.ToString().PadRight(8, '0'), 2);
+                        rgbByte.Remove(0, rgbByte.Length);
+                        index++;
                     }
                     x = 0;
                     y++;
