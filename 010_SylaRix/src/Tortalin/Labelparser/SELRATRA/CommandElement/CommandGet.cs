@@ -73,8 +73,8 @@ namespace Tortalin.Labelparser.SELRATRA.CommandElement
         /// </returns>
         public override byte[] AssembleString()
         {
-            // The command is written with an "X" prefix, not with its R element code.
-            return Encoding.GetEncoding(1252).GetBytes(Label.cESC + "X" + this.RCommand.ToString("00") + this.RValue);
+            // The command is written with its R element code.
+            return Encoding.GetEncoding(1252).GetBytes(Label.cESC + "R" + this.RCommand.ToString("00") + this.RValue);
         }
     }
 }
