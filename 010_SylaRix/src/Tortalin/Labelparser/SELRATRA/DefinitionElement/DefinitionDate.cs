@@ -473,8 +473,8 @@ namespace Tortalin.Labelparser.SELRATRA.DefinitionElement
                     break;
                 case DateCode.AM_PM_Lowercase:
                     // Value may be null for AM_PM_Lowercase, since the parser sets it only for
-                    // text codes, and ToLower then throws.
-                    expression += option.Value.ToLower();
+                    // text codes, and then nothing is added.
+                    expression += option.Value?.ToLower();
                     break;
             }
 
