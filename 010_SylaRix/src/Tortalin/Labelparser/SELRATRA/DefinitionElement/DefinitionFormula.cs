@@ -205,15 +205,15 @@ namespace SylaRix.DefinitionElement
                     // normal variables
                     string tempItem = item;
 
-                    // "&F" is tested before "&" so that in "&Fxyz" the F marker is also stripped.
-                    if (tempItem.StartsWith("&F"))
+                    // An operator followed by F is tested first so that in "&Fxyz" the F marker is also stripped.
+                    if (tempItem.Length > 1 && IsOperator(tempItem.Substring(0, 1)) && tempItem[1] == 'F')
                     {
-                        this.Formula.Add("&");
+                        this.Formula.Add(tempItem.Substring(0, 1));
                         tempItem = item.Substring(2);
                     }
-                    else if (tempItem.StartsWith("&"))
+                    else if (tempItem.Length > 0 && IsOperator(tempItem.Substring(0, 1)))
                     {
-                        this.Formula.Add("&");
+                        this.Formula.Add(tempItem.Substring(0, 1));
                         tempItem = item.Substring(1);
                     }
 
@@ -312,8 +312,8 @@ namespace SylaRix.DefinitionElement
             stringValue = stringValue.Replace("\"{FNC3}\"", "{FNC3}");
             stringValue = stringValue.Replace("\"{FNC4}\"", "{FNC4}");
             // Every part starts with a space, so the first character is removed. With an empty
-            // Formula the string is empty and Substring(1) throws.
-            stringValue = stringValue.Substring(1);
+            // Formula the string is empty and is returned as is.
+            stringValue = stringValue.Length > 0 ? stringValue.Substring(1) : stringValue;
 
             return stringValue;
         }
