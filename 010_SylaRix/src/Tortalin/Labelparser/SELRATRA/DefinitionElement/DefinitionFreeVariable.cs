@@ -78,7 +78,7 @@ namespace SylaRix.DefinitionElement
             }
             catch (Exception exception)
             {
-                throw new LabelException("Error while parsing a freeVariable element: " + properties, exception);
+                throw new LabelException("Error while parsing a freeVariable element: " + string.Join(Label.cTAB.ToString(), properties), exception);
 
             }
         }
