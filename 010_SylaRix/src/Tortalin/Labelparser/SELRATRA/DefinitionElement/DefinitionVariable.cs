@@ -149,8 +149,8 @@ namespace SylaRix.DefinitionElement
             catch (Exception exception)
             {
                 // Every failure, including missing fields, is wrapped. The message shows the array
-                // type name, not its contents.
-                throw new LabelException("Error while parsing an alphanumeric element: " + properties, exception);
+                // contents.
+                throw new LabelException("Error while parsing an alphanumeric element: " + string.Join(", ", properties), exception);
 
             }
         }
