@@ -426,15 +426,19 @@ namespace Tortalin.Labelparser.SELRATRA {
                     case /*G*/ (byte)0x47: //G Menthod
                         var graphicBytes = new List<byte>();
                         // Graphic data can hold ESC bytes, so every piece from here to the end is
-                        // rejoined with ESC. Parsing still goes on with the next piece after this
-                        // one.
+                        // rejoined with ESC. Parsing goes on after the pieces that the graphic
+                        // data covers.
                         for (var j = m_labelIdx; j < m_labelArr.Length; j++) {
                             var _bElement = m_labelArr[j];
                             graphicBytes.AddRange(_bElement);
                             graphicBytes.Add((byte)cESC);
                         }
                         // Skips a 22-byte header at the start of the graphic.
-                        AddElement(new PrintableGraphic(this, sElement.Substring(1), graphicBytes.ToArray().Skip(22).ToArray()));
+                        var graphic = new PrintableGraphic(this, sElement.Substring(1), graphicBytes.ToArray().Skip(22).ToArray());
+                        for (var dataLeft = 22 + graphic.Width * graphic.Height - bElement.Length - 1;
+                            dataLeft > 0 && m_labelIdx + 1 < m_labelArr.Length;)
+                            dataLeft -= m_labelArr[++m_labelIdx].Length + 1;
+                        AddElement(graphic);
                         break;
                     #endregion
 
