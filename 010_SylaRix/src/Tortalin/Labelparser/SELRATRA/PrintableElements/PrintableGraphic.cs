@@ -144,16 +144,24 @@ namespace SylaRix.PrintableElements
             // SetResolution changes the caller's bitmap.
             osource.SetResolution(300, 300);
             Graphics graph;
+            Bitmap fallbackBitmap = null;
+            Bitmap ownedSource = null;
             try
             {
                 graph = Graphics.FromImage(osource);
             }
             catch (Exception)
             {
-                graph = Graphics.FromImage(new Bitmap(1, 1));
+                fallbackBitmap = new Bitmap(1, 1);
+                graph = Graphics.FromImage(fallbackBitmap);
 
             }
             graph.PageUnit = GraphicsUnit.Pixel;
+            graph.Dispose();
+            if (fallbackBitmap != null)
+            {
+                fallbackBitmap.Dispose();
+            }
 
             // Redraws when the width is not a multiple of 8 or the format is not 24bpp, so the
             // pointer walk below can assume 3 bytes per pixel. A width already divisible by 8 but
@@ -164,6 +172,8 @@ namespace SylaRix.PrintableElements
                 var tmpGraphic = Graphics.FromImage(tmpSource);
                 tmpGraphic.Clear(Color.White);
                 tmpGraphic.DrawImage(osource, 0, 0, osource.Width, osource.Height);
+                tmpGraphic.Dispose();
+                ownedSource = tmpSource;
 
                 osource = null;
                 osource = tmpSource;
@@ -200,6 +210,10 @@ namespace SylaRix.PrintableElements
                 }
             }
             osource.UnlockBits(bmd);
+            if (ownedSource != null)
+            {
+                ownedSource.Dispose();
+            }
 
             /* ==> Transformation en bitmap noir/blanc*/
             xByte = yByte = 0;
