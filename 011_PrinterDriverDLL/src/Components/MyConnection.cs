@@ -169,6 +169,8 @@ namespace PrinterDriverDLL.Components
                             return false;
                         }
 
+                        SerialPort?.Dispose();
+                        SerialPort = null;
                         SerialPort = new SerialPort(_aComSettings[0])
                         {
                             BaudRate = Convert.ToInt32(_aComSettings[1])
@@ -228,12 +230,16 @@ namespace PrinterDriverDLL.Components
                         {
                             LastConnectionError = "Access denied to the COM port.";
                             Logger.Log(ex, "Access denied to the COM port", this);
+                            SerialPort.Dispose();
+                            SerialPort = null;
                             return false;
                         }
                         catch (IOException ex)
                         {
                             LastConnectionError = "Error opening the COM port.";
                             Logger.Log(ex, "Error opening the COM port", this);
+                            SerialPort.Dispose();
+                            SerialPort = null;
                             return false;
                         }
 
@@ -267,6 +273,7 @@ namespace PrinterDriverDLL.Components
                                 _oSocket.Close();
                             }
 
+                            _oSocket.Close();
                             _oSocket = null;
                         }
 
@@ -290,6 +297,8 @@ namespace PrinterDriverDLL.Components
                             _oSocket = new TcpClient(ipAddress, port);
                             _oSocket.NoDelay = true;
                             _oSocket.Client.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.KeepAlive, true);
+                            _oSocket.ReceiveTimeout = _iTimeout * 10;
+                            _oSocket.SendTimeout = _iTimeout * 10;
                         }
                         catch (SocketException ex)
                         {
@@ -311,7 +320,13 @@ namespace PrinterDriverDLL.Components
                 }
                 catch (Exception ex)
                 {
+                    LastConnectionError = "Connection error.";
                     Logger.Log(ex, "Connection error", this);
+                    if (connectionType == "Seriell")
+                    {
+                        SerialPort?.Dispose();
+                        SerialPort = null;
+                    }
                     return false;
                 }
             }
