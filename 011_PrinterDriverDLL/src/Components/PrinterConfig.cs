@@ -171,6 +171,7 @@ namespace PrinterDriverDLL.Components
 
 
                 int i = 0;
+                InstalledFonts.Clear();
                 var fonts = _xmlDoc.SelectNodes("//PrinterConfig//InstalledFonts//Font");
 
                 while (fonts != null && (i < fonts.Count))
