@@ -70,14 +70,17 @@ namespace PrinterDriverDLL.Components
                     }
 
                     // If Regular is not available, the Regular key keeps whichever styled font was
-                    // created last, or null when the family offers none of these styles.
+                    // created last; a family that offers none of these styles gets no key.
                     if (installedFontCollection.Families[i].IsStyleAvailable(FontStyle.Regular))
                     {
                         font = new Font(installedFontCollection.Families[i], 10f, FontStyle.Regular);
                     }
 
-                    // Always added, so every installed family has a "_Regular" key.
-                    _htFonts.Add(installedFontCollection.Families[i].Name + "_" + FontStyle.Regular.ToString(), font);
+                    // Added whenever a style was found, so CheckStyle and GetFont never read null.
+                    if (font != null)
+                    {
+                        _htFonts.Add(installedFontCollection.Families[i].Name + "_" + FontStyle.Regular.ToString(), font);
+                    }
                 }
 
                 return _htFonts;
@@ -319,11 +322,11 @@ namespace PrinterDriverDLL.Components
                         catch (Exception ex)
                         {
                             Logger.Log(ex, "", this);
+                            Marshal.FreeCoTaskMem(intPtr);
                         }
 
-                        // The memory is freed as soon as the family has been read. Families[0]
+                        // The memory stays allocated while the cached family reads from it. Families[0]
                         // throws if AddMemoryFont logged a failure and loaded nothing.
-                        Marshal.FreeCoTaskMem(intPtr);
                         fontFamily = privateFontCollection.Families[0];
                     }
 
