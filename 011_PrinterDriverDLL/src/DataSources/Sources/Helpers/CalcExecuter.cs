@@ -35,12 +35,13 @@ namespace PrinterDriverDLL.DataSources.Sources.Helpers
         public CalcExecuter(string expression)
         {
             Expression = expression;
+            InitVariables();
             RefreshFormatSequence();
         }
 
         /// <summary>
-        /// Only this constructor creates VariableList; after the expression constructor it stays
-        /// null until assigned, and variable lookup then throws, which GetResult turns into "0".
+        /// Creates an empty VariableList, as the expression constructor also does; it can be
+        /// replaced through the property.
         /// </summary>
         public CalcExecuter()
         {
@@ -118,8 +119,8 @@ namespace PrinterDriverDLL.DataSources.Sources.Helpers
         /// <summary>
         /// Evaluates by repeatedly collapsing operator tokens in a fixed order: functions, then
         /// "*", "/", "+", "-", and "&amp;" last, so joining text happens after all arithmetic. Each
-        /// operator is fully reduced before the next, so "*" comes before "/" and "+" before "-"
-        /// rather than working left to right; "8/2*2" gives 8/4 = 2.
+        /// pair "*" and "/" is reduced together from left to right, as are "+" and "-";
+        /// "8/2*2" gives 8.
         /// </summary>
         public string GetResult(string p)
         {
@@ -141,13 +142,13 @@ namespace PrinterDriverDLL.DataSources.Sources.Helpers
                 // ---------------------------> MULT AND DIVIDE <----------------------------
                 // Buscamos multiplicaciones/divisiones
                 CalculateOperatorPairs("*", expA);
-                // Because "*" was already reduced, "a/b*c" is computed as a/(b*c).
+                // "*" above already reduced every "/" in left-to-right order.
                 CalculateOperatorPairs("/", expA);
 
                 // ---------------------------> ADD AND SUBTRACT <----------------------------
                 // Buscamos sumas y restas
                 CalculateOperatorPairs("+", expA);
-                // For the same reason "a-b+c" is computed as a-(b+c), so 10-2+3 gives 5.
+                // Likewise "+" above already reduced every "-" in left-to-right order.
                 CalculateOperatorPairs("-", expA);
 
                 // ---------------------------> COMPOSE <----------------------------
@@ -196,8 +197,9 @@ namespace PrinterDriverDLL.DataSources.Sources.Helpers
 
             for (i = 0; i < express.Count; i++)
                 // Buscamos el simbolo
-                if (express[i] == nOperator)
+                if (express[i] == nOperator || express[i] == PairedOperator(nOperator))
                 {
+                    nOperator = express[i];
                     // An operator in first position (such as a leading "-") falls into the
                     // function branch and is applied to an empty left operand.
                     if (i > 0 && IsFunction(nOperator) == false)
@@ -267,10 +269,10 @@ namespace PrinterDriverDLL.DataSources.Sources.Helpers
                 case "/":
                     // Numbers are parsed with the invariant culture, so "." is always the decimal
                     // separator in input; output uses _outputString, so 1/3 at precision 2 gives
-                    // "0.33" (the digits under the current culture).
+                    // "0.33" (also formatted with the invariant culture).
                     if ((IsNumeric(n1) && IsNumeric(n2)) && n1IsDate == false && n2IsDate == false)
                         result = (float.Parse(n1, CultureInfo.InvariantCulture) /
-                                 float.Parse(n2, CultureInfo.InvariantCulture)).ToString(_outputString);
+                                 float.Parse(n2, CultureInfo.InvariantCulture)).ToString(_outputString, CultureInfo.InvariantCulture);
                     else if ((n1IsDate == false && IsNumeric(n1)) && n2IsDate)
                         result = float.Parse(n1, CultureInfo.InvariantCulture) + white.ToString() + "/" + n2;
                     else if ((n2IsDate == false && IsNumeric(n2)) && n1IsDate)
@@ -284,7 +286,7 @@ namespace PrinterDriverDLL.DataSources.Sources.Helpers
                 case "*":
                     if ((IsNumeric(n1) && IsNumeric(n2)) && n1IsDate == false && n2IsDate == false)
                         result = (float.Parse(n1, CultureInfo.InvariantCulture) *
-                                 float.Parse(n2, CultureInfo.InvariantCulture)).ToString(_outputString);
+                                 float.Parse(n2, CultureInfo.InvariantCulture)).ToString(_outputString, CultureInfo.InvariantCulture);
                     else if ((n1IsDate == false && IsNumeric(n1)) && n2IsDate)
                         result = float.Parse(n1, CultureInfo.InvariantCulture) + white.ToString() + "*" + n2;
                     else if ((n2IsDate == false && IsNumeric(n2)) && n1IsDate)
@@ -296,7 +298,7 @@ namespace PrinterDriverDLL.DataSources.Sources.Helpers
                 case "+":
                     if ((IsNumeric(n1) && IsNumeric(n2)) && n1IsDate == false && n2IsDate == false)
                         result = (float.Parse(n1, CultureInfo.InvariantCulture) +
-                                 float.Parse(n2, CultureInfo.InvariantCulture)).ToString(_outputString);
+                                 float.Parse(n2, CultureInfo.InvariantCulture)).ToString(_outputString, CultureInfo.InvariantCulture);
                     else if ((n1IsDate == false && IsNumeric(n1)) && n2IsDate)
                         result = float.Parse(n1, CultureInfo.InvariantCulture) + white.ToString() + "+" + n2;
                     else if ((n2IsDate == false && IsNumeric(n2)) && n1IsDate)
@@ -308,7 +310,7 @@ namespace PrinterDriverDLL.DataSources.Sources.Helpers
                 case "-":
                     if ((IsNumeric(n1) && IsNumeric(n2)) && n1IsDate == false && n2IsDate == false)
                         result = (float.Parse(n1, CultureInfo.InvariantCulture) -
-                                 float.Parse(n2, CultureInfo.InvariantCulture)).ToString(_outputString);
+                                 float.Parse(n2, CultureInfo.InvariantCulture)).ToString(_outputString, CultureInfo.InvariantCulture);
                     else if ((n1IsDate == false && IsNumeric(n1)) && n2IsDate)
                         result = float.Parse(n1, CultureInfo.InvariantCulture) + white.ToString() + "-" + n2;
                     else if ((n2IsDate == false && IsNumeric(n2)) && n1IsDate)
@@ -485,9 +487,8 @@ namespace PrinterDriverDLL.DataSources.Sources.Helpers
             if (r == 10)
                 r = 0;
 
-            // Formatting with _outputString means the digit comes out with decimals, "6.00" at
-            // precision 2.
-            return r.ToString(_outputString);
+            // The check digit is returned as a single digit, without decimals.
+            return r.ToString(CultureInfo.InvariantCulture);
         }
 
         /// <summary>
@@ -538,6 +539,18 @@ namespace PrinterDriverDLL.DataSources.Sources.Helpers
             return c == '+' || c == '-';
         }
 
+        private static string PairedOperator(string op)
+        {
+            switch (op)
+            {
+                case "*": return "/";
+                case "/": return "*";
+                case "+": return "-";
+                case "-": return "+";
+                default: return op;
+            }
+        }
+
 
         /// <summary>
         /// Runs the tokenizer twice: the pieces from the first pass are split again and their
@@ -568,7 +581,7 @@ namespace PrinterDriverDLL.DataSources.Sources.Helpers
             var bt = 0;
             var output = new List<string>();
             var sTmp = string.Empty;
-            var sBefoBlank = false;
+            var sBefoBlank = true;
 
             for (; i < s.Length; i++)
             {
@@ -652,7 +665,7 @@ namespace PrinterDriverDLL.DataSources.Sources.Helpers
                 else
                 {
                     // Only blanks keep the "after an operator" state, so a sign is accepted only
-                    // directly after an operator.
+                    // at the start or directly after an operator.
                     sBefoBlank &= (s[i] == ' ');
                     sTmp += s[i];
                 }
