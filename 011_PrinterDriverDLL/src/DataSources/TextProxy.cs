@@ -34,7 +34,7 @@ namespace PrinterDriverDLL.DataSources
 
         public Size TrimSpace { get; set; }
 
-        public Font Font => new PrivateFont(InternalFont.WindowsFontName, InternalFont.FontSize, FontStyle.Regular).Font.Clone() as Font;
+        public Font Font => new PrivateFont(InternalFont.WindowsFontName, InternalFont.FontSize, FontStyle.Regular).Font;
 
         public HorizontalAlignment Alignment { get; set; }
 
@@ -81,13 +81,13 @@ namespace PrinterDriverDLL.DataSources
             Font font = Font;
             FontFamily fontFamily = font.FontFamily;
             float emHeight = fontFamily.GetEmHeight(FontStyle.Regular);
-            float num = (fontFamily.GetLineSpacing(FontStyle.Regular) * (font.Size / emHeight));
+            float num = (fontFamily.GetCellAscent(FontStyle.Regular) * (font.Size / emHeight));
             if (float.IsNaN(num))
             {
                 if (font.Bold)
                 {
                     emHeight = fontFamily.GetEmHeight(FontStyle.Bold);
-                    num = (fontFamily.GetLineSpacing(FontStyle.Bold) * (font.Size / emHeight));
+                    num = (fontFamily.GetCellAscent(FontStyle.Bold) * (font.Size / emHeight));
                 }
                 else
                 {
@@ -95,6 +95,7 @@ namespace PrinterDriverDLL.DataSources
                 }
             }
 
+            font.Dispose();
             return textOriginY + num;
         }
 
