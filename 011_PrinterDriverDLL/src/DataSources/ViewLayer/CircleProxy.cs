@@ -43,7 +43,8 @@ namespace PrinterDriverDLL.DataSources.ViewLayer
 
             if (HasBorder && IsFilled)
             {
-                g.FillEllipse(new SolidBrush(FillColor), 0, 0, iWidth, iHeight);
+                using (SolidBrush oBrush = new SolidBrush(FillColor))
+                    g.FillEllipse(oBrush, 0, 0, iWidth, iHeight);
                 g.DrawEllipse(oPen, 0, 0, iWidth, iHeight);
             }
             else if (HasBorder)
@@ -52,7 +53,8 @@ namespace PrinterDriverDLL.DataSources.ViewLayer
             }
             else if (IsFilled)
             {
-                g.FillEllipse(new SolidBrush(FillColor), 0, 0, iWidth, iHeight);
+                using (SolidBrush oBrush = new SolidBrush(FillColor))
+                    g.FillEllipse(oBrush, 0, 0, iWidth, iHeight);
             }
             else
             {
@@ -60,6 +62,7 @@ namespace PrinterDriverDLL.DataSources.ViewLayer
             }
 
             oPen.Dispose();
+            g.Dispose();
 
             return oBitmap;
         }
