@@ -38,6 +38,8 @@ namespace PrinterDriverDLL.DataSources.ViewLayer
             // After negation the value can fail to be a multiple of 8 (for example -123 becomes
             // 123), so it is rounded down again.
             if (iWidth % 8 != 0) iWidth = (int)(iWidth / 8) * 8;
+            if (iWidth == 0) iWidth = 8;
+            if (iHeight == 0) iHeight = 1;
 
             setConvertedImageBounds(iWidth, iHeight);
             Pen oPen = new Pen(BorderColor, iPenWidth);
@@ -56,6 +58,7 @@ namespace PrinterDriverDLL.DataSources.ViewLayer
             g.DrawLine(oPen, StPoint.X, StPoint.Y, EdPoint.X, EdPoint.Y);
 
             oPen.Dispose();
+            g.Dispose();
 
             return oBitmap;
         }
