@@ -44,6 +44,7 @@ namespace PrinterDriverDLL.DataSources.ViewLayer
             }
 
             oPen.Dispose();
+            g.Dispose();
 
             return oBitmap;
         }
