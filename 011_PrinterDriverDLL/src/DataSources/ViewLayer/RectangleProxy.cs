@@ -14,13 +14,14 @@ namespace PrinterDriverDLL.DataSources.ViewLayer
 
         public override Bitmap ObjectToBitmap(float fPixelsPerDot)
         {
-            // Width is rounded down to a multiple of 8 dots. Height is not rounded and is not
-            // bumped up when it is zero.
+            // Width is rounded down to a multiple of 8 dots. Height is not rounded and is
+            // bumped up to one pixel when it is zero.
             int iWidth = (int)((Width) * fPixelsPerDot / 8) * 8;
             int iHeight = (int)((Height) * fPixelsPerDot);
             int iPenWidth = (int)(PenWidth * fPixelsPerDot);
 
             if (iWidth <= 0) iWidth += 8;
+            if (iHeight <= 0) iHeight = 1;
 
             setConvertedImageBounds(iWidth, iHeight);
 
@@ -39,7 +40,8 @@ namespace PrinterDriverDLL.DataSources.ViewLayer
             // The fill is drawn first so the border stays on top of it.
             if (HasBorder && IsFilled)
             {
-                g.FillRectangle(new SolidBrush(FillColor),0, 0, iWidth, iHeight);
+                using (SolidBrush oBrush = new SolidBrush(FillColor))
+                    g.FillRectangle(oBrush, 0, 0, iWidth, iHeight);
                 g.DrawRectangle(oPen, 0, 0,iWidth,iHeight);
             }
             else if (HasBorder)
@@ -48,7 +50,8 @@ namespace PrinterDriverDLL.DataSources.ViewLayer
             }
             else if (IsFilled)
             {
-                g.FillRectangle(new SolidBrush(FillColor), 0, 0, iWidth, iHeight);
+                using (SolidBrush oBrush = new SolidBrush(FillColor))
+                    g.FillRectangle(oBrush, 0, 0, iWidth, iHeight);
             }
             else
             {
@@ -56,6 +59,7 @@ namespace PrinterDriverDLL.DataSources.ViewLayer
             }
 
 
+            g.Dispose();
             oPen.Dispose();
             oPen = null;
 
