@@ -58,6 +58,7 @@ namespace PrinterDriverDLL.DataSources.ViewLayer
             oBitmap = new Bitmap(iLineWidth + 1, iLineHeight + 1);
 
             linePen.Alignment = PenAlignment.Inset;
+            if (oImage != null) oImage.Dispose();
             oImage = oBitmap;
             g = Graphics.FromImage(oImage);
 
@@ -112,6 +113,7 @@ namespace PrinterDriverDLL.DataSources.ViewLayer
             }
 
             oGraphicsPath.Dispose();
+            g.Dispose();
         }
 
         /// <summary>
@@ -138,13 +140,16 @@ namespace PrinterDriverDLL.DataSources.ViewLayer
 
             oPen.Alignment = PenAlignment.Inset;
 
-            DrawRoundedRectangle(0, 0, (int)(CornerRadius * fPixelsPerDot), new SolidBrush(FillColor), oPen);
+            SolidBrush oBrush = new SolidBrush(FillColor);
+            DrawRoundedRectangle(0, 0, (int)(CornerRadius * fPixelsPerDot), oBrush, oPen);
 
             // The rounded shape, drawn one pixel larger, is scaled back into the iWidth by iHeight
             // output.
             g.DrawImage(oImage, 0, 0, iWidth, iHeight);
             oPen.Dispose();
             oPen = null;
+            oBrush.Dispose();
+            g.Dispose();
 
             return oBitmap;
         }
