@@ -22,10 +22,10 @@ namespace PrinterDriverDLL.DataSources.ViewLayer
         public InternalFont InternalFont { get; set; }
 
         /// <summary>
-        /// Builds a new cloned font on every read and throws if InternalFont is null. Callers own
-        /// the returned Font.
+        /// Builds a new font on every read and throws if InternalFont is null. Callers own the
+        /// returned Font.
         /// </summary>
-        public Font Font => ((Font)new PrivateFont(InternalFont.WindowsFontName, InternalFont.FontSize, FontStyle.Regular).Font.Clone());
+        public Font Font => new PrivateFont(InternalFont.WindowsFontName, InternalFont.FontSize, FontStyle.Regular).Font;
 
         public float LineDistance { get; set; }
 
@@ -109,6 +109,7 @@ namespace PrinterDriverDLL.DataSources.ViewLayer
                     lineSpacing = 0;
             }
 
+            font.Dispose();
             return textOriginY + lineSpacing;
         }
 
