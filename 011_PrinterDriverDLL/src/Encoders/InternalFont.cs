@@ -109,15 +109,18 @@ namespace PrinterDriverDLL.Encoders
                 // changes the source font.
                 if (this.FontScaleFactor == 0)
                     this.FontScaleFactor = 1;
-                // Bold, italic and underline are read back from three freshly built DrawingFont
-                // objects. The ten-argument constructor makes the copy allow all sizes with an
+                // Bold, italic and underline are read back from one freshly built DrawingFont
+                // object. The ten-argument constructor makes the copy allow all sizes with an
                 // empty size list, whatever the source held.
-                oClone = new InternalFont(this.IsDefaultInternalFont,
-                    this.PrinterFontName, this.XOffset, this.YOffset, this.FontScaleFactor, this.DrawingFont.Bold,
-                    this.DrawingFont.Italic, this.DrawingFont.Underline, this.FontSize, this.FontNr)
+                using (var oFont = this.DrawingFont)
                 {
-                    FontSize = this.FontSize
-                };
+                    oClone = new InternalFont(this.IsDefaultInternalFont,
+                        this.PrinterFontName, this.XOffset, this.YOffset, this.FontScaleFactor, oFont.Bold,
+                        oFont.Italic, oFont.Underline, this.FontSize, this.FontNr)
+                    {
+                        FontSize = this.FontSize
+                    };
+                }
             }
             catch (Exception ex)
             {
@@ -150,14 +153,17 @@ namespace PrinterDriverDLL.Encoders
                 
                 // Scales the size of the current drawing font, e.g. 10 pt at zoom 1.5 gives 15 pt,
                 // and keeps its name and style.
-                finalFont = new CF.PrivateFont(this.DrawingFont.Name, this.DrawingFont.Size * zoomFactor, this.DrawingFont.Style);
+                using (var oFont = this.DrawingFont)
+                {
+                    finalFont = new CF.PrivateFont(oFont.Name, oFont.Size * zoomFactor, oFont.Style);
+                }
             }
             catch (Exception ex)
             {
                 Logger.Log(ex, "", this);
             }
 
-            return finalFont.Font;
+            return finalFont?.Font;
         }
         /// <summary>
         /// Überprüft ob die Schriftart auf dem System vorhanden ist.
@@ -239,8 +245,8 @@ namespace PrinterDriverDLL.Encoders
                     // with all added flags is cached and returned.
                     style = style |= FontStyle.Regular;
                 }
+                _htFonts[sTest] = style;
             }
-            _htFonts[sTest] = style;
             return style;
         }
     }
@@ -249,11 +255,12 @@ namespace PrinterDriverDLL.Encoders
     {
         /// <summary>
         /// Builds a System.Drawing.Font with DrawingFont's name and style at FontSize, creating a
-        /// new DrawingFont for each of the two reads.
+        /// single temporary DrawingFont for both reads.
         /// </summary>
         public static Font GetDrawingFont(this InternalFont f)
         {
-            return new Font(f.DrawingFont.Name, f.FontSize, f.DrawingFont.Style);
+            using (var oFont = f.DrawingFont)
+                return new Font(oFont.Name, f.FontSize, oFont.Style);
         }
     }
 }
