@@ -56,11 +56,14 @@ namespace Tortalin.Common.Logging
                 }
 
                 var md5Hash = GetMD5Hash(messageText);
-                if (!htError.ContainsKey(md5Hash))
+                lock (htError.SyncRoot)
                 {
-                    htError.Add(md5Hash, messageText);
-                    var fexecName = Assembly.GetCallingAssembly().GetName();
-                    log.Error(md5Hash + " " + fexecName.Version?.ToString() + " (" + str + ") " + info, ex);
+                    if (!htError.ContainsKey(md5Hash))
+                    {
+                        htError.Add(md5Hash, messageText);
+                        var fexecName = Assembly.GetCallingAssembly().GetName();
+                        log.Error(md5Hash + " " + fexecName.Version?.ToString() + " (" + str + ") " + info, ex);
+                    }
                 }
             }
             catch (Exception)
