@@ -32,15 +32,16 @@ namespace XL7000.XL7000_Resources.HelpWrappers
 
             if (FindInByteArray(byteArray, find) > -1)
             {
-                // Rescans from the start after every replacement, so matches formed by the spliced
-                // bytes are also replaced. Example: {1,2,3,2,3} with find {2,3} and replace {9}
-                // becomes {1,9,2,3}, then {1,9,9}.
-                while (FindInByteArray(byteArray, find) > -1)
+                // Resumes the search just after each inserted replacement, so bytes of the
+                // replacement are never matched again. Example: {1,2,3,2,3} with find {2,3} and
+                // replace {9} becomes {1,9,2,3}, then {1,9,9}.
+                var searchFrom = 0;
+                while (FindFrom(byteArray, find, searchFrom) > -1)
                 {
                     // The new length grows or shrinks by the length difference; with a 2-byte find
                     // and a 1-byte replace, 5 bytes become 4.
                     var tempNewByteArray = new byte[byteArray.Length + replace.Length - find.Length];
-                    var index = FindInByteArray(byteArray, find);
+                    var index = FindFrom(byteArray, find, searchFrom);
                     var tempByteArrayIndex = 0;
                     int searchByteArreyIndex = 0;
                     for (int i = 0; i < index; i++)
@@ -65,9 +66,18 @@ namespace XL7000.XL7000_Resources.HelpWrappers
                         searchByteArreyIndex++;
                     }
                     byteArray = tempNewByteArray;
+                    searchFrom = index + replace.Length;
                 }
             }
             return byteArray;
+        }
+
+        private static int FindFrom(byte[] haystack, byte[] needle, int start)
+        {
+            var tail = new byte[Math.Max(0, haystack.Length - start)];
+            Array.Copy(haystack, start, tail, 0, tail.Length);
+            var found = FindInByteArray(tail, needle);
+            return found > -1 ? found + start : -1;
         }
 
         /// <summary>
