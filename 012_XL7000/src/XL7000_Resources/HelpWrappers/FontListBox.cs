@@ -73,6 +73,15 @@ namespace XL7000.XL7000_Resources.HelpWrappers
             }
         }
 
+        protected override void OnForeColorChanged(System.EventArgs e)
+        {
+            // Also runs when the colour is inherited from the parent and the parent's colour changes.
+            _foreBrush?.Dispose();
+            _foreBrush = null;
+
+            base.OnForeColorChanged(e);
+        }
+
         private Brush ForeBrush
         {
             get
