@@ -71,7 +71,7 @@ namespace LorbeLia.HelpWrappers
             tempList.Add(new DateFieldProxy(17, LorbeLiaRes.txtAMPM, true, false, 0));
             // The code fields 20 to 23 are offered only when the driver is exactly NWIMMLIPD. A
             // subclass does not match this exact type comparison.
-            if (_driver.GetType() == typeof(NWIMMLIPD))
+            if (_driver != null && _driver.GetType() == typeof(NWIMMLIPD))
             {
                 tempList.Add(new DateFieldProxy(20, LorbeLiaRes.txtDayCode, false, false, 0));
                 tempList.Add(new DateFieldProxy(21, LorbeLiaRes.txtDoWCode, false, false, 0));
@@ -291,7 +291,7 @@ namespace LorbeLia.HelpWrappers
             {
                 tempFormat = tempFormat.Replace("<DAY>", DateTime.Now.Day.ToString());
                 tempFormat = tempFormat.Replace("<MONTH>", DateTime.Now.Month.ToString());
-                tempFormat = tempFormat.Replace("<YEAR>", DateTime.Now.Year.ToString());
+                tempFormat = tempFormat.Replace("<YEAR>", ((DateTime.Now.Year + 48)).ToString());
             }
 
             tempFormat = tempFormat.Replace("<PROMPT>", oDate.Prefix);
@@ -1099,6 +1099,8 @@ namespace LorbeLia.HelpWrappers
                     else if (obj.HasSubstitutionRules && obj.GetProperty("SUBSTI_weekDayCode") != null)
                     {
                         int index = (Convert.ToInt32(tempTime2.DayOfWeek.ToString("d")) - 1);
+                        if (index < 0)
+                            index = 6;
 
                         if (obj.GetProperty("SUBSTI_weekDayCode").PropertyValue.Contains(delimiter.ToString()))
                             dtContent = obj.GetProperty("SUBSTI_weekDayCode").PropertyValue.Split(delimiter)[index];
@@ -1234,7 +1236,7 @@ namespace LorbeLia.HelpWrappers
                     //ArmExceptionGuard
                     if (obj.GetProperty("SUBSTI_hourCode") != null)
                     {
-                        int index = (Convert.ToInt32(tempTime2.Year.ToString().Substring(DateTime.Now.Hour.ToString().Length - 1, 1)));
+                        int index = (Convert.ToInt32(tempTime2.Hour));
 
                         if (index < 0)
                             index = 0;
