@@ -39,7 +39,9 @@ namespace LorbeLia.HelpWrappers.Tortalin.NGLibrary.NWModels
             if (!comport.IsOpen) return false;
             _sP1 = comport;
             var bs = new byte[16];
-            _f = new FileStream(fileName, FileMode.Open);
+            _f = new FileStream(fileName, FileMode.Open, FileAccess.Read);
+            try
+            {
             _f.Read(bs, 0, 16);
             // Header bytes 0..3 form a little-endian length. For example, bytes 00 40 01 00 give
             // 0x00014000 = 81920.
@@ -102,7 +104,13 @@ namespace LorbeLia.HelpWrappers.Tortalin.NGLibrary.NWModels
             if (!_hardwaretest)
                 Comprueba_Maquina();
             _sP1.Close();
-            return true;
+            return !_error;
+            }
+            finally
+            {
+                _f.Close();
+                _sP1.DataReceived -= Sp1_DataReceived;
+            }
         }
         /// <summary>
         /// Sends "&lt;X&gt;" and waits up to 15 s for ACK, then asks with "C11" for the result.
@@ -123,6 +131,7 @@ namespace LorbeLia.HelpWrappers.Tortalin.NGLibrary.NWModels
                 if (_nbuf == _temp || _bufrec[_nbuf - 1] != 6)
                 {
                     _sP1.DataReceived -= Sp1_DataReceived;
+                    _error = true;
                     return;
                 }
 
@@ -152,6 +161,8 @@ namespace LorbeLia.HelpWrappers.Tortalin.NGLibrary.NWModels
                 {
                     _hardwaretest = true;
                 }
+                else
+                    _error = true;
             }
         }
         /// <summary>
@@ -257,8 +268,8 @@ namespace LorbeLia.HelpWrappers.Tortalin.NGLibrary.NWModels
         }
 
         /// <summary>
-        /// Uppercase "P" targets section 1 and lowercase "p" targets section 2. This wait has no
-        /// timeout, so it blocks until some byte arrives.
+        /// Uppercase "P" targets section 1 and lowercase "p" targets section 2. This wait gives up
+        /// after 10 s if no byte arrives.
         /// </summary>
         private bool Envia_Programar(int dir, byte cual)
         {
@@ -271,7 +282,7 @@ namespace LorbeLia.HelpWrappers.Tortalin.NGLibrary.NWModels
             do
             {
                 Application.DoEvents();
-            } while (_nbuf == _temp);
+            } while (_nbuf == _temp && Environment.TickCount - _dt < 10000);
             if (_nbuf != _temp && _bufrec[_nbuf - 1] == 6) return true;
             return false;
         }
@@ -296,7 +307,7 @@ namespace LorbeLia.HelpWrappers.Tortalin.NGLibrary.NWModels
             do
             {
                 Application.DoEvents();
-            } while (_nbuf == _temp);
+            } while (_nbuf == _temp && Environment.TickCount - _dt < 10000);
             if (_nbuf == _temp || _bufrec[_nbuf - 1] != 6) return false;
 
             // The checksum is the sum of the bytes modulo 256, because byte addition wraps. For
@@ -311,19 +322,27 @@ namespace LorbeLia.HelpWrappers.Tortalin.NGLibrary.NWModels
             do
             {
                 Application.DoEvents();
-            } while (_nbuf == _temp);
+            } while (_nbuf == _temp && Environment.TickCount - _dt < 10000);
             if (_nbuf != _temp && _bufrec[_nbuf - 1] == 6) return true;
             return false;
         }
 
         /// <summary>
-        /// Reads one byte per event and stores it at _nbuf. _bufrec holds 1000 bytes, and _nbuf is
-        /// never reset after the start of Update.
+        /// Reads every waiting byte and stores each at _nbuf. _bufrec holds 1000 bytes; when it is
+        /// full, the last byte moves to the start and storing goes on after it.
         /// </summary>
         private void Sp1_DataReceived(object sender, SerialDataReceivedEventArgs e)
         {
-            _sP1.Read(_bufrec, _nbuf, 1);
-            ++_nbuf;
+            while (_sP1.BytesToRead > 0)
+            {
+                if (_nbuf == _bufrec.Length)
+                {
+                    _bufrec[0] = _bufrec[_nbuf - 1];
+                    _nbuf = 1;
+                }
+                _bufrec[_nbuf] = (byte)_sP1.ReadByte();
+                ++_nbuf;
+            }
         }
 
         /// <summary>
