@@ -114,8 +114,10 @@ namespace LorbeLia.LTUModels
         /// </summary>
         public override void ShowPrinterDialog(PrinterAction action)
         {
-            LorbeLiaForm frm = new LorbeLiaForm(this);
-            frm.ShowDialog();
+            using (LorbeLiaForm frm = new LorbeLiaForm(this))
+            {
+                frm.ShowDialog();
+            }
         }
 
         /// <summary>
