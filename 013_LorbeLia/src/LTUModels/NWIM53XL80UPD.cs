@@ -117,8 +117,10 @@ namespace LorbeLia.LTUModels
         public override void ShowPrinterDialog(PrinterAction action)
         {
             // This model passes the requested action on to the dialog.
-            LorbeLiaForm frm = new LorbeLiaForm(this){Action = action};
-            frm.ShowDialog();
+            using (LorbeLiaForm frm = new LorbeLiaForm(this){Action = action})
+            {
+                frm.ShowDialog();
+            }
         }
 
         /// <summary>
