@@ -178,7 +178,7 @@ namespace LorbeLia
                 {
                     var actionTask = new LTUFirmwareUpdate();
                     var success = actionTask.Update(sUpdate, _nwPrinterDriver.PrinterCon.SerialPort);
-                    MessageBox.Show(success ? LorbeLiaRes.txtUpdateSuccess : LorbeLiaRes.txtUpdateFailed, Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Error, MessageBoxDefaultButton.Button1);
+                    MessageBox.Show(success ? LorbeLiaRes.txtUpdateSuccess : LorbeLiaRes.txtUpdateFailed, Application.ProductName, MessageBoxButtons.OK, success ? MessageBoxIcon.Information : MessageBoxIcon.Error, MessageBoxDefaultButton.Button1);
                 }
                 else
                 {
