@@ -131,9 +131,21 @@ namespace LorbeLia
             {
                 if (IsFontItemSelected())
                 {
-                    if (CheckFont())
+                    // The entry is left out while its own number is checked, so keeping it is no duplicate.
+                    var font = Fonts[_indexFont];
+                    Fonts.RemoveAt(_indexFont);
+                    try
                     {
-                        SetTxtBoxes();
+                        if (CheckFont())
+                        {
+                            font.Nr = nmFontNr.Value.ToString(CultureInfo.InvariantCulture).PadLeft(2, '0');
+                            font.Fontname = txtFontname.Text;
+                            SetTxtBoxes();
+                        }
+                    }
+                    finally
+                    {
+                        Fonts.Insert(_indexFont, font);
                     }
                 }
             }
@@ -152,6 +164,8 @@ namespace LorbeLia
         {
             try
             {
+                if (!IsFontItemSelected())
+                    return;
                 var i = Convert.ToInt32(Fonts[_indexFont].Nr);
                 // Low numbers are kept: below 5 on NWIMMLIPD, below 8 on other drivers. Such
                 // entries silently stay in the list.
@@ -212,11 +226,11 @@ namespace LorbeLia
                 }
 
                 // The number is padded to two digits to match how AddFont stores Nr, for example 8
-                // becomes "08". The comparison is exact string equality.
+                // becomes "08". Stored numbers are padded the same way before comparing.
                 var sNr = nmFontNr.Value.ToString(CultureInfo.InvariantCulture).PadLeft(2, '0');
                 foreach (InstalledFontObj font in Fonts)
                 {
-                    if (font.Nr == sNr)
+                    if (font.Nr.PadLeft(2, '0') == sNr)
                     {
                         bOK = false;
                     }
@@ -421,8 +435,14 @@ namespace LorbeLia
                     // The form is disabled while the font is sent, so no other command can start
                     // during the transfer.
                     Enabled = false;
-                    ((NWPrinterDriver)_driver).SendFont((int)nmFontNr.Value, sFontFile);
-                    Enabled = true;
+                    try
+                    {
+                        ((NWPrinterDriver)_driver).SendFont((int)nmFontNr.Value, sFontFile);
+                    }
+                    finally
+                    {
+                        Enabled = true;
+                    }
                     MessageBox.Show(this, @"Upload ok", Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Information);
                     // The list is read back from the printer so the uploaded font shows up. This
                     // path shows the "list updated" message.
@@ -536,10 +556,17 @@ namespace LorbeLia
                     if (MessageBox.Show(LorbeLiaRes.txtDeleteAllFonts, Application.ProductName, MessageBoxButtons.YesNo, MessageBoxIcon.Warning) == DialogResult.Yes)
                     {
                         Cursor.Current = Cursors.WaitCursor;
-                        Fonts.Clear();
                         Enabled = false;
-                        ((NWPrinterDriver)_driver).RequestYD();
-                        Enabled = true;
+                        try
+                        {
+                            ((NWPrinterDriver)_driver).RequestYD();
+                            Fonts.Clear();
+                        }
+                        finally
+                        {
+                            Enabled = true;
+                            Cursor.Current = Cursors.Default;
+                        }
                         LoadPrinterFonts(true);
                         ShowFonts();
                         Cursor.Current = Cursors.Default;
