@@ -482,10 +482,10 @@ namespace LorbeLia
             }
             set
             {
-                // Writes from index 0, so value[0] goes to variable 0.
+                // Writes from variable 1, so value[0] goes to variable 1, matching the getter.
                 for (int nr = 0; nr < value.Count; nr++)
                 {
-                    SetVO(nr, value[nr]);
+                    SetVO(nr + 1, value[nr]);
                 }
             }
         }
@@ -1105,6 +1105,7 @@ namespace LorbeLia
                 pg.Refresh();
 
                 string sFontName = pfc.Families[0].Name;
+                pfc.Dispose();
 
                 // The font upload frame is "<YI,family,file name,byte count," followed by the raw
                 // file and ">". The byte count must match the file data.
@@ -1161,7 +1162,7 @@ namespace LorbeLia
         {
             this.SendStop();
             // Deletion succeeded when the reply contains a "Y" field.
-            return this.SendSequence(StartSeq + CLIDeleteFont + EndSeq, 1).Split(",".ToCharArray()).Contains("Y");
+            return this.SendSequence(StartSeq + CLIDeleteFont + EndSeq, -1).Split(",".ToCharArray()).Contains("Y");
         }
 
         public string[] RequestC11()
@@ -1216,7 +1217,7 @@ namespace LorbeLia
         /// </summary>
         public override string SendSequence(string sequence, int iReturnLen)
         {
-            int retries = 0;
+            int retries = 3;
             while (true)
             {
                 Tortalin.Common.Logging.Logger.LogInfo(": " + sequence, new Dictionary<string, object>()
@@ -1871,6 +1872,13 @@ namespace LorbeLia
                     {
                         Logger.Log(exception, "", this);
                     }
+                    finally
+                    {
+                        if (File.Exists(sPreviewPath))
+                        {
+                            File.Delete(sPreviewPath);
+                        }
+                    }
 
                     if (WithFormatI)
                     {
@@ -2166,9 +2174,8 @@ namespace LorbeLia
             {
                 if (!Datasources_Text.ContainsKey(dataSourceProxy.Name))
                 {
-                    // The text number is derived from the counter table's size and not from the
-                    // text table's size.
-                    Datasources_Text.Add(dataSourceProxy.Name, Datasources_Counter.Count + 1);
+                    // The text number is derived from the text table's size.
+                    Datasources_Text.Add(dataSourceProxy.Name, Datasources_Text.Count + 1);
                 }
 
                 return Datasources_Text[dataSourceProxy.Name];
@@ -2524,7 +2531,7 @@ namespace LorbeLia
                         text = "[|K,";
                     }
 
-                    text = text + this.GetDataSourceNumber(oProxy).ToString(CultureInfo.InvariantCulture) + ",0,1|]";
+                    text = text + this.GetDataSourceNumber(oProxy).ToString(CultureInfo.InvariantCulture) + "|]";
                 }
                 else if (oProxy.GetType() == typeof(Auditcode))
                 {
@@ -2779,6 +2786,7 @@ namespace LorbeLia
                                 {
                                     if (oShiftCode.ShiftCodeInfo.Date[i] != "")
                                     {
+                                        index = i;
                                         text = text + sK + oShiftCode.ShiftCodeInfo.Days[index];
                                         text = text + sK + oShiftCode.ShiftCodeInfo.Date[index];
                                         text = text + sK + oShiftCode.ShiftCodeInfo.Start[index];
@@ -2962,15 +2970,17 @@ namespace LorbeLia
             catch (Exception exception)
             {
                 Logger.Log(exception, "", this);
+                return 0;
             }
 
-            // Returns 1 even if writing failed; the failure is only logged.
+            // Returns 0 if writing failed; the failure is logged.
             return 1;
         }
 
         public override byte SaveDocumentToFile(string fileName = "")
         {
             string suffix = Suffix;
+            bool fromDialog = false;
             // Loops back to the dialog when the name was rejected for length. A name passed in
             // that is rejected ends the loop, and the method returns 0.
             do
@@ -3009,6 +3019,7 @@ namespace LorbeLia
                         if (oSaveAsDialog.ShowDialog() == DialogResult.OK && oSaveAsDialog.FileName != "")
                         {
                             fileName = oSaveAsDialog.FileName;
+                            fromDialog = true;
                         }
                         else
                         {
@@ -3034,6 +3045,10 @@ namespace LorbeLia
                                                 MessageBoxButtons.OK, MessageBoxIcon.Asterisk,
                                                 MessageBoxDefaultButton.Button1);
                                 hasError = true;
+                                if (fromDialog)
+                                {
+                                    fileName = "";
+                                }
                             }
                         }
                         else
@@ -3221,8 +3236,10 @@ namespace LorbeLia
 
         public override void ShowPrinterDialog(PrinterAction action)
         {
-            LorbeLiaForm oPForm = new LorbeLiaForm(this) { Action = action };
-            oPForm.ShowDialog();
+            using (LorbeLiaForm oPForm = new LorbeLiaForm(this) { Action = action })
+            {
+                oPForm.ShowDialog();
+            }
         }
 
         /// <summary>
@@ -3389,7 +3406,7 @@ namespace LorbeLia
             }
             if (!IsIM())
             {
-                if (aPGO.Length >= 7)
+                if (aPGO.Length >= 8)
                 {
                     aPGO[1] = printerProperties.Density.ToString(CultureInfo.InvariantCulture);
                     aPGO[2] = printerProperties.ExtSignal.ToString("00");
@@ -3399,7 +3416,7 @@ namespace LorbeLia
                     aPGO[6] = printerProperties.PrintCycle.ToString("00");
                     if (printerProperties.Target)
                     {
-                        // Index 7 is written although only a length of 7 was checked.
+                        // Index 7 holds the target flag.
                         aPGO[7] = "1";
                     }
                     else
@@ -3467,7 +3484,7 @@ namespace LorbeLia
             aPTO = RequestPTO();
             if (!IsIM())
             {
-                if (aPGO.Length >= 7)
+                if (aPGO.Length >= 8)
                 {
                     // Raw density is scaled as (value+1)×10. For example, 4 becomes 50.
                     var iDensity = (Convert.ToInt16(aPGO[1]) + 1) * 10;
