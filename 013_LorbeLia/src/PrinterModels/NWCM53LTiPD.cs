@@ -61,8 +61,9 @@ namespace LorbeLia.PrinterModels {
         }
 
         public override void ShowPrinterDialog(PrinterAction action) {
-            var frmsettings = new LorbeLiaForm(this);
-            frmsettings.ShowDialog();
+            using (var frmsettings = new LorbeLiaForm(this)) {
+                frmsettings.ShowDialog();
+            }
         }
 
         /// <summary>
