@@ -76,8 +76,10 @@ namespace LorbeLia.PrinterModels
 
         public override void ShowPrinterDialog(PrinterDriver.PrinterAction action)
         {
-            LorbeLiaForm frm = new LorbeLiaForm(this);
-            frm.ShowDialog();
+            using (LorbeLiaForm frm = new LorbeLiaForm(this))
+            {
+                frm.ShowDialog();
+            }
         }
 
         public override string ToString()
