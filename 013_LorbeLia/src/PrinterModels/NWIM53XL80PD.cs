@@ -58,8 +58,9 @@ namespace LorbeLia.PrinterModels {
         #region methods
 
         public override void ShowPrinterDialog(PrinterAction action) {
-            var frmsettings = new LorbeLiaForm(this);
-            frmsettings.ShowDialog();
+            using (var frmsettings = new LorbeLiaForm(this)) {
+                frmsettings.ShowDialog();
+            }
         }
 
         /// <summary>
