@@ -90,9 +90,10 @@ namespace LorbeLia.PrinterModels {
         ///     Shows 'Settings' dialog for printer driver.
         /// </summary>
         public override void ShowPrinterDialog(PrinterAction action) {
-            var frmsettings = new LorbeLiaForm(this);
-            frmsettings.Action = action;
-            frmsettings.ShowDialog();
+            using (var frmsettings = new LorbeLiaForm(this)) {
+                frmsettings.Action = action;
+                frmsettings.ShowDialog();
+            }
         }
 
         /// <summary>
