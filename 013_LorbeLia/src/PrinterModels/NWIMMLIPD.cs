@@ -261,7 +261,7 @@ namespace LorbeLia.PrinterModels
             get
             {
                 string formatname = base.CurrentFormat;
-                if (formatname.ToLower().EndsWith(".mli"))
+                if (formatname.ToLower().EndsWith(".mli") || formatname.ToLower().EndsWith(SUFFIX_RAW))
                 {
                     formatname = formatname.Substring(0, formatname.Length - 4);
                 }
@@ -467,7 +467,7 @@ namespace LorbeLia.PrinterModels
                     return Convert.ToDecimal(_api.Methods.GET_VERSION_INFORMATION(true).Split(new[]
                     {
                         '-'
-                    })[0]) > 0.33m;
+                    })[0], CultureInfo.InvariantCulture) > 0.33m;
                 }
                 catch (Exception)
                 {
@@ -1016,7 +1016,7 @@ namespace LorbeLia.PrinterModels
                 }
                 else if (sequence.StartsWith("<LD,"))
                 {
-                    string label = sequence.Substring(5, sequence.Length - 6);
+                    string label = sequence.Substring(4, sequence.Length - 5);
                     Api.Commands.FILE_STORAGE_DELETE(label, 0, 2000);
                     sReadData = "";
                 }
@@ -1181,6 +1181,7 @@ namespace LorbeLia.PrinterModels
                 form.Refresh();
 
                 string name = fcoll.Families[0].Name;
+                fcoll.Dispose();
                 int bytecount = 0;
                 Api.UpdateFont(fontBytes, ref bytecount, fontBytes.Length, name, APCAPI.FontSlotSF.SF_NEXT);
             }
@@ -1953,6 +1954,7 @@ namespace LorbeLia.PrinterModels
                             }
                             else
                             {
+                                command = command.Replace("@OFFSET_MINUTES", "0");
                                 command = command.Replace("@OFFSET_HOURS", varDef.AddHours.ToString());
                                 command = command.Replace("@OFFSET_DAYS", varDef.AddDays.ToString());
                                 command = command.Replace("@OFFSET_MONTHS", varDef.AddMonths.ToString());
@@ -2002,6 +2004,7 @@ namespace LorbeLia.PrinterModels
                             command = command.Replace("@OFFSET_MONTHS", "0");
                             command = command.Replace("@OFFSET_YEARS", "0");
                             command = command.Replace("@OFFSET_HOURS", "0");
+                            command = command.Replace("@OFFSET_MINUTES", "0");
                         }
                         buffer.AddRange(Encoding.UTF8.GetBytes(command));
 
