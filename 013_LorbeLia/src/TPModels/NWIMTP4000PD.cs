@@ -243,7 +243,7 @@ namespace LorbeLia.TPModels
                     alp.Min = 1;
                     alp.Max = 99;
                     alp.Name = LorbeLiaRes.txtNumberOfAdvances;
-                    alp.Value = "0";
+                    alp.Value = "1";
                     alp.ToolTipText = alp.Min + " - " + alp.Max;
                     _advancedLabelPropertieses.Add(alp);
                 }
@@ -260,8 +260,10 @@ namespace LorbeLia.TPModels
         {
             // The dialog opens modally for every action value, because the action argument is not
             // used.
-            LorbeLiaForm frmtn2410 = new LorbeLiaForm(this);
-            frmtn2410.ShowDialog();
+            using (LorbeLiaForm frmtn2410 = new LorbeLiaForm(this))
+            {
+                frmtn2410.ShowDialog();
+            }
         }
 
         #endregion
