@@ -196,7 +196,7 @@ namespace LorbeLia.TPModels
                     alp.Min = 1;
                     alp.Max = 6;
                     alp.Name = LorbeLiaRes.txtNumberOfAdvances;
-                    alp.Value = "0";
+                    alp.Value = "1";
                     alp.ToolTipText = alp.Min + " - " + alp.Max;
                     _advancedLabelPropertieses.Add(alp);
                 }
@@ -214,8 +214,10 @@ namespace LorbeLia.TPModels
         /// </summary>
         public override void ShowPrinterDialog(PrinterAction action)
         {
-            LorbeLiaForm frm = new LorbeLiaForm(this);
-            frm.ShowDialog();
+            using (LorbeLiaForm frm = new LorbeLiaForm(this))
+            {
+                frm.ShowDialog();
+            }
         }
 
         #region Methods
