@@ -204,8 +204,10 @@ namespace WELBEVEX
         {
             try
             {
-                // Reads the entry at _indexFont as left by the last selection check; Nr text such
-                // as "03" converts to 3.
+                // Reads the entry at _indexFont as set by the selection check just above; Nr text
+                // such as "03" converts to 3.
+                if (!IsFontItemSelected())
+                    return;
                 int selectedNr = Convert.ToInt32(Fonts[_indexFont].Nr);
                 // Low numbers are protected: below 5 on NWIMMLIPD and below 8 elsewhere the method
                 // returns, e.g. 3 returns on both; finally still runs, so the view is rebuilt.
@@ -282,11 +284,11 @@ namespace WELBEVEX
                
                 // Check input of font number.
                 string nrFont = nmFontNr.Value.ToString(CultureInfo.InvariantCulture).PadLeft(2, '0');
-                // The number is compared as two-digit text, so 8 becomes "08" and matches only an
-                // entry whose Nr is exactly "08".
+                // The number is compared as two-digit text, so 8 becomes "08" and matches an
+                // entry whose Nr is "08" or "8".
                 foreach (InstalledFontObj font in Fonts)
                 {
-                    if (font.Nr == nrFont)
+                    if (font.Nr.PadLeft(2, '0') == nrFont)
                     {
                         foundNr = false;
                     }
