@@ -51,7 +51,7 @@ namespace Labelparser.DefinitionElement
             }
             set
             {
-                if (numberOfDigits < 0 || numberOfDigits > 9) throw new LabelException("The number of digits in the label must be a value from 0 to 9");
+                if (value < 0 || value > 9) throw new LabelException("The number of digits in the label must be a value from 0 to 9");
                 numberOfDigits = value;
             }
         }
@@ -193,7 +193,7 @@ namespace Labelparser.DefinitionElement
             sb += "}";
             // Removing the point gives the scaled integer form that parsing reads back: 12.50 with
             // 5 digits and 2 decimals becomes "01250".
-            return string.Format(sb, value).Replace(".", "");
+            return string.Format(System.Globalization.CultureInfo.InvariantCulture, sb, value).Replace(".", "");
         }
         #endregion
     }
