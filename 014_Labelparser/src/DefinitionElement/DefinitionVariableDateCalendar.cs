@@ -150,12 +150,11 @@ namespace Labelparser.DefinitionElement
                 var year = Int32.Parse(dataSplit[3]);
                 var month = Int32.Parse(dataSplit[2]);
                 var day = Int32.Parse(dataSplit[1]);
-                // A zero in any of the three parts gives the default DateTime (1 January of year
-                // 1), which the next step turns into 1 January 2001.
-                if (year == 0 || month == 0 || day == 0) this.VariableDate = default(DateTime);
-                else this.VariableDate = new DateTime(year,month,day);
+                // A zero month or day gives the default DateTime (1 January of year 1) moved on
+                // to 1 January 2001; a year of 0 means 2000.
+                if (month == 0 || day == 0) this.VariableDate = default(DateTime).AddYears(2000);
+                else this.VariableDate = new DateTime(year + 2000, month, day);
                 // The 2000 added here is subtracted again in buildValue.
-                this.VariableDate = VariableDate.AddYears(2000);
             }
             catch (Exception ex)
             {
@@ -179,11 +178,12 @@ namespace Labelparser.DefinitionElement
                 .Append(TableNumber).Append(",") //Tablenumber
                 .Append(Seperator).Append(";"); //Seperator
             // Index of the last option; the loop ends the list with ";" and separates the other
-            // entries with ",", comparing them by text.
+            // entries with ",", comparing them by position.
             int pocount =PrintingOptions.Count - 1;
-            foreach (string printingOption in PrintingOptions)
+            for (int i = 0; i <= pocount; i++)
             {
-                if ( PrintingOptions.ElementAt(pocount).Equals(printingOption))
+                string printingOption = PrintingOptions[i];
+                if (i == pocount)
                     sb.Append(printingOption).Append(";");
                 else 
                     sb.Append(printingOption).Append(",");
