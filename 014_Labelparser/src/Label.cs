@@ -192,10 +192,12 @@ namespace Labelparser
             {
                 try
                 {
-                    Stream fs = File.OpenRead(path);
-                    byte[] b = new byte[fs.Length];
-                    fs.Read(b, 0, (int) fs.Length);
-                    this.Load(b);
+                    using (Stream fs = File.OpenRead(path))
+                    {
+                        byte[] b = new byte[fs.Length];
+                        fs.Read(b, 0, (int) fs.Length);
+                        this.Load(b);
+                    }
                 }
                 catch (IOException e)
                 {
@@ -226,6 +228,7 @@ namespace Labelparser
             printWidth = 0;
             XOffset = 0;
             YOffset = 0;
+            SaveVariableField = false;
 
             // The raw bytes are kept because element parsing works on byte offsets into them. The
             // decoded string is used only to split the header and properties.
@@ -421,9 +424,9 @@ namespace Labelparser
             set
             {
                 // The getter reads the old value before the field is replaced, so
-                // SizeOfLabelContent shifts by old minus new. For example, going from 20 to 23
-                // lowers it by 3. Swapping the two statements would make the shift zero.
-                SizeOfLabelContent += ByteCountPropertyPart - value;
+                // SizeOfLabelContent shifts by new minus old. For example, going from 20 to 23
+                // raises it by 3. Swapping the two statements would make the shift zero.
+                SizeOfLabelContent += value - ByteCountPropertyPart;
                 _byteCountPropertyPart = value;
             }
         }
@@ -732,7 +735,7 @@ namespace Labelparser
 
         /// <summary>
         /// Matches the text up to the first CR or LF, routes the new element by its code, and
-        /// returns the match length in characters. If no CR or LF follows, Substring throws, and
+        /// returns the match length in bytes. If no CR or LF follows, Substring throws, and
         /// ParseLabel wraps that in a LabelException.
         /// </summary>
         private int ParseAnElement(ElementCodeTypes elementCode, string labelElementsToParse)
@@ -819,7 +822,7 @@ namespace Labelparser
 
                         break;
                 }
-                return patternMatch.Length + byteLengthOfDescriptionAfterElement;
+                return ContentEncoding.GetByteCount(patternMatch.Value) + byteLengthOfDescriptionAfterElement;
             }
             else throw new LabelException("The label contain a false element: " + patternMatch.Value);
         }
