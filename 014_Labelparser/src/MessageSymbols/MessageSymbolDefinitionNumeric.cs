@@ -11,7 +11,7 @@ namespace Labelparser.MessageSymbols
         public MessageSymbolDefinitionNumeric(DefinitionNumeric definitionElementReference, string title, string prompt)
         {
             DefinitionElementReference = definitionElementReference;
-            Symbol = MessageSymbolCharacterEnum.A;
+            Symbol = MessageSymbolCharacterEnum.N;
             parse(title, prompt);
         }
 
