@@ -6,6 +6,7 @@
  * symbols, the whole text becomes Message. AssembleString returns the raw element bytes unchanged.
  */
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Labelparser.MessageSymbols;
@@ -130,9 +131,9 @@ namespace Labelparser.PrintableElements
                 this.Attribute = (CharacterAttribute)Int32.Parse(splitedProperties[5]);
                 this.BarcodeType = (BarcodeTypes)Int32.Parse(splitedProperties[6]);
                 this.NarrowBar = Int32.Parse(splitedProperties[7]);
-                // The point is turned into a comma before parsing with the current culture, so
-                // "2.5" reads as 2.5 only where the comma is the decimal separator.
-                this.RatioBetweenBars = Double.Parse(splitedProperties[8].Replace(".", ","));
+                // The ratio is parsed with the invariant culture, so "2.5" reads as 2.5 on
+                // every machine regardless of its decimal separator.
+                this.RatioBetweenBars = Double.Parse(splitedProperties[8], CultureInfo.InvariantCulture);
                 this.BarcodeHeightInMillimeters = Int32.Parse(splitedProperties[9]);
             }
             catch (FormatException ex)
