@@ -74,7 +74,7 @@ namespace Labelparser
         Percent70 = 70,
         Percent85 = 85,
         Percent100 = 100,
-        Percent115 = 155,
+        Percent115 = 115,
         Percent130 = 130,
         Percent145 = 145,
         Percent160 = 160
