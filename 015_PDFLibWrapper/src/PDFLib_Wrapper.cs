@@ -52,7 +52,8 @@ namespace PDFLib_Wrapper
 
                     using (Bitmap bmp = new Bitmap((int)(scale * page.Width), (int)(scale * page.Height)))
                     {
-                        Graphics g = Graphics.FromImage(bmp);
+                        using (Graphics g = Graphics.FromImage(bmp))
+                        {
                         g.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.None;
                         g.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.NearestNeighbor;
                         g.ScaleTransform(scale, scale);
@@ -63,6 +64,7 @@ namespace PDFLib_Wrapper
                         page = null;
                         document = null;
                         return (Bitmap)bmp.Clone();
+                        }
                     }
                 }
             }
