@@ -1168,6 +1168,8 @@ namespace Quavedex.APCAPI
                             packetData.Magic = (byte)(0x80 + Packet.ProtocolNumber);
                             if (stage.Count > startPos + 3)
                             {
+                                for (int i = 0; i < startPos; i++)
+                                    _staging.Dequeue();
                                 packetData.Flags = stage[startPos + 1];
                                 packetData.LengthHigh = stage[startPos + 2];
                                 packetData.LengthLow = stage[startPos + 3];
