@@ -9,6 +9,7 @@ using Ionic.Zip;
 using Quavedex.APCAPI;
 using Quavedex.APCAPI.Connection;
 using Quavedex.APCAPI.DemoServer;
+using Quavedex.APCAPI.Messages;
 using Xunit;
 
 namespace Tests.QuavedexAPCAPI
@@ -94,6 +95,21 @@ namespace Tests.QuavedexAPCAPI
 
             Assert.True(_api.Methods.RESET_ERRORS());
             Assert.Empty(_api.Methods.GET_PENDING_ERRORS());
+        }
+
+        [Fact]
+        public void DemoServerSkipsStrayBytesBeforeAPacket()
+        {
+            var echo = new CommandMessage(new Quavedex.APCAPI.Messages.COMMAND { MESSAGE_TYPE = 0x10, COMMAND_ID = 0x1, COMMAND_SEQUENCE_ID = 5, DATA = new byte[] { 7, 8 } });
+            using (var client = new TcpClient("127.0.0.1", _port))
+            {
+                client.Client.ReceiveTimeout = 3000;
+                client.Client.Send(new byte[] { 0, 1 }.Concat(new Packet(echo.GetBytes(), MessageFlags.Compressed).GetBytes()).ToArray());
+                var buffer = new byte[4096];
+                int n = client.Client.Receive(buffer);
+                var response = Assert.IsType<ResponseMessage>(new Packet(new PacketData { Magic = buffer[0], Flags = buffer[1], LengthHigh = buffer[2], LengthLow = buffer[3], Payload = buffer.Skip(4).Take(n - 4).ToArray() }).Message);
+                Assert.Equal(new byte[] { 7, 8 }, response.GetData());
+            }
         }
 
         [Fact]

@@ -125,6 +125,46 @@ namespace Tests.QuavedexAPCAPI
         }
 
         [Fact]
+        public void PacketAfterStrayBytesIsParsed()
+        {
+            // A printer whose answer comes after a stray byte on the line.
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            new Thread(() =>
+            {
+                using (Socket socket = listener.AcceptSocket())
+                {
+                    var buffer = new byte[4096];
+                    for (int n; (n = socket.Receive(buffer)) > 0;)
+                    {
+                        var command = (CommandMessage)new Packet(new PacketData { Magic = buffer[0], Flags = buffer[1], LengthHigh = buffer[2], LengthLow = buffer[3], Payload = buffer.Skip(4).Take(n - 4).ToArray() }).Message;
+                        socket.Send(new byte[] { 0 }.Concat(ResponsePacket(command.Command.COMMAND_ID, 0, command.GetData())).ToArray());
+                    }
+                }
+            }) { IsBackground = true }.Start();
+            var api = new APCAPI();
+            try
+            {
+                api.Open("tcpip://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port);
+                Assert.Equal("a", api.Commands.ECHO("a").PlainText);
+            }
+            finally
+            {
+                api.CloseDevice();
+                listener.Stop();
+            }
+        }
+
+        [Fact]
+        public void Int32VectorAndInt8ConfigurationValues()
+        {
+            Configuration configuration = new APCAPI().Configuration;
+            Assert.Equal("1,-2", configuration.GetStringFromBytes(new Configuration.strucColumnInfo { Type = "int32", IsVector = true }, new byte[] { 0, 0, 0, 1, 0xFF, 0xFF, 0xFF, 0xFE }));
+            bool invalidCast = false;
+            Assert.Equal(new byte[] { 0xFB }, configuration.GetBytesFromString(new Configuration.strucColumnInfo { Type = "int8" }, "-5", ref invalidCast));
+        }
+
+        [Fact]
         public void ErrorResponseIsNamedAndExplained()
         {
             APCAPI.PRINTTRIGGER trigger = WithReplayedReplies(api => api.Methods.PRINT_TRIGGER(), ResponsePacket(0x80, 0x1305, new byte[0]));
