@@ -64,6 +64,20 @@ namespace Tests.QuavedexAPCAPI
         }
 
         [Fact]
+        public void StreamMessagesAreJoined()
+        {
+            // Header: message type, command id, command sequence id, stream sequence id, stream length, offset.
+            byte[] Part(uint offset, params byte[] data) => new byte[] { 0x50, 0x75, 7, 0, 0x21, 0x80 }.Concat(BitConverter.GetBytes(5u)).Concat(BitConverter.GetBytes(offset)).Concat(data).ToArray();
+            var first = new StreamMessage(Part(0, 1, 2, 3));
+            first.ProcessMessage();
+            var last = new StreamMessage(Part(3, 4, 5));
+            last.ProcessMessage();
+
+            Assert.True(last.IsLastPackage);
+            Assert.Equal(new byte[] { 1, 2, 3, 4, 5 }, last.GetData());
+        }
+
+        [Fact]
         public void CrcOfTheStandardCheckString()
         {
             Assert.Equal(0xCBF43926u, new CRC().Get(Encoding.ASCII.GetBytes("123456789")));
