@@ -1478,7 +1478,7 @@ namespace Quavedex.SLIcAPI
 
                 Commands.Notifications.Add(message);
 
-                lock (Commands.Notifications)
+                lock (Commands.NotificationsLock)
                 {
                     if (Commands.Notifications.Count > MaxNotificationListSize)
                         Commands.Notifications.RemoveAt(0);
