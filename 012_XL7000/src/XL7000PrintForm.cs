@@ -1109,15 +1109,16 @@ namespace XL7000
 						else
 						{
 							// The range is read as max first, then an optional min: "[100,5]"
-							// gives Max 100 and Min 5, and "[100]" gives Min 0 and Max 100. A
+							// gives Max 100 and Min 5, and "[100]" gives Min 0 and Max 100. Three
+							// values are min, max and step: "[0,20,1]" gives Min 0 and Max 20. A
 							// negative or non-numeric max makes uint.Parse throw into the logging
 							// catch.
 							var array2 = text.Split('[')[1].Split(']')[0].Split(',');
 							result.Min = 0;
-							result.Max = uint.Parse(array2[0]);
+							result.Max = uint.Parse(array2[array2.Length > 2 ? 1 : 0]);
 							if (array2.Length > 1)
 							{
-								result.Min = Convert.ToInt32(array2[1]);
+								result.Min = Convert.ToInt32(array2[array2.Length > 2 ? 0 : 1]);
 							}
 						}
 					}
@@ -1166,7 +1167,7 @@ namespace XL7000
 					    if (result.Min == 0 && result.Max == 0U)
 					    {
 					        result.Min = sbyte.MinValue;
-					        result.Max = 128U;
+					        result.Max = 127U;
 					    }
 					    result.Default = Convert.ToSByte(config_TYPE.DEFAULT_VALUE).ToString(CultureInfo.InvariantCulture);
 					    // Signed types get a leading '#' in the mask.
@@ -1296,7 +1297,7 @@ namespace XL7000
 						{
 							result.Mask = new string('a', Convert.ToInt32(result.Max.ToString(CultureInfo.InvariantCulture).Length));
 						}
-						result.Default = BitConverter.ToUInt32(config_TYPE.DEFAULT_VALUE.Reverse().AsEnumerable().ToArray(), 0).ToString(CultureInfo.InvariantCulture);
+						result.Default = string.Join(":", config_TYPE.DEFAULT_VALUE.Select(x => x.ToString("X2")).ToArray());
 						break;
 					}
 				}
@@ -1377,12 +1378,11 @@ namespace XL7000
 		}
 
 		/// <summary>
-		/// Accepts exactly six two-digit uppercase hex pairs joined by ':' or '-'. Lowercase hex is
-		/// rejected.
+		/// Accepts exactly six two-digit hex pairs, in either case, joined by ':' or '-'.
 		/// </summary>
 		public static bool IsMAC(string mac)
 		{
-			return Regex.IsMatch(mac, "^([0-9A-F]{2}[:-]){5}([0-9A-F]{2})$");
+			return Regex.IsMatch(mac, "^([0-9A-F]{2}[:-]){5}([0-9A-F]{2})$", RegexOptions.IgnoreCase);
 		}
 
 		/// <summary>
@@ -1455,9 +1455,8 @@ namespace XL7000
 		            }
 		            break;
 		        case "int8":
-		            // int8 is widened to a 16-bit value and left little-endian, so -1 gives
-		            // {0xFF,0xFF} and 5 gives {0x05,0x00}.
-		            array2 = BitConverter.GetBytes((short)Convert.ToSByte(valueString));
+		            // int8 is one byte, so -1 gives {0xFF} and 5 gives {0x05}.
+		            array2 = new byte[] { (byte)Convert.ToSByte(valueString) };
 		            break;
 		        case "int16":
 		            if (colInfo.IsVector)
@@ -1644,7 +1643,7 @@ namespace XL7000
 		            if (colInfo.IsVector)
 		            {
 		                // Bytes {1,2,3} become "1,2,3". An empty array makes Substring(1) throw
-		                // here and in the int16, uint16 and uint32 vector branches.
+		                // here and in the int16, int32, uint16 and uint32 vector branches.
 		                for (var i = 0; i < valueBytes.Length; i++)
 		                {
 		                    text = text + "," + valueBytes[i];
@@ -1684,8 +1683,19 @@ namespace XL7000
 		            }
 		            break;
 		        case "int32":
-		            num = BitConverter.ToInt32(valueBytes.AsEnumerable().Reverse().ToArray(), 0);
-		            text = num.ToString(CultureInfo.InvariantCulture);
+		            if (colInfo.IsVector)
+		            {
+		                for (var i = 0; i < valueBytes.Length / 4; i++)
+		                {
+		                    text = text + "," + BitConverter.ToInt32(valueBytes.Skip(i * 4).Take(4).Reverse().ToArray(), 0);
+		                }
+		                text = text.Substring(1);
+		            }
+		            else
+		            {
+		                num = BitConverter.ToInt32(valueBytes.AsEnumerable().Reverse().ToArray(), 0);
+		                text = num.ToString(CultureInfo.InvariantCulture);
+		            }
 		            break;
 		        case "onoff":
 		            if (colInfo.IsVector)
