@@ -12,7 +12,7 @@ using static Quavedex.SLIcAPI.SLIcAPI;
 
 namespace Tests.QuavedexSLIcAPI
 {
-    // SLIcAPI keeps its TCP client and Crypt's keys in static state: these tests run one at a time
+    // Crypt keeps its keys in static state: these tests run one at a time
     // (one class), each against its own stand-in printer on 127.0.0.1 and a free port.
     public class SLIcApiTests : IDisposable
     {
@@ -68,6 +68,39 @@ namespace Tests.QuavedexSLIcAPI
         }
 
         [Fact]
+        public void WritesAUint16ValueThatReadsBackTheSame()
+        {
+            var methods = Open();
+            var invalid = false;
+            var bytes = Configuration.GetBytesFromString(_api.Configuration.GetColumnInfo(ConfigurationKey.PrintLength), "300", ref invalid);
+
+            methods.Config_Set(ConfigurationKey.PrintLength, bytes);
+            Assert.Equal("300", methods.Config_GetString(ConfigurationKey.PrintLength));
+        }
+
+        [Fact]
+        public void TwoConnectionsInOneProcessEachGetTheirOwnAnswers()
+        {
+            using (var second = new SLIcPrinterServer())
+            {
+                var other = new SLIcAPI();
+                try
+                {
+                    var methods = Open();
+                    Assert.NotNull(other.Open(second.ConnectionString));
+
+                    Assert.Equal("first", Text(methods.Echo(Encoding.UTF8.GetBytes("first"))));
+                    Assert.Equal("second", Text(other.Methods.Echo(Encoding.UTF8.GetBytes("second"))));
+                }
+                finally
+                {
+                    other.CloseDevice();
+                    Directory.Delete(second.LabelFolder, true);
+                }
+            }
+        }
+
+        [Fact]
         public void SetsListsGetsAndDeletesLabels()
         {
             var methods = Open();
@@ -115,6 +148,15 @@ namespace Tests.QuavedexSLIcAPI
             var objects = _api.Label.LabelObjects().ToList();
             Assert.Equal(2, objects.OfType<VariableObject>().Count());
             Assert.Equal("Serial", objects.OfType<CounterObject>().Single().VariableInfo.Name);
+        }
+
+        [Fact]
+        public void VariableTextOutsideAsciiReadsBackUnchanged()
+        {
+            var methods = Open();
+            methods.Variable_Set(new VariableInfo { VariableType = VariableType.Text, Name = "Lot", Value = Encoding.UTF8.GetBytes("Größe") });
+
+            Assert.Equal("Größe", Assert.IsType<VariableObject>(methods.Variable_Get("Lot")).Value);
         }
 
         [Fact]
