@@ -314,9 +314,9 @@ namespace SylaRix.PrintableElements
         {
             get
             {
-                // Throws if PCXData was never set, for example after the label-only constructor
-                // with no EvaluateMessage call.
-                if (PCXData.Length > 0)
+                // PCXData is null until set, for example after the label-only constructor with
+                // no EvaluateMessage call; a blank bitmap is returned then.
+                if (PCXData != null && PCXData.Length > 0)
                 {
                     return GetBitmap(Width, Height);
                 }
