@@ -465,8 +465,8 @@ namespace SylaRix.DefinitionElement
             }
             catch (Exception exception)
             {
-                // The message holds the array's type name, not its contents.
-                throw new LabelException("Error while parsing an alphanumeric element: " + properties, exception);
+                // The message holds the properties, joined by TAB.
+                throw new LabelException("Error while parsing an alphanumeric element: " + string.Join(Label.cTAB.ToString(), properties), exception);
             }
         }
 
