@@ -304,8 +304,8 @@ namespace SylaRix.DefinitionElement
             }
             catch (Exception exception)
             {
-                // The message holds the array's type name, not its contents.
-                throw new LabelException("Error while parsing a counter element: " + properties, exception);
+                // The message holds the properties, joined by TAB.
+                throw new LabelException("Error while parsing a counter element: " + string.Join(Label.cTAB.ToString(), properties), exception);
             }
         }
     }
