@@ -282,8 +282,8 @@ namespace Tortalin.Labelparser.SELRATRA.DefinitionElement
             }
             catch (Exception exception)
             {
-                // The message holds the array's type name, not its contents.
-                throw new LabelException("Error while parsing an date element: " + properties, exception);
+                // The message holds the properties, joined by TAB.
+                throw new LabelException("Error while parsing an date element: " + string.Join(Label.cTAB.ToString(), properties), exception);
             }
         }
 
