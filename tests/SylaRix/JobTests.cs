@@ -5,6 +5,7 @@ using System.Text;
 using SylaRix;
 using SylaRix.CommandElement;
 using SylaRix.DefinitionElement;
+using SylaRix.MessageSymbols;
 using SylaRix.PrintableElements;
 using Xunit;
 
@@ -139,6 +140,41 @@ namespace Tests.SylaRix
             Assert.Equal("C3", ((PrintableText)label.PrintableElements[0]).Value);
             Assert.Equal("VILOT VDDAY VCNO VFSUM", string.Join(" ", label.GetVariableDefinitionElements().Select(d => d.ElementCode + d.ElementName)));
             Assert.Equal(new[] { "The label must loaded before getting the label warnings!" }, new Label(Job(printables: "")).GetLabelWarnings());
+        }
+
+        [Fact]
+        public void GraphicDataHoldingEscIsNotParsedAsElements()
+        {
+            var label = new Label(Job(printables: E + "G" + "00005" + "00006" + "00001" + "00002" + "0" + E + E));
+
+            using (var bitmap = ((PrintableGraphic)label.PrintableElements.Single()).Bitmap)
+                Assert.Equal("00011011 00011011", string.Join(" ", Enumerable.Range(0, 2).Select(y => string.Concat(Enumerable.Range(0, 8).Select(x => bitmap.GetPixel(x, y).ToArgb() == Color.Black.ToArgb() ? "1" : "0")))));
+            Assert.Equal(5, label.CommandElements.Count);
+        }
+
+        [Fact]
+        public void RebuiltGetCommandStaysAGetCommand()
+        {
+            var again = new Label(new Label(Job()).Rebuild());
+
+            var get = Assert.IsType<CommandGet>(again.CommandElements.Last());
+            Assert.Equal(new object[] { 5, "xy" }, new object[] { get.RCommand, get.RValue });
+        }
+
+        [Fact]
+        public void FormulaOperatorsOtherThanAmpersandAreSplitOff()
+        {
+            var label = new Label(Job(E + "VFCALC" + T + "02.0 0000VCNO" + T + "+VCNO" + T + "*F2" + T));
+
+            Assert.Equal("NO + NO * \"2\"", Definition<DefinitionFormula>(label, ElementCodeTypes.VF, "CALC").Value);
+        }
+
+        [Fact]
+        public void FreeVariableIsTaggedVX()
+        {
+            var label = new Label(Job(printables: Text("01", "VXFREE", "12L000")));
+
+            Assert.Equal(MessageSymbol.VX, label.PrintableElements.Single().MessageSymbols.Single().Symbol);
         }
 
         [Theory]
