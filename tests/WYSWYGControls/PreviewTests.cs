@@ -148,6 +148,38 @@ namespace Tests.WYSWYGControls
         }
 
         [Fact]
+        public void CounterKeepsItsDigitCountWhileGrowing()
+        {
+            var container = new LabelContainer();
+            container.Load(Li("", "C,1,2,9,1,100,2", "C,2,0,9,1,100,3", "T,10,30,1,2,8,100,0;[|C,1|]", "T,10,60,1,2,8,100,0;[|C,1|]",
+                "T,10,90,1,2,8,100,0;[|C,2|]", "T,10,120,1,2,8,100,0;[|C,2|]"));
+
+            Assert.Null(container.Error);
+            Assert.Equal(new[] { "09", "10", "  9", " 10" }, container.PrintableList.OfType<PrintableText>().Select(t => t.Text));
+        }
+
+        [Fact]
+        public void TextWithAnEmptyMessageDrawsWithoutError()
+        {
+            var container = new LabelContainer();
+
+            Assert.True(container.Load(Li("", "T,10,30,1,2,8,100,0;", "L,10,240,1,3,980,230,0")));
+            Assert.Null(container.Error);
+        }
+
+        [Fact]
+        public void LineAfterAnEmptyLineKeepsItsBytes()
+        {
+            var container = new LabelContainer();
+            container.Load(Li("", "", "L,10,240,1,3,980,230,0", "", Graphic(800, 230), "T,10,30,1,2,8,100,0;After"));
+
+            Assert.Null(container.Error);
+            Assert.Equal("L,10,240,1,3,980,230,0", Element<PrintableFrame>(container).ContentUTF8);
+            Assert.Equal(new Rectangle(960, 236, 60, 40), Element<PrintableGraphic>(container).Bounds);
+            Assert.Equal("After", Element<PrintableText>(container).Text);
+        }
+
+        [Fact]
         public void ZoomAndStretchResizeTheView()
         {
             var container = new LabelContainer();
