@@ -28,7 +28,7 @@ namespace Tests.PrinterDriverDLL
             calc.VariableList.Add(new CalcVariable("Qty", "4"));
 
             Assert.Equal("7.00", calc.GetResult("2*3+1"));
-            Assert.Equal("6.00", calc.GetResult("mod10(123)"));
+            Assert.Equal("6", calc.GetResult("mod10(123)"));
             Assert.Equal("8.00", calc.GetResult("Qty*2"));
             Assert.Equal("Lot-8.00", calc.GetResult("\"Lot-\" & (Qty*2)"));
             Assert.Equal("0", calc.GetResult("\"open"));

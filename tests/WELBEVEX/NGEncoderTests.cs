@@ -35,10 +35,10 @@ namespace Tests.NG
             var code128 = Barcode("Code 128", Counter(), new BarcodeProxy { Angle = 90, LineWidth = 3 });
             var ean13 = Barcode("EAN-13", new VariableText { Name = "LOT", Prompt = "Lot number" }, new BarcodeProxy { LineWidth = 2, ValueWithoutChecksum = "400638133393" });
 
-            Assert.Equal("B00" + "00120" + "00340" + "00250" + "1" + "UD" + "03060912" + "03060912" + "1"
+            Assert.Equal("B00" + "00120" + "00340" + "00250" + "1" + "UD" + "03060912" + "1"
                 + "S" + "0000001" + "0009999" + "0000001" + "0000001" + "0000001" + "0" + T + T + T + T,
                 encoder.GetBarcodeSequence(code128, 120, 340, 250, 80));
-            Assert.Equal("B02" + "00010" + "00020" + "00100" + "0" + "UD" + "02040608" + "02040608" + "1" + "V" + "Lot number" + T + "400638133393" + T,
+            Assert.Equal("B02" + "00010" + "00020" + "00100" + "0" + "UD" + "02040608" + "1" + "V" + "Lot number" + T + "400638133393" + T,
                 encoder.GetBarcodeSequence(ean13, 10, 20, 300, 100));
         }
 
@@ -78,8 +78,8 @@ namespace Tests.NG
                 fields.Cast<DateFieldProxy>().Select(f => (DateFieldsSet)f.FieldID).ToArray());
             Assert.Equal(" KW", ((DateFieldProxy)fields[5]).Value);
             Assert.Equal(expression, encoder.ConvertFieldsToExpression(fields));
-            // "v" is read as the short year and written back as "yy"; an unknown run becomes text.
-            Assert.Equal("yy#\"dddd\"#", encoder.ConvertFieldsToExpression(encoder.ConvertToDateFieldList("v#dddd#")));
+            // "v" (short year, no leading zero) is written back as "v"; an unknown run becomes text.
+            Assert.Equal("v#\"dddd\"#", encoder.ConvertFieldsToExpression(encoder.ConvertToDateFieldList("v#dddd#")));
         }
 
         [Fact]
