@@ -37,6 +37,27 @@ namespace Tests.PrinterDriverDLL
         }
 
         [Fact]
+        public void EvaluatesFormulasLeftToRightWithSignedNumbers()
+        {
+            var calc = new CalcExecuter("2*3");
+
+            Assert.Equal("6.00", calc.GetResult());
+            Assert.Equal("8.00", calc.GetResult("8/2*2"));
+            Assert.Equal("11.00", calc.GetResult("10-2+3"));
+            Assert.Equal("-2.00", calc.GetResult("-5+3"));
+            Assert.Equal("-8.00", calc.GetResult("(1-5)*2"));
+            try
+            {
+                Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+                Assert.Equal("4.00", calc.GetResult("1.5*2+1"));
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture;
+            }
+        }
+
+        [Fact]
         public void ConvertsGs1TextWithTheShippedAiList()
         {
             _ = AppData.Root;
@@ -203,6 +224,29 @@ namespace Tests.PrinterDriverDLL
 
             Assert.Same(printer, await System.Threading.Tasks.Task.WhenAny(printer, System.Threading.Tasks.Task.Delay(5000)));
             listener.Stop();
+        }
+
+        [Fact]
+        public void MyConnectionGivesANewSocketItsTimeout()
+        {
+            var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((System.Net.IPEndPoint)listener.LocalEndpoint).Port;
+
+            using (var connection = new MyConnection())
+            {
+                Assert.True(connection.OpenConnection("Netzwerk", "127.0.0.1:" + port, false));
+                Assert.Equal(5000, connection.ConStream.ReadTimeout);
+            }
+
+            listener.Stop();
+        }
+
+        [Fact]
+        public void DrawsShapesThatScaleToAZeroSide()
+        {
+            Assert.Equal(1, new RectangleProxy { Width = 10, Height = 0.01f }.ObjectToBitmap(12).Height);
+            Assert.Equal(1, new LineObliqueProxy { Width = 10, Height = 0, EndPoint = new PointF(10, 0) }.ObjectToBitmap(12).Height);
         }
 
         [Fact]

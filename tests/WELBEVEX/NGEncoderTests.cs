@@ -66,6 +66,14 @@ namespace Tests.NG
         }
 
         [Fact]
+        public void WritesTheGs1FlagOfAnInterleavedBarcode()
+        {
+            var itf = Barcode("Code 2/5 Interleaved", null, new BarcodeProxy { LineWidth = 2, HasReadableLine = false, ValueWithoutChecksum = "1234" });
+
+            Assert.EndsWith("00090" + "02" + "0" + "0" + "00", NG_BCEncoder.getInstance().GetBarcodeSequence(itf, 10, 20, 300, 90, "4"));
+        }
+
+        [Fact]
         public void ConvertsDateExpressionsToFieldsAndBack()
         {
             var encoder = new NGDateEncoder();
@@ -80,6 +88,17 @@ namespace Tests.NG
             Assert.Equal(expression, encoder.ConvertFieldsToExpression(fields));
             // "v" (short year, no leading zero) is written back as "v"; an unknown run becomes text.
             Assert.Equal("v#\"dddd\"#", encoder.ConvertFieldsToExpression(encoder.ConvertToDateFieldList("v#dddd#")));
+        }
+
+        [Fact]
+        public void WritesAMinuteOffsetOnItsOwn()
+        {
+            var encoder = new NGDateEncoder();
+            var minutes = new DateTimeSource();
+            minutes.DateProperties.Add(new DatePropertyProxy("OFFSET_6", "30"));
+
+            Assert.Equal("3" + "14" + "15" + T + "8030" + "000" + "F" + T, encoder.GetPrinterSequence("hh#mm#", minutes));
+            Assert.Equal("1415" + T + "O" + "000000000000" + "030" + "000", encoder.GetPrinterSequence("hh#mm#", minutes, "4"));
         }
 
         [Fact]
