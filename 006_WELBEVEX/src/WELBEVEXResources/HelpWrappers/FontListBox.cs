@@ -80,6 +80,14 @@ namespace WELBEVEX.WELBEVEXResources.HelpWrappers {
                 _foreBrush = null;
             }
         }
+        /// <summary>
+        /// Also runs when the colour is inherited from the parent and the parent's colour changes
+        /// </summary>
+        protected override void OnForeColorChanged(EventArgs e) {
+            _foreBrush?.Dispose();
+            _foreBrush = null;
+            base.OnForeColorChanged(e);
+        }
         #region Helpers
         Brush ForeBrush {
             get {
