@@ -162,10 +162,12 @@ namespace Labelparser
                 {
                     // The whole file is read into one array, which is then parsed by the byte
                     // overload.
-                    Stream s = File.OpenRead(path);
-                    byte[] data = new byte[s.Length];
-                    s.Read(data, 0, (int)s.Length);
-                    Load(data);
+                    using (Stream s = File.OpenRead(path))
+                    {
+                        byte[] data = new byte[s.Length];
+                        s.Read(data, 0, (int)s.Length);
+                        Load(data);
+                    }
                 }
                 catch (IOException ex)
                 {
@@ -194,6 +196,7 @@ namespace Labelparser
             printWidth = 0;
             XOffset = 0;
             YOffset = 0;
+            SaveVariableField = false;
 
             this.LabelContentBytes = bytes;
 
@@ -438,10 +441,10 @@ namespace Labelparser
         {
             set
             {
-                // The size field is shifted by the old value minus the new value before the new
-                // value is stored. For example, going from 20 to 25 lowers SizeOfLabelContent by
+                // The size field is shifted by the new value minus the old value before the new
+                // value is stored. For example, going from 20 to 25 raises SizeOfLabelContent by
                 // 5.
-                this.SizeOfLabelContent += (this.ByteCountPropertyPart - value);
+                this.SizeOfLabelContent += (value - this.ByteCountPropertyPart);
                 this._byteCountPropertyPart = value;
             }
             get
