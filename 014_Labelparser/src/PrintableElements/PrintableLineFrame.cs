@@ -20,8 +20,8 @@ namespace Labelparser.PrintableElements
 				string[] data = properties.Split(new[]{','});
 				XPosition = int.Parse(data[0]);
 				YPosition = int.Parse(data[1]);
-				// The direction field is a count of quarter turns: "2" becomes 180.
-				PrintDirection = (PrintDirections)(int.Parse(data[2]) * 90);
+				// The direction field is one more than the count of quarter turns: "2" becomes 90.
+				PrintDirection = (PrintDirections)(int.Parse(data[2]) * 90 - 90);
 				Thickness = int.Parse(data[3]);
 				Length = int.Parse(data[4]);
 				Height = int.Parse(data[5]);
