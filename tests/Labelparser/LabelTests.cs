@@ -139,6 +139,32 @@ namespace Tests.Labelparser
         }
 
         [Fact]
+        public void DateOptionsEqualToTheLastOneAreRebuiltWithCommas()
+        {
+            var rebuilt = new global::Labelparser.Label(Script("F,1,0,0,0,0,0,.;0,1,0;Exp,15,6,2024\r")).Rebuild();
+
+            Assert.Contains("\rF,1,0,0,0,0,0,.;0,1,0;Exp,15,6,2024\r", Encoding.UTF8.GetString(rebuilt));
+        }
+
+        [Fact]
+        public void LineDirectionStepsMapLikeTheOtherElements()
+        {
+            var line = new global::Labelparser.Label(Script("L,1,2,4,2,100,50,0\r")).GetPrintableElements().OfType<PrintableLineFrame>().First();
+
+            Assert.Equal(PrintDirections.Degree270, line.PrintDirection);
+        }
+
+        [Fact]
+        public void ReloadWithoutTheEighthSettingClearsSaveVariableField()
+        {
+            var label = new global::Labelparser.Label(Script());
+
+            label.Load(Encoding.UTF8.GetBytes("<LI,Plain,0,F1;3,250,1000,0,0,0,0;\rL,5,6,1,2,100,50,0\r>"));
+
+            Assert.False(label.SaveVariableField);
+        }
+
+        [Fact]
         public void MalformedScriptsGiveLabelException()
         {
             Assert.Throws<LabelException>(() => new global::Labelparser.Label(Encoding.UTF8.GetBytes("<LI,Broken,0,F1;x,y;\rT,1\r>")));
