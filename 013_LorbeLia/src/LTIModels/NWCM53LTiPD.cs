@@ -50,9 +50,10 @@ namespace LorbeLia.LTIModels
         //---------------------------------------------------------------------  
         public override void ShowPrinterDialog(PrinterAction action)
         {
-            LorbeLiaForm frm = new LorbeLiaForm(this);
-
-            frm.ShowDialog();
+            using (LorbeLiaForm frm = new LorbeLiaForm(this))
+            {
+                frm.ShowDialog();
+            }
         }
 
         private InternalFont[] CreateInternalFonts()
