@@ -219,8 +219,10 @@ namespace LorbeLia.TPModels
 
         public override void ShowPrinterDialog(PrinterDriverDLL.PrinterDriver.PrinterAction action)
         {
-            LorbeLiaForm frm = new LorbeLiaForm(this);
-            frm.ShowDialog();
+            using (LorbeLiaForm frm = new LorbeLiaForm(this))
+            {
+                frm.ShowDialog();
+            }
         }
         #endregion
 
