@@ -2596,8 +2596,10 @@ namespace LorbeLia.TPModels {
 
     public override void ShowPrinterDialog(PrinterDriver.PrinterAction action)
     {
-      var formPrint = new PDMLIPrintForm(this);
-      formPrint.ShowDialog();
+      using (var formPrint = new PDMLIPrintForm(this))
+      {
+        formPrint.ShowDialog();
+      }
     }
 
     public override string GetPrinterErrors(string errorId = "")
