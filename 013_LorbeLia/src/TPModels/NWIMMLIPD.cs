@@ -1209,8 +1209,8 @@ namespace LorbeLia.TPModels {
               }
               else
               {
-                // Without a date source the minute placeholder is not replaced, so on firmware 1
-                // and above @OFFSET_MINUTES stays in the line.
+                // Without a date source the minutes offset is 0.
+                line = line.Replace("@OFFSET_MINUTES", "0");
                 line = line.Replace("@OFFSET_HOURS", definition.AddHours.ToString());
                 line = line.Replace("@OFFSET_DAYS", definition.AddDays.ToString());
                 line = line.Replace("@OFFSET_MONTHS", definition.AddMonths.ToString());
@@ -1255,6 +1255,7 @@ namespace LorbeLia.TPModels {
               line = line.Replace("@OFFSET_MONTHS", "0");
               line = line.Replace("@OFFSET_YEARS", "0");
               line = line.Replace("@OFFSET_HOURS", "0");
+              line = line.Replace("@OFFSET_MINUTES", "0");
             }
 
             symbols.AddRange(Encoding.UTF8.GetBytes(line));
@@ -1956,7 +1957,7 @@ namespace LorbeLia.TPModels {
             if (currFormat == null) return null;
             // Any ".mli" ending is cut off and the suffix for the current send mode is appended,
             // e.g. "Box.mli" in raw mode gives "Box.raw".
-            if (currFormat.ToLower().EndsWith(".mli"))
+            if (currFormat.ToLower().EndsWith(".mli") || currFormat.ToLower().EndsWith(SUFFIX_RAW))
             {
               currFormat = currFormat.Substring(0, currFormat.Length - 4);
             }
@@ -2191,7 +2192,7 @@ namespace LorbeLia.TPModels {
       {
         // Font commands need a firmware version whose first part before "-" is above 0.33; any
         // failure, including no open API, means disabled.
-        return Convert.ToDecimal(_api.Methods.GET_VERSION_INFORMATION(true).Split('-')[0]) >
+        return Convert.ToDecimal(_api.Methods.GET_VERSION_INFORMATION(true).Split('-')[0], CultureInfo.InvariantCulture) >
                 0.33M;
       }
       catch (Exception)
@@ -2946,6 +2947,7 @@ namespace LorbeLia.TPModels {
 
         // The family name from the file is sent as the font name.
         string fontName = fonts.Families[0].Name;
+        fonts.Dispose();
         int count = 0;
 
         Api.UpdateFont(fontToSend, ref count, fontToSend.Length, fontName);
