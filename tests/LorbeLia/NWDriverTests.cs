@@ -13,6 +13,7 @@ using LorbeLia.LorbeLiaResources;
 using PrinterDriverDLL;
 using PrinterDriverDLL.Components;
 using PrinterDriverDLL.DataSources.Sources;
+using PrinterDriverDLL.DataSources.Sources.Helpers;
 using Xunit;
 
 namespace Tests.LorbeLia
@@ -143,6 +144,22 @@ namespace Tests.LorbeLia
             Assert.Equal("[|D,2|]\rD,2,0,0,0,0,0,.;D:2,M:3,A:4", encoder.GetPrinterSequence(expression, date, true));
             // A time uses the text command; minutes go as "M:" to these printers.
             Assert.Equal("[|W,2|]\rW,2,0,:;h:2,m:2", encoder.GetPrinterSequence("[H:2],[:],[MM:2]", date));
+        }
+
+        /// <summary>The weekday table runs from Monday to Sunday and the hour table from 0 to 23.</summary>
+        [Fact]
+        public void DatePreviewLooksUpWeekdayAndHourTables()
+        {
+            var encoder = (NWDateEncoder)LorbeLiaDriver.Create("NWIM53LTiPD", "NWIM53LTiPD").DateEncoder;
+            DateTime now = DateTime.Now;
+            // Moves the preview to 15 o'clock of the next Sunday (or today, on a Sunday).
+            var date = new DateTimeSource { HasSubstitutionRules = true, TableNumber = 1,
+                                            SpecialOffset = "0;" + (15 - now.Hour) + ";" + (7 - (int)now.DayOfWeek) % 7 + ";0;0" };
+            date.DateProperties.Add(new DatePropertyProxy("SUBSTI_weekDayCode", "MTWHFAU"));
+            date.DateProperties.Add(new DatePropertyProxy("SUBSTI_hourCode", "abcdefghijklmnopqrstuvwx"));
+
+            Assert.Equal("U", encoder.GetFieldPreview(new DateFieldProxy(12, "", false, false), date));
+            Assert.Equal("p", encoder.GetFieldPreview(new DateFieldProxy(24, "", false, false), date));
         }
 
         [Fact]

@@ -138,6 +138,16 @@ namespace Tests.LorbeLia
         }
 
         [Fact]
+        public void GlobalVariablesGoBackToTheVariablesTheyWereReadFrom()
+        {
+            using (var nw = new NWTestPrinter("NWIM53LTiPD", NWPrinterServer.LTI))
+            {
+                nw.Driver.GlobalVariables = new List<string> { "V1", "V2", "V3", "V4", "V5" };
+                Assert.Equal(new[] { "V1", "V2", "V3", "V4", "V5" }, nw.Driver.GlobalVariables);
+            }
+        }
+
+        [Fact]
         public void ListsUploadsAndDeletesFonts()
         {
             using (var nw = new NWTestPrinter("NWIM53LTiPD", NWPrinterServer.LTI))
