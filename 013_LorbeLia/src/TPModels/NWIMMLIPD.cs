@@ -754,21 +754,21 @@ namespace LorbeLia.TPModels {
                 command = command.Replace("@BARCODETYPE", "0");
                 command = command.Replace("@OPTION_0", "0");
                 command = command.Replace("@OPTION_1", barcode.NumberOfHumanReadable.ToString());
-                command = command.Replace("@OPTION_2", barcode.RatioBetweenBars.ToString());
+                command = command.Replace("@OPTION_2", barcode.RatioBetweenBars.ToString(CultureInfo.InvariantCulture));
                 command = command.Replace("@MODULE_SIZE", barcode.NarrowBar.ToString());
                 break;
               case Labelparser.BarcodeTypes.HanXin:
                 command = command.Replace("@BARCODETYPE", "24");
                 command = command.Replace("@OPTION_0", "0");
                 command = command.Replace("@OPTION_1", barcode.NumberOfHumanReadable.ToString());
-                command = command.Replace("@OPTION_2", barcode.RatioBetweenBars.ToString());
+                command = command.Replace("@OPTION_2", barcode.RatioBetweenBars.ToString(CultureInfo.InvariantCulture));
                 command = command.Replace("@MODULE_SIZE", barcode.NarrowBar.ToString());
                 break;
               case Labelparser.BarcodeTypes.DataMatrix:
                 command = command.Replace("@BARCODETYPE", "1");
                 command = command.Replace("@OPTION_0", "0");
                 command = command.Replace("@OPTION_1", "0");
-                command = command.Replace("@OPTION_2", barcode.RatioBetweenBars.ToString());
+                command = command.Replace("@OPTION_2", barcode.RatioBetweenBars.ToString(CultureInfo.InvariantCulture));
                 break;
               case Labelparser.BarcodeTypes.Code128:
                 command = command.Replace("@BARCODETYPE", "8");
@@ -855,7 +855,7 @@ namespace LorbeLia.TPModels {
             }
 
             command = command.Replace("@HEIGHT", barcode.BarcodeHeightInMillimeters.ToString());
-            command = command.Replace("@OPTION_0", barcode.RatioBetweenBars.ToString());
+            command = command.Replace("@OPTION_0", barcode.RatioBetweenBars.ToString(CultureInfo.InvariantCulture));
             // Default quiet zone is five times RatioBetweenBars; an explicit Whitespace overrides
             // it, and QR and DataMatrix use two modules instead.
             var whitespace = (int)(barcode.RatioBetweenBars * 5d);
