@@ -1099,7 +1099,7 @@ namespace LorbeLia
                             if (ret.Min == 0 && ret.Max == 0)
                             {
                                 ret.Min = -128;
-                                ret.Max = 128;
+                                ret.Max = 127;
                             }
 
                             ret.Default = ((sbyte) cp.DEFAULT_VALUE[0]).ToString();
@@ -1209,8 +1209,7 @@ namespace LorbeLia
                             ret.Alphanumeric = true;
                             if (ret.Max > 0)
                                 ret.Mask = new string('a', Convert.ToInt32(ret.Max.ToString().Length));
-                            uint val5 = BitConverter.ToUInt32(cp.DEFAULT_VALUE.Reverse().ToArray(), 0);
-                            ret.Default = val5.ToString();
+                            ret.Default = string.Join(":", cp.DEFAULT_VALUE.Select(x => x.ToString("X2")).ToArray());
                             break;
                         case "onoff":
                             ret.ComboboxValues = "On|Off";
@@ -1303,7 +1302,7 @@ namespace LorbeLia
         public static bool IsMAC(string mac)
         {
             string pattern = @"^([0-9A-F]{2}[:-]){5}([0-9A-F]{2})$";
-            return Regex.IsMatch(mac, pattern);
+            return Regex.IsMatch(mac, pattern, RegexOptions.IgnoreCase);
         }
 
         /// <summary>
@@ -1372,9 +1371,7 @@ namespace LorbeLia
                     retVal = result.ToArray();
                     break;
                 case "int8":
-                    // int8 is sent as two bytes from a short in native order. The other integer
-                    // types are sent reversed, most significant byte first.
-                    retVal = BitConverter.GetBytes((short) Convert.ToSByte(valueString));
+                    retVal = new[] {(byte) Convert.ToSByte(valueString)};
                     break;
                 case "uint8":
                     if (colInfo.IsVector)
@@ -1624,8 +1621,17 @@ namespace LorbeLia
 
                     break;
                 case "int32":
-                    int val2 = BitConverter.ToInt32(valueBytes.Reverse().ToArray(), 0);
-                    result = val2.ToString();
+                    if (colInfo.IsVector)
+                    {
+                        for (int i = 0; i < valueBytes.Length / 4; i++)
+                            result += "," + BitConverter.ToInt32(valueBytes.Skip(i * 4).Take(4).Reverse().ToArray(), 0);
+                        result = result.Substring(1);
+                    }
+                    else
+                    {
+                        int val2 = BitConverter.ToInt32(valueBytes.Reverse().ToArray(), 0);
+                        result = val2.ToString();
+                    }
                     break;
                 case "uint32":
                     if (colInfo.IsVector)
