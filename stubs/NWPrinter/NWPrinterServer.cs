@@ -399,7 +399,7 @@ namespace NWPrinter
                         answer = "YL" + string.Concat(_fonts.Select(x => "," + x.File + "," + x.Data.Length));
                         break;
                     case "YD":
-                    case "XD": // DeleteFonts reads one byte and looks for "Y"; RequestYD reads up to the end character
+                    case "XD": // DeleteFonts (looking for "Y") and RequestYD read up to the end character
                         _fonts.Clear();
                         Busy(9); // deleting fonts
                         return encoding.GetBytes("Y" + end);
