@@ -752,9 +752,9 @@ namespace Quavedex.APCAPI
         public string CONFIG_SET_STRING(APCAPI.CONFIGKEY key, string valueString)
         {
             Configuration.strucColumnInfo info = _api.Configuration.GetColumnInfo(key);
-            bool canparse = false;
-            byte[] valueBytes = _api.Configuration.GetBytesFromString(info, valueString, ref canparse);
-            if (!canparse)
+            bool invalidCast = false;
+            byte[] valueBytes = _api.Configuration.GetBytesFromString(info, valueString, ref invalidCast);
+            if (!invalidCast)
             {
                 IMessage msg = _api.Commands.CONFIG_SET(key, valueBytes);
                 return CONFIG_GET_STRING(key);
