@@ -86,9 +86,9 @@ namespace Quavedex.APCAPI
         if ((APCAPI.CommandLogPath != "") && (Directory.Exists(APCAPI.CommandLogPath)))
           using (FileStream filestream = new FileStream(LogPath(FileLogMode.INOUT), FileMode.Append, FileAccess.Write))
           {
-            using (StreamWriter binaryReader = new StreamWriter(filestream))
+            using (StreamWriter streamWriter = new StreamWriter(filestream))
             {
-              binaryReader.Write(s);
+              streamWriter.Write(s);
             }
           }
       }
