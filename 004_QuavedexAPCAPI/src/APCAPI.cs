@@ -1161,9 +1161,9 @@ namespace Quavedex.APCAPI
                 {
                     if (curByte == (0x80 + Packet.ProtocolNumber) && _waitMagic && _readPayload == false)
                     {
-                        bool test = stage.Count < 4;
+                        bool tooShort = stage.Count < 4;
 
-                        if (test == false)
+                        if (tooShort == false)
                         {
                             packetData.Magic = (byte)(0x80 + Packet.ProtocolNumber);
                             if (stage.Count > startPos + 3)
@@ -2270,8 +2270,8 @@ namespace Quavedex.APCAPI
                                         IMessage pktt = Commands.PIC_UPDATEPKT((ushort) bytes.Length, bytes);
                                         if (pktt != null)
                                         {
-                                            bool eok = ((ResponseMessage) pktt).Response.COMMAND_ERROR != 0;
-                                            if (eok)
+                                            bool hasError = ((ResponseMessage) pktt).Response.COMMAND_ERROR != 0;
+                                            if (hasError)
                                                 throw new APCException(
                                                     "PIC Update failed - package RECEIVED answer missing");
                                             redo = false;
