@@ -789,18 +789,18 @@ namespace Quavedex.APCAPI.DemoServer
 						{
 							if (retVal.Length > 0)
 								retVal += ",";
-							bool dovLong = true;
+							bool longListing = true;
 							if (fileData.Length > 1)
 								if (fileData[1] == "" || fileData[1] == "\0" || fileData[1].StartsWith("f"))
 								{
 									retVal += fileInfo.Name;
-									dovLong = false;
+									longListing = false;
 								}
-							if (dovLong)
+							if (longListing)
 							{
 								DateTime creationTime = File.GetCreationTime(fileInfo.FullName);
 								string attribute = "-rw-rw-rw-";
-								string something = "   1 ftp      ftp";
+								string linksOwnerGroup = "   1 ftp      ftp";
 								string size = "             6";
 								string month = " Jan";
 								string day = " 22";
@@ -809,7 +809,7 @@ namespace Quavedex.APCAPI.DemoServer
 								month = creationTime.ToString("MMM", CultureInfo.InvariantCulture).PadLeft(month.Length, " ".ToCharArray()[0]);
 								day = creationTime.ToString("dd", CultureInfo.InvariantCulture).PadLeft(day.Length, " ".ToCharArray()[0]);
 								year = creationTime.ToString("yyyy", CultureInfo.InvariantCulture).PadLeft(year.Length, " ".ToCharArray()[0]);
-								retVal += attribute + something + size + month + day + year + " " + fileInfo.Name;
+								retVal += attribute + linksOwnerGroup + size + month + day + year + " " + fileInfo.Name;
 							}
 						}
 
