@@ -685,21 +685,21 @@ namespace aDesign2 {
 
                                         if (tmpBC is Classes.LabelObjects.Barcodes.BC_Databar) {
                                             ((Classes.LabelObjects.Barcodes.BC_Databar) tmpBC).SegmentsPerRow = 0;
-                                            var ndPollenZ = objectNodeList[anz].SelectSingleNode("SegmentsPerRow");
-                                            if (ndPollenZ != null)
-                                                ((Classes.LabelObjects.Barcodes.BC_Databar) tmpBC).SegmentsPerRow = Int32.Parse(ndPollenZ.InnerText);
+                                            var segmentsPerRowNode = objectNodeList[anz].SelectSingleNode("SegmentsPerRow");
+                                            if (segmentsPerRowNode != null)
+                                                ((Classes.LabelObjects.Barcodes.BC_Databar) tmpBC).SegmentsPerRow = Int32.Parse(segmentsPerRowNode.InnerText);
 
                                             ((Classes.LabelObjects.Barcodes.BC_Databar) tmpBC).Quietzones = 10;
-                                            var nd = objectNodeList[anz].SelectSingleNode("Quietzones");
-                                            if (nd != null)
-                                                ((Classes.LabelObjects.Barcodes.BC_Databar) tmpBC).Quietzones = Int32.Parse(nd.InnerText);
+                                            var quietzonesNode = objectNodeList[anz].SelectSingleNode("Quietzones");
+                                            if (quietzonesNode != null)
+                                                ((Classes.LabelObjects.Barcodes.BC_Databar) tmpBC).Quietzones = Int32.Parse(quietzonesNode.InnerText);
                                         }
 
                                         if (tmpBC is Classes.LabelObjects.Barcodes.BC_PDF417) {
                                             ((Classes.LabelObjects.Barcodes.BC_PDF417) tmpBC).SegmentsPerRow = 0;
-                                            var ndPollenZ = objectNodeList[anz].SelectSingleNode("SegmentsPerRow");
-                                            if (ndPollenZ != null)
-                                                ((Classes.LabelObjects.Barcodes.BC_PDF417) tmpBC).SegmentsPerRow = Int32.Parse(ndPollenZ.InnerText);
+                                            var segmentsPerRowNode = objectNodeList[anz].SelectSingleNode("SegmentsPerRow");
+                                            if (segmentsPerRowNode != null)
+                                                ((Classes.LabelObjects.Barcodes.BC_PDF417) tmpBC).SegmentsPerRow = Int32.Parse(segmentsPerRowNode.InnerText);
 
 
                                             ((Classes.LabelObjects.Barcodes.BC_PDF417) tmpBC).Ecc = 0;
