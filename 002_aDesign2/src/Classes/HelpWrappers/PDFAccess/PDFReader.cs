@@ -9,19 +9,19 @@ namespace aDesign2.Classes.HelpWrappers.PDFAccess
 {
     class PDFReader
     {
-        public static Bitmap getPDF_Bitmap(string fileS)
+        public static Bitmap getPDF_Bitmap(string pdfFile)
         {
             string path = Path.GetTempPath();
-            string fileD = "\"" + path + "" + Guid.NewGuid().ToString().ToUpper() + ".png" + "\"";
+            string quotedPngFile = "\"" + path + "" + Guid.NewGuid().ToString().ToUpper() + ".png" + "\"";
 
             Process process = new Process();
             string executable = Path.Combine(Application.StartupPath, "PDFLib", "PDFLib_Wrapper.exe"); // joined with backslashes, Mono starts it with the wrong folder for its libraries
-            process.StartInfo = new ProcessStartInfo() { FileName = executable, Arguments = "\"" + fileS + "\"" + " " + fileD };
+            process.StartInfo = new ProcessStartInfo() { FileName = executable, Arguments = "\"" + pdfFile + "\"" + " " + quotedPngFile };
             
             process.Start();
             process.WaitForExit(15000);
             
-            string pngFile = fileD.Replace("\"", "");
+            string pngFile = quotedPngFile.Replace("\"", "");
             Bitmap bitmap;
             using (Image image = Image.FromFile(pngFile))
             {
