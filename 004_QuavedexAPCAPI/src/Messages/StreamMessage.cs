@@ -70,12 +70,10 @@ namespace Quavedex.APCAPI.Messages
             if (IsLastPackage)
             {
                 ms = new MemoryStream();
-                var msw = new StreamWriter(ms);
                 foreach (var streamMessage in _streamMessages[Stream.STREAM_SEQUENCE_ID])
                 {
                     ms.Write(streamMessage.Stream.DATA, 0, streamMessage.Stream.DATA.Length);
                 }
-                msw.Flush();
                 _streamMessages.Remove(Stream.STREAM_SEQUENCE_ID);
             }
             return true;
