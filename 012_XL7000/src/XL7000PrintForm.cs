@@ -339,14 +339,14 @@ namespace XL7000
 				// PrinterDateTime is read as yyyyMMdd in the first 8 characters and HHmmss in the
 				// next 6. A string shorter than 14 characters makes Substring throw, which ends in
 				// the settings-read error box.
-				var text = this.PrinterDriver.PrinterDateTime;
-				var text2 = text.Substring(0, 8);
-				var s = text.Substring(8, 6).Replace("/", ".");
+				var printerDateTime = this.PrinterDriver.PrinterDateTime;
+				var datePart = printerDateTime.Substring(0, 8);
+				var timePart = printerDateTime.Substring(8, 6).Replace("/", ".");
                 this.pickerTime.Format = DateTimePickerFormat.Custom;
                 this.pickerTime.CustomFormat = "HH:mm:ss";
                 // Each picker is set only if its part parses with the invariant culture. Otherwise
                 // it keeps its previous value.
-                if (DateTime.TryParseExact(s, "HHmmss", CultureInfo.InvariantCulture, DateTimeStyles.None, out var result))
+                if (DateTime.TryParseExact(timePart, "HHmmss", CultureInfo.InvariantCulture, DateTimeStyles.None, out var result))
                 {
                     this.pickerTime.MinDate = DateTimePicker.MinimumDateTime;
                     this.pickerTime.MaxDate = DateTimePicker.MaximumDateTime;
@@ -356,7 +356,7 @@ namespace XL7000
                 // The date is displayed in the user's short date pattern, but it is parsed from
                 // the fixed yyyyMMdd form.
                 this.pickerDate.CustomFormat = Application.CurrentCulture.DateTimeFormat.ShortDatePattern;
-                if (DateTime.TryParseExact(text2, "yyyyMMdd", CultureInfo.InvariantCulture, DateTimeStyles.None, out result))
+                if (DateTime.TryParseExact(datePart, "yyyyMMdd", CultureInfo.InvariantCulture, DateTimeStyles.None, out result))
                 {
                     try
                     {
