@@ -1050,61 +1050,61 @@ namespace XL7000
 		private EditableProperties.strucColumnInfo GetColumnInfo(string configKey)
 		{
 			var result = default(EditableProperties.strucColumnInfo);
-			var text = "";
+			var remainder = "";
 			try
 			{
 				var valueBytes = this.PrinterDriver.RequestConfigurationValueType(configKey);
-				var config_TYPE = this.PrinterDriver.GetConfigType(configKey, valueBytes);
-				text = config_TYPE.TYPE_RANGE;
+				var configType = this.PrinterDriver.GetConfigType(configKey, valueBytes);
+				remainder = configType.TYPE_RANGE;
 				// An empty range text returns the default descriptor with Visible false, before
 				// the visibility rule and the mm conversion run, so Initialize_Paramters drops it.
-				if (text == "")
+				if (remainder == "")
 				{
 				    return result;
 				}
-				result.IsList = text.StartsWith("LIST<", StringComparison.Ordinal);
-				result.IsVector = text.StartsWith("VECTOR<", StringComparison.Ordinal);
-				result.IsTuple = text.StartsWith("TUPLE<", StringComparison.Ordinal);
+				result.IsList = remainder.StartsWith("LIST<", StringComparison.Ordinal);
+				result.IsVector = remainder.StartsWith("VECTOR<", StringComparison.Ordinal);
+				result.IsTuple = remainder.StartsWith("TUPLE<", StringComparison.Ordinal);
 				// Strips the wrapper. For example, "VECTOR<uint16[3]>[100,0]" loses its first "]>"
 				// and then "VECTOR<", becoming "uint16[3][100,0]". "LIST<utf8>[A,B,C]" becomes
 				// "utf8>[A,B,C]".
 				if (result.IsTuple || result.IsVector || result.IsList)
 				{
-					var regex = new Regex(Regex.Escape("]>"));
-					text = regex.Replace(text, "]", 1);
-					var regex2 = new Regex(Regex.Escape("VECTOR<"));
-					text = regex2.Replace(text, "", 1);
-					var regex3 = new Regex(Regex.Escape("TUPLE<"));
-					text = regex3.Replace(text, "", 1);
-					var regex4 = new Regex(Regex.Escape("LIST<"));
-					text = regex4.Replace(text, "", 1);
+					var tupleEndRegex = new Regex(Regex.Escape("]>"));
+					remainder = tupleEndRegex.Replace(remainder, "]", 1);
+					var vectorRegex = new Regex(Regex.Escape("VECTOR<"));
+					remainder = vectorRegex.Replace(remainder, "", 1);
+					var tupleRegex = new Regex(Regex.Escape("TUPLE<"));
+					remainder = tupleRegex.Replace(remainder, "", 1);
+					var listRegex = new Regex(Regex.Escape("LIST<"));
+					remainder = listRegex.Replace(remainder, "", 1);
 				}
-				result.RestartNeeded = config_TYPE.RESTART_NEEDED;
-				result.Debug = config_TYPE.DEBUG;
-		        result.IdleOnly = config_TYPE.IDLE_ONLY;
-                result.UnitName = config_TYPE.UNIT;
+				result.RestartNeeded = configType.RESTART_NEEDED;
+				result.Debug = configType.DEBUG;
+		        result.IdleOnly = configType.IDLE_ONLY;
+                result.UnitName = configType.UNIT;
 				try
 				{
 					// The type is the text before the first '[' with any '>' removed, giving
 					// "uint16" and "utf8" in the examples above. An exception from here on is
 					// logged, and the descriptor keeps only the fields set so far.
-					result.Type = text.Split('[')[0].Replace(">", "");
-					if (text.Contains("]["))
+					result.Type = remainder.Split('[')[0].Replace(">", "");
+					if (remainder.Contains("]["))
 					{
 						// "][" marks an item count followed by a range. Val reads 3 from
 						// "uint16[3][100,0]", and the text is reset to the part of the original
 						// range text after its first '>', here "[100,0]".
-						result.ItemCount = this.Val(text.Split('[')[1].Split(']')[0]);
-						text = config_TYPE.TYPE_RANGE.Split('>')[1];
+						result.ItemCount = this.Val(remainder.Split('[')[1].Split(']')[0]);
+						remainder = configType.TYPE_RANGE.Split('>')[1];
 					}
-					if (text.Contains("["))
+					if (remainder.Contains("["))
 					{
 						if (result.IsList)
 						{
-							var array = text.Split('[')[1].Split(']');
+							var listParts = remainder.Split('[')[1].Split(']');
 							// List values become the combo box entries, so "[A,B,C]" becomes
 							// "A|B|C".
-							result.ComboboxValues = array[0].Split(',').Aggregate("", (current, s) => current + "|" + s).Substring(1);
+							result.ComboboxValues = listParts[0].Split(',').Aggregate("", (current, s) => current + "|" + s).Substring(1);
 						}
 						else
 						{
@@ -1113,12 +1113,12 @@ namespace XL7000
 							// values are min, max and step: "[0,20,1]" gives Min 0 and Max 20. A
 							// negative or non-numeric max makes uint.Parse throw into the logging
 							// catch.
-							var array2 = text.Split('[')[1].Split(']')[0].Split(',');
+							var rangeArray = remainder.Split('[')[1].Split(']')[0].Split(',');
 							result.Min = 0;
-							result.Max = uint.Parse(array2[array2.Length > 2 ? 1 : 0]);
-							if (array2.Length > 1)
+							result.Max = uint.Parse(rangeArray[rangeArray.Length > 2 ? 1 : 0]);
+							if (rangeArray.Length > 1)
 							{
-								result.Min = Convert.ToInt32(array2[array2.Length > 2 ? 0 : 1]);
+								result.Min = Convert.ToInt32(rangeArray[rangeArray.Length > 2 ? 0 : 1]);
 							}
 						}
 					}
@@ -1141,7 +1141,7 @@ namespace XL7000
 							// 32 gives "aa", and for numeric types Max 1000 gives "0000".
 							result.Mask = new string('a', Convert.ToInt32(result.Max.ToString(CultureInfo.InvariantCulture).Length));
 						}
-						result.Default = Encoding.ASCII.GetString(config_TYPE.DEFAULT_VALUE);
+						result.Default = Encoding.ASCII.GetString(configType.DEFAULT_VALUE);
 						break;
 					case "uint8":
 					    if (result.Max > 0U)
@@ -1156,7 +1156,7 @@ namespace XL7000
 					        result.Min = 0;
 					        result.Max = byte.MaxValue;
 					    }
-					    result.Default = config_TYPE.DEFAULT_VALUE.ToString();
+					    result.Default = configType.DEFAULT_VALUE.ToString();
 						break;
 					case "int8":
 					    if (result.Max > 0U)
@@ -1169,7 +1169,7 @@ namespace XL7000
 					        result.Min = sbyte.MinValue;
 					        result.Max = 127U;
 					    }
-					    result.Default = Convert.ToSByte(config_TYPE.DEFAULT_VALUE).ToString(CultureInfo.InvariantCulture);
+					    result.Default = Convert.ToSByte(configType.DEFAULT_VALUE).ToString(CultureInfo.InvariantCulture);
 					    // Signed types get a leading '#' in the mask.
 					    if (!result.Mask.StartsWith("#", StringComparison.Ordinal))
 					    {
@@ -1190,7 +1190,7 @@ namespace XL7000
 					    // An exact XL7000_PrinterDriver decodes the default as text. Any other
 					    // driver type, subclasses included, decodes it as a big-endian binary
 					    // integer.
-					    result.Default = this.PrinterDriver.GetType() == typeof(XL7000_PrinterDriver) ? Encoding.UTF8.GetString(config_TYPE.DEFAULT_VALUE) : BitConverter.ToInt16(config_TYPE.DEFAULT_VALUE.Reverse().AsEnumerable().ToArray(), 0).ToString(CultureInfo.InvariantCulture);
+					    result.Default = this.PrinterDriver.GetType() == typeof(XL7000_PrinterDriver) ? Encoding.UTF8.GetString(configType.DEFAULT_VALUE) : BitConverter.ToInt16(configType.DEFAULT_VALUE.Reverse().AsEnumerable().ToArray(), 0).ToString(CultureInfo.InvariantCulture);
 					    if (!result.Mask.StartsWith("#", StringComparison.Ordinal))
 					    {
 					        result.Mask = "#" + result.Mask;
@@ -1207,7 +1207,7 @@ namespace XL7000
 					        result.Min = int.MinValue;
 					        result.Max = int.MaxValue;
 					    }
-					    result.Default = this.PrinterDriver.GetType() == typeof(XL7000_PrinterDriver) ? Encoding.UTF8.GetString(config_TYPE.DEFAULT_VALUE) : BitConverter.ToInt32(config_TYPE.DEFAULT_VALUE.Reverse().AsEnumerable().ToArray(), 0).ToString(CultureInfo.InvariantCulture);
+					    result.Default = this.PrinterDriver.GetType() == typeof(XL7000_PrinterDriver) ? Encoding.UTF8.GetString(configType.DEFAULT_VALUE) : BitConverter.ToInt32(configType.DEFAULT_VALUE.Reverse().AsEnumerable().ToArray(), 0).ToString(CultureInfo.InvariantCulture);
 					    if (!result.Mask.StartsWith("#", StringComparison.Ordinal))
 					    {
 					        result.Mask = "#" + result.Mask;
@@ -1218,7 +1218,7 @@ namespace XL7000
 					    result.Default = "On";
 					    // The first default byte decides the default: 0 gives Off, any other value
 					    // gives On.
-					    if (config_TYPE.DEFAULT_VALUE[0] == 0)
+					    if (configType.DEFAULT_VALUE[0] == 0)
 					    {
 					        result.Default = "Off";
 					    }
@@ -1234,7 +1234,7 @@ namespace XL7000
 					        result.Min = 0;
 					        result.Max = 65535U;
 					    }
-					    result.Default = this.PrinterDriver.GetType() == typeof(XL7000_PrinterDriver) ? Encoding.UTF8.GetString(config_TYPE.DEFAULT_VALUE) : BitConverter.ToUInt16(config_TYPE.DEFAULT_VALUE.Reverse().AsEnumerable().ToArray(), 0).ToString(CultureInfo.InvariantCulture);
+					    result.Default = this.PrinterDriver.GetType() == typeof(XL7000_PrinterDriver) ? Encoding.UTF8.GetString(configType.DEFAULT_VALUE) : BitConverter.ToUInt16(configType.DEFAULT_VALUE.Reverse().AsEnumerable().ToArray(), 0).ToString(CultureInfo.InvariantCulture);
 						break;
 					case "uint32":
 					    if (result.Max > 0U)
@@ -1247,7 +1247,7 @@ namespace XL7000
 					        result.Min = 0;
 					        result.Max = uint.MaxValue;
 					    }
-					    result.Default = this.PrinterDriver.GetType() == typeof(XL7000_PrinterDriver) ? Encoding.UTF8.GetString(config_TYPE.DEFAULT_VALUE) : BitConverter.ToUInt32(config_TYPE.DEFAULT_VALUE.Reverse().AsEnumerable().ToArray(), 0).ToString(CultureInfo.InvariantCulture);
+					    result.Default = this.PrinterDriver.GetType() == typeof(XL7000_PrinterDriver) ? Encoding.UTF8.GetString(configType.DEFAULT_VALUE) : BitConverter.ToUInt32(configType.DEFAULT_VALUE.Reverse().AsEnumerable().ToArray(), 0).ToString(CultureInfo.InvariantCulture);
 						break;
 					case "utf8":
 					case "string":
@@ -1256,7 +1256,7 @@ namespace XL7000
 						{
 							result.Mask = new string('a', Convert.ToInt32(result.Max.ToString(CultureInfo.InvariantCulture).Length));
 						}
-						result.Default = Encoding.UTF8.GetString(config_TYPE.DEFAULT_VALUE);
+						result.Default = Encoding.UTF8.GetString(configType.DEFAULT_VALUE);
 						if (result.IsVector)
 						{
 							// String vectors get a 255-character 'C' mask, so a whole comma list
@@ -1266,7 +1266,7 @@ namespace XL7000
 						break;
 					case "timespan":
 						result.Mask = "";
-						result.Default = Encoding.ASCII.GetString(config_TYPE.DEFAULT_VALUE);
+						result.Default = Encoding.ASCII.GetString(configType.DEFAULT_VALUE);
 						break;
 					case "datetime":
 						// Builds a digit mask from the current culture's short date pattern plus "
@@ -1281,7 +1281,7 @@ namespace XL7000
 						result.Mask = result.Mask.Replace("MM", "00");
 						result.Mask = result.Mask.Replace("dd", "00");
 						result.ValidatingType = typeof(DateTime);
-						result.Default = Encoding.ASCII.GetString(config_TYPE.DEFAULT_VALUE);
+						result.Default = Encoding.ASCII.GetString(configType.DEFAULT_VALUE);
 						break;
 					case "ip":
 						result.Alphanumeric = true;
@@ -1289,7 +1289,7 @@ namespace XL7000
 						{
 							result.Mask = new string('a', Convert.ToInt32(result.Max.ToString(CultureInfo.InvariantCulture).Length));
 						}
-                        result.Default = BitConverter.ToUInt32(config_TYPE.DEFAULT_VALUE.Reverse().AsEnumerable().ToArray(), 0).ToString(CultureInfo.InvariantCulture);
+                        result.Default = BitConverter.ToUInt32(configType.DEFAULT_VALUE.Reverse().AsEnumerable().ToArray(), 0).ToString(CultureInfo.InvariantCulture);
 						break;
 					case "mac":
 						result.Alphanumeric = true;
@@ -1297,7 +1297,7 @@ namespace XL7000
 						{
 							result.Mask = new string('a', Convert.ToInt32(result.Max.ToString(CultureInfo.InvariantCulture).Length));
 						}
-						result.Default = string.Join(":", config_TYPE.DEFAULT_VALUE.Select(x => x.ToString("X2")).ToArray());
+						result.Default = string.Join(":", configType.DEFAULT_VALUE.Select(x => x.ToString("X2")).ToArray());
 						break;
 					}
 				}
