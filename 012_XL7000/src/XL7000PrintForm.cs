@@ -1409,110 +1409,110 @@ namespace XL7000
 			{
 				if (colInfo.IsVector)
 				{
-					var text = "";
-					var array = valueString.Split(',');
-					foreach (var s in array)
+					var newValueString = "";
+					var values = valueString.Split(',');
+					foreach (var s in values)
 					{
-					    var single = float.Parse(s) / 0.0833333333;
-					    text = text + "," + (int) (single + 0.5);
+					    var printerUnits = float.Parse(s) / 0.0833333333;
+					    newValueString = newValueString + "," + (int) (printerUnits + 0.5);
 					}
-					valueString = text.Substring(1);
+					valueString = newValueString.Substring(1);
 				}
 				else
 				{
 					valueString = valueString.Length > 0 ? ((int) (float.Parse(valueString) / 0.0833333333 + 0.5)).ToString() : "0";
 				}
 			}
-			var text2 = colInfo.Type;
+			var valueType = colInfo.Type;
 			List<byte> list = new List<byte>();
-			var array2 = new byte[0];
+			var valueBytes = new byte[0];
 		    // Multi-byte integers are sent big-endian: BitConverter's little-endian bytes are
 		    // reversed, so uint16 300 becomes {0x01,0x2C}. Vectors concatenate one such group per
 		    // comma-separated element.
-		    switch (text2.ToLower())
+		    switch (valueType.ToLower())
 		    {
 		        case "ascii":
 		            list = new List<byte>();
 		            list.AddRange(Encoding.ASCII.GetBytes(valueString));
 		            // ASCII and UTF-8 strings get a trailing zero byte.
 		            list.Add(0);
-		            array2 = list.ToArray();
+		            valueBytes = list.ToArray();
 		            break;
 		        case "uint8":
 		            if (colInfo.IsVector)
 		            {
 		                list = new List<byte>();
-		                var array = valueString.Split(",".ToCharArray()[0]);
-		                foreach (var text3 in array)
+		                var values = valueString.Split(",".ToCharArray()[0]);
+		                foreach (var item in values)
 		                {
-		                    list.Add(Convert.ToByte(text3));
+		                    list.Add(Convert.ToByte(item));
 		                }
-		                array2 = list.ToArray();
+		                valueBytes = list.ToArray();
 		            }
 		            else
 		            {
-		                array2 = new byte[] { Convert.ToByte(valueString) };
+		                valueBytes = new byte[] { Convert.ToByte(valueString) };
 		            }
 		            break;
 		        case "int8":
 		            // int8 is one byte, so -1 gives {0xFF} and 5 gives {0x05}.
-		            array2 = new byte[] { (byte)Convert.ToSByte(valueString) };
+		            valueBytes = new byte[] { (byte)Convert.ToSByte(valueString) };
 		            break;
 		        case "int16":
 		            if (colInfo.IsVector)
 		            {
 		                list = new List<byte>();
-		                var array = valueString.Split(",".ToCharArray()[0]);
-		                foreach (var text3 in array)
+		                var values = valueString.Split(",".ToCharArray()[0]);
+		                foreach (var item in values)
 		                {
-		                    list.AddRange(BitConverter.GetBytes(Convert.ToInt16(text3)).AsEnumerable().Reverse());
+		                    list.AddRange(BitConverter.GetBytes(Convert.ToInt16(item)).AsEnumerable().Reverse());
 		                }
-		                array2 = list.ToArray();
+		                valueBytes = list.ToArray();
 		            }
 		            else
 		            {
-		                array2 = BitConverter.GetBytes(Convert.ToInt16(valueString)).AsEnumerable().Reverse().ToArray();
+		                valueBytes = BitConverter.GetBytes(Convert.ToInt16(valueString)).AsEnumerable().Reverse().ToArray();
 		            }
 		            break;
 		        case "int32":
 		            if (colInfo.IsVector)
 		            {
 		                list = new List<byte>();
-		                var array = valueString.Split(",".ToCharArray()[0]);
-		                foreach (var text3 in array)
+		                var values = valueString.Split(",".ToCharArray()[0]);
+		                foreach (var item in values)
 		                {
-		                    list.AddRange(BitConverter.GetBytes(Convert.ToInt32(text3)).AsEnumerable().Reverse());
+		                    list.AddRange(BitConverter.GetBytes(Convert.ToInt32(item)).AsEnumerable().Reverse());
 		                }
-		                array2 = list.ToArray();
+		                valueBytes = list.ToArray();
 		            }
 		            else
 		            {
-		                array2 = BitConverter.GetBytes(Convert.ToInt32(valueString)).AsEnumerable().Reverse().ToArray();
+		                valueBytes = BitConverter.GetBytes(Convert.ToInt32(valueString)).AsEnumerable().Reverse().ToArray();
 		            }
 		            break;
 		        case "onoff":
 		            if (colInfo.IsVector)
 		            {
-		                List<byte> list2 = new List<byte>();
-		                var array = valueString.Split(",".ToCharArray()[0]);
-		                foreach (var value in array)
+		                List<byte> onOffBytes = new List<byte>();
+		                var values = valueString.Split(",".ToCharArray()[0]);
+		                foreach (var value in values)
 		                {
-		                    array2 = new byte[1];
+		                    valueBytes = new byte[1];
 		                    // Only "on", in any case, gives 1. Every other element gives 0.
 		                    if (value.ToLower() == "on")
 		                    {
-		                        array2 = new byte[] { 1 };
+		                        valueBytes = new byte[] { 1 };
 		                    }
-		                    list2.AddRange(array2);
+		                    onOffBytes.AddRange(valueBytes);
 		                }
-		                array2 = list2.ToArray();
+		                valueBytes = onOffBytes.ToArray();
 		            }
 		            else
 		            {
-		                array2 = new byte[1];
+		                valueBytes = new byte[1];
 		                if (valueString.ToLower() == "on")
 		                {
-		                    array2 = new byte[] { 1 };
+		                    valueBytes = new byte[] { 1 };
 		                }
 		            }
 		            break;
@@ -1520,42 +1520,42 @@ namespace XL7000
 		            list = new List<byte>();
 		            list.AddRange(Encoding.UTF8.GetBytes(valueString));
 		            list.Add(0);
-		            array2 = list.ToArray();
+		            valueBytes = list.ToArray();
 		            break;
 		        case "uint16":
 		            if (colInfo.IsVector)
 		            {
 		                list = new List<byte>();
-		                var array = valueString.Split(",".ToCharArray()[0]);
-		                foreach (var text3 in array)
+		                var values = valueString.Split(",".ToCharArray()[0]);
+		                foreach (var item in values)
 		                {
-		                    list.AddRange(BitConverter.GetBytes(Convert.ToUInt16(text3)).AsEnumerable().Reverse());
+		                    list.AddRange(BitConverter.GetBytes(Convert.ToUInt16(item)).AsEnumerable().Reverse());
 		                }
-		                array2 = list.ToArray();
+		                valueBytes = list.ToArray();
 		            }
 		            else
 		            {
-		                array2 = BitConverter.GetBytes(Convert.ToUInt16(valueString)).AsEnumerable().Reverse().ToArray();
+		                valueBytes = BitConverter.GetBytes(Convert.ToUInt16(valueString)).AsEnumerable().Reverse().ToArray();
 		            }
 		            break;
 		        case "uint32":
 		            if (colInfo.IsVector)
 		            {
 		                list = new List<byte>();
-		                var array = valueString.Split(",".ToCharArray()[0]);
-		                foreach (var text3 in array)
+		                var values = valueString.Split(",".ToCharArray()[0]);
+		                foreach (var item in values)
 		                {
-		                    list.AddRange(BitConverter.GetBytes(Convert.ToUInt32(text3)).AsEnumerable().Reverse());
+		                    list.AddRange(BitConverter.GetBytes(Convert.ToUInt32(item)).AsEnumerable().Reverse());
 		                }
-		                array2 = list.ToArray();
+		                valueBytes = list.ToArray();
 		            }
 		            else
 		            {
-		                array2 = BitConverter.GetBytes(Convert.ToUInt32(valueString)).AsEnumerable().Reverse().ToArray();
+		                valueBytes = BitConverter.GetBytes(Convert.ToUInt32(valueString)).AsEnumerable().Reverse().ToArray();
 		            }
 		            break;
 		        case "timespan":
-		            array2 = Encoding.ASCII.GetBytes(valueString);
+		            valueBytes = Encoding.ASCII.GetBytes(valueString);
 		            break;
 		        case "datetime":
 		            // Reads the text as the current short date pattern plus " HH:mm:ss" and
@@ -1565,23 +1565,23 @@ namespace XL7000
 		            {
 		                var datePattern = Thread.CurrentThread.CurrentCulture.DateTimeFormat.ShortDatePattern + " HH:mm:ss";
 		                var dateTime = DateTime.ParseExact(valueString, datePattern, null);
-		                var s2 = dateTime.ToString(colInfo.UnitName);
-		                array2 = Encoding.ASCII.GetBytes(s2);
+		                var printerDate = dateTime.ToString(colInfo.UnitName);
+		                valueBytes = Encoding.ASCII.GetBytes(printerDate);
 		            }
 		            break;
 		        case "ip":
 		            {
 		                try
 		                {
-		                    var array = valueString.Split(".".ToCharArray()[0]);
-		                    if (IsIP(valueString) && array.Length == 4)
+		                    var values = valueString.Split(".".ToCharArray()[0]);
+		                    if (IsIP(valueString) && values.Length == 4)
 		                    {
-		                        array2 = new byte[]
+		                        valueBytes = new byte[]
 		                        {
-		                            Convert.ToByte(array[0]),
-		                            Convert.ToByte(array[1]),
-		                            Convert.ToByte(array[2]),
-		                            Convert.ToByte(array[3])
+		                            Convert.ToByte(values[0]),
+		                            Convert.ToByte(values[1]),
+		                            Convert.ToByte(values[2]),
+		                            Convert.ToByte(values[3])
 		                        };
 		                    }
 		                    else
@@ -1605,7 +1605,7 @@ namespace XL7000
 		                    if (IsMAC(valueString) && valueString.Length == 17)
 		                    {
 		                        valueString = valueString.Replace("-", "").Replace(":", "");
-		                        array2 = HexStringToByteArray(valueString);
+		                        valueBytes = HexStringToByteArray(valueString);
 		                    }
 		                    else
 		                    {
@@ -1620,7 +1620,7 @@ namespace XL7000
 		            }
 		    }
 
-		    return array2;
+		    return valueBytes;
 		}
 
 		/// <summary>
