@@ -1665,12 +1665,12 @@ namespace XL7000
 		                // odd trailing byte is ignored.
 		                for (var i = 0; i < valueBytes.Length / 2; i++)
 		                {
-		                    var b = valueBytes[i * 2];
-		                    var b2 = valueBytes[i * 2 + 1];
+		                    var high = valueBytes[i * 2];
+		                    var low = valueBytes[i * 2 + 1];
 		                    var value = BitConverter.ToInt16(new[]
 		                    {
-		                        b2,
-		                        b
+		                        low,
+		                        high
 		                    }, 0);
 		                    text = text + "," + value;
 		                }
@@ -1678,8 +1678,8 @@ namespace XL7000
 		            }
 		            else
 		            {
-		                var value2 = BitConverter.ToInt16(valueBytes.AsEnumerable().Reverse().ToArray(), 0);
-		                text = value2.ToString(CultureInfo.InvariantCulture);
+		                var value = BitConverter.ToInt16(valueBytes.AsEnumerable().Reverse().ToArray(), 0);
+		                text = value.ToString(CultureInfo.InvariantCulture);
 		            }
 		            break;
 		        case "int32":
@@ -1701,14 +1701,14 @@ namespace XL7000
 		            if (colInfo.IsVector)
 		            {
 		                var array = valueBytes;
-		                foreach (var b7 in array)
+		                foreach (var item in array)
 		                {
-		                    var text3 = "On";
-		                    if (b7 == 0)
+		                    var onOff = "On";
+		                    if (item == 0)
 		                    {
-		                        text3 = "Off";
+		                        onOff = "Off";
 		                    }
-		                    text = text + "," + text3;
+		                    text = text + "," + onOff;
 		                }
 		                // Unlike the numeric vectors, an empty onoff vector stays an empty string.
 		                if (text.Length > 1)
@@ -1734,12 +1734,12 @@ namespace XL7000
 		            {
 		                for (var i = 0; i < valueBytes.Length / 2; i++)
 		                {
-		                    var b = valueBytes[i * 2];
-		                    var b2 = valueBytes[i * 2 + 1];
+		                    var high = valueBytes[i * 2];
+		                    var low = valueBytes[i * 2 + 1];
 		                    var value = BitConverter.ToUInt16(new[]
 		                    {
-		                        b2,
-		                        b
+		                        low,
+		                        high
 		                    }, 0);
 		                    text = text + "," + value;
 		                }
@@ -1747,8 +1747,8 @@ namespace XL7000
 		            }
 		            else
 		            {
-		                var num2 = BitConverter.ToUInt16(valueBytes.AsEnumerable().Reverse().ToArray(), 0);
-		                text = num2.ToString(CultureInfo.InvariantCulture);
+		                var value = BitConverter.ToUInt16(valueBytes.AsEnumerable().Reverse().ToArray(), 0);
+		                text = value.ToString(CultureInfo.InvariantCulture);
 		            }
 		            break;
 		        case "uint32":
@@ -1756,25 +1756,25 @@ namespace XL7000
 		            {
 		                for (var i = 0; i < valueBytes.Length / 4; i++)
 		                {
-		                    var b3 = valueBytes[i * 4];
-		                    var b4 = valueBytes[i * 4 + 1];
-		                    var b5 = valueBytes[i * 4 + 2];
-		                    var b6 = valueBytes[i * 4 + 3];
-		                    var num3 = BitConverter.ToUInt32(new[]
+		                    var byte1 = valueBytes[i * 4];
+		                    var byte2 = valueBytes[i * 4 + 1];
+		                    var byte3 = valueBytes[i * 4 + 2];
+		                    var byte4 = valueBytes[i * 4 + 3];
+		                    var value = BitConverter.ToUInt32(new[]
 		                    {
-		                        b6,
-		                        b5,
-		                        b4,
-		                        b3
+		                        byte4,
+		                        byte3,
+		                        byte2,
+		                        byte1
 		                    }, 0);
-		                    text = text + "," + num3;
+		                    text = text + "," + value;
 		                }
 		                text = text.Substring(1);
 		            }
 		            else
 		            {
-		                var num4 = BitConverter.ToUInt32(valueBytes.AsEnumerable().Reverse().ToArray(), 0);
-		                text = num4.ToString(CultureInfo.InvariantCulture);
+		                var value = BitConverter.ToUInt32(valueBytes.AsEnumerable().Reverse().ToArray(), 0);
+		                text = value.ToString(CultureInfo.InvariantCulture);
 		            }
 		            break;
 		        case "timespan":
@@ -1793,22 +1793,22 @@ namespace XL7000
 		            // shown. Fewer than four bytes give an empty string.
 		            for (var i = 0; i < valueBytes.Length / 4; i++)
 		            {
-		                var b8 = valueBytes[i * 4];
-		                var b9 = valueBytes[i * 4 + 1];
-		                var b10 = valueBytes[i * 4 + 2];
-		                var b11 = valueBytes[i * 4 + 3];
-		                text = b8 + "." + b9 + "." + b10 + "." + b11;
+		                var octet1 = valueBytes[i * 4];
+		                var octet2 = valueBytes[i * 4 + 1];
+		                var octet3 = valueBytes[i * 4 + 2];
+		                var octet4 = valueBytes[i * 4 + 3];
+		                text = octet1 + "." + octet2 + "." + octet3 + "." + octet4;
 		            }
 		            break;
 		        case "mac":
 		            {
 		                var array = valueBytes;
-		                foreach (var b7 in array)
+		                foreach (var item in array)
 		                {
 		                    // Each byte becomes two lowercase hex digits, and the result is
 		                    // uppercased after the leading ':' is dropped, so {0x0A,0xFF} becomes
 		                    // "0A:FF".
-		                    text = text + ":" + Convert.ToString(b7, 16).PadLeft(2, "0".ToCharArray()[0]);
+		                    text = text + ":" + Convert.ToString(item, 16).PadLeft(2, "0".ToCharArray()[0]);
 		                }
 		                if (text.Length <= 1)
 		                {
@@ -1823,33 +1823,33 @@ namespace XL7000
 		    {
 		        // The sign is removed because Val reads only leading digits, and it is added back
 		        // after the conversion.
-		        var flag = text.StartsWith("-", StringComparison.Ordinal);
-		        if (flag)
+		        var negative = text.StartsWith("-", StringComparison.Ordinal);
+		        if (negative)
 		        {
 		            text = text.Substring(1);
 		        }
 		        if (colInfo.IsVector)
 		        {
-		            var text4 = "";
-		            var array2 = text.Split(',');
+		            var newValueString = "";
+		            var values = text.Split(',');
 
                     num = 0;
-                    while (num < array2.Length)
+                    while (num < values.Length)
                     {
-                        var value4 = array2[num];
+                        var item = values[num];
                         // Printer units go to millimetres with +0.5 and truncation. 150 gives 150
                         // × 0.0833333333 + 0.5 = 12.999999995, shown as 12. 155 gives 13.416…,
                         // shown as 13.
-                        text4 = text4 + "," + (int)(Val(value4) * 0.0833333333 + 0.5);
+                        newValueString = newValueString + "," + (int)(Val(item) * 0.0833333333 + 0.5);
                         num++;
                     }
-		            text = text4.Substring(1);
+		            text = newValueString.Substring(1);
 		        }
 		        else
 		        {
 		            text = ((int)(Val(text) * 0.0833333333 + 0.5)).ToString();
 		        }
-		        if (flag)
+		        if (negative)
 		        {
 		            text = "-" + text;
 		        }
