@@ -1700,8 +1700,7 @@ namespace XL7000
 		        case "onoff":
 		            if (colInfo.IsVector)
 		            {
-		                var array = valueBytes;
-		                foreach (var item in array)
+		                foreach (var item in valueBytes)
 		                {
 		                    var onOff = "On";
 		                    if (item == 0)
@@ -1802,8 +1801,7 @@ namespace XL7000
 		            break;
 		        case "mac":
 		            {
-		                var array = valueBytes;
-		                foreach (var item in array)
+		                foreach (var item in valueBytes)
 		                {
 		                    // Each byte becomes two lowercase hex digits, and the result is
 		                    // uppercased after the leading ':' is dropped, so {0x0A,0xFF} becomes
