@@ -223,8 +223,8 @@ namespace Quavedex.SLIcAPI
                 colInfo.Mask = new string('a', Convert.ToInt32(colInfo.Max.ToString().Length));
               }
               {
-                uint dummy = BitConverter.ToUInt32(configType.DefaultValue.Reverse().ToArray(), 0);
-                colInfo.Default = dummy.ToString();
+                uint defaultValue = BitConverter.ToUInt32(configType.DefaultValue.Reverse().ToArray(), 0);
+                colInfo.Default = defaultValue.ToString();
               }
               break;
             case "mac":
@@ -301,8 +301,8 @@ namespace Quavedex.SLIcAPI
               }
               if (configType.DefaultValue.Length == 4)
               {
-                uint dummy = BitConverter.ToUInt32(configType.DefaultValue.Reverse().ToArray(), 0);
-                colInfo.Default = dummy.ToString();
+                uint defaultValue = BitConverter.ToUInt32(configType.DefaultValue.Reverse().ToArray(), 0);
+                colInfo.Default = defaultValue.ToString();
               }
               break;
             case "int8":
