@@ -865,9 +865,9 @@ namespace Quavedex.SLIcAPI
             {
               for (int i = 0; i < valueBytes.Length / 2; i++)
               {
-                byte byteLo = valueBytes[i * 2];
-                byte byteHi = valueBytes[(i * 2) + 1];
-                ushort value = BitConverter.ToUInt16(new[] { byteHi, byteLo }, 0);
+                byte byteHi = valueBytes[i * 2];
+                byte byteLo = valueBytes[(i * 2) + 1];
+                ushort value = BitConverter.ToUInt16(new[] { byteLo, byteHi }, 0);
                 strValue = strValue + "," + value;
               }
               strValue = strValue.Substring(1);
@@ -907,9 +907,9 @@ namespace Quavedex.SLIcAPI
             {
               for (int i = 0; i < valueBytes.Length / 2; i++)
               {
-                byte byteLo = valueBytes[i * 2];
-                byte byteHi = valueBytes[(i * 2) + 1];
-                short value = BitConverter.ToInt16(new[] { byteHi, byteLo }, 0);
+                byte byteHi = valueBytes[i * 2];
+                byte byteLo = valueBytes[(i * 2) + 1];
+                short value = BitConverter.ToInt16(new[] { byteLo, byteHi }, 0);
                 strValue = strValue + "," + value;
               }
               strValue = strValue.Substring(1);
