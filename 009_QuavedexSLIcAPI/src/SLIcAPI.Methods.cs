@@ -273,24 +273,24 @@ namespace Quavedex.SLIcAPI
 
         public SLIcAPI.ConfigType Config_Type(SLIcAPI.ConfigurationKey configkey)
         {
-            var flag = _api.Commands.Config_Type(configkey, CMD_TIMEOUT).GetData();
+            var typeData = _api.Commands.Config_Type(configkey, CMD_TIMEOUT).GetData();
             var retVal = new SLIcAPI.ConfigType();
-            if (flag.Length != 0)
+            if (typeData.Length != 0)
             {
                 Configuration.strucColumnInfo colInfo = _api.Configuration.GetColumnInfo(configkey);
-                var flags = Shared.Separate(flag.Skip(3).ToArray(), new byte[1]);
+                var fields = Shared.Separate(typeData.Skip(3).ToArray(), new byte[1]);
                 bool error = false;
-                retVal.RestartRequired = flag[0] != 0;
-                retVal.IdleOnly = flag[1] != 0;
-                retVal.Debug = flag[2] != 0;
-                retVal.Name = Encoding.UTF8.GetString(flags.ToArray()[0]);
-                retVal.TypeRange = Encoding.UTF8.GetString(flags.ToArray()[1]);
-                retVal.Unit = Encoding.UTF8.GetString(flags.ToArray()[2]);
-                retVal.DefaultValueString = Encoding.UTF8.GetString(flags.ToArray()[3]);
-                var defaultValue = Configuration.GetBytesFromString(colInfo, Encoding.UTF8.GetString(flags.ToArray()[3]),
+                retVal.RestartRequired = typeData[0] != 0;
+                retVal.IdleOnly = typeData[1] != 0;
+                retVal.Debug = typeData[2] != 0;
+                retVal.Name = Encoding.UTF8.GetString(fields.ToArray()[0]);
+                retVal.TypeRange = Encoding.UTF8.GetString(fields.ToArray()[1]);
+                retVal.Unit = Encoding.UTF8.GetString(fields.ToArray()[2]);
+                retVal.DefaultValueString = Encoding.UTF8.GetString(fields.ToArray()[3]);
+                var defaultValue = Configuration.GetBytesFromString(colInfo, Encoding.UTF8.GetString(fields.ToArray()[3]),
                                                                     ref error);
                 retVal.DefaultValue = defaultValue;
-                retVal.Raw = flag;
+                retVal.Raw = typeData;
             }
             return retVal;
         }
@@ -298,53 +298,53 @@ namespace Quavedex.SLIcAPI
         public List<SLIcAPI.ConfigType> Config_Type()
         {
             var retVal = new List<SLIcAPI.ConfigType>();
-            var flags = _api.Commands.Config_Type("", CMD_TIMEOUT).GetData();
-            while (flags.Length != 0)
+            var typeData = _api.Commands.Config_Type("", CMD_TIMEOUT).GetData();
+            while (typeData.Length != 0)
             {
                 var config = new SLIcAPI.ConfigType();
-                if (flags.Length != 0)
+                if (typeData.Length != 0)
                 {
-                    var flag = Shared.Separate(flags.Skip(3).ToArray(), new byte[1]);
-                    config.RestartRequired = flags[0] != 0;
-                    config.IdleOnly = flags[1] != 0;
-                    config.Debug = flags[2] != 0;
-                    config.Name = Encoding.UTF8.GetString(flag.ToArray()[0]);
-                    config.TypeRange = Encoding.UTF8.GetString(flag.ToArray()[1]);
-                    config.Unit = Encoding.UTF8.GetString(flag.ToArray()[2]);
-                    config.DefaultValueString = Encoding.UTF8.GetString(flag.ToArray()[3]);
+                    var fields = Shared.Separate(typeData.Skip(3).ToArray(), new byte[1]);
+                    config.RestartRequired = typeData[0] != 0;
+                    config.IdleOnly = typeData[1] != 0;
+                    config.Debug = typeData[2] != 0;
+                    config.Name = Encoding.UTF8.GetString(fields.ToArray()[0]);
+                    config.TypeRange = Encoding.UTF8.GetString(fields.ToArray()[1]);
+                    config.Unit = Encoding.UTF8.GetString(fields.ToArray()[2]);
+                    config.DefaultValueString = Encoding.UTF8.GetString(fields.ToArray()[3]);
                     config.DefaultValue = new byte[0];
                 }
                 retVal.Add(config);
                 var byteString = new List<byte>();
                 var dividers = 0;
                 var index = 3;
-                while (flags.Length > index)
+                while (typeData.Length > index)
                 {
-                    byteString.Add(flags[index]);
-                    if (flags[index] == 0) dividers++;
+                    byteString.Add(typeData[index]);
+                    if (typeData[index] == 0) dividers++;
                     index++;
                     if (dividers >= 4) break;
                 }
                 var total = byteString.ToArray().Length + 3;
-                flags = flags.Skip(total).ToArray();
+                typeData = typeData.Skip(total).ToArray();
             }
             return retVal;
         }
 
         public SLIcAPI.DeviceInfoType DeviceInfo_Type(SLIcAPI.DeviceInfoKey deviceInfokey)
         {
-            var flag = _api.Commands.DeviceInfo_Type(deviceInfokey, CMD_TIMEOUT).GetData();
+            var typeData = _api.Commands.DeviceInfo_Type(deviceInfokey, CMD_TIMEOUT).GetData();
             var retVal = new SLIcAPI.DeviceInfoType();
-            if (flag.Length != 0)
+            if (typeData.Length != 0)
             {
-                var flags = Shared.Separate(flag.Skip(3).ToArray(), new byte[1]);
-                retVal.IdleOnly = flag[0] != 0;
-                retVal.RestartRequired = flag[1] != 0;
-                retVal.Debug = flag[2] != 0;
-                retVal.Name = Encoding.UTF8.GetString(flags.ToArray()[0]);
-                retVal.Unit = Encoding.UTF8.GetString(flags.ToArray()[1]);
-                retVal.TypeRange = Encoding.UTF8.GetString(flags.ToArray()[2]);
-                retVal.Raw = flag;
+                var fields = Shared.Separate(typeData.Skip(3).ToArray(), new byte[1]);
+                retVal.IdleOnly = typeData[0] != 0;
+                retVal.RestartRequired = typeData[1] != 0;
+                retVal.Debug = typeData[2] != 0;
+                retVal.Name = Encoding.UTF8.GetString(fields.ToArray()[0]);
+                retVal.Unit = Encoding.UTF8.GetString(fields.ToArray()[1]);
+                retVal.TypeRange = Encoding.UTF8.GetString(fields.ToArray()[2]);
+                retVal.Raw = typeData;
             }
             return retVal;
         }
@@ -352,33 +352,33 @@ namespace Quavedex.SLIcAPI
         public List<SLIcAPI.DeviceInfoType> DeviceInfo_Type()
         {
             var retVal = new List<SLIcAPI.DeviceInfoType>();
-            var flags = _api.Commands.DeviceInfo_Type("", CMD_TIMEOUT).GetData();
-            while (flags.Length != 0)
+            var typeData = _api.Commands.DeviceInfo_Type("", CMD_TIMEOUT).GetData();
+            while (typeData.Length != 0)
             {
                 var config = new SLIcAPI.DeviceInfoType();
-                if (flags.Length != 0)
+                if (typeData.Length != 0)
                 {
-                    var flag = Shared.Separate(flags.Skip(3).ToArray(), new byte[1]);
-                    config.RestartRequired = flags[0] != 0;
-                    config.IdleOnly = flags[1] != 0;
-                    config.Debug = flags[2] != 0;
-                    config.Name = Encoding.UTF8.GetString(flag.ToArray()[0]);
-                    config.TypeRange = Encoding.UTF8.GetString(flag.ToArray()[1]);
-                    config.Unit = Encoding.UTF8.GetString(flag.ToArray()[2]);
+                    var fields = Shared.Separate(typeData.Skip(3).ToArray(), new byte[1]);
+                    config.RestartRequired = typeData[0] != 0;
+                    config.IdleOnly = typeData[1] != 0;
+                    config.Debug = typeData[2] != 0;
+                    config.Name = Encoding.UTF8.GetString(fields.ToArray()[0]);
+                    config.TypeRange = Encoding.UTF8.GetString(fields.ToArray()[1]);
+                    config.Unit = Encoding.UTF8.GetString(fields.ToArray()[2]);
                 }
                 retVal.Add(config);
                 var byteString = new List<byte>();
                 var dividers = 0;
                 var index = 3;
-                while (flags.Length > index)
+                while (typeData.Length > index)
                 {
-                    byteString.Add(flags[index]);
-                    if (flags[index] == 0) dividers++;
+                    byteString.Add(typeData[index]);
+                    if (typeData[index] == 0) dividers++;
                     index++;
                     if (dividers >= 3) break;
                 }
                 var total = byteString.ToArray().Length + 3;
-                flags = flags.Skip(total).ToArray();
+                typeData = typeData.Skip(total).ToArray();
             }
             return retVal;
         }
