@@ -159,9 +159,9 @@ namespace Quavedex.SLIcAPI
         {
             var retVal = new List<string>();
             IMessage msg = _api.Commands.Command_List(CMD_TIMEOUT); //Default Timeout
-            var rtn = Encoding.UTF8.GetString(msg.GetData()).Split(",".ToCharArray());
-            foreach (var l in rtn)
-                retVal.Add(l);
+            var names = Encoding.UTF8.GetString(msg.GetData()).Split(",".ToCharArray());
+            foreach (var name in names)
+                retVal.Add(name);
             return retVal.ToArray();
         }
 
@@ -205,10 +205,10 @@ namespace Quavedex.SLIcAPI
             try
             {
                 var msg = _api.Commands.Config_Get(CMD_TIMEOUT);
-                var x = Shared.Deserialize<Dictionary<string, string>>(Encoding.UTF8.GetString(msg.GetData()));
-                foreach (var k in x.Keys.Skip(1))
+                var values = Shared.Deserialize<Dictionary<string, string>>(Encoding.UTF8.GetString(msg.GetData()));
+                foreach (var key in values.Keys.Skip(1))
                 {
-                    retVal.Add(k, Convert.FromBase64String(x[k]));
+                    retVal.Add(key, Convert.FromBase64String(values[key]));
                 }
             }
             catch (Exception ex)
@@ -265,9 +265,9 @@ namespace Quavedex.SLIcAPI
         {
             var retVal = new List<string>();
             IMessage msg = _api.Commands.Config_List(CMD_TIMEOUT); //Default Timeout
-            var rtn = Encoding.UTF8.GetString(msg.GetData()).Split(",".ToCharArray());
-            foreach (var l in rtn)
-                retVal.Add(l);
+            var names = Encoding.UTF8.GetString(msg.GetData()).Split(",".ToCharArray());
+            foreach (var name in names)
+                retVal.Add(name);
             return retVal.ToArray();
         }
 
@@ -412,9 +412,9 @@ namespace Quavedex.SLIcAPI
         {
             var retVal = new List<string>();
             IMessage msg = _api.Commands.DeviceInfo_List(CMD_TIMEOUT); //Default Timeout
-            var rtn = Encoding.UTF8.GetString(msg.GetData()).Split(",".ToCharArray());
-            foreach (var l in rtn)
-                retVal.Add(l);
+            var names = Encoding.UTF8.GetString(msg.GetData()).Split(",".ToCharArray());
+            foreach (var name in names)
+                retVal.Add(name);
             return retVal.ToArray();
         }
 
@@ -429,10 +429,10 @@ namespace Quavedex.SLIcAPI
             try
             {
                 var msg = _api.Commands.DeviceInfo_Get(CMD_TIMEOUT);
-                var x = Shared.Deserialize<Dictionary<string, string>>(Encoding.UTF8.GetString(msg.GetData()));
-                foreach (var k in x.Keys.Skip(1))
+                var values = Shared.Deserialize<Dictionary<string, string>>(Encoding.UTF8.GetString(msg.GetData()));
+                foreach (var key in values.Keys.Skip(1))
                 {
-                    retVal.Add(k, Convert.FromBase64String(x[k]));
+                    retVal.Add(key, Convert.FromBase64String(values[key]));
                 }
             }
             catch (Exception ex)
@@ -515,9 +515,9 @@ namespace Quavedex.SLIcAPI
             var retVal = new List<string>();
             IMessage msg = _api.Commands.Logfile_List(CMD_TIMEOUT); //Default Timeout
             byte[] data = msg.GetData();
-            var rtn = Encoding.UTF8.GetString(data).Split(",".ToCharArray());
-            foreach (var l in rtn)
-                retVal.Add(l);
+            var names = Encoding.UTF8.GetString(data).Split(",".ToCharArray());
+            foreach (var name in names)
+                retVal.Add(name);
             return retVal.ToArray();
         }
 
@@ -669,9 +669,9 @@ namespace Quavedex.SLIcAPI
             var retVal = new List<string>();
             IMessage msg = _api.Commands.Font_List(CMD_TIMEOUT); //Default Timeout
             byte[] data = msg.GetData();
-            var rtn = Encoding.UTF8.GetString(data).Split(",".ToCharArray());
-            foreach (var l in rtn)
-                retVal.Add(l);
+            var names = Encoding.UTF8.GetString(data).Split(",".ToCharArray());
+            foreach (var name in names)
+                retVal.Add(name);
             return retVal.ToArray();
         }
 
@@ -704,8 +704,8 @@ namespace Quavedex.SLIcAPI
             var retVal = new List<string>();
             IMessage msg = _api.Commands.Label_List(CMD_TIMEOUT); //Default Timeout
             byte[] data = msg.GetData();
-            var rtn = Encoding.UTF8.GetString(data).Split(",".ToCharArray());
-            foreach (var str in rtn)
+            var names = Encoding.UTF8.GetString(data).Split(",".ToCharArray());
+            foreach (var str in names)
             {
                 var val = str.Replace("\n", "");
                 if (val == "\0") continue;
