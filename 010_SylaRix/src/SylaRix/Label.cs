@@ -646,7 +646,7 @@ namespace SylaRix
                     case 'G': // G=0x47
                         // The graphic takes this entry and every entry after it, each followed by
                         // ESC, so its data runs to the end of the label.
-                        var gdlData = new List<byte>();
+                        var graphicData = new List<byte>();
                         // currentLabelElementIndex is moved past the entries that the graphic data
                         // covers, so the main loop does not parse them as their own elements.
                         for (var graphicDataIterator = currentLabelElementIndex;
@@ -654,12 +654,12 @@ namespace SylaRix
                             graphicDataIterator++)
                         {
                             var label = splittedLabel[graphicDataIterator];
-                            gdlData.AddRange(label);
-                            gdlData.Add((byte)cESC);
+                            graphicData.AddRange(label);
+                            graphicData.Add((byte)cESC);
                         }
 
                         var graphic = new PrintableElements.PrintableGraphic(this, labelElementAscii.Substring(1),
-                            gdlData.Skip(22 /* 11 (GrapicText) + 10 (esc) + 1 (esc)  */).ToArray());
+                            graphicData.Skip(22 /* 11 (GrapicText) + 10 (esc) + 1 (esc)  */).ToArray());
                         for (var dataLeft = 22 + graphic.Width * graphic.Height - labelLine.Length - 1;
                             dataLeft > 0 && currentLabelElementIndex + 1 < splittedLabel.Length;)
                             dataLeft -= splittedLabel[++currentLabelElementIndex].Length + 1;
