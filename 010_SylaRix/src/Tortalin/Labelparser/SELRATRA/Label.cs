@@ -359,29 +359,29 @@ namespace Tortalin.Labelparser.SELRATRA {
         void ParseLabelElements(int startByteIndex = 0) {
             // The file starts with ESC, so element 0 is empty or holds any "~1" prefix and is
             // skipped.
-            var m_labelArr = Functions.Split(LabelContent, cESC)
+            var labelElements = Functions.Split(LabelContent, cESC)
                 .ToArray();
 
-            for (var i = 0; i < m_labelArr.Length; i++) {
-                var t = m_labelArr[i];
+            for (var i = 0; i < labelElements.Length; i++) {
+                var t = labelElements[i];
                 var strLen = "~1000078".Length; //ExtendLabelName which is placed at the end of a label
                 if (t.Length > strLen) {
                     // Cuts a trailing '~' plus 7-char block that would otherwise end up in the
                     // element's text.
-                    if (m_labelArr[i][m_labelArr[i].Length - strLen] == '~') {
-                        m_labelArr[i] = m_labelArr[i]
-                            .Take(m_labelArr[i].Length - strLen)
+                    if (labelElements[i][labelElements[i].Length - strLen] == '~') {
+                        labelElements[i] = labelElements[i]
+                            .Take(labelElements[i].Length - strLen)
                             .ToArray();
                     }
                 }
             }
 
-            var m_labelIdx = 1; //skip 1st empty ESC element
+            var labelElementIndex = 1; //skip 1st empty ESC element
             var pos = 0;
             do {
                 // An empty element, such as two ESCs in a row, throws on bElement[0]; ParseLabel
                 // wraps that in a LabelException.
-                var bElement = m_labelArr[m_labelIdx];
+                var bElement = labelElements[labelElementIndex];
                 var sElement = this.Encoding.GetString(bElement);
                 switch (bElement[0]) {
                     case (byte)'F':
@@ -428,16 +428,16 @@ namespace Tortalin.Labelparser.SELRATRA {
                         // Graphic data can hold ESC bytes, so every piece from here to the end is
                         // rejoined with ESC. Parsing goes on after the pieces that the graphic
                         // data covers.
-                        for (var j = m_labelIdx; j < m_labelArr.Length; j++) {
-                            var _bElement = m_labelArr[j];
+                        for (var j = labelElementIndex; j < labelElements.Length; j++) {
+                            var _bElement = labelElements[j];
                             graphicBytes.AddRange(_bElement);
                             graphicBytes.Add((byte)cESC);
                         }
                         // Skips a 22-byte header at the start of the graphic.
                         var graphic = new PrintableGraphic(this, sElement.Substring(1), graphicBytes.ToArray().Skip(22).ToArray());
                         for (var dataLeft = 22 + graphic.Width * graphic.Height - bElement.Length - 1;
-                            dataLeft > 0 && m_labelIdx + 1 < m_labelArr.Length;)
-                            dataLeft -= m_labelArr[++m_labelIdx].Length + 1;
+                            dataLeft > 0 && labelElementIndex + 1 < labelElements.Length;)
+                            dataLeft -= labelElements[++labelElementIndex].Length + 1;
                         AddElement(graphic);
                         break;
                     #endregion
@@ -464,8 +464,8 @@ namespace Tortalin.Labelparser.SELRATRA {
                 }
                 // Counts bytes consumed, one for each ESC removed by the split.
                 pos += bElement.Length + 1;
-                m_labelIdx++;
-            } while (pos <= LabelContent.Length && m_labelIdx < m_labelArr.Length);
+                labelElementIndex++;
+            } while (pos <= LabelContent.Length && labelElementIndex < labelElements.Length);
         }
 
         #endregion
