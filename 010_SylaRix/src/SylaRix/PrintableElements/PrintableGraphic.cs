@@ -180,7 +180,6 @@ namespace SylaRix.PrintableElements
             width = bmap.Width;
             x = 0; y = 0;  index = 0;
              rgbByte = new StringBuilder();
-            float width2 = width;
             byte[] newBytes = new byte[((width + 7) / 8) * height];
 
             try

@@ -175,7 +175,6 @@ namespace SylaRix.PrintableElements
                 tmpGraphic.Dispose();
                 ownedSource = tmpSource;
 
-                osource = null;
                 osource = tmpSource;
             }
             var width = osource.Width;
