@@ -318,7 +318,7 @@ namespace Dalbebex.Galledex.WYSWYGControls.Printables
                 {
                     PrintableTextBelow.SetText(Caption);
                 }
-                PrintableTextBelow.CalcultateText();
+                PrintableTextBelow.CalculateText();
                 Caption = PrintableTextBelow.Text;
                 var barcode = GetBarcodeBitmap(BarcodeType);
                 if (barcode == null) return;

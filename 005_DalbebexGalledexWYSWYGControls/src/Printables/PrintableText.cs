@@ -5,7 +5,7 @@
  * field definition. CalculateElement then runs in a set order: resolve the text, create the font
  * and its metrics, measure, place Bounds, and render, rotate and optionally invert a bitmap. Draw
  * repeats this on every paint and paints the bitmap into Bounds. Text is the shared state: while
- * it is null, CalcultateText may still fill it from the parent's definition list.
+ * it is null, CalculateText may still fill it from the parent's definition list.
  */
 #region
 
@@ -120,7 +120,7 @@ namespace Dalbebex.Galledex.WYSWYGControls.Printables
 		public string FontName { private set; get; }
 
 		/// <summary>
-		/// Holds the comma parts after the second comma of DefinedText, which CalcultateText passes
+		/// Holds the comma parts after the second comma of DefinedText, which CalculateText passes
 		/// to GetValue; it stays null when DefinedText has fewer than three parts.
 		/// </summary>
 		public string[] PropertiesText { private set; get; }
@@ -266,7 +266,7 @@ namespace Dalbebex.Galledex.WYSWYGControls.Printables
 			}
 
 			// Must run first, because the text measured and rendered below comes from it.
-			CalcultateText();
+			CalculateText();
 
 			if (Font != null)
 			{
@@ -312,7 +312,7 @@ namespace Dalbebex.Galledex.WYSWYGControls.Printables
 		/// <summary>
 		/// Sets the Text, if there is a field (,V,)
 		/// </summary>
-		public void CalcultateText()
+		public void CalculateText()
 		{
 			// ParseMessage leaves Text null only for the [|...|] form, so that form is what this
 			// resolves; once Text has a value, this method does nothing more.
@@ -527,7 +527,7 @@ namespace Dalbebex.Galledex.WYSWYGControls.Printables
 						}
 					}
 
-					// Setting a display value here means CalcultateText will not replace it later.
+					// Setting a display value here means CalculateText will not replace it later.
 					Text = string.Format("RS({0})", DefinedText);
 				}
 				else
