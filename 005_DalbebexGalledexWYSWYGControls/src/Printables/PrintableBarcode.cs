@@ -377,13 +377,13 @@ namespace Dalbebex.Galledex.WYSWYGControls.Printables
         public override void Draw(Graphics gx)
         {
             CalculateElement();
-            var attribut = new System.Drawing.Imaging.ImageAttributes();
+            var attribute = new System.Drawing.Imaging.ImageAttributes();
             if (!Reverse)
             {
-                attribut.SetColorKey(Color.White, Color.White); 
+                attribute.SetColorKey(Color.White, Color.White); 
             }
-            gx.DrawImage(BarcodeTextImage, this.Bounds, 0, 0, BarcodeTextImage.Width, BarcodeTextImage.Height, GraphicsUnit.Pixel, attribut);
-            attribut.Dispose();
+            gx.DrawImage(BarcodeTextImage, this.Bounds, 0, 0, BarcodeTextImage.Width, BarcodeTextImage.Height, GraphicsUnit.Pixel, attribute);
+            attribute.Dispose();
         }
 
         /// <summary>
