@@ -463,7 +463,7 @@ namespace Dalbebex.Galledex.WYSWYGControls.Printables
         /// </summary>
         private Bitmap GetCode128()
         {
-            var h = new sbcun.sbcun {Serial = DLSoft_Serial_CEUniversal};
+            var generator = new sbcun.sbcun {Serial = DLSoft_Serial_CEUniversal};
             //UCC/EAN 128 Code128(ASCII - 0xc2 0x86)
             byte[] bytes = Encoding.GetEncoding(1252).GetBytes(Caption);
             bool dataHasEan128Flag = bytes.Length > 2 &&
@@ -475,43 +475,43 @@ namespace Dalbebex.Galledex.WYSWYGControls.Printables
                 CaptionWithCheckDigits = Caption;
             }
 
-            h.Caption = Caption;
-            h.CodeType = dataHasEan128Flag ? sbcun.sbcun.bCode.bCodeUcc128 : sbcun.sbcun.bCode.bCodeUnspecified;
-            h.AutoCheckdigit = true;
-            h.BearerSize = 0;
-            h.BothBearers = true;
-            h.BarRatio = Ratio;
-            h.MarginSize = 0;
-            h.Xunit = 1.0f * (float)ZoomFactor * NarrowLine;
+            generator.Caption = Caption;
+            generator.CodeType = dataHasEan128Flag ? sbcun.sbcun.bCode.bCodeUcc128 : sbcun.sbcun.bCode.bCodeUnspecified;
+            generator.AutoCheckdigit = true;
+            generator.BearerSize = 0;
+            generator.BothBearers = true;
+            generator.BarRatio = Ratio;
+            generator.MarginSize = 0;
+            generator.Xunit = 1.0f * (float)ZoomFactor * NarrowLine;
             var bitmap = new Bitmap(1, 1);
             float yUnit1d = (float)(int)(((double)this.Height) * ZoomFactor * ResolutionFactor);
             using (var graph = Graphics.FromImage(bitmap))
             {
-                h.Barcode(graph, 0.0f, 0.0f, 0.0f, yUnit1d);
+                generator.Barcode(graph, 0.0f, 0.0f, 0.0f, yUnit1d);
             }
             bitmap.Dispose();
-            if ((h.Caption.CompareTo(h.String2) != 0))
+            if ((generator.Caption.CompareTo(generator.String2) != 0))
             {
-                CaptionWithCheckDigits = h.String2;
+                CaptionWithCheckDigits = generator.String2;
             }    
              
-            bitmap = new Bitmap(h.ImageWidth, h.ImageHeight);
+            bitmap = new Bitmap(generator.ImageWidth, generator.ImageHeight);
             try
             {
                 using (var graph = Graphics.FromImage(bitmap))
                 {
-                    float yUnit2d = (float)h.ImageHeight;
-                    h.Barcode(graph, 0.0f, 0.0f, 0.0f, yUnit2d);
+                    float yUnit2d = (float)generator.ImageHeight;
+                    generator.Barcode(graph, 0.0f, 0.0f, 0.0f, yUnit2d);
                 }
             }
             catch
             {
                 bitmap.Dispose();
-                h.Dispose();
+                generator.Dispose();
                 throw;
             }
-            var hasErrors = h.Status.CompareTo("OK") != 0;
-            h.Dispose();
+            var hasErrors = generator.Status.CompareTo("OK") != 0;
+            generator.Dispose();
             if (hasErrors)
             {
                 bitmap.Dispose();
@@ -525,31 +525,31 @@ namespace Dalbebex.Galledex.WYSWYGControls.Printables
         /// </summary>
         private Bitmap GetCode39()
         {
-            var h = new sbcun.sbcun {Serial = DLSoft_Serial_CEUniversal};
+            var generator = new sbcun.sbcun {Serial = DLSoft_Serial_CEUniversal};
             //Code 3 of 9
-            h.CodeType = sbcun.sbcun.bCode.bCode39Std;
-            h.Caption = Caption;
-            h.BearerSize = 0;
-            h.BothBearers = true;
-            h.BarRatio = Ratio;
-            h.MarginSize = 0;
-            h.Xunit = 1.0f * (float)ZoomFactor * NarrowLine;
+            generator.CodeType = sbcun.sbcun.bCode.bCode39Std;
+            generator.Caption = Caption;
+            generator.BearerSize = 0;
+            generator.BothBearers = true;
+            generator.BarRatio = Ratio;
+            generator.MarginSize = 0;
+            generator.Xunit = 1.0f * (float)ZoomFactor * NarrowLine;
             var bitmap = new Bitmap(1, 1);
             float yUnit1d = (float)(int)(((double)this.Height) * ZoomFactor * ResolutionFactor);
             using (var graph = Graphics.FromImage(bitmap))
             {
-                h.Barcode(graph, 0.0f, 0.0f, 0.0f, yUnit1d);
+                generator.Barcode(graph, 0.0f, 0.0f, 0.0f, yUnit1d);
             }
             bitmap.Dispose();
 
-            bitmap = new Bitmap(h.ImageWidth, h.ImageHeight);
+            bitmap = new Bitmap(generator.ImageWidth, generator.ImageHeight);
             using (var graph = Graphics.FromImage(bitmap))
             {
-                float yUnit2d = (float)h.ImageHeight;
-                h.Barcode(graph, 0.0f, 0.0f, 0.0f, yUnit2d);
+                float yUnit2d = (float)generator.ImageHeight;
+                generator.Barcode(graph, 0.0f, 0.0f, 0.0f, yUnit2d);
             }
-            var hasErrors = h.Status.CompareTo("OK") != 0;
-            h.Dispose();
+            var hasErrors = generator.Status.CompareTo("OK") != 0;
+            generator.Dispose();
             if (hasErrors)
             {
                 bitmap.Dispose();
@@ -564,31 +564,31 @@ namespace Dalbebex.Galledex.WYSWYGControls.Printables
         private Bitmap GetCode93()
         {
             //Code 93;
-            var h = new sbcun.sbcun { Serial = DLSoft_Serial_CEUniversal };
-            h.CodeType = sbcun.sbcun.bCode.bCode93;
-            h.Caption = Caption;
-            h.AutoCheckdigit = true;
-            h.BearerSize = 0;
-            h.BothBearers = true;
-            h.BarRatio = Ratio;
-            h.MarginSize = 0;
-            h.Xunit = 1.0f * (float)ZoomFactor * NarrowLine;
+            var generator = new sbcun.sbcun { Serial = DLSoft_Serial_CEUniversal };
+            generator.CodeType = sbcun.sbcun.bCode.bCode93;
+            generator.Caption = Caption;
+            generator.AutoCheckdigit = true;
+            generator.BearerSize = 0;
+            generator.BothBearers = true;
+            generator.BarRatio = Ratio;
+            generator.MarginSize = 0;
+            generator.Xunit = 1.0f * (float)ZoomFactor * NarrowLine;
             var bitmap = new Bitmap(1, 1);
             float yUnit1d = (float)(int)(((double)this.Height) * ZoomFactor * ResolutionFactor);
             using (var graph = Graphics.FromImage(bitmap))
             {
-                h.Barcode(graph, 0.0f, 0.0f, 0.0f, yUnit1d);
+                generator.Barcode(graph, 0.0f, 0.0f, 0.0f, yUnit1d);
             }
             bitmap.Dispose();
 
-            bitmap = new Bitmap(h.ImageWidth, h.ImageHeight);
+            bitmap = new Bitmap(generator.ImageWidth, generator.ImageHeight);
             using (var graph = Graphics.FromImage(bitmap))
             {
-                float yUnit2d = (float)h.ImageHeight;
-                h.Barcode(graph, 0.0f, 0.0f, 0.0f, yUnit2d);
+                float yUnit2d = (float)generator.ImageHeight;
+                generator.Barcode(graph, 0.0f, 0.0f, 0.0f, yUnit2d);
             }
-            var hasErrors = h.Status.CompareTo("OK") != 0;
-            h.Dispose();
+            var hasErrors = generator.Status.CompareTo("OK") != 0;
+            generator.Dispose();
             if (hasErrors)
             {
                 bitmap.Dispose();
@@ -603,35 +603,35 @@ namespace Dalbebex.Galledex.WYSWYGControls.Printables
         /// <returns></returns>
         private Bitmap GetCodeDUN14()
         {
-            var h = new sbcun.sbcun { Serial = DLSoft_Serial_CEUniversal };
-            h.CodeType = sbcun.sbcun.bCode.bCodeItf14;
-            h.Caption = Caption;
-            h.AutoCheckdigit = true;
-            h.BearerSize = 0;
-            h.BothBearers = true;
-            h.BarRatio = Ratio;
-            h.MarginSize = 0;
-            h.Xunit = 1.0f * (float)ZoomFactor * NarrowLine;
+            var generator = new sbcun.sbcun { Serial = DLSoft_Serial_CEUniversal };
+            generator.CodeType = sbcun.sbcun.bCode.bCodeItf14;
+            generator.Caption = Caption;
+            generator.AutoCheckdigit = true;
+            generator.BearerSize = 0;
+            generator.BothBearers = true;
+            generator.BarRatio = Ratio;
+            generator.MarginSize = 0;
+            generator.Xunit = 1.0f * (float)ZoomFactor * NarrowLine;
             var bitmap = new Bitmap(1, 1);
             float yUnit1d = (float)(int)(((double)this.Height) * ZoomFactor * ResolutionFactor);
             using (var graph = Graphics.FromImage(bitmap))
             {
-                h.Barcode(graph, 0.0f, 0.0f, 0.0f, yUnit1d);
+                generator.Barcode(graph, 0.0f, 0.0f, 0.0f, yUnit1d);
             }
             bitmap.Dispose();
-            if ((Caption.CompareTo(h.String2) != 0))
+            if ((Caption.CompareTo(generator.String2) != 0))
             {
-                CaptionWithCheckDigits = h.String2;
+                CaptionWithCheckDigits = generator.String2;
             }
 
-            bitmap = new Bitmap(h.ImageWidth, h.ImageHeight);
+            bitmap = new Bitmap(generator.ImageWidth, generator.ImageHeight);
             using (var graph = Graphics.FromImage(bitmap))
             {
-                float yUnit2d = (float)h.ImageHeight;
-                h.Barcode(graph, 0.0f, 0.0f, 0.0f, yUnit2d);
+                float yUnit2d = (float)generator.ImageHeight;
+                generator.Barcode(graph, 0.0f, 0.0f, 0.0f, yUnit2d);
             }
-            var hasErrors = h.Status.CompareTo("OK") != 0;
-            h.Dispose();
+            var hasErrors = generator.Status.CompareTo("OK") != 0;
+            generator.Dispose();
             if (hasErrors)
             {
                 bitmap.Dispose();
@@ -646,36 +646,36 @@ namespace Dalbebex.Galledex.WYSWYGControls.Printables
         /// </summary>
         private Bitmap GetCodeEAN13()
         {
-            var h = new sbcun.sbcun { Serial = DLSoft_Serial_CEUniversal };
-            h.CodeType = sbcun.sbcun.bCode.bCodeJAN13;
-            h.Caption = Caption;
-            h.AutoCheckdigit = true;
-            h.BearerSize = 0;
-            h.BothBearers = true;
-            h.BarRatio = Ratio;
-            h.MarginSize = 0;
-            h.Xunit = 1.0f * (float)ZoomFactor * NarrowLine;
+            var generator = new sbcun.sbcun { Serial = DLSoft_Serial_CEUniversal };
+            generator.CodeType = sbcun.sbcun.bCode.bCodeJAN13;
+            generator.Caption = Caption;
+            generator.AutoCheckdigit = true;
+            generator.BearerSize = 0;
+            generator.BothBearers = true;
+            generator.BarRatio = Ratio;
+            generator.MarginSize = 0;
+            generator.Xunit = 1.0f * (float)ZoomFactor * NarrowLine;
             var bitmap = new Bitmap(1, 1);
             float yUnit1d = (float)(int)(((double)this.Height) * ZoomFactor * ResolutionFactor);
             using (var graph = Graphics.FromImage(bitmap))
             {
-                h.Barcode(graph, 0.0f, 0.0f, 0.0f, yUnit1d);
+                generator.Barcode(graph, 0.0f, 0.0f, 0.0f, yUnit1d);
             }
             bitmap.Dispose();
-            if ((Caption.CompareTo(h.String2) != 0))
+            if ((Caption.CompareTo(generator.String2) != 0))
             {
-                CaptionWithCheckDigits = h.String2;
+                CaptionWithCheckDigits = generator.String2;
             }
 
 
-            bitmap = new Bitmap(h.ImageWidth, h.ImageHeight);
+            bitmap = new Bitmap(generator.ImageWidth, generator.ImageHeight);
             using (var graph = Graphics.FromImage(bitmap))
             {
-                float yUnit2d = (float)h.ImageHeight;
-                h.Barcode(graph, 0.0f, 0.0f, 0.0f, yUnit2d);
+                float yUnit2d = (float)generator.ImageHeight;
+                generator.Barcode(graph, 0.0f, 0.0f, 0.0f, yUnit2d);
             }
-            var hasErrors = h.Status.CompareTo("OK") != 0;
-            h.Dispose();
+            var hasErrors = generator.Status.CompareTo("OK") != 0;
+            generator.Dispose();
             if (hasErrors)
             {
                 bitmap.Dispose();
@@ -689,36 +689,36 @@ namespace Dalbebex.Galledex.WYSWYGControls.Printables
         /// </summary>
         private Bitmap GetCodeEAN8()
         {
-            var h = new sbcun.sbcun { Serial = DLSoft_Serial_CEUniversal };
-            h.CodeType = sbcun.sbcun.bCode.bCodeJAN8;
-            h.Caption = Caption;
-            h.AutoCheckdigit = true;
-            h.BearerSize = 0;
-            h.BothBearers = true;
-            h.BarRatio = Ratio;
-            h.MarginSize = 0;
-            h.Xunit = 1.0f * (float)ZoomFactor * NarrowLine;
+            var generator = new sbcun.sbcun { Serial = DLSoft_Serial_CEUniversal };
+            generator.CodeType = sbcun.sbcun.bCode.bCodeJAN8;
+            generator.Caption = Caption;
+            generator.AutoCheckdigit = true;
+            generator.BearerSize = 0;
+            generator.BothBearers = true;
+            generator.BarRatio = Ratio;
+            generator.MarginSize = 0;
+            generator.Xunit = 1.0f * (float)ZoomFactor * NarrowLine;
             var bitmap = new Bitmap(1, 1);
             float yUnit1d = (float)(int)(((double)this.Height) * ZoomFactor * ResolutionFactor);
             using (var graph = Graphics.FromImage(bitmap))
             {
-                h.Barcode(graph, 0.0f, 0.0f, 0.0f, yUnit1d);
+                generator.Barcode(graph, 0.0f, 0.0f, 0.0f, yUnit1d);
             }
             bitmap.Dispose();
-            if ((Caption.CompareTo(h.String2) != 0))
+            if ((Caption.CompareTo(generator.String2) != 0))
             {
-                CaptionWithCheckDigits = h.String2;
+                CaptionWithCheckDigits = generator.String2;
             }
 
 
-            bitmap = new Bitmap(h.ImageWidth, h.ImageHeight);
+            bitmap = new Bitmap(generator.ImageWidth, generator.ImageHeight);
             using (var graph = Graphics.FromImage(bitmap))
             {
-                float yUnit2d = (float)h.ImageHeight;
-                h.Barcode(graph, 0.0f, 0.0f, 0.0f, yUnit2d);
+                float yUnit2d = (float)generator.ImageHeight;
+                generator.Barcode(graph, 0.0f, 0.0f, 0.0f, yUnit2d);
             }
-            var hasErrors = h.Status.CompareTo("OK") != 0;
-            h.Dispose();
+            var hasErrors = generator.Status.CompareTo("OK") != 0;
+            generator.Dispose();
             if (hasErrors)
             {
                 bitmap.Dispose();
@@ -732,37 +732,37 @@ namespace Dalbebex.Galledex.WYSWYGControls.Printables
         /// </summary>
         private Bitmap GetCodeISBN()
         {
-            var h = new sbcun.sbcun { Serial = DLSoft_Serial_CEUniversal };
-            h.CodeType = sbcun.sbcun.bCode.bCodeISBN;
+            var generator = new sbcun.sbcun { Serial = DLSoft_Serial_CEUniversal };
+            generator.CodeType = sbcun.sbcun.bCode.bCodeISBN;
 
             //extract isbn from ean-13 
-            h.Caption = Caption.StartsWith("978") || Caption.StartsWith("979") ? Caption.Substring(3, Caption.Length-3) + "/" + Caption.Substring(12, Caption.Length-12) : Caption;
-            h.AutoCheckdigit = true;
-            h.BearerSize = 0;
-            h.BothBearers = true;
-            h.BarRatio = Ratio;
-            h.MarginSize = 0;
-            h.Xunit = 1.0f * (float)ZoomFactor * NarrowLine;
+            generator.Caption = Caption.StartsWith("978") || Caption.StartsWith("979") ? Caption.Substring(3, Caption.Length-3) + "/" + Caption.Substring(12, Caption.Length-12) : Caption;
+            generator.AutoCheckdigit = true;
+            generator.BearerSize = 0;
+            generator.BothBearers = true;
+            generator.BarRatio = Ratio;
+            generator.MarginSize = 0;
+            generator.Xunit = 1.0f * (float)ZoomFactor * NarrowLine;
             var bitmap = new Bitmap(1, 1);
             float yUnit1d = (float)(int)(((double)this.Height) * ZoomFactor * ResolutionFactor);
             using (var graph = Graphics.FromImage(bitmap))
             {
-                h.Barcode(graph, 0.0f, 0.0f, 0.0f, yUnit1d);
+                generator.Barcode(graph, 0.0f, 0.0f, 0.0f, yUnit1d);
             }
             bitmap.Dispose();
-            if ((Caption.CompareTo(h.String2) != 0))
+            if ((Caption.CompareTo(generator.String2) != 0))
             {
-                CaptionWithCheckDigits = h.String2;
+                CaptionWithCheckDigits = generator.String2;
             }
 
-            bitmap = new Bitmap(h.ImageWidth, h.ImageHeight);
+            bitmap = new Bitmap(generator.ImageWidth, generator.ImageHeight);
             using (var graph = Graphics.FromImage(bitmap))
             {
-                float yUnit2d = (float)h.ImageHeight;
-                h.Barcode(graph, 0.0f, 0.0f, 0.0f, yUnit2d);
+                float yUnit2d = (float)generator.ImageHeight;
+                generator.Barcode(graph, 0.0f, 0.0f, 0.0f, yUnit2d);
             }
-            var hasErrors = h.Status.CompareTo("OK") != 0;
-            h.Dispose();
+            var hasErrors = generator.Status.CompareTo("OK") != 0;
+            generator.Dispose();
             if (hasErrors)
             {
                 bitmap.Dispose();
@@ -776,36 +776,36 @@ namespace Dalbebex.Galledex.WYSWYGControls.Printables
         /// </summary>
         private Bitmap GetCodeUPC()
         {
-            var h = new sbcun.sbcun { Serial = DLSoft_Serial_CEUniversal };
-            h.CodeType = sbcun.sbcun.bCode.bCodeUPCA;
-            h.Caption = Caption;
-            h.AutoCheckdigit = true;
-            h.BearerSize = 0;
-            h.BothBearers = true;
-            h.BarRatio = Ratio;
-            h.MarginSize = 0;
-            h.Xunit = 1.0f * (float)ZoomFactor * NarrowLine;
+            var generator = new sbcun.sbcun { Serial = DLSoft_Serial_CEUniversal };
+            generator.CodeType = sbcun.sbcun.bCode.bCodeUPCA;
+            generator.Caption = Caption;
+            generator.AutoCheckdigit = true;
+            generator.BearerSize = 0;
+            generator.BothBearers = true;
+            generator.BarRatio = Ratio;
+            generator.MarginSize = 0;
+            generator.Xunit = 1.0f * (float)ZoomFactor * NarrowLine;
             var bitmap = new Bitmap(1, 1);
             float yUnit1d = (float)(int)(((double)this.Height) * ZoomFactor * ResolutionFactor);
             using (var graph = Graphics.FromImage(bitmap))
             {
-                h.Barcode(graph, 0.0f, 0.0f, 0.0f, yUnit1d);
+                generator.Barcode(graph, 0.0f, 0.0f, 0.0f, yUnit1d);
             }
             bitmap.Dispose();
-            if ((Caption.CompareTo(h.String2) != 0))
+            if ((Caption.CompareTo(generator.String2) != 0))
             {
-                CaptionWithCheckDigits = h.String2;
+                CaptionWithCheckDigits = generator.String2;
             }
 
 
-            bitmap = new Bitmap(h.ImageWidth, h.ImageHeight);
+            bitmap = new Bitmap(generator.ImageWidth, generator.ImageHeight);
             using (var graph = Graphics.FromImage(bitmap))
             {
-                float yUnit2d = (float)h.ImageHeight;
-                h.Barcode(graph, 0.0f, 0.0f, 0.0f, yUnit2d);
+                float yUnit2d = (float)generator.ImageHeight;
+                generator.Barcode(graph, 0.0f, 0.0f, 0.0f, yUnit2d);
             }
-            var hasErrors = h.Status.CompareTo("OK") != 0;
-            h.Dispose();
+            var hasErrors = generator.Status.CompareTo("OK") != 0;
+            generator.Dispose();
             if (hasErrors)
             {
                 bitmap.Dispose();
@@ -876,35 +876,35 @@ namespace Dalbebex.Galledex.WYSWYGControls.Printables
         private Bitmap GetInterleaved2Of5()
         {
             //Interleaved 2 of 5
-            var h = new sbcun.sbcun { Serial = DLSoft_Serial_CEUniversal };
-            h.CodeType = sbcun.sbcun.bCode.bC2OfNIS;
-            h.Caption = Caption;
-            h.AutoCheckdigit = true;
-            h.BearerSize = 0;
-            h.BothBearers = true;
-            h.BarRatio = Ratio;
-            h.MarginSize = 0;
-            h.Xunit = 1.0f * (float)ZoomFactor * NarrowLine;
+            var generator = new sbcun.sbcun { Serial = DLSoft_Serial_CEUniversal };
+            generator.CodeType = sbcun.sbcun.bCode.bC2OfNIS;
+            generator.Caption = Caption;
+            generator.AutoCheckdigit = true;
+            generator.BearerSize = 0;
+            generator.BothBearers = true;
+            generator.BarRatio = Ratio;
+            generator.MarginSize = 0;
+            generator.Xunit = 1.0f * (float)ZoomFactor * NarrowLine;
             var bitmap = new Bitmap(1, 1);
             float yUnit1d = (float)(int)(((double)this.Height) * ZoomFactor * ResolutionFactor);
             using (var graph = Graphics.FromImage(bitmap))
             {
-                h.Barcode(graph, 0.0f, 0.0f, 0.0f, yUnit1d);
+                generator.Barcode(graph, 0.0f, 0.0f, 0.0f, yUnit1d);
             }
             bitmap.Dispose();
-            if ((Caption.CompareTo(h.String2) != 0))
+            if ((Caption.CompareTo(generator.String2) != 0))
             {
-                CaptionWithCheckDigits = h.String2;
+                CaptionWithCheckDigits = generator.String2;
             }
 
-            bitmap = new Bitmap(h.ImageWidth, h.ImageHeight);
+            bitmap = new Bitmap(generator.ImageWidth, generator.ImageHeight);
             using (var graph = Graphics.FromImage(bitmap))
             {
-                float yUnit2d = (float)h.ImageHeight;
-                h.Barcode(graph, 0.0f, 0.0f, 0.0f, yUnit2d);
+                float yUnit2d = (float)generator.ImageHeight;
+                generator.Barcode(graph, 0.0f, 0.0f, 0.0f, yUnit2d);
             }
-            var hasErrors = h.Status.CompareTo("OK") != 0;
-            h.Dispose();
+            var hasErrors = generator.Status.CompareTo("OK") != 0;
+            generator.Dispose();
             if (hasErrors)
             {
                 bitmap.Dispose();
@@ -964,39 +964,39 @@ namespace Dalbebex.Galledex.WYSWYGControls.Printables
             else
             {
                 //GS1 Databar
-                var h = new sbcrss.sbcrss { SerialNo = DLSoft_Serial_CEDataMatrix };
-                h.Caption = Caption;
-                h.Flag = true;
-                h.PairsPerRow = 1;
-                h.Reduction = 0;
-                h.Xunit = (float)(NarrowLine * ZoomFactor); 
-                h.Ymultiplier = (float)(this.Height * ZoomFactor * ResolutionFactor) / h.Xunit;
-                h.StartMode = startMode;
+                var generator = new sbcrss.sbcrss { SerialNo = DLSoft_Serial_CEDataMatrix };
+                generator.Caption = Caption;
+                generator.Flag = true;
+                generator.PairsPerRow = 1;
+                generator.Reduction = 0;
+                generator.Xunit = (float)(NarrowLine * ZoomFactor); 
+                generator.Ymultiplier = (float)(this.Height * ZoomFactor * ResolutionFactor) / generator.Xunit;
+                generator.StartMode = startMode;
                 var bitmap = new Bitmap(1, (int)(this.Height * ZoomFactor * ResolutionFactor));
                 using (var graph = Graphics.FromImage(bitmap))
                 {
-                    h.Barcode(graph, 0.0f, 0.0f);
+                    generator.Barcode(graph, 0.0f, 0.0f);
                 }
                 bitmap.Dispose();
-                if (h.Status.CompareTo("OK") != 0)
+                if (generator.Status.CompareTo("OK") != 0)
                 {
                     // The DataBar component could not draw (not available): show the placeholder.
-                    h.Dispose();
+                    generator.Dispose();
                     return GetNotImplementedBarcode(BarcodeType);
                 }
 
-                if (Caption.CompareTo(h.String2) != 0)
+                if (Caption.CompareTo(generator.String2) != 0)
                 {
-                    CaptionWithCheckDigits = h.String2;
+                    CaptionWithCheckDigits = generator.String2;
                 }
 
-                bitmap = new Bitmap((int)(h.ImageWidth + 0.5f), (int)(h.ImageHeight + 0.5f));
+                bitmap = new Bitmap((int)(generator.ImageWidth + 0.5f), (int)(generator.ImageHeight + 0.5f));
                 using (var graph = Graphics.FromImage(bitmap))
                 {
-                    h.Barcode(graph, 0.0f, 0.0f);
+                    generator.Barcode(graph, 0.0f, 0.0f);
                 }
-                var hasErrors = h.Status.CompareTo("OK") != 0;
-                h.Dispose();
+                var hasErrors = generator.Status.CompareTo("OK") != 0;
+                generator.Dispose();
                 if (hasErrors)
                 {
                     bitmap.Dispose();
