@@ -833,7 +833,7 @@ namespace Dalbebex.Galledex.WYSWYGControls.Printables
             barcode.Rotation = ZintNet.Rotation.Degree0;
             barcode.BarcodeHeight = linearH;
             barcode.TextVisible = false;
-            barcode.ElementXDimension = barcode.ElementXDimension = (float)elementXDimension * 0.264583F;
+            barcode.ElementXDimension = elementXDimension * 0.264583F;
 
 
             var bitmap = new Bitmap(linearH, linearH);
