@@ -222,17 +222,15 @@ namespace WELBEVEX.WELBEVEXResources.HelpWrappers
             offset = "";
             if (oDateTime.GetProperty("OFFSET_1") != null)
             {
-                var text1 = "1";
                 var int1 = Convert.ToInt32(oDateTime.GetProperty("OFFSET_1").PropertyValue);
                 // The "000" format does not clamp the value. A value of 1000 or more writes four
                 // digits, and a negative value writes a minus sign, so the fixed field width is
                 // lost.
-                offset = text1 + int1.ToString("000");
+                offset = "1" + int1.ToString("000");
                 if (oDateTime.GetProperty("OFFSET_CONST") != null)
                 {
-                    var text2 = "2";
                     int1 = Convert.ToInt32(oDateTime.GetProperty("OFFSET_1").PropertyValue);
-                    offset = text2 + int1.ToString("000");
+                    offset = "2" + int1.ToString("000");
                     int1 = Convert.ToInt32(oDateTime.GetProperty("OFFSET_CONST").PropertyValue);
                     // The constant offset travels separately as three digits and otherwise stays
                     // "000".
@@ -241,35 +239,30 @@ namespace WELBEVEX.WELBEVEXResources.HelpWrappers
             }
             else if (oDateTime.GetProperty("OFFSET_2") != null)
             {
-                var text3 = "3";
                 var int2 = Convert.ToInt32(oDateTime.GetProperty("OFFSET_2").PropertyValue);
-                offset = text3 + int2.ToString("000");
+                offset = "3" + int2.ToString("000");
             }
             else if (oDateTime.GetProperty("OFFSET_3") != null)
             {
-                var text4 = "4";
                 var int3 = Convert.ToInt32(oDateTime.GetProperty("OFFSET_3").PropertyValue);
-                offset = text4 + int3.ToString("000");
+                offset = "4" + int3.ToString("000");
                 if (oDateTime.GetProperty("OFFSET_CONST") != null)
                 {
-                    var text5 = "5";
                     int3 = Convert.ToInt32(oDateTime.GetProperty("OFFSET_3").PropertyValue);
-                    offset = text5 + int3.ToString("000");
+                    offset = "5" + int3.ToString("000");
                     int3 = Convert.ToInt32(oDateTime.GetProperty("OFFSET_CONST").PropertyValue);
                     offsetConst = int3.ToString("000");
                 }
             }
             else if (oDateTime.GetProperty("OFFSET_4") != null)
             {
-                var text6 = "6";
                 var int4 = Convert.ToInt32(oDateTime.GetProperty("OFFSET_4").PropertyValue);
-                offset = text6 + int4.ToString("000");
+                offset = "6" + int4.ToString("000");
             }
             else if (oDateTime.GetProperty("OFFSET_5") != null)
             {
-                var text7 = "7";
                 var int5 = Convert.ToInt32(oDateTime.GetProperty("OFFSET_5").PropertyValue);
-                offset = text7 + int5.ToString("000");
+                offset = "7" + int5.ToString("000");
             }
 
             // OFFSET_6 is only used when none of OFFSET_1 to OFFSET_5 has set an offset.
@@ -279,9 +272,8 @@ namespace WELBEVEX.WELBEVEXResources.HelpWrappers
             }
             else if (offset.Length == 0)
             {
-                var text8 = "8";
                 var int6 = Convert.ToInt32(oDateTime.GetProperty("OFFSET_6").PropertyValue);
-                offset = text8 + int6.ToString("000");
+                offset = "8" + int6.ToString("000");
             }
 
             if (offset.Length == 0)
@@ -442,14 +434,12 @@ namespace WELBEVEX.WELBEVEXResources.HelpWrappers
                 encodedOffset = "0";
                 var int1 = Convert.ToInt32(oDateTime.GetProperty("OFFSET_1").PropertyValue);
                 dayOffset = int1.ToString("000");
-                var text1 = "1";
                 int1 = Convert.ToInt32(oDateTime.GetProperty("OFFSET_1").PropertyValue);
-                offset = text1 + int1.ToString("000");
+                offset = "1" + int1.ToString("000");
                 if (oDateTime.GetProperty("OFFSET_CONST") != null)
                 {
-                    var text2 = "2";
                     int1 = Convert.ToInt32(oDateTime.GetProperty("OFFSET_1").PropertyValue);
-                    offset = text2 + int1.ToString("000");
+                    offset = "2" + int1.ToString("000");
                     int1 = Convert.ToInt32(oDateTime.GetProperty("OFFSET_CONST").PropertyValue);
                     offsetConst = int1.ToString("000");
                 }
@@ -458,23 +448,20 @@ namespace WELBEVEX.WELBEVEXResources.HelpWrappers
             else if (oDateTime.GetProperty("OFFSET_2") != null)
             {
                 encodedOffset = "0";
-                var text3 = "3";
                 var int2 = Convert.ToInt32(oDateTime.GetProperty("OFFSET_2").PropertyValue);
-                offset = text3 + int2.ToString("000");
+                offset = "3" + int2.ToString("000");
             }
             else if (oDateTime.GetProperty("OFFSET_3") != null)
             {
                 encodedOffset = "1";
                 var int3 = Convert.ToInt32(oDateTime.GetProperty("OFFSET_3").PropertyValue);
                 monthOffset = int3.ToString("000");
-                var text4 = "4";
                 int3 = Convert.ToInt32(oDateTime.GetProperty("OFFSET_3").PropertyValue);
-                offset = text4 + int3.ToString("000");
+                offset = "4" + int3.ToString("000");
                 if (oDateTime.GetProperty("OFFSET_CONST") != null)
                 {
-                    var text5 = "5";
                     int3 = Convert.ToInt32(oDateTime.GetProperty("OFFSET_3").PropertyValue);
-                    offset = text5 + int3.ToString("000");
+                    offset = "5" + int3.ToString("000");
                     int3 = Convert.ToInt32(oDateTime.GetProperty("OFFSET_CONST").PropertyValue);
                     offsetConst = int3.ToString("000");
                 }
@@ -485,9 +472,7 @@ namespace WELBEVEX.WELBEVEXResources.HelpWrappers
                 encodedOffset = "2";
                 var int4 = Convert.ToInt32(oDateTime.GetProperty("OFFSET_4").PropertyValue);
                 yearOffset = int4.ToString("000");
-                var text6 = "6";
-                var int5 = Convert.ToInt32(oDateTime.GetProperty("OFFSET_4").PropertyValue);
-                offset = text6 + int5.ToString("000");
+                offset = "6" + int4.ToString("000");
 
             }
             else if (oDateTime.GetProperty("OFFSET_5") != null)
@@ -495,9 +480,7 @@ namespace WELBEVEX.WELBEVEXResources.HelpWrappers
                 encodedOffset = "3";
                 var int6 = Convert.ToInt32(oDateTime.GetProperty("OFFSET_5").PropertyValue);
                 hourOffset = int6.ToString("000");
-                var text7 = "7";
-                var int7 = Convert.ToInt32(oDateTime.GetProperty("OFFSET_5").PropertyValue);
-                offset = text7 + int7.ToString("000");
+                offset = "7" + int6.ToString("000");
 
             }
             else if (oDateTime.GetProperty("OFFSET_6") != null)
@@ -505,9 +488,7 @@ namespace WELBEVEX.WELBEVEXResources.HelpWrappers
                 encodedOffset = "4";
                 var int8 = Convert.ToInt32(oDateTime.GetProperty("OFFSET_6").PropertyValue);
                 minuteOffset = int8.ToString("000");
-                var text8 = "8";
-                var int9 = Convert.ToInt32(oDateTime.GetProperty("OFFSET_6").PropertyValue);
-                offset = text8 + int9.ToString("000");
+                offset = "8" + int8.ToString("000");
             }
 
             // With a fixed date source, OFFSET_SPECIAL overrides all the per-unit values from the
