@@ -222,47 +222,47 @@ namespace WELBEVEX.WELBEVEXResources.HelpWrappers
             offset = "";
             if (oDateTime.GetProperty("OFFSET_1") != null)
             {
-                var int1 = Convert.ToInt32(oDateTime.GetProperty("OFFSET_1").PropertyValue);
+                var amount = Convert.ToInt32(oDateTime.GetProperty("OFFSET_1").PropertyValue);
                 // The "000" format does not clamp the value. A value of 1000 or more writes four
                 // digits, and a negative value writes a minus sign, so the fixed field width is
                 // lost.
-                offset = "1" + int1.ToString("000");
+                offset = "1" + amount.ToString("000");
                 if (oDateTime.GetProperty("OFFSET_CONST") != null)
                 {
-                    int1 = Convert.ToInt32(oDateTime.GetProperty("OFFSET_1").PropertyValue);
-                    offset = "2" + int1.ToString("000");
-                    int1 = Convert.ToInt32(oDateTime.GetProperty("OFFSET_CONST").PropertyValue);
+                    amount = Convert.ToInt32(oDateTime.GetProperty("OFFSET_1").PropertyValue);
+                    offset = "2" + amount.ToString("000");
+                    amount = Convert.ToInt32(oDateTime.GetProperty("OFFSET_CONST").PropertyValue);
                     // The constant offset travels separately as three digits and otherwise stays
                     // "000".
-                    offsetConst = int1.ToString("000");
+                    offsetConst = amount.ToString("000");
                 }
             }
             else if (oDateTime.GetProperty("OFFSET_2") != null)
             {
-                var int2 = Convert.ToInt32(oDateTime.GetProperty("OFFSET_2").PropertyValue);
-                offset = "3" + int2.ToString("000");
+                var amount = Convert.ToInt32(oDateTime.GetProperty("OFFSET_2").PropertyValue);
+                offset = "3" + amount.ToString("000");
             }
             else if (oDateTime.GetProperty("OFFSET_3") != null)
             {
-                var int3 = Convert.ToInt32(oDateTime.GetProperty("OFFSET_3").PropertyValue);
-                offset = "4" + int3.ToString("000");
+                var amount = Convert.ToInt32(oDateTime.GetProperty("OFFSET_3").PropertyValue);
+                offset = "4" + amount.ToString("000");
                 if (oDateTime.GetProperty("OFFSET_CONST") != null)
                 {
-                    int3 = Convert.ToInt32(oDateTime.GetProperty("OFFSET_3").PropertyValue);
-                    offset = "5" + int3.ToString("000");
-                    int3 = Convert.ToInt32(oDateTime.GetProperty("OFFSET_CONST").PropertyValue);
-                    offsetConst = int3.ToString("000");
+                    amount = Convert.ToInt32(oDateTime.GetProperty("OFFSET_3").PropertyValue);
+                    offset = "5" + amount.ToString("000");
+                    amount = Convert.ToInt32(oDateTime.GetProperty("OFFSET_CONST").PropertyValue);
+                    offsetConst = amount.ToString("000");
                 }
             }
             else if (oDateTime.GetProperty("OFFSET_4") != null)
             {
-                var int4 = Convert.ToInt32(oDateTime.GetProperty("OFFSET_4").PropertyValue);
-                offset = "6" + int4.ToString("000");
+                var amount = Convert.ToInt32(oDateTime.GetProperty("OFFSET_4").PropertyValue);
+                offset = "6" + amount.ToString("000");
             }
             else if (oDateTime.GetProperty("OFFSET_5") != null)
             {
-                var int5 = Convert.ToInt32(oDateTime.GetProperty("OFFSET_5").PropertyValue);
-                offset = "7" + int5.ToString("000");
+                var amount = Convert.ToInt32(oDateTime.GetProperty("OFFSET_5").PropertyValue);
+                offset = "7" + amount.ToString("000");
             }
 
             // OFFSET_6 is only used when none of OFFSET_1 to OFFSET_5 has set an offset.
@@ -272,8 +272,8 @@ namespace WELBEVEX.WELBEVEXResources.HelpWrappers
             }
             else if (offset.Length == 0)
             {
-                var int6 = Convert.ToInt32(oDateTime.GetProperty("OFFSET_6").PropertyValue);
-                offset = "8" + int6.ToString("000");
+                var amount = Convert.ToInt32(oDateTime.GetProperty("OFFSET_6").PropertyValue);
+                offset = "8" + amount.ToString("000");
             }
 
             if (offset.Length == 0)
@@ -432,63 +432,63 @@ namespace WELBEVEX.WELBEVEXResources.HelpWrappers
             if (oDateTime.GetProperty("OFFSET_1") != null)
             {
                 encodedOffset = "0";
-                var int1 = Convert.ToInt32(oDateTime.GetProperty("OFFSET_1").PropertyValue);
-                dayOffset = int1.ToString("000");
-                int1 = Convert.ToInt32(oDateTime.GetProperty("OFFSET_1").PropertyValue);
-                offset = "1" + int1.ToString("000");
+                var amount = Convert.ToInt32(oDateTime.GetProperty("OFFSET_1").PropertyValue);
+                dayOffset = amount.ToString("000");
+                amount = Convert.ToInt32(oDateTime.GetProperty("OFFSET_1").PropertyValue);
+                offset = "1" + amount.ToString("000");
                 if (oDateTime.GetProperty("OFFSET_CONST") != null)
                 {
-                    int1 = Convert.ToInt32(oDateTime.GetProperty("OFFSET_1").PropertyValue);
-                    offset = "2" + int1.ToString("000");
-                    int1 = Convert.ToInt32(oDateTime.GetProperty("OFFSET_CONST").PropertyValue);
-                    offsetConst = int1.ToString("000");
+                    amount = Convert.ToInt32(oDateTime.GetProperty("OFFSET_1").PropertyValue);
+                    offset = "2" + amount.ToString("000");
+                    amount = Convert.ToInt32(oDateTime.GetProperty("OFFSET_CONST").PropertyValue);
+                    offsetConst = amount.ToString("000");
                 }
 
             }
             else if (oDateTime.GetProperty("OFFSET_2") != null)
             {
                 encodedOffset = "0";
-                var int2 = Convert.ToInt32(oDateTime.GetProperty("OFFSET_2").PropertyValue);
-                offset = "3" + int2.ToString("000");
+                var amount = Convert.ToInt32(oDateTime.GetProperty("OFFSET_2").PropertyValue);
+                offset = "3" + amount.ToString("000");
             }
             else if (oDateTime.GetProperty("OFFSET_3") != null)
             {
                 encodedOffset = "1";
-                var int3 = Convert.ToInt32(oDateTime.GetProperty("OFFSET_3").PropertyValue);
-                monthOffset = int3.ToString("000");
-                int3 = Convert.ToInt32(oDateTime.GetProperty("OFFSET_3").PropertyValue);
-                offset = "4" + int3.ToString("000");
+                var amount = Convert.ToInt32(oDateTime.GetProperty("OFFSET_3").PropertyValue);
+                monthOffset = amount.ToString("000");
+                amount = Convert.ToInt32(oDateTime.GetProperty("OFFSET_3").PropertyValue);
+                offset = "4" + amount.ToString("000");
                 if (oDateTime.GetProperty("OFFSET_CONST") != null)
                 {
-                    int3 = Convert.ToInt32(oDateTime.GetProperty("OFFSET_3").PropertyValue);
-                    offset = "5" + int3.ToString("000");
-                    int3 = Convert.ToInt32(oDateTime.GetProperty("OFFSET_CONST").PropertyValue);
-                    offsetConst = int3.ToString("000");
+                    amount = Convert.ToInt32(oDateTime.GetProperty("OFFSET_3").PropertyValue);
+                    offset = "5" + amount.ToString("000");
+                    amount = Convert.ToInt32(oDateTime.GetProperty("OFFSET_CONST").PropertyValue);
+                    offsetConst = amount.ToString("000");
                 }
 
             }
             else if (oDateTime.GetProperty("OFFSET_4") != null)
             {
                 encodedOffset = "2";
-                var int4 = Convert.ToInt32(oDateTime.GetProperty("OFFSET_4").PropertyValue);
-                yearOffset = int4.ToString("000");
-                offset = "6" + int4.ToString("000");
+                var amount = Convert.ToInt32(oDateTime.GetProperty("OFFSET_4").PropertyValue);
+                yearOffset = amount.ToString("000");
+                offset = "6" + amount.ToString("000");
 
             }
             else if (oDateTime.GetProperty("OFFSET_5") != null)
             {
                 encodedOffset = "3";
-                var int6 = Convert.ToInt32(oDateTime.GetProperty("OFFSET_5").PropertyValue);
-                hourOffset = int6.ToString("000");
-                offset = "7" + int6.ToString("000");
+                var amount = Convert.ToInt32(oDateTime.GetProperty("OFFSET_5").PropertyValue);
+                hourOffset = amount.ToString("000");
+                offset = "7" + amount.ToString("000");
 
             }
             else if (oDateTime.GetProperty("OFFSET_6") != null)
             {
                 encodedOffset = "4";
-                var int8 = Convert.ToInt32(oDateTime.GetProperty("OFFSET_6").PropertyValue);
-                minuteOffset = int8.ToString("000");
-                offset = "8" + int8.ToString("000");
+                var amount = Convert.ToInt32(oDateTime.GetProperty("OFFSET_6").PropertyValue);
+                minuteOffset = amount.ToString("000");
+                offset = "8" + amount.ToString("000");
             }
 
             // With a fixed date source, OFFSET_SPECIAL overrides all the per-unit values from the
