@@ -673,36 +673,36 @@ namespace WELBEVEX.WELBEVEXResources.HelpWrappers
         {
             // First pass: split the expression into tokens of repeated pattern letters, quoted
             // text and runs of other characters. Second pass: map each token to a field.
-            var text = new ArrayList(20);
-            var arList = new ArrayList();
-            var text2 = "";
-            var num1 = 0;
-            var num2 = 0;
+            var tokens = new ArrayList(20);
+            var fields = new ArrayList();
+            var pending = "";
+            var digit = 0;
+            var pos = 0;
             // A null expression throws here. An empty one yields an empty list.
-            while (num2 < sExpress.Length)
+            while (pos < sExpress.Length)
             {
-                var chr = sExpress[num2];
+                var chr = sExpress[pos];
                 // '#' only separates tokens and is skipped. It also does not close a pending
                 // literal run, so "/#-" becomes a single "/-" token.
                 if (chr == '#')
                 {
-                    num2++;
+                    pos++;
                     continue;
                 }
                 // A quote takes everything up to the next quote as one text token. Without a
                 // closing quote the index goes one past the end, and the loop still stops.
                 if (chr == '"')
                 {
-                    if (text2.Length > 0)
+                    if (pending.Length > 0)
                     {
-                        text.Add(text2);
-                        text2 = "";
+                        tokens.Add(pending);
+                        pending = "";
                     }
 
                     var separator = "\"".ToCharArray()[0];
-                    var text3 = sExpress.Substring(num2 + 1).Split(separator)[0];
-                    num2 = num2 + text3.Length + 2;
-                    text.Add("\"" + text3 + "\"");
+                    var quoted = sExpress.Substring(pos + 1).Split(separator)[0];
+                    pos = pos + quoted.Length + 2;
+                    tokens.Add("\"" + quoted + "\"");
                     continue;
                 }
 
@@ -721,30 +721,30 @@ namespace WELBEVEX.WELBEVEXResources.HelpWrappers
                     case 'J':
                         // A pending run of literal characters is closed before a pattern token
                         // begins.
-                        if (text2.Length > 0)
+                        if (pending.Length > 0)
                         {
-                            text.Add(text2);
-                            text2 = "";
+                            tokens.Add(pending);
+                            pending = "";
                         }
 
                         // A pattern token is the whole run of one letter. For example "dddd"
                         // becomes one token, matches no field, and ends up as free text.
-                        while (num2 < sExpress.Length && sExpress[num2] == chr)
+                        while (pos < sExpress.Length && sExpress[pos] == chr)
                         {
-                            text2 += sExpress[num2].ToString();
-                            num2++;
+                            pending += sExpress[pos].ToString();
+                            pos++;
                         }
 
                         // A single 'c' takes one following digit from 1 to 5, giving c1 to c5. Any
                         // other character after 'c' leaves a lone "c", which becomes free text.
-                        if (num2 < sExpress.Length && text2 == "c")
+                        if (pos < sExpress.Length && pending == "c")
                         {
                             bool isNumber;
                             try
                             {
                                 // A character that is not a digit throws here, and the exception
                                 // is logged on every such 'c'.
-                                num1 = int.Parse(sExpress[num2].ToString());
+                                digit = int.Parse(sExpress[pos].ToString());
                                 isNumber = true;
                             }
                             catch (Exception e)
@@ -753,35 +753,35 @@ namespace WELBEVEX.WELBEVEXResources.HelpWrappers
                                 isNumber = false;
                             }
 
-                            if (isNumber && num1 > 0 && num1 < 6)
+                            if (isNumber && digit > 0 && digit < 6)
                             {
-                                text2 += sExpress[num2].ToString();
-                                num2++;
+                                pending += sExpress[pos].ToString();
+                                pos++;
                             }
                         }
 
-                        if (text2 != "")
+                        if (pending != "")
                         {
-                            text.Add(text2);
-                            text2 = "";
+                            tokens.Add(pending);
+                            pending = "";
                         }
 
                         break;
                     default:
-                        text2 += chr.ToString();
-                        num2++;
+                        pending += chr.ToString();
+                        pos++;
                         // Literal runs are added only when they reach the end of the string.
                         // Otherwise a following pattern letter adds them.
-                        if (num2 == sExpress.Length)
+                        if (pos == sExpress.Length)
                         {
-                            text.Add(text2);
+                            tokens.Add(pending);
                         }
 
                         break;
                 }
             }
 
-            foreach (string sElement in text)
+            foreach (string sElement in tokens)
             {
                 DateFieldProxy item;
                 if (sElement != null)
@@ -798,40 +798,40 @@ namespace WELBEVEX.WELBEVEXResources.HelpWrappers
                                     // the encoders choose the printer code and the text from that
                                     // flag.
                                     item.HasLeadingZero = false;
-                                    arList.Add(item);
+                                    fields.Add(item);
                                     continue;
                                 case 'M':
                                     item = new DateFieldProxy((int) DateFieldsSet.Months, WELBEVEXRes.txtMonat, true, false);
                                     item.HasLeadingZero = false;
-                                    arList.Add(item);
+                                    fields.Add(item);
                                     continue;
                                 case 'k':
                                     item = new DateFieldProxy((int) DateFieldsSet.CalendarWeek,
                                         WELBEVEXRes.txtKalenderwoche, false, false);
-                                    arList.Add(item);
+                                    fields.Add(item);
                                     item.HasLeadingZero = false;
                                     continue;
                                 case 'w':
                                     item = new DateFieldProxy((int) DateFieldsSet.Weekday, WELBEVEXRes.txtWochentag, false, false);
-                                    arList.Add(item);
+                                    fields.Add(item);
                                     continue;
                                 case 'v':
                                     item = new DateFieldProxy((int) DateFieldsSet.YearShort, WELBEVEXRes.txtJahrShort, true, false);
                                     // "v" maps to YearShort without a leading zero, so converting
                                     // back writes "v".
                                     item.HasLeadingZero = false;
-                                    arList.Add(item);
+                                    fields.Add(item);
                                     continue;
                                 case 'y':
                                     // A single "y" is the one-digit year, YearShort1.
                                     item = new DateFieldProxy((int) DateFieldsSet.YearShort1, WELBEVEXRes.txtJahrShort1, true, false);
                                     item.HasLeadingZero = false;
-                                    arList.Add(item);
+                                    fields.Add(item);
                                     continue;
                                 case 'J':
                                     item = new DateFieldProxy((int) DateFieldsSet.Julian365, WELBEVEXRes.txtJulian, false, false);
                                     item.HasLeadingZero = false;
-                                    arList.Add(item);
+                                    fields.Add(item);
                                     continue;
                             }
 
@@ -846,7 +846,7 @@ namespace WELBEVEX.WELBEVEXResources.HelpWrappers
                                     {
                                         item = new DateFieldProxy((int) DateFieldsSet.Days, WELBEVEXRes.txtTag, true, false);
                                         item.HasLeadingZero = true;
-                                        arList.Add(item);
+                                        fields.Add(item);
                                         continue;
                                     }
 
@@ -856,7 +856,7 @@ namespace WELBEVEX.WELBEVEXResources.HelpWrappers
                                     {
                                         item = new DateFieldProxy((int) DateFieldsSet.Months, WELBEVEXRes.txtMonat, true, false);
                                         item.HasLeadingZero = true;
-                                        arList.Add(item);
+                                        fields.Add(item);
                                         continue;
                                     }
 
@@ -866,7 +866,7 @@ namespace WELBEVEX.WELBEVEXResources.HelpWrappers
                                     {
                                         item = new DateFieldProxy((int) DateFieldsSet.CalendarWeek,
                                             WELBEVEXRes.txtKalenderwoche, true, false);
-                                        arList.Add(item);
+                                        fields.Add(item);
                                         item.HasLeadingZero = true;
                                         continue;
                                     }
@@ -877,7 +877,7 @@ namespace WELBEVEX.WELBEVEXResources.HelpWrappers
                                     {
                                         item = new DateFieldProxy((int) DateFieldsSet.YearShort, WELBEVEXRes.txtJahrShort, true, false);
                                         item.HasLeadingZero = true;
-                                        arList.Add(item);
+                                        fields.Add(item);
                                         continue;
                                     }
 
@@ -887,7 +887,7 @@ namespace WELBEVEX.WELBEVEXResources.HelpWrappers
                                     {
                                         item = new DateFieldProxy((int) DateFieldsSet.Minute, WELBEVEXRes.txtMinute, true, false);
                                         item.HasLeadingZero = true;
-                                        arList.Add(item);
+                                        fields.Add(item);
                                         continue;
                                     }
 
@@ -899,7 +899,7 @@ namespace WELBEVEX.WELBEVEXResources.HelpWrappers
                                         // but the preview always pads them to two digits.
                                         item = new DateFieldProxy((int) DateFieldsSet.Hour, WELBEVEXRes.txtHour, false, false);
                                         item.HasLeadingZero = false;
-                                        arList.Add(item);
+                                        fields.Add(item);
                                         continue;
                                     }
 
@@ -909,7 +909,7 @@ namespace WELBEVEX.WELBEVEXResources.HelpWrappers
                                     {
                                         item = new DateFieldProxy((int) DateFieldsSet.Second, WELBEVEXRes.txtSecond, false, false);
                                         item.HasLeadingZero = false;
-                                        arList.Add(item);
+                                        fields.Add(item);
                                         continue;
                                     }
 
@@ -920,7 +920,7 @@ namespace WELBEVEX.WELBEVEXResources.HelpWrappers
                                         item = new DateFieldProxy((int) DateFieldsSet.Julian20000101,
                                             WELBEVEXRes.txtUSJulian, false, false);
                                         item.HasLeadingZero = false;
-                                        arList.Add(item);
+                                        fields.Add(item);
                                         continue;
                                     }
 
@@ -930,7 +930,7 @@ namespace WELBEVEX.WELBEVEXResources.HelpWrappers
                                     {
                                         item = new DateFieldProxy((int) DateFieldsSet.DayCode, WELBEVEXRes.txtDayCode, false, false);
                                         item.HasLeadingZero = false;
-                                        arList.Add(item);
+                                        fields.Add(item);
                                         continue;
                                     }
 
@@ -940,7 +940,7 @@ namespace WELBEVEX.WELBEVEXResources.HelpWrappers
                                     {
                                         item = new DateFieldProxy((int) DateFieldsSet.DoWCode, WELBEVEXRes.txtDoWCode, false, false);
                                         item.HasLeadingZero = false;
-                                        arList.Add(item);
+                                        fields.Add(item);
                                         continue;
                                     }
 
@@ -950,7 +950,7 @@ namespace WELBEVEX.WELBEVEXResources.HelpWrappers
                                     {
                                         item = new DateFieldProxy((int) DateFieldsSet.MonthCode, WELBEVEXRes.txtMonthCode, false, false);
                                         item.HasLeadingZero = false;
-                                        arList.Add(item);
+                                        fields.Add(item);
                                         continue;
                                     }
 
@@ -960,7 +960,7 @@ namespace WELBEVEX.WELBEVEXResources.HelpWrappers
                                     {
                                         item = new DateFieldProxy((int) DateFieldsSet.YearCode, WELBEVEXRes.txtYearCode, false, false);
                                         item.HasLeadingZero = false;
-                                        arList.Add(item);
+                                        fields.Add(item);
                                         continue;
                                     }
 
@@ -970,7 +970,7 @@ namespace WELBEVEX.WELBEVEXResources.HelpWrappers
                                     {
                                         item = new DateFieldProxy((int) DateFieldsSet.HourCode, WELBEVEXRes.txtHourCode, false, false);
                                         item.HasLeadingZero = false;
-                                        arList.Add(item);
+                                        fields.Add(item);
                                         continue;
                                     }
 
@@ -983,7 +983,7 @@ namespace WELBEVEX.WELBEVEXResources.HelpWrappers
                             {
                                 case "MMM":
                                     item = new DateFieldProxy((int) DateFieldsSet.MonthName, WELBEVEXRes.txtMonatsname, false, false);
-                                    arList.Add(item);
+                                    fields.Add(item);
                                     continue;
                             }
 
@@ -994,7 +994,7 @@ namespace WELBEVEX.WELBEVEXResources.HelpWrappers
                                 case "yyyy":
                                     item = new DateFieldProxy((int) DateFieldsSet.YearLong, WELBEVEXRes.txtJahrLong, false, false);
                                     item.HasLeadingZero = false;
-                                    arList.Add(item);
+                                    fields.Add(item);
                                     continue;
                             }
 
@@ -1017,10 +1017,10 @@ namespace WELBEVEX.WELBEVEXResources.HelpWrappers
                 }
 
                 item.Value = str;
-                arList.Add(item);
+                fields.Add(item);
             }
 
-            return arList;
+            return fields;
         }
 
         /// <summary> Gets the datetype for the DateFieldPicker. </summary>
