@@ -1031,23 +1031,23 @@ namespace WELBEVEX.WELBEVEXResources.HelpWrappers
             var dtm = DateTime.Now;
             // Character 2 separates the preview text from the pattern in each entry. For example
             // "05/03/24" + char 2 + "dd/MM/yy".
-            var dateField = char.ConvertFromUtf32(2);
+            var separator = char.ConvertFromUtf32(2);
             // The calendar created here is discarded and has no effect.
             new GregorianCalendar(GregorianCalendarTypes.Localized);
-            ar.Add(dtm.ToString("dd/ MMM yyyy") + dateField + "dd/ MMM yyyy");
-            ar.Add(dtm.ToString("dd/ MMM yy") + dateField + "dd/ MMM yy");
-            ar.Add(dtm.ToString("dd/MM/yyyy") + dateField + "dd/MM/yyyy");
-            ar.Add(dtm.ToString("dd/MM/yy") + dateField + "dd/MM/yy");
-            ar.Add(dtm.ToString("dd/MM") + dateField + "dd/MM");
+            ar.Add(dtm.ToString("dd/ MMM yyyy") + separator + "dd/ MMM yyyy");
+            ar.Add(dtm.ToString("dd/ MMM yy") + separator + "dd/ MMM yy");
+            ar.Add(dtm.ToString("dd/MM/yyyy") + separator + "dd/MM/yyyy");
+            ar.Add(dtm.ToString("dd/MM/yy") + separator + "dd/MM/yy");
+            ar.Add(dtm.ToString("dd/MM") + separator + "dd/MM");
             // The preview and the stored pattern are both "dd/M".
-            ar.Add(dtm.ToString("dd/M") + dateField + "dd/M");
-            ar.Add(dtm.ToString("d/M/yy") + dateField + "d/M/yy");
-            ar.Add(dtm.ToString("yyyy/MM/dd") + dateField + "yyyy/MM/dd");
-            ar.Add(dtm.ToString("yy/MM/dd") + dateField + "yy/MM/dd");
+            ar.Add(dtm.ToString("dd/M") + separator + "dd/M");
+            ar.Add(dtm.ToString("d/M/yy") + separator + "d/M/yy");
+            ar.Add(dtm.ToString("yyyy/MM/dd") + separator + "yyyy/MM/dd");
+            ar.Add(dtm.ToString("yy/MM/dd") + separator + "yy/MM/dd");
             // "hh" in the .NET format gives a 12-hour clock, while the preview of the Hour field
             // below uses the 24-hour hour.
-            ar.Add(dtm.ToString("hh:mm") + dateField + "hh:mm");
-            ar.Add(dtm.ToString("hh:mm:ss") + dateField + "hh:mm:ss");
+            ar.Add(dtm.ToString("hh:mm") + separator + "hh:mm");
+            ar.Add(dtm.ToString("hh:mm:ss") + separator + "hh:mm:ss");
             return ar;
         }
 
@@ -1079,10 +1079,10 @@ namespace WELBEVEX.WELBEVEXResources.HelpWrappers
         /// <returns> Das resultat. </returns>
         public override string GetFieldPreview(DateFieldProxy oField, DateTimeSource obj)
         {
-            var dateField = Convert.ToChar(3);
+            var separator = Convert.ToChar(3);
             var dateTime = DateTime.Now;
             var calendar = new GregorianCalendar(GregorianCalendarTypes.Localized);
-            int num1;
+            int value;
 
             // A special offset other than all zeros takes precedence over the OFFSET_n properties.
             // Its parts are applied in the order minute, hour, day, month, year, and missing
@@ -1124,34 +1124,34 @@ namespace WELBEVEX.WELBEVEXResources.HelpWrappers
                 var constOffset = datePropertyProxy != null ? Convert.ToInt32(obj.GetProperty("OFFSET_CONST").PropertyValue) : 0;
                 if (obj.GetProperty("OFFSET_1") != null)
                 {
-                    num1 = Convert.ToInt32(obj.GetProperty("OFFSET_1").PropertyValue) + constOffset;
-                    dateTime = dateTime.AddDays(num1);
+                    value = Convert.ToInt32(obj.GetProperty("OFFSET_1").PropertyValue) + constOffset;
+                    dateTime = dateTime.AddDays(value);
                 } 
                 else if (obj.GetProperty("OFFSET_2") != null)
                 {
                     // OFFSET_2 counts weeks. For example 2 moves the date 14 days ahead.
-                    num1 = Convert.ToInt32(obj.GetProperty("OFFSET_2").PropertyValue) * 7;
-                    dateTime = dateTime.AddDays(num1);
+                    value = Convert.ToInt32(obj.GetProperty("OFFSET_2").PropertyValue) * 7;
+                    dateTime = dateTime.AddDays(value);
                 }
                 else if (obj.GetProperty("OFFSET_3") != null)
                 {
-                    num1 = Convert.ToInt32(obj.GetProperty("OFFSET_3").PropertyValue) + constOffset;
-                    dateTime = dateTime.AddMonths(num1);
+                    value = Convert.ToInt32(obj.GetProperty("OFFSET_3").PropertyValue) + constOffset;
+                    dateTime = dateTime.AddMonths(value);
                 }
                 else if (obj.GetProperty("OFFSET_4") != null)
                 {
-                    num1 = Convert.ToInt32(obj.GetProperty("OFFSET_4").PropertyValue);
-                    dateTime = dateTime.AddYears(num1);
+                    value = Convert.ToInt32(obj.GetProperty("OFFSET_4").PropertyValue);
+                    dateTime = dateTime.AddYears(value);
                 }
                 else if (obj.GetProperty("OFFSET_5") != null)
                 {
-                    num1 = Convert.ToInt32(obj.GetProperty("OFFSET_5").PropertyValue);
-                    dateTime = dateTime.AddHours(num1);
+                    value = Convert.ToInt32(obj.GetProperty("OFFSET_5").PropertyValue);
+                    dateTime = dateTime.AddHours(value);
                 }
                 else if (obj.GetProperty("OFFSET_6") != null)
                 {
-                    num1 = Convert.ToInt32(obj.GetProperty("OFFSET_6").PropertyValue);
-                    dateTime = dateTime.AddMinutes(num1);
+                    value = Convert.ToInt32(obj.GetProperty("OFFSET_6").PropertyValue);
+                    dateTime = dateTime.AddMinutes(value);
                 }
             }
 
@@ -1160,16 +1160,16 @@ namespace WELBEVEX.WELBEVEXResources.HelpWrappers
             switch (oField.FieldID)
             {
                 case (int)DateFieldsSet.Days:
-                    num1 = dateTime.Day;
-                    text = num1.ToString(oField.HasLeadingZero ? "00" : "0");
+                    value = dateTime.Day;
+                    text = value.ToString(oField.HasLeadingZero ? "00" : "0");
                     break;
                 case (int)DateFieldsSet.CalendarWeek:
-                    num1 = GetCalendarweek(dateTime);
-                    text = num1.ToString();
+                    value = GetCalendarweek(dateTime);
+                    text = value.ToString();
                     if (oField.HasLeadingZero)
                     {
-                        num1 = GetCalendarweek(dateTime);
-                        text = num1.ToString("00");
+                        value = GetCalendarweek(dateTime);
+                        text = value.ToString("00");
                     }
 
                     break;
@@ -1178,8 +1178,8 @@ namespace WELBEVEX.WELBEVEXResources.HelpWrappers
                     text = ((int)calendar.GetDayOfWeek(dateTime)).ToString("d");
                     break;
                 case (int)DateFieldsSet.Months:
-                    num1 = dateTime.Month;
-                    text = num1.ToString(oField.HasLeadingZero ? "00" : "0");
+                    value = dateTime.Month;
+                    text = value.ToString(oField.HasLeadingZero ? "00" : "0");
                     break;
                 case (int)DateFieldsSet.MonthName:
                     text = dateTime.ToString("MMM", culture);
@@ -1189,34 +1189,34 @@ namespace WELBEVEX.WELBEVEXResources.HelpWrappers
                     text = (text + "   ").Substring(0, 3).Trim();
                     break;
                 case (int)DateFieldsSet.YearShort:
-                    num1 = dateTime.Year;
+                    value = dateTime.Year;
                     // The last two digits of a four-digit year. For example 2024 gives "24".
-                    text = num1.ToString("00").Substring(2, 2);
+                    text = value.ToString("00").Substring(2, 2);
                     break;
                 case (int)DateFieldsSet.YearLong:
-                    num1 = dateTime.Year;
-                    text = num1.ToString("0000");
+                    value = dateTime.Year;
+                    text = value.ToString("0000");
                     break;
                 case (int)DateFieldsSet.Hour:
-                    num1 = dateTime.Hour;
-                    text = num1.ToString("00");
+                    value = dateTime.Hour;
+                    text = value.ToString("00");
                     break;
                 case (int)DateFieldsSet.Minute:
-                    num1 = dateTime.Minute;
-                    text = num1.ToString("00");
+                    value = dateTime.Minute;
+                    text = value.ToString("00");
                     break;
                 case (int)DateFieldsSet.Second:
-                    num1 = dateTime.Second;
-                    text = num1.ToString("00");
+                    value = dateTime.Second;
+                    text = value.ToString("00");
                     break;
                 case (int)DateFieldsSet.Julian365:
-                    num1 = calendar.GetDayOfYear(dateTime);
-                    text = num1.ToString("000");
+                    value = calendar.GetDayOfYear(dateTime);
+                    text = value.ToString("000");
                     break;
                 case (int)DateFieldsSet.Julian20000101:
                     // Shows yesterday's day of the year. For example 1 March 2024 gives 060.
-                    num1 = calendar.AddDays(dateTime, -1).DayOfYear;
-                    text = num1.ToString("000");
+                    value = calendar.AddDays(dateTime, -1).DayOfYear;
+                    text = value.ToString("000");
                     break;
                 case (int)DateFieldsSet.Text:
                     text = oField.Value;
@@ -1226,8 +1226,8 @@ namespace WELBEVEX.WELBEVEXResources.HelpWrappers
                     {
                         // Day 1 maps to index 0. A table with fewer entries than days in the month
                         // throws near the end of the month.
-                        var num2 = Convert.ToInt32(dateTime.Day) - 1;
-                        text = obj.GetProperty("SUBSTI_dayCode").PropertyValue.Contains(dateField.ToString()) ? obj.GetProperty("SUBSTI_dayCode").PropertyValue.Split(dateField)[num2] : obj.GetProperty("SUBSTI_dayCode").PropertyValue[num2].ToString();
+                        var index = Convert.ToInt32(dateTime.Day) - 1;
+                        text = obj.GetProperty("SUBSTI_dayCode").PropertyValue.Contains(separator.ToString()) ? obj.GetProperty("SUBSTI_dayCode").PropertyValue.Split(separator)[index] : obj.GetProperty("SUBSTI_dayCode").PropertyValue[index].ToString();
                     }
                     else
                     {
@@ -1240,15 +1240,15 @@ namespace WELBEVEX.WELBEVEXResources.HelpWrappers
                     {
                         // Turns Sunday-first numbering into Monday-first. For example Monday gives
                         // 0 and Sunday gives 6.
-                        var num3 = Convert.ToInt32(((int)dateTime.DayOfWeek).ToString("d")) - 1;
-                        if (num3 < 0)
+                        var index = Convert.ToInt32(((int)dateTime.DayOfWeek).ToString("d")) - 1;
+                        if (index < 0)
                         {
-                            num3 = 6;
+                            index = 6;
                         }
 
-                        text = obj.GetProperty("SUBSTI_weekDayCode").PropertyValue.Contains(dateField.ToString()) ?
-                                 obj.GetProperty("SUBSTI_weekDayCode").PropertyValue.Split(dateField)[num3] :
-                                 obj.GetProperty("SUBSTI_weekDayCode").PropertyValue[num3].ToString();
+                        text = obj.GetProperty("SUBSTI_weekDayCode").PropertyValue.Contains(separator.ToString()) ?
+                                 obj.GetProperty("SUBSTI_weekDayCode").PropertyValue.Split(separator)[index] :
+                                 obj.GetProperty("SUBSTI_weekDayCode").PropertyValue[index].ToString();
                     }
                     else
                     {
@@ -1259,8 +1259,8 @@ namespace WELBEVEX.WELBEVEXResources.HelpWrappers
                 case (int)DateFieldsSet.MonthCode:
                     if (obj.GetProperty("SUBSTI_monthCode") != null)
                     {
-                        var num4 = Convert.ToInt32(dateTime.Month) - 1;
-                        text = obj.GetProperty("SUBSTI_monthCode").PropertyValue.Contains(dateField.ToString()) ? obj.GetProperty("SUBSTI_monthCode").PropertyValue.Split(dateField)[num4] : obj.GetProperty("SUBSTI_monthCode").PropertyValue[num4].ToString();
+                        var index = Convert.ToInt32(dateTime.Month) - 1;
+                        text = obj.GetProperty("SUBSTI_monthCode").PropertyValue.Contains(separator.ToString()) ? obj.GetProperty("SUBSTI_monthCode").PropertyValue.Split(separator)[index] : obj.GetProperty("SUBSTI_monthCode").PropertyValue[index].ToString();
                     }
                     else
                     {
@@ -1273,10 +1273,10 @@ namespace WELBEVEX.WELBEVEXResources.HelpWrappers
                     {
                         // Takes the last digit of the year, using the length of the current year's
                         // number. For example 2027 gives index 7.
-                        var num5 = Convert.ToInt32((dateTime.Year + "").Substring((DateTime.Now.Year + "").Length - 1, 1));
-                        text = obj.GetProperty("SUBSTI_yearCode").PropertyValue.Contains(dateField.ToString()) ?
-                                  obj.GetProperty("SUBSTI_yearCode").PropertyValue.Split(dateField)[num5] :
-                                  obj.GetProperty("SUBSTI_yearCode").PropertyValue[num5].ToString();
+                        var index = Convert.ToInt32((dateTime.Year + "").Substring((DateTime.Now.Year + "").Length - 1, 1));
+                        text = obj.GetProperty("SUBSTI_yearCode").PropertyValue.Contains(separator.ToString()) ?
+                                  obj.GetProperty("SUBSTI_yearCode").PropertyValue.Split(separator)[index] :
+                                  obj.GetProperty("SUBSTI_yearCode").PropertyValue[index].ToString();
                     }
                     else
                     {
@@ -1287,13 +1287,13 @@ namespace WELBEVEX.WELBEVEXResources.HelpWrappers
                 case (int)DateFieldsSet.HourCode:
                     if (obj.GetProperty("SUBSTI_hourCode") != null)
                     {
-                        num1 = dateTime.Hour;
+                        value = dateTime.Hour;
                         // The 24-hour hour is the index, so the table needs 24 entries, from 0 to
                         // 23.
-                        var num6 = Convert.ToInt32(num1.ToString().Trim());
-                        text = obj.GetProperty("SUBSTI_hourCode").PropertyValue.Contains(dateField.ToString()) ?
-                                  obj.GetProperty("SUBSTI_hourCode").PropertyValue.Split(dateField)[num6] :
-                                  obj.GetProperty("SUBSTI_hourCode").PropertyValue[num6].ToString();
+                        var index = Convert.ToInt32(value.ToString().Trim());
+                        text = obj.GetProperty("SUBSTI_hourCode").PropertyValue.Contains(separator.ToString()) ?
+                                  obj.GetProperty("SUBSTI_hourCode").PropertyValue.Split(separator)[index] :
+                                  obj.GetProperty("SUBSTI_hourCode").PropertyValue[index].ToString();
                     }
                     else
                     {
@@ -1302,9 +1302,9 @@ namespace WELBEVEX.WELBEVEXResources.HelpWrappers
 
                     break;
                 case (int)DateFieldsSet.YearShort1:
-                    num1 = dateTime.Year;
+                    value = dateTime.Year;
                     // The one-digit year is the last digit. For example 2024 gives "4".
-                    text = num1.ToString("0000").Substring(3, 1);
+                    text = value.ToString("0000").Substring(3, 1);
                     break;
             }
 
