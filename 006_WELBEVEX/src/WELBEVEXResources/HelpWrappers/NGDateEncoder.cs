@@ -28,7 +28,7 @@ namespace WELBEVEX.WELBEVEXResources.HelpWrappers
         /// returns whatever list the last firmware-aware instance left behind, or an empty list if
         /// none was ever built.
         /// </summary>
-        private static readonly ArrayList tempList = new ArrayList(20);
+        private static readonly ArrayList availableFields = new ArrayList(20);
 
         #region Ctr
 
@@ -60,25 +60,25 @@ namespace WELBEVEX.WELBEVEXResources.HelpWrappers
             {
                 // Clearing first keeps repeated construction from adding duplicate entries to the
                 // shared list.
-                tempList.Clear();
-                tempList.Add(new DateFieldProxy((int)DateFieldsSet.Days, WELBEVEXRes.txtTag, true, false));
-                tempList.Add(new DateFieldProxy((int)DateFieldsSet.CalendarWeek, WELBEVEXRes.txtKalenderwoche, true, false));
-                tempList.Add(new DateFieldProxy((int)DateFieldsSet.Weekday, WELBEVEXRes.txtWochentag, false, false));
-                tempList.Add(new DateFieldProxy((int)DateFieldsSet.Months, WELBEVEXRes.txtMonat, true, false));
-                tempList.Add(new DateFieldProxy((int)DateFieldsSet.MonthName, WELBEVEXRes.txtMonatsname, false, false));
-                tempList.Add(new DateFieldProxy((int)DateFieldsSet.YearShort1, WELBEVEXRes.txtJahrShort1, false, false));
-                tempList.Add(new DateFieldProxy((int)DateFieldsSet.YearShort, WELBEVEXRes.txtJahrShort, true, false));
-                tempList.Add(new DateFieldProxy((int)DateFieldsSet.YearLong, WELBEVEXRes.txtJahrLong, false, false));
-                tempList.Add(new DateFieldProxy((int)DateFieldsSet.Hour, WELBEVEXRes.txtHour, true, false, false));
-                tempList.Add(new DateFieldProxy((int)DateFieldsSet.Minute, WELBEVEXRes.txtMinute, true, true, false));
-                tempList.Add(new DateFieldProxy((int)DateFieldsSet.Second, WELBEVEXRes.txtSecond, true, true, false));
-                tempList.Add(new DateFieldProxy((int)DateFieldsSet.Julian365, WELBEVEXRes.txtJulian, false, false));
-                tempList.Add(new DateFieldProxy((int)DateFieldsSet.Julian20000101, WELBEVEXRes.txtUSJulian, false, false));
-                tempList.Add(new DateFieldProxy((int)DateFieldsSet.Text, WELBEVEXRes.txtFreeText, false, true));
-                tempList.Add(new DateFieldProxy((int)DateFieldsSet.DayCode, WELBEVEXRes.txtDayCode, false, false));
-                tempList.Add(new DateFieldProxy((int)DateFieldsSet.DoWCode, WELBEVEXRes.txtDoWCode, false, false));
-                tempList.Add(new DateFieldProxy((int)DateFieldsSet.MonthCode, WELBEVEXRes.txtMonthCode, false, false));
-                tempList.Add(new DateFieldProxy((int)DateFieldsSet.YearCode, WELBEVEXRes.txtYearCode, false, false));
+                availableFields.Clear();
+                availableFields.Add(new DateFieldProxy((int)DateFieldsSet.Days, WELBEVEXRes.txtTag, true, false));
+                availableFields.Add(new DateFieldProxy((int)DateFieldsSet.CalendarWeek, WELBEVEXRes.txtKalenderwoche, true, false));
+                availableFields.Add(new DateFieldProxy((int)DateFieldsSet.Weekday, WELBEVEXRes.txtWochentag, false, false));
+                availableFields.Add(new DateFieldProxy((int)DateFieldsSet.Months, WELBEVEXRes.txtMonat, true, false));
+                availableFields.Add(new DateFieldProxy((int)DateFieldsSet.MonthName, WELBEVEXRes.txtMonatsname, false, false));
+                availableFields.Add(new DateFieldProxy((int)DateFieldsSet.YearShort1, WELBEVEXRes.txtJahrShort1, false, false));
+                availableFields.Add(new DateFieldProxy((int)DateFieldsSet.YearShort, WELBEVEXRes.txtJahrShort, true, false));
+                availableFields.Add(new DateFieldProxy((int)DateFieldsSet.YearLong, WELBEVEXRes.txtJahrLong, false, false));
+                availableFields.Add(new DateFieldProxy((int)DateFieldsSet.Hour, WELBEVEXRes.txtHour, true, false, false));
+                availableFields.Add(new DateFieldProxy((int)DateFieldsSet.Minute, WELBEVEXRes.txtMinute, true, true, false));
+                availableFields.Add(new DateFieldProxy((int)DateFieldsSet.Second, WELBEVEXRes.txtSecond, true, true, false));
+                availableFields.Add(new DateFieldProxy((int)DateFieldsSet.Julian365, WELBEVEXRes.txtJulian, false, false));
+                availableFields.Add(new DateFieldProxy((int)DateFieldsSet.Julian20000101, WELBEVEXRes.txtUSJulian, false, false));
+                availableFields.Add(new DateFieldProxy((int)DateFieldsSet.Text, WELBEVEXRes.txtFreeText, false, true));
+                availableFields.Add(new DateFieldProxy((int)DateFieldsSet.DayCode, WELBEVEXRes.txtDayCode, false, false));
+                availableFields.Add(new DateFieldProxy((int)DateFieldsSet.DoWCode, WELBEVEXRes.txtDoWCode, false, false));
+                availableFields.Add(new DateFieldProxy((int)DateFieldsSet.MonthCode, WELBEVEXRes.txtMonthCode, false, false));
+                availableFields.Add(new DateFieldProxy((int)DateFieldsSet.YearCode, WELBEVEXRes.txtYearCode, false, false));
                 try
                 {
                     // Takes the first run of digits in the firmware name, the major version, and
@@ -90,7 +90,7 @@ namespace WELBEVEX.WELBEVEXResources.HelpWrappers
                     {
                         // The hour substitution code is only offered from firmware 4 on, because
                         // the same parsing decides whether this field exists.
-                        tempList.Add(new DateFieldProxy((int)DateFieldsSet.HourCode, WELBEVEXRes.txtHourCode, false, false));
+                        availableFields.Add(new DateFieldProxy((int)DateFieldsSet.HourCode, WELBEVEXRes.txtHourCode, false, false));
                     }
                 }
                 catch (Exception)
@@ -1320,7 +1320,7 @@ namespace WELBEVEX.WELBEVEXResources.HelpWrappers
 
         /// <summary> Gets the available fields for this expression. </summary>
         /// <returns> The available date fields. </returns>
-        public override ArrayList GetAvailableDateFields() => tempList;
+        public override ArrayList GetAvailableDateFields() => availableFields;
 
         /// <summary> Gets a variable date/time type for MTX. </summary>
         /// <param name="oDSP">	Das OIDSP.</param>
