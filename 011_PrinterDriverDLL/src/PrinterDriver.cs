@@ -1162,8 +1162,8 @@ namespace PrinterDriverDLL
       // then read in pairs of number and file name.
       results.AddRange(value.Split("\\xFF".ToCharArray()));
 
-      List<InstalledFontObj> foo = new List<InstalledFontObj>();
-      foo.Clear();
+      List<InstalledFontObj> fonts = new List<InstalledFontObj>();
+      fonts.Clear();
       // Reading results[i + 1] throws if the split leaves an odd number of entries.
       for (int i = 0; i < results.Count; i = i + 2)
       {
@@ -1190,13 +1190,13 @@ namespace PrinterDriverDLL
             {
               obj.Fontname = GetFontNameByWindowsName(file);
               obj.Fontfile = obj.Fontname;
-              foo.Add(obj);
+              fonts.Add(obj);
             }
           }
         }
       }
 
-      return foo;
+      return fonts;
     }
 
     /// <summary>
