@@ -559,14 +559,14 @@ namespace PrinterDriverDLL.DataSources.Sources.Helpers
         /// </summary>
         public IEnumerable<string> SplitExpression(string s)
         {
-            var newl = new List<string>();
+            var tokens = new List<string>();
 
-            foreach (var st in SplitExpressionX(s))
+            foreach (var st in SplitTokens(s))
             {
-                newl.AddRange(SplitExpressionX(st));
+                tokens.AddRange(SplitTokens(st));
             }
 
-            return newl;
+            return tokens;
         }
 
         /// <summary>
@@ -574,14 +574,14 @@ namespace PrinterDriverDLL.DataSources.Sources.Helpers
         /// following another operator (with only blanks in between) is kept as text, so "3*-2"
         /// yields "-2" as one operand.
         /// </summary>
-        private IEnumerable<string> SplitExpressionX(string s)
+        private IEnumerable<string> SplitTokens(string s)
         {
             var i = 0;
-            var bc = 0;
-            var bt = 0;
+            var parenDepth = 0;
+            var quoteDepth = 0;
             var output = new List<string>();
             var sTmp = string.Empty;
-            var sBefoBlank = true;
+            var afterOperator = true;
 
             for (; i < s.Length; i++)
             {
@@ -600,13 +600,13 @@ namespace PrinterDriverDLL.DataSources.Sources.Helpers
                         sTmp += s[i];
 
                         if (s[i] == '\"')
-                            bt++;
+                            quoteDepth++;
                         else if (s[i+1] == '\"')
-                            bt--;
+                            quoteDepth--;
 
                         i++;
-                    } while (s[i] != '\"' || bt > 0);
-                    sBefoBlank = false;
+                    } while (s[i] != '\"' || quoteDepth > 0);
+                    afterOperator = false;
 
                     var ssTmp = sTmp + s[i].ToString();
 
@@ -617,7 +617,7 @@ namespace PrinterDriverDLL.DataSources.Sources.Helpers
                 }
 
                 //-----------------------------------------------------------------------
-                else if (!sBefoBlank && IsOperator(s[i]))
+                else if (!afterOperator && IsOperator(s[i]))
                 {
                     if (sTmp.Trim().Length > 0)
                         output.Add(sTmp.Trim());
@@ -626,7 +626,7 @@ namespace PrinterDriverDLL.DataSources.Sources.Helpers
                         output.Add(s[i].ToString(CultureInfo.InvariantCulture));
 
                     sTmp = string.Empty;
-                    sBefoBlank = true;
+                    afterOperator = true;
 
                 }
                     //-----------------------------------------------------------------------
@@ -644,15 +644,15 @@ namespace PrinterDriverDLL.DataSources.Sources.Helpers
                         sTmp += s[i];
 
                         if (s[i] == '(')
-                            bc++;
+                            parenDepth++;
                         else if (s[i + 1] == ')')
-                            bc--;
+                            parenDepth--;
 
                         i++;
 
-                    } while (s[i] != ')' || bc > 0);
+                    } while (s[i] != ')' || parenDepth > 0);
 
-                    sBefoBlank = false;
+                    afterOperator = false;
 
                     var sTmp1 = sTmp.Trim() + s[i].ToString();
 
@@ -666,7 +666,7 @@ namespace PrinterDriverDLL.DataSources.Sources.Helpers
                 {
                     // Only blanks keep the "after an operator" state, so a sign is accepted only
                     // at the start or directly after an operator.
-                    sBefoBlank &= (s[i] == ' ');
+                    afterOperator &= (s[i] == ' ');
                     sTmp += s[i];
                 }
 
