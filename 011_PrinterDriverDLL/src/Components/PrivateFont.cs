@@ -212,62 +212,62 @@ namespace PrinterDriverDLL.Components
                 // A name is loaded only once. Later calls go straight to the cached family.
                 if (!FontFamilies.htFonts.ContainsKey(fontname.ToLower()))
                 {
-                    byte[] array = null;
+                    byte[] fontData = null;
                     switch (fontname.ToLower())
                     {
                         case "arial":
-                            array = Properties.Resources.arial_2;
+                            fontData = Properties.Resources.arial_2;
                             break;
                         case "arial bold":
-                            array = Properties.Resources.aribd_2;
+                            fontData = Properties.Resources.aribd_2;
                             break;
                         case "century gothic":
-                            array = Properties.Resources.gothic_2;
+                            fontData = Properties.Resources.gothic_2;
                             break;
                         case "helvetica":
-                            array = Properties.Resources.helvet_2;
+                            fontData = Properties.Resources.helvet_2;
                             break;
                         case "ocr-a":
-                            array = Properties.Resources.ocr_a_2;
+                            fontData = Properties.Resources.ocr_a_2;
                             break;
                         case "gill sans bold":
-                            array = Properties.Resources.gill;
+                            fontData = Properties.Resources.gill;
                             break;
                         case "ocrbstd":
-                            array = Properties.Resources.ocr_b_3;
+                            fontData = Properties.Resources.ocr_b_3;
                             break;
                         case "special (fast)":
-                            array = Properties.Resources.arial_2;
+                            fontData = Properties.Resources.arial_2;
                             break;
                         case "arial mt":
-                            array = Properties.Resources.aribd_2;
+                            fontData = Properties.Resources.aribd_2;
                             break;
                         case "gill sans":
-                            array = Properties.Resources.gill;
+                            fontData = Properties.Resources.gill;
                             break;
                         case "helvetica lt":
-                            array = Properties.Resources.helvet_2;
+                            fontData = Properties.Resources.helvet_2;
                             break;
                         case "ocra lt a":
-                            array = Properties.Resources.ocr_a_2;
+                            fontData = Properties.Resources.ocr_a_2;
                             break;
                         case "ocrb lt a":
-                            array = Properties.Resources.ocr_b_3;
+                            fontData = Properties.Resources.ocr_b_3;
                             break;
                         case "gill sans mt":
-                            array = Properties.Resources.gill;
+                            fontData = Properties.Resources.gill;
                             break;
                         case "swiss roman":
-                            array = Properties.Resources.swiss721;
+                            fontData = Properties.Resources.swiss721;
                             break;
                         case "swiss bold":
-                            array = Properties.Resources.swiss721bold;
+                            fontData = Properties.Resources.swiss721bold;
                             break;
                         case "news gothic bold":
-                            array = Properties.Resources.newsGoth;
+                            fontData = Properties.Resources.newsGoth;
                             break;
                         case "ocrb":
-                            array = Properties.Resources.ocr_b_3;
+                            fontData = Properties.Resources.ocr_b_3;
                             break;
                         // Names without embedded data use the installed font. Only if that throws
                         // is the embedded Arial data cached under the unknown name.
@@ -278,7 +278,7 @@ namespace PrinterDriverDLL.Components
                             }
                             catch (Exception)
                             {
-                                array = Properties.Resources.arial_2;
+                                fontData = Properties.Resources.arial_2;
                             }
 
                             break;
@@ -288,41 +288,41 @@ namespace PrinterDriverDLL.Components
                     // file name is the font name, so it must be usable as a file name.
                     if (PrinterDriver.IsLinux)
                     {
-                        string text = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
-                        Directory.CreateDirectory(text);
-                        string text2 = text + Path.DirectorySeparatorChar + fontname;
-                        File.WriteAllBytes(text2, array);
+                        string tempDir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+                        Directory.CreateDirectory(tempDir);
+                        string fontFile = tempDir + Path.DirectorySeparatorChar + fontname;
+                        File.WriteAllBytes(fontFile, fontData);
                         PrivateFontCollection privateFontCollection = new PrivateFontCollection();
-                        privateFontCollection.AddFontFile(text2);
+                        privateFontCollection.AddFontFile(fontFile);
                         // libgdiplus can name a family of a private collection but not measure
                         // or draw it, so the installed family of that name is taken (fontconfig
                         // substitutes a similar one where it is not installed).
                         fontFamily = new FontFamily(privateFontCollection.Families[0].Name);
                         // The directory is deleted once the family has been taken from the
                         // collection.
-                        if (Directory.Exists(text))
+                        if (Directory.Exists(tempDir))
                         {
-                            Directory.Delete(text, true);
+                            Directory.Delete(tempDir, true);
                         }
                     }
                     else
                     {
-                        int num = array.Length;
-                        IntPtr intPtr = Marshal.AllocCoTaskMem(num);
-                        Marshal.Copy(array, 0, intPtr, num);
+                        int length = fontData.Length;
+                        IntPtr fontMemory = Marshal.AllocCoTaskMem(length);
+                        Marshal.Copy(fontData, 0, fontMemory, length);
                         uint pcFonts = 0u;
                         // The return value is not checked. AddMemoryFont below is what supplies
                         // the family that is used.
-                        AddFontMemResourceEx(intPtr, (uint)array.Length, IntPtr.Zero, ref pcFonts);
+                        AddFontMemResourceEx(fontMemory, (uint)fontData.Length, IntPtr.Zero, ref pcFonts);
                         PrivateFontCollection privateFontCollection = new PrivateFontCollection();
                         try
                         {
-                            privateFontCollection.AddMemoryFont(intPtr, num);
+                            privateFontCollection.AddMemoryFont(fontMemory, length);
                         }
                         catch (Exception ex)
                         {
                             Logger.Log(ex, "", this);
-                            Marshal.FreeCoTaskMem(intPtr);
+                            Marshal.FreeCoTaskMem(fontMemory);
                         }
 
                         // The memory stays allocated while the cached family reads from it. Families[0]
