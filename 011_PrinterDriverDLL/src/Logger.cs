@@ -61,8 +61,8 @@ namespace Tortalin.Common.Logging
                     if (!htError.ContainsKey(md5Hash))
                     {
                         htError.Add(md5Hash, messageText);
-                        var fexecName = Assembly.GetCallingAssembly().GetName();
-                        log.Error(md5Hash + " " + fexecName.Version?.ToString() + " (" + str + ") " + info, ex);
+                        var callingAssembly = Assembly.GetCallingAssembly().GetName();
+                        log.Error(md5Hash + " " + callingAssembly.Version?.ToString() + " (" + str + ") " + info, ex);
                     }
                 }
             }
