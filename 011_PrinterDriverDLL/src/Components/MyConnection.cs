@@ -101,19 +101,19 @@ namespace PrinterDriverDLL.Components
             {
                 if (IsConnected)
                 {
-                    byte[] array;
-                    long num;
+                    byte[] buffer;
+                    long count;
                     if (_sConnectionTyp == "Netzwerk")
                     {
                         if (_oSocket != null)
                         {
                             while (_oSocket.Available > 0)
                             {
-                                num = _oSocket.Available;
-                                if (num > 0L)
+                                count = _oSocket.Available;
+                                if (count > 0L)
                                 {
-                                    array = new byte[(int)num];
-                                    _oSocket.GetStream().Read(array, 0, (int)num);
+                                    buffer = new byte[(int)count];
+                                    _oSocket.GetStream().Read(buffer, 0, (int)count);
                                     Application.DoEvents();
                                 }
                             }
@@ -126,11 +126,11 @@ namespace PrinterDriverDLL.Components
                     {
                         while (SerialPort.BytesToRead > 0)
                         {
-                            num = SerialPort.BytesToRead;
-                            if (num > 0L)
+                            count = SerialPort.BytesToRead;
+                            if (count > 0L)
                             {
-                                array = new byte[(int)num];
-                                SerialPort.BaseStream.Read(array, 0, (int)num);
+                                buffer = new byte[(int)count];
+                                SerialPort.BaseStream.Read(buffer, 0, (int)count);
                             }
                         }
                     }
