@@ -450,7 +450,7 @@ namespace WELBEVEX
                     {
                         try
                         {
-                            ((NGPrinterDriver)(object)_driver).SendFont((int)nmFontNr.Value, filename);
+                            ((NGPrinterDriver)_driver).SendFont((int)nmFontNr.Value, filename);
                         }
                         catch (Exception exception)
                         {
