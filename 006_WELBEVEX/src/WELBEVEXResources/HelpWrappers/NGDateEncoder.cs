@@ -1226,7 +1226,7 @@ namespace WELBEVEX.WELBEVEXResources.HelpWrappers
                     {
                         // Day 1 maps to index 0. A table with fewer entries than days in the month
                         // throws near the end of the month.
-                        var index = Convert.ToInt32(dateTime.Day) - 1;
+                        var index = dateTime.Day - 1;
                         text = obj.GetProperty("SUBSTI_dayCode").PropertyValue.Contains(separator.ToString()) ? obj.GetProperty("SUBSTI_dayCode").PropertyValue.Split(separator)[index] : obj.GetProperty("SUBSTI_dayCode").PropertyValue[index].ToString();
                     }
                     else
@@ -1259,7 +1259,7 @@ namespace WELBEVEX.WELBEVEXResources.HelpWrappers
                 case (int)DateFieldsSet.MonthCode:
                     if (obj.GetProperty("SUBSTI_monthCode") != null)
                     {
-                        var index = Convert.ToInt32(dateTime.Month) - 1;
+                        var index = dateTime.Month - 1;
                         text = obj.GetProperty("SUBSTI_monthCode").PropertyValue.Contains(separator.ToString()) ? obj.GetProperty("SUBSTI_monthCode").PropertyValue.Split(separator)[index] : obj.GetProperty("SUBSTI_monthCode").PropertyValue[index].ToString();
                     }
                     else
