@@ -232,10 +232,10 @@ namespace LorbeLia
             // below.
             if (!CheckName(ref txtAuditLine))
             {
-                txtAuditLine.Text = _txtAuditLine1;
+                txtAuditLine.Text = _acceptedAuditLine;
             }
 
-            _txtAuditLine1 = txtAuditLine.Text;
+            _acceptedAuditLine = txtAuditLine.Text;
             _toolTip1.Hide(this);
         }
 
@@ -243,10 +243,10 @@ namespace LorbeLia
         {
             if (!CheckName(ref txtAuditSite))
             {
-                txtAuditSite.Text = _txtAuditSite1;
+                txtAuditSite.Text = _acceptedAuditSite;
             }
 
-            _txtAuditSite1 = txtAuditSite.Text;
+            _acceptedAuditSite = txtAuditSite.Text;
             _toolTip1.Hide(this);
         }
 
@@ -254,10 +254,10 @@ namespace LorbeLia
         {
             if (!CheckName(ref txtAuditCustomer))
             {
-                txtAuditCustomer.Text = _txtAuditCustomer1;
+                txtAuditCustomer.Text = _acceptedAuditCustomer;
             }
 
-            _txtAuditCustomer1 = txtAuditCustomer.Text;
+            _acceptedAuditCustomer = txtAuditCustomer.Text;
             _toolTip1.Hide(this);
         }
 

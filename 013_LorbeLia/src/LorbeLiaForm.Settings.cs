@@ -99,11 +99,11 @@ namespace LorbeLia
 					txtAuditLine.Text = result2[1];
 					// These fields keep the audit values exactly as last read, apart from the
 					// editable text boxes.
-					_txtAuditLine1 = result2[1];
+					_acceptedAuditLine = result2[1];
 					txtAuditCustomer.Text = result2[2];
-					_txtAuditCustomer1 = result2[2];
+					_acceptedAuditCustomer = result2[2];
 					txtAuditSite.Text = result2[3];
-					_txtAuditSite1 = result2[3];
+					_acceptedAuditSite = result2[3];
 				}
                 #endregion
 

@@ -34,11 +34,11 @@ public partial class LorbeLiaForm : CustomMaterialRoundedForm
 
     private NWPrinterDriver.strucProperties _printerProperties;
 
-    private string _txtAuditCustomer1 = "";
+    private string _acceptedAuditCustomer = "";
 
-    private string _txtAuditLine1 = "";
+    private string _acceptedAuditLine = "";
 
-    private string _txtAuditSite1 = "";
+    private string _acceptedAuditSite = "";
 
     public LorbeLiaForm(PrinterDriver printerDriver)
     {
