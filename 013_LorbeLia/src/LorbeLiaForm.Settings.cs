@@ -72,15 +72,15 @@ namespace LorbeLia
                 txtCommonVariable5.Text = _nwPrinterDriver.RequestVO(5);
                 CheckConnection();
 
-				string[] result = _nwPrinterDriver.RequestSevenDayBatch();
-				if (result.Length > 3)
+				string[] sevenDayBatch = _nwPrinterDriver.RequestSevenDayBatch();
+				if (sevenDayBatch.Length > 3)
 				{
 					// Reply fields are read from index 1 upwards, so the guard requires at least
 					// four elements. A shorter reply leaves the day and time at the zero values
 					// set above.
-					cboSevenDay.SelectedIndex = Convert.ToInt32(result[1]);
-					nmSevenDayHour.Value = Convert.ToDecimal(result[2]);
-					nmSevenDayMinute.Value = Convert.ToDecimal(result[3]);
+					cboSevenDay.SelectedIndex = Convert.ToInt32(sevenDayBatch[1]);
+					nmSevenDayHour.Value = Convert.ToDecimal(sevenDayBatch[2]);
+					nmSevenDayMinute.Value = Convert.ToDecimal(sevenDayBatch[3]);
 				}
                 CheckConnection();
 
@@ -93,17 +93,17 @@ namespace LorbeLia
 
                 CheckConnection();
 
-                string[] result2 = _nwPrinterDriver.RequestAuditCode();
-				if (result2.Length > 3)
+                string[] auditCode = _nwPrinterDriver.RequestAuditCode();
+				if (auditCode.Length > 3)
 				{
-					txtAuditLine.Text = result2[1];
+					txtAuditLine.Text = auditCode[1];
 					// These fields keep the audit values exactly as last read, apart from the
 					// editable text boxes.
-					_acceptedAuditLine = result2[1];
-					txtAuditCustomer.Text = result2[2];
-					_acceptedAuditCustomer = result2[2];
-					txtAuditSite.Text = result2[3];
-					_acceptedAuditSite = result2[3];
+					_acceptedAuditLine = auditCode[1];
+					txtAuditCustomer.Text = auditCode[2];
+					_acceptedAuditCustomer = auditCode[2];
+					txtAuditSite.Text = auditCode[3];
+					_acceptedAuditSite = auditCode[3];
 				}
                 #endregion
 
@@ -738,16 +738,16 @@ namespace LorbeLia
 
                     CheckConnection();
 
-                string[] result = _nwPrinterDriver.RequestSevenDayBatch();
-                if (result.Length > 3)
+                string[] sevenDayBatch = _nwPrinterDriver.RequestSevenDayBatch();
+                if (sevenDayBatch.Length > 3)
                 {
                     // The current reply from the printer is fetched and only fields 1 to 3 are
                     // replaced. Index 0 and any trailing fields go back unchanged, so the array
                     // shape sent to SetSevenDayBatch matches what the printer returned.
-                    result[1] = cboSevenDay.SelectedIndex.ToString();
-                    result[2] = nmSevenDayHour.Value.ToString();
-                    result[3] = nmSevenDayMinute.Value.ToString();
-                    _nwPrinterDriver.SetSevenDayBatch(result);
+                    sevenDayBatch[1] = cboSevenDay.SelectedIndex.ToString();
+                    sevenDayBatch[2] = nmSevenDayHour.Value.ToString();
+                    sevenDayBatch[3] = nmSevenDayMinute.Value.ToString();
+                    _nwPrinterDriver.SetSevenDayBatch(sevenDayBatch);
                 }
 
                 string[] timeOffset = _nwPrinterDriver.RequestTimeOffset();
@@ -760,15 +760,15 @@ namespace LorbeLia
                     _nwPrinterDriver.SetTimeOffset(timeOffset);
                 }
 
-                string[] result2 = _nwPrinterDriver.RequestAuditCode();
-                if (result2.Length > 3)
+                string[] auditCode = _nwPrinterDriver.RequestAuditCode();
+                if (auditCode.Length > 3)
                 {
                     // The audit reply is updated in place at fields 1 to 3 and the same array is
                     // written back. If the reply has four elements or fewer, nothing is sent.
-                    result2[1] = txtAuditLine.Text;
-                    result2[2] = txtAuditCustomer.Text;
-                    result2[3] = txtAuditSite.Text;
-                    _nwPrinterDriver.SetAuditCode(result2);
+                    auditCode[1] = txtAuditLine.Text;
+                    auditCode[2] = txtAuditCustomer.Text;
+                    auditCode[3] = txtAuditSite.Text;
+                    _nwPrinterDriver.SetAuditCode(auditCode);
                 }
 
                 SaveDateTable();
