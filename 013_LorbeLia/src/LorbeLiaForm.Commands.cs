@@ -693,11 +693,11 @@ namespace LorbeLia
                             location.Height = location.LabelSize.Height * 2;
                             location.Width = location.LabelSize.Width * 2;
                             location.Stretch();
-                            var tst01 = (Bitmap)((LabelViewer)location.Controls[0].Controls[0]).LabelView.Clone();
+                            var postView = (Bitmap)((LabelViewer)location.Controls[0].Controls[0]).LabelView.Clone();
 
-                            picPostView.Picture = tst01;
+                            picPostView.Picture = postView;
                             picPostView.Visible = true;
-                            _postViewImage = tst01;
+                            _postViewImage = postView;
                             cmdSaveBmp.Enabled = true;
                             Cursor.Current = Cursors.Default;
                             return;
