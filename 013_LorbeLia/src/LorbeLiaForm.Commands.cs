@@ -236,7 +236,7 @@ namespace LorbeLia
             }
 
             _acceptedAuditLine = txtAuditLine.Text;
-            _toolTip1.Hide(this);
+            _toolTip.Hide(this);
         }
 
         private void txtAuditSite_TextChanged(object sender, EventArgs e)
@@ -247,7 +247,7 @@ namespace LorbeLia
             }
 
             _acceptedAuditSite = txtAuditSite.Text;
-            _toolTip1.Hide(this);
+            _toolTip.Hide(this);
         }
 
         private void txtAuditCustomer_TextChanged(object sender, EventArgs e)
@@ -258,7 +258,7 @@ namespace LorbeLia
             }
 
             _acceptedAuditCustomer = txtAuditCustomer.Text;
-            _toolTip1.Hide(this);
+            _toolTip.Hide(this);
         }
 
         /// <summary>
@@ -275,8 +275,8 @@ namespace LorbeLia
             var r = new Regex("^[a-zA-Z0-9_" + "A-Za-z" + @"À-ÖØ-öø-ÿ]+$");
             if (!r.IsMatch(txtName.Text))
             {
-                _toolTip1.ToolTipTitle = LorbeLiaRes.txtInvalidLength;
-                _toolTip1.Show(LorbeLiaRes.txtInvalidLength, txtName, 0, 0, 5000);
+                _toolTip.ToolTipTitle = LorbeLiaRes.txtInvalidLength;
+                _toolTip.Show(LorbeLiaRes.txtInvalidLength, txtName, 0, 0, 5000);
                 return false;
             }
 
@@ -293,8 +293,8 @@ namespace LorbeLia
             var r = new Regex("^[a-zA-Z0-9_" + "A-Za-z" + @"À-ÖØ-öø-ÿ]+$");
             if (!r.IsMatch(txtName.Text))
             {
-                _toolTip1.ToolTipTitle = LorbeLiaRes.txtInvalidLength;
-                _toolTip1.Show(LorbeLiaRes.txtInvalidLength, txtName, 0, 0, 5000);
+                _toolTip.ToolTipTitle = LorbeLiaRes.txtInvalidLength;
+                _toolTip.Show(LorbeLiaRes.txtInvalidLength, txtName, 0, 0, 5000);
                 return false;
             }
 

@@ -20,7 +20,7 @@ public partial class LorbeLiaForm : CustomMaterialRoundedForm
 
     private readonly PrinterDriver _printerDriver;
 
-    private readonly ToolTip _toolTip1 = new();
+    private readonly ToolTip _toolTip = new();
 
     private bool _bPwokManage;
 
