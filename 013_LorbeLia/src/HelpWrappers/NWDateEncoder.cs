@@ -853,7 +853,7 @@ namespace LorbeLia.HelpWrappers
             if (oField.IsFreeText)
                 return (oField.Value);
 
-            DateTime tempTime2 = DateTime.Now;
+            DateTime previewTime = DateTime.Now;
             // gregCal is created and configured here but is not read again in this method.
             GregorianCalendar gregCal = new GregorianCalendar();
             gregCal.CalendarType = GregorianCalendarTypes.Localized;
@@ -883,7 +883,7 @@ namespace LorbeLia.HelpWrappers
                     iDay = iDay + constant;
                     try
                     {
-                        tempTime2 = tempTime2.AddDays(iDay);
+                        previewTime = previewTime.AddDays(iDay);
                     }
                     catch (Exception) { }
                 }
@@ -893,7 +893,7 @@ namespace LorbeLia.HelpWrappers
                     iDays = iDays + constant;
                     try
                     {
-                        tempTime2 = tempTime2.AddDays(iDays * 7);
+                        previewTime = previewTime.AddDays(iDays * 7);
                     }
                     catch (Exception) { }
                 }
@@ -903,7 +903,7 @@ namespace LorbeLia.HelpWrappers
                     iMonth = iMonth + constant;
                     try
                     {
-                        tempTime2 = tempTime2.AddMonths(iMonth);
+                        previewTime = previewTime.AddMonths(iMonth);
                     }
                     catch (Exception) { }
                 }
@@ -912,7 +912,7 @@ namespace LorbeLia.HelpWrappers
                     iYear = Convert.ToInt32(obj.GetProperty("OFFSET_4").PropertyValue);
                     try
                     {
-                        tempTime2 = tempTime2.AddYears(iYear);
+                        previewTime = previewTime.AddYears(iYear);
                     }
                     catch (Exception) { }
                 }
@@ -922,7 +922,7 @@ namespace LorbeLia.HelpWrappers
                     iDay1 = (iDay1 * 7);
                     try
                     {
-                        tempTime2 = tempTime2.AddHours(iDay1);
+                        previewTime = previewTime.AddHours(iDay1);
                     }
                     catch (Exception) { }
                 }
@@ -932,7 +932,7 @@ namespace LorbeLia.HelpWrappers
                     iHour = (iHour * 7);
                     try
                     {
-                        tempTime2 = tempTime2.AddHours(iHour);
+                        previewTime = previewTime.AddHours(iHour);
                     }
                     catch (Exception) { }
                 }
@@ -945,7 +945,7 @@ namespace LorbeLia.HelpWrappers
                     iDay = iDay + constant;
                     try
                     {
-                        tempTime2 = tempTime2.AddDays(iDay);
+                        previewTime = previewTime.AddDays(iDay);
                     }
                     catch (Exception) { }
                 }
@@ -955,7 +955,7 @@ namespace LorbeLia.HelpWrappers
                     iDay1 = iDay1 + constant;
                     try
                     {
-                        tempTime2 = tempTime2.AddDays((iDay1 * 7));
+                        previewTime = previewTime.AddDays((iDay1 * 7));
                     }
                     catch (Exception) { }
                 }
@@ -965,7 +965,7 @@ namespace LorbeLia.HelpWrappers
                     iMonth = iMonth + constant;
                     try
                     {
-                        tempTime2 = tempTime2.AddMonths(iMonth);
+                        previewTime = previewTime.AddMonths(iMonth);
                     }
                     catch (Exception) { }
                 }
@@ -974,7 +974,7 @@ namespace LorbeLia.HelpWrappers
                     iYear = Convert.ToInt32(obj.GetProperty("OFFSET_4").PropertyValue);
                     try
                     {
-                        tempTime2 = tempTime2.AddYears(iYear);
+                        previewTime = previewTime.AddYears(iYear);
                     }
                     catch (Exception) { }
                 }
@@ -987,23 +987,23 @@ namespace LorbeLia.HelpWrappers
                 string[] offsets = Split(obj.SpecialOffset, ";");
                 if (offsets.Length > 0)
                 {
-                    tempTime2 = tempTime2.AddMinutes(Convert.ToInt32(offsets[0]));
+                    previewTime = previewTime.AddMinutes(Convert.ToInt32(offsets[0]));
                 }
                 if (offsets.Length > 1)
                 {
-                    tempTime2 = tempTime2.AddHours(Convert.ToInt32(offsets[1]));
+                    previewTime = previewTime.AddHours(Convert.ToInt32(offsets[1]));
                 }
                 if (offsets.Length > 2)
                 {
-                    tempTime2 = tempTime2.AddDays(Convert.ToInt32(offsets[2]));
+                    previewTime = previewTime.AddDays(Convert.ToInt32(offsets[2]));
                 }
                 if (offsets.Length > 3)
                 {
-                    tempTime2 = tempTime2.AddMonths(Convert.ToInt32(offsets[3]));
+                    previewTime = previewTime.AddMonths(Convert.ToInt32(offsets[3]));
                 }
                 if (offsets.Length > 4)
                 {
-                    tempTime2 = tempTime2.AddYears(Convert.ToInt32(offsets[4]));
+                    previewTime = previewTime.AddYears(Convert.ToInt32(offsets[4]));
                 }
             }
 
@@ -1012,31 +1012,31 @@ namespace LorbeLia.HelpWrappers
             switch (oField.FieldID)
             {
                 case 0: //Tag mit 0
-                    dtContent = tempTime2.Day.ToString(oField.HasLeadingZero ? "00" : "0");//1.Feld Tag
+                    dtContent = previewTime.Day.ToString(oField.HasLeadingZero ? "00" : "0");//1.Feld Tag
                     break;
                 case 1: //Monat1
-                    dtContent = tempTime2.Month.ToString(oField.HasLeadingZero ? "00" : "0");//2.Feld Monat
+                    dtContent = previewTime.Month.ToString(oField.HasLeadingZero ? "00" : "0");//2.Feld Monat
                     break;
                 case 2: //Monat3
                     // The month abbreviation is padded to at least 3 characters, cut to 3,
                     // upper-cased and trimmed. A short name such as "Mai" stays "MAI".
-                    dtContent = (tempTime2.ToString("MMM", CultureInfo.CurrentUICulture) + "   ").Substring(0, 3).ToUpper().Trim();
+                    dtContent = (previewTime.ToString("MMM", CultureInfo.CurrentUICulture) + "   ").Substring(0, 3).ToUpper().Trim();
                     break;
                 case 3: //Monatsname
                     {
                         // Table 255 gives the localized month name with its case unchanged.
                         // Otherwise the name is upper-cased and may be substituted.
                         if (obj.TableNumber == 255)
-                            dtContent = CultureInfo.CurrentCulture.DateTimeFormat.GetMonthName(Convert.ToInt16(tempTime2.ToString("MM")));
+                            dtContent = CultureInfo.CurrentCulture.DateTimeFormat.GetMonthName(Convert.ToInt16(previewTime.ToString("MM")));
                         else
                         {
-                            dtContent = CultureInfo.CurrentCulture.DateTimeFormat.GetMonthName(Convert.ToInt16(tempTime2.ToString("MM"))).ToUpper();
+                            dtContent = CultureInfo.CurrentCulture.DateTimeFormat.GetMonthName(Convert.ToInt16(previewTime.ToString("MM"))).ToUpper();
 
                             if (obj.GetProperty("SUBSTI_monthCode") != null && obj.HasSubstitutionRules)
                             {                              
                                 // The substitution index runs from 0 for January to 11 for
                                 // December.
-                                int index = (Convert.ToInt32(tempTime2.Month) - 1);
+                                int index = (Convert.ToInt32(previewTime.Month) - 1);
                                 if(obj.GetProperty("SUBSTI_monthCode").PropertyValue.Contains(delimiter.ToString()))
                                     dtContent = obj.GetProperty("SUBSTI_monthCode").PropertyValue.Split(delimiter)[index];
                                 else
@@ -1049,27 +1049,27 @@ namespace LorbeLia.HelpWrappers
                 case 4: //Jahr1
                     // This is the fourth digit of the year. For example, 2024 gives "4". It
                     // assumes a year of at least four digits.
-                    dtContent = tempTime2.Year.ToString("0").Substring(3, 1);
+                    dtContent = previewTime.Year.ToString("0").Substring(3, 1);
                     break;
                 case 5: //Jahr2
                     // This is the two-digit year. For example, 2024 gives "24".
-                    dtContent = tempTime2.ToString("yy");//2.Feld Jahr
+                    dtContent = previewTime.ToString("yy");//2.Feld Jahr
                     break;
                 case 6: //Jahr4
-                    dtContent = tempTime2.Year.ToString("0000");//2.Feld Jahr
+                    dtContent = previewTime.Year.ToString("0000");//2.Feld Jahr
                     break;
                 case 7: //Julian+ Tag des Jahres
                     if (!oField.HasLeadingZero)
-                        dtContent = tempTime2.DayOfYear.ToString();
+                        dtContent = previewTime.DayOfYear.ToString();
                     else
-                        dtContent = tempTime2.DayOfYear.ToString("000");
+                        dtContent = previewTime.DayOfYear.ToString("000");
 
                     break;
                 case 8: // Kalenderwoche
                     // Week numbers use the first four-day week, with Monday as the first day of
                     // the week. This matches the ISO numbering in most years.
                     int week = CultureInfo.CurrentCulture.Calendar.GetWeekOfYear(
-                        tempTime2, CalendarWeekRule.FirstFourDayWeek, DayOfWeek.Monday);
+                        previewTime, CalendarWeekRule.FirstFourDayWeek, DayOfWeek.Monday);
 
                     if (!oField.HasLeadingZero)
                         dtContent = week.ToString();
@@ -1078,27 +1078,27 @@ namespace LorbeLia.HelpWrappers
 
                     break;
                 case 9: // Wochentag im Monat(Monday Start)
-                    dtContent = ((int)tempTime2.DayOfWeek).ToString();//3.Feld Wochentag
+                    dtContent = ((int)previewTime.DayOfWeek).ToString();//3.Feld Wochentag
                     break;
                 case 10: // Wochentag im Monat(Sunday Start)
-                    DateTime monday = tempTime2;
+                    DateTime monday = previewTime;
                     while (monday.DayOfWeek != DayOfWeek.Monday)
                         monday = monday.AddDays(-1);
 
-                    dtContent = ((((int)monday.DayOfWeek) + (int)tempTime2.DayOfWeek)).ToString();//3.Feld Wochentag
+                    dtContent = ((((int)monday.DayOfWeek) + (int)previewTime.DayOfWeek)).ToString();//3.Feld Wochentag
                     break;
                 case 11: // Wochentag Kurz
-                    dtContent = tempTime2.ToString("ddd", CultureInfo.CurrentCulture);//3.Feld Wochentag
+                    dtContent = previewTime.ToString("ddd", CultureInfo.CurrentCulture);//3.Feld Wochentag
                     break;
                 case 12: // Wochentag
-                    dtContent = tempTime2.DayOfWeek.ToString().ToUpper();//3.Feld Wochentag
+                    dtContent = previewTime.DayOfWeek.ToString().ToUpper();//3.Feld Wochentag
                     
                     if (obj.TableNumber == 255)
-                        dtContent = tempTime2.DayOfWeek.ToString();
+                        dtContent = previewTime.DayOfWeek.ToString();
                         
                     else if (obj.HasSubstitutionRules && obj.GetProperty("SUBSTI_weekDayCode") != null)
                     {
-                        int index = (Convert.ToInt32(tempTime2.DayOfWeek.ToString("d")) - 1);
+                        int index = (Convert.ToInt32(previewTime.DayOfWeek.ToString("d")) - 1);
                         if (index < 0)
                             index = 6;
 
@@ -1111,42 +1111,42 @@ namespace LorbeLia.HelpWrappers
                     break;
                 case 13: //Stunde
                     if (!oField.HasLeadingZero)
-                        dtContent = tempTime2.Hour.ToString();
+                        dtContent = previewTime.Hour.ToString();
                     else
-                        dtContent = tempTime2.Hour.ToString("00");
+                        dtContent = previewTime.Hour.ToString("00");
 
                     break;
                 case 14: //12 Stunde
                     if (!oField.HasLeadingZero)
-                        dtContent = (tempTime2.ToString("hh")).TrimStart('0');
+                        dtContent = (previewTime.ToString("hh")).TrimStart('0');
                     else
-                        dtContent = tempTime2.ToString("hh");
+                        dtContent = previewTime.ToString("hh");
 
                     break;
                 case 15: //Minuten
                     if (!oField.HasLeadingZero)
-                        dtContent = tempTime2.Minute.ToString();
+                        dtContent = previewTime.Minute.ToString();
                     else
-                        dtContent = tempTime2.Minute.ToString("00");
+                        dtContent = previewTime.Minute.ToString("00");
 
                     break;
                 case 16: //Sekunden
                     if (!oField.HasLeadingZero)
-                        dtContent = tempTime2.Second.ToString();
+                        dtContent = previewTime.Second.ToString();
                     else
-                        dtContent = tempTime2.Second.ToString("00");
+                        dtContent = previewTime.Second.ToString("00");
 
                     break;
                 case 17: //AMPM
                     if (!oField.HasLeadingZero)
-                        dtContent = tempTime2.ToString("tt", new CultureInfo("en-US", false).DateTimeFormat);
+                        dtContent = previewTime.ToString("tt", new CultureInfo("en-US", false).DateTimeFormat);
                     else
-                        dtContent = " " + tempTime2.ToString("tt", new CultureInfo("en-US", false).DateTimeFormat);
+                        dtContent = " " + previewTime.ToString("tt", new CultureInfo("en-US", false).DateTimeFormat);
 
                     break;
                 case 18: //1-stellig Jahr
                     // This is the second digit of "yy". For example, 2024 gives "4".
-                    dtContent = tempTime2.ToString("yy").Substring(1, 1);
+                    dtContent = previewTime.ToString("yy").Substring(1, 1);
                     break;
                 case 20: //Tages Code //Day Code
                     //ArmExceptionGuard
@@ -1154,7 +1154,7 @@ namespace LorbeLia.HelpWrappers
                     {
                         // The index runs from 0 for day 1 to 30 for day 31. The table needs at
                         // least 31 entries.
-                        int index = (Convert.ToInt32(tempTime2.Day) - 1);
+                        int index = (Convert.ToInt32(previewTime.Day) - 1);
                         if (index < 0)
                             index = 0;
 
@@ -1175,7 +1175,7 @@ namespace LorbeLia.HelpWrappers
                     {
                         // Sunday is 0 in DayOfWeek, so its index of -1 is raised to 0. As a
                         // result, Sunday and Monday both read entry 0.
-                        int index = (Convert.ToInt32(tempTime2.DayOfWeek.ToString("d")) - 1);
+                        int index = (Convert.ToInt32(previewTime.DayOfWeek.ToString("d")) - 1);
                         if (index < 0)
                             index = 0;
 
@@ -1194,7 +1194,7 @@ namespace LorbeLia.HelpWrappers
                     //ArmExceptionGuard
                     if (obj.GetProperty("SUBSTI_monthCode") != null)
                     {
-                        int index = (Convert.ToInt32(tempTime2.Month) - 1);
+                        int index = (Convert.ToInt32(previewTime.Month) - 1);
                         if (index < 0)
                             index = 0;
 
@@ -1216,7 +1216,7 @@ namespace LorbeLia.HelpWrappers
                     {
                         // The index is the last digit of the year. For example, 2024 reads entry
                         // 4, so the table needs 10 entries.
-                        int index = (Convert.ToInt32(tempTime2.Year.ToString().Substring(tempTime2.Year.ToString().Length - 1, 1)));
+                        int index = (Convert.ToInt32(previewTime.Year.ToString().Substring(previewTime.Year.ToString().Length - 1, 1)));
 
                         if (index < 0)
                             index = 0;
@@ -1236,7 +1236,7 @@ namespace LorbeLia.HelpWrappers
                     //ArmExceptionGuard
                     if (obj.GetProperty("SUBSTI_hourCode") != null)
                     {
-                        int index = (Convert.ToInt32(tempTime2.Hour));
+                        int index = (Convert.ToInt32(previewTime.Hour));
 
                         if (index < 0)
                             index = 0;
