@@ -260,9 +260,9 @@ namespace LorbeLia.TPModels
         {
             // The dialog opens modally for every action value, because the action argument is not
             // used.
-            using (LorbeLiaForm frmtn2410 = new LorbeLiaForm(this))
+            using (LorbeLiaForm frm = new LorbeLiaForm(this))
             {
-                frmtn2410.ShowDialog();
+                frm.ShowDialog();
             }
         }
 
