@@ -1769,14 +1769,12 @@ namespace LorbeLia
                                         aStart = aRepository;
                                         break;
                                     }
-                                    float b1 = width;
-                                    float h1 = height;
                                     // Solid rectangles are drawn as a box record anchored at the
                                     // bottom-left. y moves down by height plus pen, and x moves
                                     // right by pen. Example: y=100, h=50, pen=3 gives 153.
                                     y += height + penWidth;
                                     x += penWidth;
-                                    sSequence = "L" + sK + x.ToString("0000") + sK + y.ToString("0000") + sK + 0 + sK + penWidth.ToString("000") + sK + b1.ToString("0000") + sK + h1.ToString("0000") + sK + "1" + sRET;
+                                    sSequence = "L" + sK + x.ToString("0000") + sK + y.ToString("0000") + sK + 0 + sK + penWidth.ToString("000") + sK + width.ToString("0000") + sK + height.ToString("0000") + sK + "1" + sRET;
 
                                     aRepository = StringToByteArray(sSequence);
                                     aStart = aRepository;
