@@ -210,9 +210,9 @@ namespace LorbeLia.HelpWrappers
             {
                 if (oDate.DateChangeable || oDate.Value.Contains("X:"))
                 {
-                    tempImageFormat = "[|F,@N,0,1|]" + "\r" + "F,@N,@D,@M,@Y,@T,<TABLE>,<DELIMITER>;<FIELDS>;<PROMPT>,<DAY>,<MONTH>,<YEAR>";
+                    tempImageFormat = "[|F,@N,0,1|]" + sRET + "F,@N,@D,@M,@Y,@T,<TABLE>,<DELIMITER>;<FIELDS>;<PROMPT>,<DAY>,<MONTH>,<YEAR>";
                 }
-                tempTextFormat = "[|W,@N|]" + "\r" + "W,@N,<TABLE>,<DELIMITER>;<FIELDS>";
+                tempTextFormat = "[|W,@N|]" + sRET + "W,@N,<TABLE>,<DELIMITER>;<FIELDS>";
             }
             string tempFormat = tempImageFormat;
             // Any hour, minute, second or AM/PM token makes this a time field, which uses the "W"
