@@ -307,7 +307,7 @@ namespace Labelparser
             // branch and does no checks.
             if (printableElements.Count > 0)
             {
-                List<BaseDefinitionElement> doppelteAlarmelemente = new List<BaseDefinitionElement>();
+                List<BaseDefinitionElement> duplicateElements = new List<BaseDefinitionElement>();
 
                 foreach (BaseDefinitionElement dElement in GetDefinitionElements())
                 {
@@ -333,7 +333,7 @@ namespace Labelparser
 
                         // Every member of a duplicate group is recorded, which keeps it out of the
                         // unused-element warnings below.
-                        doppelteAlarmelemente.Add(dElement);
+                        duplicateElements.Add(dElement);
                     }
                 }
 
@@ -353,7 +353,7 @@ namespace Labelparser
                 {
                     // An element gets the never-used warning only when no symbol refers to it and
                     // it is not part of a duplicate group.
-                    if (!definitionElementInUse.Contains(dElement) && !doppelteAlarmelemente.Contains(dElement))
+                    if (!definitionElementInUse.Contains(dElement) && !duplicateElements.Contains(dElement))
                     {
                         StringBuilder warningMessage = new StringBuilder();
                         warningMessage.Append("The element ").Append(dElement.ElementCode).Append(dElement.ElementNumber).Append(" is never used.");
