@@ -314,11 +314,11 @@ namespace Labelparser
                     // Every definition element is compared against the whole list. The count
                     // includes the element itself, so a count above one means another element
                     // shares the same code and number.
-                    var myList2 = from eType in GetDefinitionElements().ToList() where eType.ElementCode == dElement.ElementCode select eType;
+                    var elementsWithSameCode = from eType in GetDefinitionElements().ToList() where eType.ElementCode == dElement.ElementCode select eType;
                     int count = 0;
-                    foreach (BaseDefinitionElement currentNumbererdElement in myList2)
+                    foreach (BaseDefinitionElement sameCodeElement in elementsWithSameCode)
                     {
-                        if (currentNumbererdElement.ElementNumber == dElement.ElementNumber)
+                        if (sameCodeElement.ElementNumber == dElement.ElementNumber)
                             count++;
                     }
                     if (count > 1)
