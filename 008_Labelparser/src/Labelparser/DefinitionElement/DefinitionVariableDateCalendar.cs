@@ -59,13 +59,13 @@ namespace Labelparser.DefinitionElement
                 Seperator = propertiesAfterComma[6];
 
                 var year = int.Parse(titleAfterKomma[3]);
-                var mouth = int.Parse(titleAfterKomma[2]);
+                var month = int.Parse(titleAfterKomma[2]);
                 var day = int.Parse(titleAfterKomma[1]);
                 // A year above zero builds the date from the fields, and an impossible day or
                 // month throws and becomes LabelException. A year of zero or less takes the
                 // current date and time.
                 VariableDate = year > 0
-                    ? new DateTime(year, mouth, day)
+                    ? new DateTime(year, month, day)
                     : DateTime.Now;
             }
             catch (Exception e)
