@@ -45,10 +45,10 @@ namespace Labelparser.DefinitionElement
                 var splittedBracketContent = data.Split(';');
                 // The second part reads as title,day,month,year; for example "Exp,0,0,0" gives
                 // title "Exp" with a zero year.
-                var title = splittedBracketContent.ElementAt(1);
-                var titleAfterKomma = title.Split(',');
+                var titleAndDate = splittedBracketContent.ElementAt(1);
+                var titleAndDateFields = titleAndDate.Split(',');
 
-                Title = titleAfterKomma[0];
+                Title = titleAndDateFields[0];
 
                 ElementNumber = int.Parse(propertiesAfterComma[0]);
                 AddDays = int.Parse(propertiesAfterComma[1]);
@@ -58,9 +58,9 @@ namespace Labelparser.DefinitionElement
                 TableNumber = int.Parse(propertiesAfterComma[5]);
                 Seperator = propertiesAfterComma[6];
 
-                var year = int.Parse(titleAfterKomma[3]);
-                var month = int.Parse(titleAfterKomma[2]);
-                var day = int.Parse(titleAfterKomma[1]);
+                var year = int.Parse(titleAndDateFields[3]);
+                var month = int.Parse(titleAndDateFields[2]);
+                var day = int.Parse(titleAndDateFields[1]);
                 // A year above zero builds the date from the fields, and an impossible day or
                 // month throws and becomes LabelException. A year of zero or less takes the
                 // current date and time.
