@@ -48,11 +48,11 @@ namespace Tortalin.Labelparser.RENRIRIA.DefinitionElement
                 Seperator = splittedProperties[6];
 
                 int year = int.Parse(splittedInfo[3]);
-                int moth = int.Parse(splittedInfo[2]);
+                int month = int.Parse(splittedInfo[2]);
                 int day = int.Parse(splittedInfo[1]);
                 // A year of zero or less means no fixed date, so the current local date and time
                 // are used. An impossible day or month throws and is wrapped in LabelException.
-                VariableDate = year > 0 ? new DateTime(year, moth, day) : DateTime.Now;
+                VariableDate = year > 0 ? new DateTime(year, month, day) : DateTime.Now;
 
             }
             catch (Exception e)
