@@ -325,11 +325,11 @@ namespace Labelparser
                     {
                         StringBuilder warningMessage = new StringBuilder();
                         warningMessage.Append("The element: ").Append(dElement.ElementCode).Append(dElement.ElementNumber).Append(" exists ").Append(count).Append(" times. The printer will only takes the latest one. The older elements are useless");
-                        string d = warningMessage.ToString();
+                        string warning = warningMessage.ToString();
                         // Each member of a duplicate group produces the same text, so the message
                         // is added only once per group.
-                        if (!allWarnings.Contains(d))
-                            allWarnings.Add(d);
+                        if (!allWarnings.Contains(warning))
+                            allWarnings.Add(warning);
 
                         // Every member of a duplicate group is recorded, which keeps it out of the
                         // unused-element warnings below.
