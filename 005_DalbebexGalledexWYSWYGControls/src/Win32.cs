@@ -21,28 +21,29 @@ namespace Dalbebex.Galledex.WYSWYGControls
         [DllImport("user32.dll", EntryPoint = "ReleaseDC")]
         static extern bool ReleaseDC(IntPtr hWnd, IntPtr hDC);
 
+        [StructLayout(LayoutKind.Sequential, CharSet = System.Runtime.InteropServices.CharSet.Auto)]
         public struct TextMetrics
         {
+            public int Height;
             public int Ascent;
-            public int AveCharWidth;
-            public byte BreakChar;
-            public byte CharSet;
-            public byte DefaultChar;
             public int Descent;
+            public int InternalLeading;
+            public int ExternalLeading;
+            public int AveCharWidth;
+            public int MaxCharWidth;
+            public int Weight;
+            public int Overhang;
             public int DigitizedAspectX;
             public int DigitizedAspectY;
-            public int ExternalLeading;
-            public byte FirstChar;
-            public int Height;
-            public int InternalLeading;
+            public char FirstChar;
+            public char LastChar;
+            public char DefaultChar;
+            public char BreakChar;
             public byte Italic;
-            public byte LastChar;
-            public int MaxCharWidth;
-            public int Overhang;
-            public byte PitchAndFamily;
-            public byte StruckOut;
             public byte Underlined;
-            public int Weight;
+            public byte StruckOut;
+            public byte PitchAndFamily;
+            public byte CharSet;
         }
 
         public static Win32.TextMetrics GetTextMetrics(Font textMetricsFont)
