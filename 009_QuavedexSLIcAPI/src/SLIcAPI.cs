@@ -1267,6 +1267,8 @@ namespace Quavedex.SLIcAPI
             {
                 // Wichtig: Lösche Empfangsdaten falls Fehler auftaucht, ansonsten crashed das Program bei nächster Antwort. (Dies kann dann aber auch im Programm nicht mehr abgefangen werden, da der Crash in einem anderen Thread statt findet...)
                 _staging.Clear();
+                _readerFlag = ReaderFlags.ReadMagic;
+                _isParsing = false;
             }
         }
 

@@ -227,6 +227,26 @@ namespace Tests.QuavedexSLIcAPI
         }
 
         [Fact]
+        public void ParsesTheNextAnswerAfterAnUndecryptableOne()
+        {
+            var file = Path.GetTempFileName();
+            try
+            {
+                File.WriteAllBytes(file, new byte[] { 0x81, 0x80, (byte)'5', 0, 1, 2, 3, 4, 5 });
+                _api.Open(file, CommunicationProtocol.RAW);
+                Assert.Throws<Exception>(() => _api.Commands.Echo("anything", 500));
+
+                File.WriteAllBytes(file, new byte[] { 0x81, 0, (byte)'8', 0, 0x30, (byte)'E', (byte)'c', (byte)'h', (byte)'o', 0, (byte)'o', (byte)'k' });
+                Assert.Equal("ok", Text(_api.Commands.Echo("anything", 500).GetData()));
+            }
+            finally
+            {
+                _api.CloseDevice();
+                File.Delete(file);
+            }
+        }
+
+        [Fact]
         public void FramesCommandsAsXml()
         {
             var methods = Open(CommunicationProtocol.XML);
