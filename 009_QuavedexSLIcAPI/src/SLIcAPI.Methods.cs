@@ -475,7 +475,7 @@ namespace Quavedex.SLIcAPI
         /// <param name="logfilename"></param>
         public bool Logfile_Delete(string logfilename)
         {
-            return _api.Commands.Logfile_Delete(logfilename, CMD_TIMEOUT).Error.ID != SLIcAPI.Error.NoError;
+            return _api.Commands.Logfile_Delete(logfilename, CMD_TIMEOUT).Error.ID == SLIcAPI.Error.NoError;
         }
 
         /// <summary>

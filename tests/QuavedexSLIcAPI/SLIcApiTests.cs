@@ -247,6 +247,12 @@ namespace Tests.QuavedexSLIcAPI
         }
 
         [Fact]
+        public void RefusedLogfileDeleteReturnsFalse()
+        {
+            Assert.False(Open().Logfile_Delete("print.log"));
+        }
+
+        [Fact]
         public void FramesCommandsAsXml()
         {
             var methods = Open(CommunicationProtocol.XML);
