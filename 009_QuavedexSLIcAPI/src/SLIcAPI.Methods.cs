@@ -527,7 +527,7 @@ namespace Quavedex.SLIcAPI
         /// <param name="fontname"></param>
         public bool Font_Delete(string fontname)
         {
-            return _api.Commands.Font_Delete(fontname, CMD_TIMEOUT).Error.ID != SLIcAPI.Error.NoError;
+            return _api.Commands.Font_Delete(fontname, CMD_TIMEOUT).Error.ID == SLIcAPI.Error.NoError;
         }
 
         /// <summary>

@@ -253,6 +253,12 @@ namespace Tests.QuavedexSLIcAPI
         }
 
         [Fact]
+        public void RefusedFontDeleteReturnsFalse()
+        {
+            Assert.False(Open().Font_Delete("Arial.ttf"));
+        }
+
+        [Fact]
         public void FramesCommandsAsXml()
         {
             var methods = Open(CommunicationProtocol.XML);
