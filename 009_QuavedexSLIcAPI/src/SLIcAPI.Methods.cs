@@ -540,7 +540,7 @@ namespace Quavedex.SLIcAPI
 
         public bool File_Delete(string filename)
         {
-            return _api.Commands.File_Delete(filename, CMD_TIMEOUT).Error.ID != SLIcAPI.Error.NoError;
+            return _api.Commands.File_Delete(filename, CMD_TIMEOUT).Error.ID == SLIcAPI.Error.NoError;
         }
 
         /// <summary>

@@ -259,6 +259,12 @@ namespace Tests.QuavedexSLIcAPI
         }
 
         [Fact]
+        public void RefusedFileDeleteReturnsFalse()
+        {
+            Assert.False(Open().File_Delete("logo.png"));
+        }
+
+        [Fact]
         public void FramesCommandsAsXml()
         {
             var methods = Open(CommunicationProtocol.XML);
