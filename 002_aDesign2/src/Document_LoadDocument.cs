@@ -94,6 +94,8 @@ namespace aDesign2 {
                         this.Cursor = System.Windows.Forms.Cursors.Default;
                         MessageBox.Show(Resources.MyResource.MsgErrorOpenDocument + " " + filepathOrXML, MainForm.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Error);
                         Close();
+                        SuppressUpdate = false;
+                        MainForm.DefInstance.IsLoading = false;
                         return;
                     }
 
@@ -234,6 +236,8 @@ namespace aDesign2 {
                         ProtectionPassword = xmlDoc.SelectSingleNode("//Format//ProtectionPassword").InnerText;
                         if (ProtectionMode == ProtectionModeEnum.FullProtect) {
                             Close();
+                            SuppressUpdate = false;
+                            MainForm.DefInstance.IsLoading = false;
                             return;
                         }
                         ActiveProtectionMode = ProtectionModeEnum.None; // with the right password all attributes are unlocked

@@ -220,6 +220,14 @@ namespace Tests.SolutionRunner
         }
 
         [Fact]
+        public void ClosedDocumentEndsTheLoadingState()
+        {
+            Document document = Load("<?xml version=\"1.0\"?><Format><ProtectionMode>FullProtect</ProtectionMode><ProtectionPassword>pw</ProtectionPassword></Format>");
+            Assert.True(document.IsDisposed);
+            Assert.False(MainForm.DefInstance.IsLoading || document.SuppressUpdate);
+        }
+
+        [Fact]
         public void EncryptedDocumentLoadsTheSame()
         {
             string plain = Path.Combine(PackageDir, "LabelA.acc"), encrypted = Path.GetTempFileName();
