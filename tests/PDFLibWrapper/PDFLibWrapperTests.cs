@@ -96,6 +96,25 @@ namespace Tests.PDFLibWrapper
             finally { File.Delete(pdf); File.Delete(png); }
         }
 
+        [Fact]
+        public void DesignersPDFReaderGivesNoBitmapForABrokenPdf()
+        {
+            string exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "pdf-null-host.exe");
+            var options = new CompilerParameters(new[] { "System.dll", "System.Drawing.dll" }, exe, false) { GenerateExecutable = true };
+            Assert.Empty(new CSharpCodeProvider().CompileAssemblyFromSource(options,
+                "class Host { static int Main(string[] a) { var reader = System.Type.GetType(\"aDesign2.Classes.HelpWrappers.PDFAccess.PDFReader, aDesign2\");"
+                + " return reader.GetMethod(\"getPDF_Bitmap\").Invoke(null, new object[] { a[0] }) == null ? 0 : 1; } }").Errors);
+
+            string pdf = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".pdf");
+            File.WriteAllText(pdf, "%PDF-1.4\nnot a pdf\n");
+            try
+            {
+                using (Process host = Process.Start(new ProcessStartInfo("mono", "\"" + exe + "\" \"" + pdf + "\"") { UseShellExecute = false }))
+                    Assert.True(host.WaitForExit(60000) && host.ExitCode == 0);
+            }
+            finally { File.Delete(pdf); }
+        }
+
         [Theory]
         [InlineData(null)]
         [InlineData("%PDF-1.4\nnot a pdf\n")]

@@ -19,7 +19,11 @@ namespace aDesign2.Classes.HelpWrappers.PDFAccess
             process.StartInfo = new ProcessStartInfo() { FileName = executable, Arguments = "\"" + pdfFile + "\"" + " " + quotedPngFile };
             
             process.Start();
-            process.WaitForExit(15000);
+            if (!process.WaitForExit(15000))
+                process.Kill(); // the converter takes too long: stop it, it gives no image
+            process.WaitForExit();
+            if (process.ExitCode != 0)
+                return null; // the converter wrote no image
             
             string pngFile = quotedPngFile.Replace("\"", "");
             Bitmap bitmap;
