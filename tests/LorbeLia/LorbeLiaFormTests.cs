@@ -152,6 +152,15 @@ namespace Tests.LorbeLia
         }
 
         [Fact]
+        public void TimeAndDateOpensTheSystemVariablesBehindTheServicePassword()
+        {
+            NWPrinterDriver driver = LorbeLiaDriver.Create("NWIM53XL5000UPD", "NW offline test");
+            _modals.Passwords.Enqueue(driver.MasterPassword);
+            Run(() => driver.ShowPrinterDialog(PrinterDriver.PrinterAction.TimeAndDate));
+            Assert.Empty(_modals.Passwords);
+        }
+
+        [Fact]
         public void StatusTabShowsFirmwareLanguageErrorAndStatus()
         {
             Open("NWIM53LTiPD", NWPrinterServer.LTI);

@@ -114,7 +114,7 @@ namespace LorbeLia.LTUModels
         /// </summary>
         public override void ShowPrinterDialog(PrinterAction action)
         {
-            using (LorbeLiaForm frm = new LorbeLiaForm(this))
+            using (LorbeLiaForm frm = new LorbeLiaForm(this){Action = action})
             {
                 frm.ShowDialog();
             }

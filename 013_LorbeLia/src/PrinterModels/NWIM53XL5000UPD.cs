@@ -76,7 +76,7 @@ namespace LorbeLia.PrinterModels
 
         public override void ShowPrinterDialog(PrinterDriver.PrinterAction action)
         {
-            using (LorbeLiaForm frm = new LorbeLiaForm(this))
+            using (LorbeLiaForm frm = new LorbeLiaForm(this){Action = action})
             {
                 frm.ShowDialog();
             }
