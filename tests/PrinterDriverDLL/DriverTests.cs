@@ -107,6 +107,17 @@ namespace Tests.PrinterDriverDLL
         }
 
         [Fact]
+        public void LabelPropertiesBlockReadsOnlyTheLabelPropertyList()
+        {
+            var list = new List<PrinterDriver.strucAdvancedLabelProperties> { new PrinterDriver.strucAdvancedLabelProperties { Key = "XOffset" } };
+            var read = (List<PrinterDriver.strucAdvancedLabelProperties>)PrinterConfig.DeserializeFromBase64String(PrinterConfig.SerializeToBase64String(list));
+
+            Assert.Equal("XOffset", Assert.Single(read).Key);
+            Assert.Throws<System.Runtime.Serialization.SerializationException>(() =>
+                PrinterConfig.DeserializeFromBase64String(PrinterConfig.SerializeToBase64String(new List<string> { "XOffset" })));
+        }
+
+        [Fact]
         public void DataSourceProxiesGiveTheirValuesThroughTheDocument()
         {
             var document = DocumentFactory.GetInstance();

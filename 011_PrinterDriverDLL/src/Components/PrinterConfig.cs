@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Xml;
 using Tortalin.Common.Logging;
@@ -204,8 +205,22 @@ namespace PrinterDriverDLL.Components
             using (var memory = new MemoryStream(bytes))
             {
                 memory.Seek(0, SeekOrigin.Begin);
-                var formatter = new BinaryFormatter();
+                var formatter = new BinaryFormatter { Binder = new AdvancedLabelPropertiesBinder() };
                 return formatter.Deserialize(memory);
+            }
+        }
+
+        /// <summary>
+        /// Lets the formatter build only the label property list that SerializeToBase64String writes.
+        /// </summary>
+        sealed class AdvancedLabelPropertiesBinder : SerializationBinder
+        {
+            public override Type BindToType(string assemblyName, string typeName)
+            {
+                Type type = Type.GetType(typeName + ", " + assemblyName);
+                if (type == typeof(List<PrinterDriver.strucAdvancedLabelProperties>) || type == typeof(PrinterDriver.strucAdvancedLabelProperties))
+                    return type;
+                throw new SerializationException("Unexpected type " + typeName);
             }
         }
 
