@@ -14,15 +14,15 @@ namespace PrinterDriverDLL
     {
         readonly char[] _chars;
         /// <summary>
-        /// Member order is the index into each charMap array, so Isolated=0, Beginning=1, Middle=2,
-        /// End=3 must match the column order of the table.
+        /// Member value is the index into each charMap array, whose columns hold the isolated, final,
+        /// medial and initial forms: Isolated=0, End=1, Middle=2, Beginning=3.
         /// </summary>
         private enum CaseMap
         {
             Isolated,
-            Beginning,
-            Middle,
-            End
+            Beginning = 3,
+            Middle = 2,
+            End = 1
         }
         private readonly Dictionary<char, char[]> charMap = new Dictionary<char, char[]>();
 
@@ -35,7 +35,7 @@ namespace PrinterDriverDLL
         private void InitializeCharMap()
         {
             // Each array holds the four forms in CaseMap order; letters that never join forward
-            // repeat their base letter in the Middle and End slots.
+            // repeat their base letter in the Middle and Beginning slots.
             charMap.Add('ا', new char[] { 'ﺍ', 'ﺎ', 'ا', 'ا' });
             charMap.Add('ب', new char[] { 'ﺏ', 'ﺐ', 'ﺒ', 'ﺑ' });
             charMap.Add('ت', new char[] { 'ﺕ', 'ﺖ', 'ﺘ', 'ﺗ' });
@@ -143,14 +143,13 @@ namespace PrinterDriverDLL
         }
 
         /// <summary>
-        /// Reversing before shaping means the first and last letters of each word trade roles, so
-        /// shaping follows the reversed order.
+        /// Shapes the text in reading order, then reverses it.
         /// </summary>
         public static string GetValueRev(string value)
         {
             if (IsRtl(value))
             {
-                value = Encoding.UTF8.GetString(new ArabicMapper(value.ToCharArray().Reverse().ToArray()).GetBytes());
+                value = new string(Encoding.UTF8.GetString(new ArabicMapper(value.ToCharArray()).GetBytes()).Reverse().ToArray());
             }
             return value;
         }

@@ -185,6 +185,7 @@ namespace Tests.PrinterDriverDLL
             Assert.Equal("\uFE96\uFE91", ArabicMapper.GetValueRev("\u0628\u062A"));
             Assert.Equal("\uFE95 \uFE8F", ArabicMapper.GetValueRev("\u0628 \u062A"));
             Assert.Equal("ABC", ArabicMapper.GetValueRev("ABC"));
+            Assert.Equal("\uFE91\uFE96", ArabicMapper.GetValue("\u0628\u062A"));
         }
 
         [Fact]
