@@ -1158,14 +1158,13 @@ namespace PrinterDriverDLL
       string request = CreateSequence("UDTÿ");
       string value = SendSequence(request,
         -2);
-      // The reply is split at the characters '\', 'x' and 'F', not at a byte 0xFF; entries are
-      // then read in pairs of number and file name.
-      results.AddRange(value.Split("\\xFF".ToCharArray()));
+      // The reply is split at the byte 0xFF; entries are then read in pairs of number and file name.
+      results.AddRange(value.Split("\xFF".ToCharArray()));
 
       List<InstalledFontObj> fonts = new List<InstalledFontObj>();
       fonts.Clear();
-      // Reading results[i + 1] throws if the split leaves an odd number of entries.
-      for (int i = 0; i < results.Count; i = i + 2)
+      // A last entry without a file name (an odd count) is skipped.
+      for (int i = 0; i + 1 < results.Count; i = i + 2)
       {
         string nr = results[i];
         string file = results[i + 1];

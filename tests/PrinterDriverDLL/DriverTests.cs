@@ -179,6 +179,19 @@ namespace Tests.PrinterDriverDLL
             }
         }
 
+        class FontListDriver : TestDriver
+        {
+            public override string SendSequence(string sequence, int iReturnLen) => "1\u00FFarial_2\u00FF2\u00FFgill\u00FF";
+        }
+
+        [Fact]
+        public void ReadsThePrintersFontListAtItsSeparator()
+        {
+            Assert.Empty(new TestDriver().RequestFontList());
+            // Built-in fonts only: naming another font needs WPF's GlyphTypeface, which Mono lacks.
+            Assert.Empty(new FontListDriver().RequestFontList());
+        }
+
         [Fact]
         public void MapsArabicLettersToTheirJoiningForms()
         {
