@@ -371,6 +371,24 @@ namespace Tests.LorbeLia
         }
 
         [Fact]
+        public void EscapeInTheEditorKeepsTheValue()
+        {
+            Open();
+            Tab("tabControl", 3);
+            var grid = Get<EditableProperties>("lvEdit");
+            var row = grid.Items.Cast<ListViewItem>().Single(i => i.Text == "SERVICE_MODE_CONTRAST");
+            grid.SMKMouseDown(grid, new MouseEventArgs(MouseButtons.Left, 1, grid.Columns[0].Width + 10, row.Bounds.Y + 2, 0));
+            row.Selected = true;
+            _modals.Run(() => grid.SMKDoubleClick(grid, EventArgs.Empty));
+            Assert.True(grid.EditBox.Focused);
+
+            grid.EditBox.Text = "60";
+            _modals.Run(() => typeof(EditableProperties).GetMethod("EditOver", Members).Invoke(grid, new object[] { grid.EditBox, new KeyPressEventArgs((char)27) }));
+            _modals.Run(() => grid.Focus());
+            Assert.Contains("SERVICE_MODE_CONTRAST=50", Rows(grid));
+        }
+
+        [Fact]
         public void ExpertKeysOpenBehindTheManagementPassword()
         {
             _settings.SetupPassword = "mgmt";

@@ -124,9 +124,12 @@ namespace XL7000.XL7000_Resources.HelpWrappers
                 }
                 EditBox.Hide();
             }
-            // Escape (27) hides both editors without writing to the subitem here.
+            // Escape (27) puts the old value back into both editors before hiding them, so the
+            // LostFocus that follows writes the subitem unchanged.
             if (e.KeyChar == 27)
             {
+                EditBox.Text = _subItemText;
+                ComboBox.Text = _subItemText;
                 EditBox.Hide();
                 ComboBox.Hide();
             }
