@@ -204,6 +204,24 @@ namespace Tests.XL7000
         }
 
         [Fact]
+        public void AClickInTheUnitColumnPicksThatColumn()
+        {
+            SettingsProxy.GetInst().AdvancedLabelProperties_InDoc = new List<PrinterDriver.strucAdvancedLabelProperties>
+            {
+                new PrinterDriver.strucAdvancedLabelProperties { Key = "XOffset", Name = "X offset", Min = 0, Max = 100, Value = "10" }
+            };
+            Open();
+            _modals.Run(() => Get<TabControl>("tabControl").SelectedIndex = 3);
+            _modals.Run(() => Get<TabControl>("tabControl1").SelectedTab = Get<TabPage>("tabPrintFormatParameters"));
+            var grid = Get<EditableProperties>("lvEdit");
+
+            grid.SMKMouseDown(grid, new MouseEventArgs(MouseButtons.Left, 1, grid.Columns[0].Width + grid.Columns[1].Width + 10, grid.Items[0].Bounds.Y + 2, 0));
+            grid.Items[0].Selected = true;
+            _modals.Run(() => grid.SMKDoubleClick(grid, EventArgs.Empty));
+            Assert.Equal(2, grid.SubItemSelected);
+        }
+
+        [Fact]
         public void AdvancedTabOpensBehindTheServicePasswordAndSetsThePrinterClock()
         {
             SettingsProxy.GetInst().MasterPassword = "svc";

@@ -270,9 +270,9 @@ namespace XL7000.XL7000_Resources.HelpWrappers
                 var mouseX = _x;
                 int hitX = 0;
                 var hitCol = Columns[0].Width;
-                // Walks the column bounds left to right, adding Columns[cols].Width to the right
-                // edge after each test. The bounds are exclusive, so a click exactly on a border
-                // selects no new column.
+                // Walks the column bounds left to right, adding the next column's width to the
+                // right edge after each test. The bounds are exclusive, so a click exactly on a
+                // border selects no new column.
                 for (var cols = 0; cols < Columns.Count; cols++)
                 {
                     if (mouseX > hitX && mouseX < hitCol)
@@ -281,7 +281,7 @@ namespace XL7000.XL7000_Resources.HelpWrappers
                         break;
                     }
                     hitX = hitCol;
-                    hitCol = hitCol + Columns[cols].Width;
+                    hitCol = hitCol + (cols + 1 < Columns.Count ? Columns[cols + 1].Width : 0);
                 }
                 // Kept so the editor can preselect the whole old value.
                 _subItemText = LI.SubItems[SubItemSelected].Text;
