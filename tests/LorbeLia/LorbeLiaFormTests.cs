@@ -410,6 +410,24 @@ namespace Tests.LorbeLia
         }
 
         [Fact]
+        public void FormatParameterEditorFitsTheValueColumn()
+        {
+            _settings.AdvancedLabelProperties_InDoc = new List<PrinterDriver.strucAdvancedLabelProperties>
+            {
+                new PrinterDriver.strucAdvancedLabelProperties { Key = "OFFSET_X", Name = "X-Offset", Min = 0, Max = 100, Mask = "", Value = "10" }
+            };
+            var driver = new NWIM53LTiPD();
+            Show(driver);
+            Tab(3, driver.Password);
+            Run(() => Get<TabControl>("tabControl1").SelectedIndex = 1);
+            var grid = Get<EditableAdvancedProperties>("lvVariables");
+
+            grid.SMKMouseDown(grid, new MouseEventArgs(MouseButtons.Left, 1, grid.Columns[0].Width + 10, grid.Items[0].Bounds.Y + 2, 0));
+            grid.SMKDoubleClick(grid, EventArgs.Empty);
+            Assert.Equal(grid.Columns[1].Width, grid.EditBox.Width);
+        }
+
+        [Fact]
         public void FormatParametersKeepValuesOutsideTheirRange()
         {
             _settings.AdvancedLabelProperties_InDoc = new List<PrinterDriver.strucAdvancedLabelProperties>

@@ -134,7 +134,7 @@ namespace LorbeLia.HelpWrappers
 					break;
 				}
 				friendlyColumnIndex = rightMargin;
-				rightMargin += Columns[index].Width;
+				rightMargin += index + 1 < Columns.Count ? Columns[index + 1].Width : 0;
 			}
 			_subItemText = li.SubItems[_subItemSelected].Text;
 			EditBox.Size = new Size(rightMargin - friendlyColumnIndex, li.Bounds.Bottom - li.Bounds.Top);
