@@ -76,8 +76,8 @@ namespace Tests.PDFLibWrapper
             string dir = AppDomain.CurrentDomain.BaseDirectory, exe = Path.Combine(dir, "pdf-host.exe");
             var options = new CompilerParameters(new[] { "System.dll", "System.Drawing.dll" }, exe, false) { GenerateExecutable = true };
             CompilerResults built = new CSharpCodeProvider().CompileAssemblyFromSource(options,
-                "class Host { static void Main(string[] a) { var reader = System.Type.GetType(\"aDesign2.Classes.HelpWrappers.PDFAccess.PDFReader, aDesign2\");"
-                + " ((System.Drawing.Bitmap)reader.GetMethod(\"getPDF_Bitmap\").Invoke(null, new object[] { a[0] })).Save(a[1]); } }");
+                "class Host { static int Main(string[] a) { var reader = System.Type.GetType(\"aDesign2.Classes.HelpWrappers.PDFAccess.PDFReader, aDesign2\");"
+                + " var bmp = (System.Drawing.Bitmap)reader.GetMethod(\"getPDF_Bitmap\").Invoke(null, new object[] { a[0] }); if (bmp == null) return 2; bmp.Save(a[1]); return 0; } }");
             Assert.Empty(built.Errors);
 
             string pdf = Path.GetTempFileName(), png = pdf + ".png";
@@ -92,27 +92,13 @@ namespace Tests.PDFLibWrapper
                     Assert.True(bmp.GetPixel(150, 150).GetBrightness() < 0.5f); // in the box
                     Assert.True(bmp.GetPixel(400, 150).GetBrightness() > 0.5f);
                 }
+
+                // A broken PDF gives no bitmap.
+                File.WriteAllText(pdf, "%PDF-1.4\nnot a pdf\n");
+                using (Process host = Process.Start(new ProcessStartInfo("mono", "\"" + exe + "\" \"" + pdf + "\" \"" + png + "\"") { UseShellExecute = false }))
+                    Assert.True(host.WaitForExit(60000) && host.ExitCode == 2);
             }
             finally { File.Delete(pdf); File.Delete(png); }
-        }
-
-        [Fact]
-        public void DesignersPDFReaderGivesNoBitmapForABrokenPdf()
-        {
-            string exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "pdf-null-host.exe");
-            var options = new CompilerParameters(new[] { "System.dll", "System.Drawing.dll" }, exe, false) { GenerateExecutable = true };
-            Assert.Empty(new CSharpCodeProvider().CompileAssemblyFromSource(options,
-                "class Host { static int Main(string[] a) { var reader = System.Type.GetType(\"aDesign2.Classes.HelpWrappers.PDFAccess.PDFReader, aDesign2\");"
-                + " return reader.GetMethod(\"getPDF_Bitmap\").Invoke(null, new object[] { a[0] }) == null ? 0 : 1; } }").Errors);
-
-            string pdf = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".pdf");
-            File.WriteAllText(pdf, "%PDF-1.4\nnot a pdf\n");
-            try
-            {
-                using (Process host = Process.Start(new ProcessStartInfo("mono", "\"" + exe + "\" \"" + pdf + "\"") { UseShellExecute = false }))
-                    Assert.True(host.WaitForExit(60000) && host.ExitCode == 0);
-            }
-            finally { File.Delete(pdf); }
         }
 
         [Theory]

@@ -247,21 +247,12 @@ namespace Tests.QuavedexSLIcAPI
         }
 
         [Fact]
-        public void RefusedLogfileDeleteReturnsFalse()
+        public void RefusedDeletesReturnFalse()
         {
-            Assert.False(Open().Logfile_Delete("print.log"));
-        }
-
-        [Fact]
-        public void RefusedFontDeleteReturnsFalse()
-        {
-            Assert.False(Open().Font_Delete("Arial.ttf"));
-        }
-
-        [Fact]
-        public void RefusedFileDeleteReturnsFalse()
-        {
-            Assert.False(Open().File_Delete("logo.png"));
+            var methods = Open();
+            Assert.False(methods.Logfile_Delete("print.log"));
+            Assert.False(methods.Font_Delete("Arial.ttf"));
+            Assert.False(methods.File_Delete("logo.png"));
         }
 
         [Fact]
