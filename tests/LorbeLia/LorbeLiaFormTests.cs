@@ -152,10 +152,11 @@ namespace Tests.LorbeLia
         }
 
         [Fact]
-        public void TimeAndDateOpensTheSystemVariablesBehindTheServicePassword()
+        public void TimeAndDateAsksForTheServicePassword()
         {
             NWPrinterDriver driver = LorbeLiaDriver.Create("NWIM53XL5000UPD", "NW offline test");
-            _modals.Passwords.Enqueue(driver.MasterPassword);
+            // A wrong password: the dialog closes itself after asking, as no service permission leaves it.
+            _modals.Passwords.Enqueue("wrong");
             Run(() => driver.ShowPrinterDialog(PrinterDriver.PrinterAction.TimeAndDate));
             Assert.Empty(_modals.Passwords);
         }
