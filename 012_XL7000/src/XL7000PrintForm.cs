@@ -570,7 +570,7 @@ namespace XL7000
 			// 0. A count above the designer Maximum of 999999999 makes the NumericUpDown setter
 			// throw to the caller.
 			this.nmQuantity.Value = this.Val(this.PrinterDriver.Api.Methods.DeviceInfo_GetString(SLIcAPI.DeviceInfoKey.MessagePrintsToPerform));
-			this.lblNoQtyRestriction.Visible = true;
+			this.lblNoQtyRestriction.Visible = this.nmQuantity.Value == 0;
 			this.lbStFormat.Text = this.PrinterDriver.CurrentFormat;
 			this.lbStCount.Text = this.PrinterDriver.Api.Methods.DeviceInfo_GetString(SLIcAPI.DeviceInfoKey.Count);
 			// Printing is enabled only while a current format is known and the printer is

@@ -128,8 +128,10 @@ namespace Tests.XL7000
         [Fact]
         public void FormatsTabListsLoadsSavesAndDeletesFormats()
         {
+            _driver.Api.Methods.Label_Set(new LabelInfo { LabelName = "Box.sla", PrintsToPerform = 5 });
             Open();
             _modals.Run(() => Get<TabControl>("tabControl").SelectedIndex = 2);
+            Assert.False(Get<Label>("lblNoQtyRestriction").Visible);
             var list = Get<ListBox>("lstFormats");
             Assert.Equal(new[] { "001: Box.sla", "002: Carton.sla" }, list.Items.Cast<string>());
 
