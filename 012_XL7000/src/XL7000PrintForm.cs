@@ -1169,7 +1169,7 @@ namespace XL7000
 					        result.Min = sbyte.MinValue;
 					        result.Max = 127U;
 					    }
-					    result.Default = Convert.ToSByte(configType.DEFAULT_VALUE).ToString(CultureInfo.InvariantCulture);
+					    result.Default = configType.DEFAULT_VALUE.Length > 0 ? ((sbyte)configType.DEFAULT_VALUE[0]).ToString(CultureInfo.InvariantCulture) : "";
 					    // Signed types get a leading '#' in the mask.
 					    if (!result.Mask.StartsWith("#", StringComparison.Ordinal))
 					    {
@@ -1656,7 +1656,7 @@ namespace XL7000
 		            }
 		            break;
 		        case "int8":
-		            text = Convert.ToSByte(valueBytes).ToString(CultureInfo.InvariantCulture);
+		            text = ((sbyte)valueBytes[0]).ToString(CultureInfo.InvariantCulture);
 		            break;
 		        case "int16":
 		            if (colInfo.IsVector)

@@ -154,6 +154,7 @@ namespace Tests.XL7000
         public void SettingsOpenBehindTheManagementPasswordAndSaveInRangeValuesToThePrinter()
         {
             SettingsProxy.GetInst().SetupPassword = "mgmt";
+            typeof(SLIcPrinterServer).GetMethod("AddConfig", Members).Invoke(_printer, new object[] { "Offset", "int8[10,-10]", new byte[] { 0xFB } });
             Open();
             _modals.Run(() => Get<TabControl>("tabControl").SelectedIndex = 3);
             var subTabs = Get<TabControl>("tabControl1");
@@ -166,16 +167,19 @@ namespace Tests.XL7000
 
             _modals.Passwords.Enqueue("mgmt");
             _modals.Run(() => subTabs.SelectedTab = Get<TabPage>("tabExpert"));
-            Assert.Equal(new[] { "Density=5", "LanguageSet=EN", "Locale=en", "PrintLength=100" }, Rows(grid));
+            Assert.Equal(new[] { "Density=5", "LanguageSet=EN", "Locale=en", "PrintLength=100", "Offset=-5" }, Rows(grid));
+            Assert.Equal("#00", grid.InputVariables.Single(c => c.Name == "Offset").Mask);
 
             Edit("Density", "11");
             Assert.Single(_modals.Texts);
             Assert.Equal("Density=5", Rows(grid)[0]);
             Edit("Density", "7");
+            Edit("Offset", "-3");
             Call("cmdSpeichern_Click");
 
             Assert.Single(_modals.Texts);
             Assert.Equal(new byte[] { 7 }, _driver.RequestConfiguration("Density"));
+            Assert.Equal(new byte[] { 0xFD }, _driver.RequestConfiguration("Offset"));
         }
 
         [Fact]
