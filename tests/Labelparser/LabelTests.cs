@@ -144,6 +144,9 @@ namespace Tests.Labelparser
             var rebuilt = new global::Labelparser.Label(Script("F,1,0,0,0,0,0,.;0,1,0;Exp,15,6,2024\r")).Rebuild();
 
             Assert.Contains("\rF,1,0,0,0,0,0,.;0,1,0;Exp,15,6,2024\r", Encoding.UTF8.GetString(rebuilt));
+            // A year of zero (the current date) stays zero.
+            rebuilt = new global::Labelparser.Label(Script("F,1,0,0,0,0,0,.;0,1,0;Exp,0,0,0\r")).Rebuild();
+            Assert.Contains("\rF,1,0,0,0,0,0,.;0,1,0;Exp,0,0,0\r", Encoding.UTF8.GetString(rebuilt));
         }
 
         [Fact]

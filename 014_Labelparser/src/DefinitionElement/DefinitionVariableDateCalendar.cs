@@ -63,12 +63,16 @@ namespace Labelparser.DefinitionElement
         /// </summary>
         private DateTime variableDate;
         /// <summary>
+        /// True while the date stands for a zero month or day read by parse; a date set later clears it.
+        /// </summary>
+        private bool zeroDate;
+        /// <summary>
         /// Gets/sets the default date of this element
         /// </summary>
         public DateTime VariableDate
         {
             get { return variableDate; }
-            set { variableDate = value; }
+            set { variableDate = value; zeroDate = false; }
         }
         #region INavigatableDataType Members
         /// <summary>
@@ -154,6 +158,7 @@ namespace Labelparser.DefinitionElement
                 // to 1 January 2001; a year of 0 means 2000.
                 if (month == 0 || day == 0) this.VariableDate = default(DateTime).AddYears(2000);
                 else this.VariableDate = new DateTime(year + 2000, month, day);
+                zeroDate = month == 0 || day == 0;
                 // The 2000 added here is subtracted again in buildValue.
             }
             catch (Exception ex)
@@ -203,7 +208,9 @@ namespace Labelparser.DefinitionElement
         /// <returns>the built string.</returns>
         private string buildValue(DateTime value)
         {
-            // 15 June 2024 becomes "15,6,24", without zero padding.
+            // 15 June 2024 becomes "15,6,24", without zero padding; a zero date read by parse
+            // and not changed since is written back as "0,0,0".
+            if (zeroDate) return "0,0,0";
             return value.Day + "," + value.Month + "," + (value.Year - 2000);
         }
         #endregion

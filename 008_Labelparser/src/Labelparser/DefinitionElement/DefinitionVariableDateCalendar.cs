@@ -63,10 +63,11 @@ namespace Labelparser.DefinitionElement
                 var day = int.Parse(titleAndDateFields[1]);
                 // A year above zero builds the date from the fields, and an impossible day or
                 // month throws and becomes LabelException. A year of zero or less takes the
-                // current date and time.
+                // current date and time, which is kept so that AssembleString can tell it.
                 VariableDate = year > 0
                     ? new DateTime(year, month, day)
                     : DateTime.Now;
+                if (year <= 0) currentDate = VariableDate;
             }
             catch (Exception e)
             {
@@ -98,10 +99,12 @@ namespace Labelparser.DefinitionElement
 
         /// <summary>
         /// Writes day, month and year in the order parse reads them. A date that was parsed as
-        /// "Exp,0,0,0" is therefore written back as the current day, month and year, not as zeros.
+        /// "Exp,0,0,0" and not changed since is written back as "0,0,0", so it still means the
+        /// current date.
         /// </summary>
         private string buildValue(DateTime value)
         {
+            if (value == currentDate) return "0,0,0";
             return value.Day + "," + value.Month + "," + value.Year;
         }
 
@@ -120,7 +123,8 @@ namespace Labelparser.DefinitionElement
         public List<string> PrintingOptions { get; set; }
         public string Title { get; set; }
 
-        
+        // The current date taken by parse for a year of zero or less; null for a fixed date.
+        private DateTime? currentDate;
 
         public DateTime VariableDate { get; set; }
 

@@ -51,8 +51,10 @@ namespace Tortalin.Labelparser.RENRIRIA.DefinitionElement
                 int month = int.Parse(splittedInfo[2]);
                 int day = int.Parse(splittedInfo[1]);
                 // A year of zero or less means no fixed date, so the current local date and time
-                // are used. An impossible day or month throws and is wrapped in LabelException.
+                // are used and kept for AssembleString. An impossible day or month throws and is
+                // wrapped in LabelException.
                 VariableDate = year > 0 ? new DateTime(year, month, day) : DateTime.Now;
+                if (year <= 0) currentDate = VariableDate;
 
             }
             catch (Exception e)
@@ -85,10 +87,11 @@ namespace Tortalin.Labelparser.RENRIRIA.DefinitionElement
 
         /// <summary>
         /// Writes day, month and year without padding. For example day 5, month 3, year 2031 gives
-        /// "5,3,2031".
+        /// "5,3,2031". The current date that parse took for a year of zero, unchanged, gives "0,0,0".
         /// </summary>
         private String buildValue(DateTime value)
         {
+            if (value == currentDate) return "0,0,0";
             String format = value.Day + "," + value.Month + "," + value.Year;
             return format;
         }
@@ -102,6 +105,7 @@ namespace Tortalin.Labelparser.RENRIRIA.DefinitionElement
         public int AddDays { get; set; }
         public List<string> PrintingOptions { get; set; }
         public string Title { get; set; }
+        private DateTime? currentDate;
 
         public DateTime VariableDate { get;set; }
         public override DateTime VariableContent { get { return VariableDate; } set { VariableDate = value; } }
