@@ -69,6 +69,10 @@ namespace Tests.Labelparser
             // The size field counts the bytes after the header's size field.
             var header = Encoding.UTF8.GetByteCount("<LI,Sample," + again.SizeOfLabelContent + ",");
             Assert.Equal(rebuilt.Length - header - 1, again.SizeOfLabelContent);
+            // The counter's variable content, as an operator enters it, is its initial value.
+            label = new global::Labelparser.Label(Script());
+            ((DefinitionCounter)label.GetADefinitionElement(ElementCodeTypes.C, 1)).VariableContent = 9;
+            Assert.Contains("\rC,1,0,00009,1,1,5\r", Encoding.UTF8.GetString(label.Rebuild()));
         }
 
         [Fact]

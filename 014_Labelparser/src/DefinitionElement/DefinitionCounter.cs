@@ -2,8 +2,9 @@
  * Models a counter element of code C, built from six comma-separated properties: element number,
  * counter type, initial value, step, frequency and digit count. AssembleString rebuilds the
  * element text from those same properties, padding the initial value with zeros to the digit
- * count. VariableContent and VariablePrompt are stored in their own fields. Parsing never fills
- * them, and AssembleString does not read them.
+ * count. VariableContent is the initial value, so a value the operator enters is rebuilt;
+ * VariablePrompt is stored in its own field, which parsing never fills and AssembleString does
+ * not read.
  */
 using System;
 using System.Linq;
@@ -69,19 +70,17 @@ namespace Labelparser.DefinitionElement
         /// </summary>
         private string promptText;
         /// <summary>
-        /// Starts at 0 and is independent of InitialValue; only InitialValue is written by
-        /// AssembleString.
+        /// The initial value, which AssembleString writes.
         /// </summary>
-        private int variableContent;
         public override int VariableContent
         {
             get
             {
-                return variableContent;
+                return initialValue;
             }
             set
             {
-                variableContent = value;
+                initialValue = value;
             }
         }
         public override string VariablePrompt

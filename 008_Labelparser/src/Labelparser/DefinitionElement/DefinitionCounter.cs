@@ -2,8 +2,8 @@
  * Counter definition parsed from six comma fields: element number, counter type, initial value,
  * step, frequency and number of digits. AssembleString writes the fields back in the same order.
  * It pads the initial value with leading zeros to NumberOfDigits and stores the result as the new
- * ElementBytes. VariableContent and VariablePrompt are plain stored values that the rebuilt entry
- * never includes.
+ * ElementBytes. VariableContent is the initial value, so a value the operator enters is rebuilt;
+ * VariablePrompt is a plain stored value that the rebuilt entry never includes.
  */
 using System;
 using System.Text;
@@ -77,7 +77,7 @@ namespace Labelparser.DefinitionElement
         public int NumberOfDigits { get; set; }
         private string promptText { get; set; }
 
-        public override int VariableContent { get; set; }
+        public override int VariableContent { get { return InitialValue; } set { InitialValue = value; } }
 
         public override string VariablePrompt
         {

@@ -64,7 +64,7 @@ namespace Tortalin.Labelparser.RENRIRIA.DefinitionElement
 
         private string promptText { get; set; }
 
-        public override int VariableContent { get; set; }
+        public override int VariableContent { get { return InitialValue; } set { InitialValue = value; } }
 
         public override string VariablePrompt { get { return promptText; } set { promptText = value; } }
         #endregion
