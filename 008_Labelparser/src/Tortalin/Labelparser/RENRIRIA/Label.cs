@@ -697,6 +697,9 @@ namespace Tortalin.Labelparser.RENRIRIA
                     case ElementCodeTypes.A:
                         addElement(new DefinitionAlphaNumeric(properties, elementBytes, this));
                         break;
+                    case ElementCodeTypes.N:
+                        addElement(new DefinitionNumeric(properties, elementBytes, this));
+                        break;
                     case ElementCodeTypes.B:
                         addElement(new PrintableBarcode(this, properties, value, elementBytes));
                         break;
