@@ -524,7 +524,7 @@ namespace aDesign2 {
                                         Logger.Log(ex, "", this);
                                     }
 
-                                    if (newFontLoc.Name != fontName) { // font substitution
+                                    if (newFontLoc.Name != fontName && Driver != null) { // font substitution by a printer font, else the font stays as it is
                                         internalFontObjLoc = Driver.GetInternalFontByName(Driver.ConvertFontName(fontName), convertedFontsize);
                                         newFontLoc = internalFontObjLoc.DrawingFont;
                                     }

@@ -177,6 +177,15 @@ namespace Tests.SolutionRunner
             Assert.Equal(new[] { "Solution", "Label A", "Label B" }, solution);
         }
 
+        [Fact]
+        public void PackageTextWithAFontNotInstalledLoads()
+        {
+            string package = Package("Font.acc", "<?xml version=\"1.0\"?><Format><FormatName>Font</FormatName><Object><Type>Text</Type><Name>T</Name><Text>Hi</Text><FontName>No Such Font</FontName></Object></Format>");
+            try { Assert.Empty(RunProgram(package)); }
+            finally { File.Delete(package); }
+            Assert.Equal("MyText:T'Hi' None", Content(MainForm.DefInstance.Documents.Single(d => d.DocumentName == "Font")));
+        }
+
         const string Font = "{font}";
 
         [Theory]
