@@ -55,7 +55,6 @@ namespace aDesign2 {
                     if (!filepathOrXML.StartsWith("<?xml ")) {
                         try {
                             xmlDocRaw = System.IO.File.ReadAllText(filepathOrXML);
-                            objLoadFailed = false;
                         } catch (Exception ex) {
                             Logger.Log(ex, "", this);
                         }
@@ -64,7 +63,6 @@ namespace aDesign2 {
 
                     if (!xmlDocRaw.StartsWith("<?xml ")) {
                         // document not already declassified, decrypt it                   
-                        objLoadFailed = false; // Disable fail of fist attempt to load the document
                         System.IO.Stream unlockedFile;
                         var cryptor = new aDesign2.Classes.SecurityClasses.SecStreamCryptor();
                         unlockedFile = cryptor.DecryptStream(filepathOrXML);

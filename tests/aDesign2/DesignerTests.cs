@@ -254,10 +254,13 @@ namespace Tests.SolutionRunner
         [Theory]
         [InlineData("<?xml version=\"1.0\"?><Format><FormatWidth>wide</FormatWidth></Format>", "\n", true)] // read, but not a document
         [InlineData("short", " ", true)] // neither XML nor long enough to be encrypted
-        public void BrokenDocumentTakesTheLoadErrorPath(string text, string separator, bool closed)
+        [InlineData("<?xml version=\"1.0\"?><Format><FormatName>Cut", " ", true)] // XML that does not parse
+        [InlineData("<?xml version=\"1.0\"?><Format><FormatName>Cut", " ", true, true)] // decrypts to XML that does not parse
+        public void BrokenDocumentTakesTheLoadErrorPath(string text, string separator, bool closed, bool encrypted = false)
         {
             string path = Path.GetTempFileName();
-            File.WriteAllText(path, text);
+            using (var writer = encrypted ? new StreamWriter(new SecStreamCryptor().EncryptStream(path)) : new StreamWriter(path))
+                writer.Write(text);
             try
             {
                 Document document = null;
