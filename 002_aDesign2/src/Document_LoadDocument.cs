@@ -1148,7 +1148,8 @@ namespace aDesign2 {
                             obj.Y = cY;
                             obj.X_Manual = rmX;
                             obj.Y_Manual = rmY;
-                            obj.IsGraphic = isGraphic;
+                            if (!(obj is MyBarcode || obj is MyText)) // barcodes and texts took theirs above
+                                obj.IsGraphic = isGraphic;
                             obj.ObjectGuid = graphGuid;
                             obj.Normalize();
 
@@ -1187,7 +1188,7 @@ namespace aDesign2 {
 
 
                             node = objectNodeList[anz].SelectSingleNode("IsGraphic");
-                            if (node != null)
+                            if (node != null && !(obj is MyBarcode || obj is MyText))
                                 obj.IsGraphic = bool.Parse(node.InnerText);
 
                             obj.PrintHead = 0;

@@ -237,6 +237,15 @@ namespace Tests.SolutionRunner
         }
 
         [Fact]
+        public void BarcodeThePrinterLacksLoadsAsAGraphic()
+        {
+            // With no printer driver no barcode type is the printer's own.
+            Document document = Load("<?xml version=\"1.0\"?><Format><Object><Type>Barcode</Type><Name>D</Name><BarcodeSubType>aDesign2.Classes.LabelObjects.Barcodes.BC_DataMatrix</BarcodeSubType>"
+                + "<IsGraphic>false</IsGraphic><Value>42</Value></Object></Format>");
+            Assert.True(Assert.Single(document.MyGraphicObjList).IsGraphic);
+        }
+
+        [Fact]
         public void EncryptedDocumentLoadsTheSame()
         {
             string plain = Path.Combine(PackageDir, "LabelA.acc"), encrypted = Path.GetTempFileName();
