@@ -1344,7 +1344,7 @@ namespace Quavedex.SLIcAPI
 
                 var ss = Encoding.UTF8.GetString(readPayload.ToArray());
 
-                if (readPayload.Count >= HEADER_LENGTH + _payloadLength + p1.Length.ToString().Length)
+                if (readPayload.Count >= HEADER_LENGTH + _payloadLength + _payloadLength.ToString().Length + 1)
                 {
                     int lengthPosition = _payloadLength.ToString().Length + 1;
                     p1.Payload = _staging.ToArray().Skip(HEADER_LENGTH + lengthPosition).Take(_payloadLength)

@@ -247,6 +247,26 @@ namespace Tests.QuavedexSLIcAPI
         }
 
         [Fact]
+        public void ParsesARawAnswerThatArrivesInTwoChunks()
+        {
+            var file = Path.GetTempFileName();
+            try
+            {
+                var answer = new byte[] { 0x81, 0, (byte)'8', 0, 0x30, (byte)'E', (byte)'c', (byte)'h', (byte)'o', 0, (byte)'o', (byte)'k' };
+                File.WriteAllBytes(file, answer.Take(11).ToArray());
+                _api.Open(file, CommunicationProtocol.RAW);
+                _api.Connection.Send(new byte[1]); // the first chunk, one byte short
+                File.WriteAllBytes(file, answer.Skip(11).ToArray());
+                Assert.Equal("ok", Text(_api.Commands.Echo("anything", 500).GetData()));
+            }
+            finally
+            {
+                _api.CloseDevice();
+                File.Delete(file);
+            }
+        }
+
+        [Fact]
         public void RefusedDeletesReturnFalse()
         {
             var methods = Open();
