@@ -1350,6 +1350,7 @@ namespace Quavedex.SLIcAPI
                     p1.Payload = _staging.ToArray().Skip(HEADER_LENGTH + lengthPosition).Take(_payloadLength)
                         .ToArray();
 
+                    p1.Flags = readPayload[1];
                     if ((p1.Flags & 0x80) > 0)
                     {
                         p1.Payload = Crypt.DefInstance.Decrypt(p1.Payload);

@@ -258,6 +258,13 @@ namespace Tests.QuavedexSLIcAPI
                 _api.Connection.Send(new byte[1]); // the first chunk, one byte short
                 File.WriteAllBytes(file, answer.Skip(11).ToArray());
                 Assert.Equal("ok", Text(_api.Commands.Echo("anything", 500).GetData()));
+
+                _api.Passphrase = "test key"; // an encrypted answer whose payload comes in the second chunk
+                var encrypted = new Packet(answer.Skip(4).ToArray(), new[] { MessageFlags.RijndaelEncrypted }).GetBytes();
+                File.WriteAllBytes(file, encrypted.Take(10).ToArray());
+                _api.Connection.Send(new byte[1]);
+                File.WriteAllBytes(file, encrypted.Skip(10).ToArray());
+                Assert.Equal("ok", Text(_api.Commands.Echo("anything", 500).GetData()));
             }
             finally
             {
