@@ -64,6 +64,7 @@ namespace Tests.QuavedexSLIcAPI
 
             Assert.Contains(DeviceInfoKey.MessageName, methods.DeviceInfo_List());
             Assert.Equal("SLIc stand-in printer", methods.DeviceInfo_GetString(DeviceInfoKey.Name));
+            Assert.Equal("utf8[64]", methods.DeviceInfo_Type(DeviceInfoKey.Name).TypeRange);
             Assert.Equal("0", methods.DeviceInfo_GetString(DeviceInfoKey.Count));
         }
 
