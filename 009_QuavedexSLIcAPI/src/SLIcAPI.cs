@@ -1322,7 +1322,7 @@ namespace Quavedex.SLIcAPI
                         p1.Length = 0;
                         int.TryParse(arrayString.Split(_nullchar)[0], out p1.Length);
 
-                        if (p1.Length > 0)
+                        if (p1.Length > 0 && arrayString.IndexOf(_nullchar) >= 0)
                         {
                             _payloadLength = p1.Length;
                             _readerFlag = ReaderFlags.ReadPayload;
@@ -1330,7 +1330,7 @@ namespace Quavedex.SLIcAPI
                         }
 
                         _readerFlag = ReaderFlags.ReadMagic;
-                        _staging.Clear();
+                        if (p1.Length == 0) _staging.Clear();
                         break;
                     }
 

@@ -266,6 +266,12 @@ namespace Tests.QuavedexSLIcAPI
                 _api.Connection.Send(new byte[1]);
                 File.WriteAllBytes(file, encrypted.Skip(10).ToArray());
                 Assert.Equal("ok", Text(_api.Commands.Echo("anything", 500).GetData()));
+
+                var large = new byte[] { 0x81, 0 }.Concat(Encoding.ASCII.GetBytes("10000\0\u0030Echo\0" + new string('x', 9994))).ToArray();
+                File.WriteAllBytes(file, large.Take(6).ToArray()); // the first chunk ends inside the length digits
+                _api.Connection.Send(new byte[1]);
+                File.WriteAllBytes(file, large.Skip(6).ToArray());
+                Assert.Equal(9994, _api.Commands.Echo("anything", 500).GetData().Length);
             }
             finally
             {
