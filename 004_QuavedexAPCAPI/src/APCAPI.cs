@@ -1269,7 +1269,7 @@ namespace Quavedex.APCAPI
                                 if (Commands.NOTIFICATIONS_LIST.Count > MAX_NOTIFICATION_LIST_SIZE)
                                     Commands.NOTIFICATIONS_LIST.RemoveAt(0);
                             }
-                            if (OnNotificationRecieved != null)
+                            if (OnNotificationRecieved != null || OnNotification != null)
                             {
                                 lock (_notificationsList)
                                 {

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
+using System.Threading;
 using Ionic.Zip;
 using Quavedex.APCAPI;
 using Quavedex.APCAPI.Connection;
@@ -206,10 +207,13 @@ namespace Tests.QuavedexAPCAPI
         [Fact]
         public void LabelLoadNotifiesTheReadyState()
         {
+            var notified = new ManualResetEventSlim();
+            _api.OnNotification += (sender, id, data, previousState) => notified.Set();
             Open();
             _api.Methods.LABEL_LOAD(new APCAPI.LABELINFO { LABEL_NAME = "ready.mli", PRINTS_TO_PERFORM = 1 }, APCAPI.LABELCONTENTTYPE.MLI01, new byte[] { 1 });
 
             Assert.Equal(APCAPI.PrinterState.Ready, _api.State);
+            Assert.True(notified.Wait(5000));
         }
 
         [Fact]
