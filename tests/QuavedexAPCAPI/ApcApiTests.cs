@@ -16,8 +16,7 @@ using Xunit;
 namespace Tests.QuavedexAPCAPI
 {
     // The jobs of the APC client, each through APCAPI against the DemoServer (PacketServer) on a
-    // free loopback port. One test at a time: the client's TCP connection and the DemoServer's
-    // printer state are static.
+    // free loopback port. One test at a time: the DemoServer's printer state is static.
     [Collection("APCAPI")]
     public class ApcApiTests : IDisposable
     {
@@ -58,6 +57,15 @@ namespace Tests.QuavedexAPCAPI
 
             Assert.IsType<TCPConnection>(Open());
             Assert.True(_api.IsConnected);
+
+            int port = FreePort();
+            var server = new PacketServer("127.0.0.1", port);
+            server.StartListening();
+            var second = new APCAPI();
+            second.Open("tcpip://127.0.0.1:" + port);
+            second.CloseDevice();
+            server.Close();
+            Assert.Equal("x", Encoding.ASCII.GetString(_api.Methods.ECHO(Encoding.ASCII.GetBytes("x"))));
 
             _api.CloseDevice();
             Assert.False(_api.IsConnected);

@@ -125,8 +125,8 @@ namespace Quavedex.APCAPI.Connection
             { }
         }
 
-        public static TcpClient TcpClient { get; set; }
-        private static Socket ConnectSocket(IPAddress server, int port)
+        public TcpClient TcpClient { get; set; }
+        private Socket ConnectSocket(IPAddress server, int port)
         {
             try
             {
