@@ -1861,7 +1861,8 @@ namespace Quavedex.APCAPI
                             }
                         }
                     }
-                    success &= UpdateFirmware(firmware, ref progress, Action.FONT, false);
+                    if (quit == false)
+                        success &= UpdateFirmware(firmware, ref progress, Action.FONT, false);
                     break;
 
                 case Action.FONT:
@@ -1900,7 +1901,8 @@ namespace Quavedex.APCAPI
                             }
                         }
                     }
-                    success &= UpdateFirmware(firmware, ref progress, Action.FONT2, false);
+                    if (quit == false)
+                        success &= UpdateFirmware(firmware, ref progress, Action.FONT2, false);
                     break;
                 case Action.FONT2:
                     if (firmware.FONT2.Length != 0)
@@ -1938,7 +1940,8 @@ namespace Quavedex.APCAPI
                             }
                         }
                     }
-                    success &= UpdateFirmware(firmware, ref progress, Action.PICROHM, false);
+                    if (quit == false)
+                        success &= UpdateFirmware(firmware, ref progress, Action.PICROHM, false);
                     break;
                 
                 case Action.PICROHM:

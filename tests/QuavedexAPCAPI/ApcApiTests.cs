@@ -261,6 +261,8 @@ namespace Tests.QuavedexAPCAPI
                 // asks for next is known to a real printer only.
                 var stop = Assert.Throws<APCException>(() => _api.UpdatePrinterFirmware(zip));
                 Assert.Contains("TPH_TYPE", stop.Message);
+                // The FPGA step alone asks nothing further (the package has no FPGA part).
+                Assert.True(_api.UpdatePrinterFirmware(zip, true, APCAPI.Action.FPGA));
             }
             finally
             {
