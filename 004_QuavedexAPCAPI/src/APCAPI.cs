@@ -1666,8 +1666,8 @@ namespace Quavedex.APCAPI
                 if (string.IsNullOrEmpty(required) == false)
                 {
                     string info = Methods.GET_VERSION_INFORMATION(false);
-                    string installedInfo = (info.Split(new [] { Environment.NewLine }, StringSplitOptions.None).Last()).Split('-')[0];
-                    if (installedInfo == "MLI")
+                    string installedInfo = info.Split(new [] { Environment.NewLine }, StringSplitOptions.None).Last();
+                    if (installedInfo.Split('-')[0] == "MLI")
                         return "";
                     if (is1024K && installedInfo.Split('-').Length > 1 && installedInfo.Split('-')[1] != "1024K")
                         return "no 1024K firmware found in printer";
