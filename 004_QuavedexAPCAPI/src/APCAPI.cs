@@ -698,7 +698,7 @@ namespace Quavedex.APCAPI
         #endregion
 
         #region Fields
-        private static volatile bool _isParsing;
+        private volatile bool _isParsing;
 
         private Commands _commands;
 
