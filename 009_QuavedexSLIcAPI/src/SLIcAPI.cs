@@ -660,7 +660,7 @@ namespace Quavedex.SLIcAPI
         #endregion
 
         #region Globals
-        private static volatile bool _isParsing;
+        private volatile bool _isParsing;
 
         private readonly char _nullchar;
         private Commands _commands;
