@@ -182,7 +182,10 @@ namespace Tests.QuavedexAPCAPI
 
             Assert.True(_api.Methods.FILE_STORAGE_PUT("apctest.mli", bytes));
             Assert.Contains("apctest.mli", _api.Methods.FILE_STORAGE_LIST().FILE_NAMES);
+            var offsets = new List<uint>();
+            _api.OnStreamRecieved += (sender, part) => offsets.Add(BitConverter.ToUInt32(part.GetData().Skip(6).Take(4).Reverse().ToArray(), 0));
             Assert.Equal(bytes, _api.Methods.FILE_STORAGE_GET("apctest.mli"));
+            Assert.Equal(new[] { 0u, (uint)APCAPI.DefaultPacketSize }, offsets);
 
             Assert.True(_api.Methods.FILE_STORAGE_DELETE("apctest.mli"));
             Assert.False(_api.Methods.FILE_STORAGE_EXISTS("apctest.mli"));

@@ -890,7 +890,7 @@ namespace Quavedex.APCAPI.DemoServer
 								dataBytes.AddRange(chunk.ToArray());
 								response.DATA = dataBytes.ToArray();
 								retValue.Add(new ResponseMessage(response) { BaseMessage = message });
-								originalOffset += response.DATA.Length;
+								originalOffset += chunk.Count();
 							}
 						}
 						catch (Exception)
