@@ -199,6 +199,41 @@ namespace Tests.QuavedexAPCAPI
         }
 
         [Fact]
+        public void FolderDeleteRemovesEachFileAndAnswersForAnEmptyFolder()
+        {
+            string folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "APCAPI", "apcdeltest");
+            Directory.CreateDirectory(folder);
+            File.WriteAllText(Path.Combine(folder, "a.mli"), "a");
+            File.WriteAllText(Path.Combine(folder, "b.mli"), "b");
+            var delete = new CommandMessage(new Quavedex.APCAPI.Messages.COMMAND { MESSAGE_TYPE = 0x10, COMMAND_ID = (ushort)APCAPI.COMMANDENUM.COMMAND_STREAM_DEL, DATA = Encoding.UTF8.GetBytes("\0apcdeltest\0") });
+            try
+            {
+                using (var client = new TcpClient("127.0.0.1", _port))
+                {
+                    client.Client.ReceiveTimeout = 3000;
+                    var reader = new BinaryReader(client.GetStream());
+                    // The second time the folder is empty.
+                    for (int i = 0; i < 2; i++)
+                    {
+                        client.Client.Send(new Packet(delete.GetBytes(), MessageFlags.Compressed).GetBytes());
+                        IMessage answer;
+                        do
+                        {
+                            byte[] head = reader.ReadBytes(4);
+                            answer = new Packet(new PacketData { Magic = head[0], Flags = head[1], LengthHigh = head[2], LengthLow = head[3], Payload = reader.ReadBytes(head[2] << 8 | head[3]) }).Message;
+                        } while (answer is NotificationMessage);
+                        Assert.Equal(0, ((ResponseMessage)answer).ErrorID);
+                        Assert.Empty(Directory.GetFiles(folder));
+                    }
+                }
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
+            }
+        }
+
+        [Fact]
         public void PrintTriggerPrintInfoAndStop()
         {
             Open();

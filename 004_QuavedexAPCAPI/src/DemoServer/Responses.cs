@@ -835,9 +835,9 @@ namespace Quavedex.APCAPI.DemoServer
 					byte error = 0;
 					string folderPath = StorageLocation + filename;
 					var files = IsInsideStorage(folderPath) ? Directory.GetFiles(folderPath) : new string[0];
+					ushort errors = IsInsideStorage(folderPath) ? (ushort)0 : (ushort)StorageProtocolErrors.STORAGE_DELETE_FAILED;
 					foreach (string file in files)
 					{
-						ushort errors = 0;
 						try
 						{
 							File.Delete(file);
@@ -846,17 +846,17 @@ namespace Quavedex.APCAPI.DemoServer
 						{
 							errors = (ushort)StorageProtocolErrors.STORAGE_READ_FAILED;
 						}
-						var response = new RESPONSE
-						{
-							MESSAGE_TYPE = 0x30,
-							COMMAND_ID = commandMessage.Command.COMMAND_ID,
-							COMMAND_SEQUENCE_ID = commandMessage.Command.COMMAND_SEQUENCE_ID,
-							COMMAND_ERROR = errors,
-							DATA = new[] { error }
-						};
-						retValue.Add(new ResponseMessage(response) { BaseMessage = message });
-						return retValue;
 					}
+					var response = new RESPONSE
+					{
+						MESSAGE_TYPE = 0x30,
+						COMMAND_ID = commandMessage.Command.COMMAND_ID,
+						COMMAND_SEQUENCE_ID = commandMessage.Command.COMMAND_SEQUENCE_ID,
+						COMMAND_ERROR = errors,
+						DATA = new[] { error }
+					};
+					retValue.Add(new ResponseMessage(response) { BaseMessage = message });
+					return retValue;
 				}
 				#endregion
 				#region Stream Read
