@@ -455,6 +455,12 @@ namespace Tests.LorbeLia
             Assert.Equal(new[] { "10", "10" }, new[] { grid.AdvancedLabelPropertieses[0].Value, row.SubItems[1].Text });
             Edit("20");
             Assert.Equal(new[] { "20", "20" }, new[] { grid.AdvancedLabelPropertieses[0].Value, row.SubItems[1].Text });
+            // Nor is what is no whole number: a decimal, or one too long for the value.
+            foreach (var value in new[] { "1.5", "12345678901" })
+            {
+                Edit(value);
+                Assert.Equal(new[] { "20", "20" }, new[] { grid.AdvancedLabelPropertieses[0].Value, row.SubItems[1].Text });
+            }
         }
     }
 }

@@ -66,7 +66,7 @@ namespace LorbeLia.HelpWrappers
 				{
 					//Must be that value before saving (Otherwise will the AdvancedLabelPropertieses not saved)
 					var value = EditBox.Text; 
-                    if (Val(value) < alp.Min || Val(value) > alp.Max)
+                    if (!int.TryParse(value, out var number) && value != "" || number < alp.Min || number > alp.Max)
                     {
                         value = alp.Value;
                         EditBox.Text = li.SubItems[_subItemSelected].Text;
