@@ -168,8 +168,7 @@ public partial class LorbeLiaForm : CustomMaterialRoundedForm
             else if (tabControlNG.SelectedIndex == 4) // Advanced
             {
                 // The Advanced and SystemVariables tabs share _bPwokService. Unlocking either one
-                // also lets the other open without a password. In that case the Show... call
-                // inside this branch does not run for the second tab.
+                // reads both tabs, so the other opens filled and without a password.
                 if (!_bPwokService)
                 {
                     if (ShowPasswordDialog("Service"))
@@ -182,6 +181,7 @@ public partial class LorbeLiaForm : CustomMaterialRoundedForm
                         // form lays out once at ResumeLayout instead of once per control.
                         SuspendLayout();
                         ShowAdvancedSettings();
+                        ShowSystemVariables();
                         ResumeLayout();
                     }
                     else
@@ -203,6 +203,7 @@ public partial class LorbeLiaForm : CustomMaterialRoundedForm
                         _bPwokService = true;
                         SuspendLayout();
                         ShowSystemVariables();
+                        ShowAdvancedSettings();
                         ResumeLayout();
                     }
                     else

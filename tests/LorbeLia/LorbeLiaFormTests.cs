@@ -296,10 +296,14 @@ namespace Tests.LorbeLia
         {
             _nw = new NWTestPrinter("NWIM53LTiPD", NWPrinterServer.LTI);
             _nw.Driver.SetATI(new[] { "0", "07", "02" });
+            _nw.Driver.SetVO(1, "alpha");
             Show(_nw.Driver);
             Tab(4, _nw.Driver.MasterPassword);
             var ribbon = Get<CheckBox>("ckUseRibbon");
             Assert.Equal((false, 7m, 2m), (ribbon.Checked, Number("nmLateralAdvance"), Number("nmSideSteps")));
+            // The one login reads the system variables too, so that Save writes back what the printer holds.
+            Tab(5);
+            Assert.Equal("alpha", Get<TextBox>("txtCommonVariable1").Text);
 
             ribbon.Checked = true;
             Set("nmLateralAdvance", 5);
@@ -308,6 +312,7 @@ namespace Tests.LorbeLia
             Sync();
 
             Assert.Equal(new[] { "1", "05", "03" }, _nw.Printer.Parameters["ATO"]);
+            Assert.Equal("alpha", _nw.Printer.Variables[1]);
         }
 
         [Fact]
