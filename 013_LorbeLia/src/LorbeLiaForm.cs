@@ -182,6 +182,7 @@ public partial class LorbeLiaForm : CustomMaterialRoundedForm
                         SuspendLayout();
                         ShowAdvancedSettings();
                         ShowSystemVariables();
+                        RefreshDateTables((int)nmWeek.Value);
                         ResumeLayout();
                     }
                     else
@@ -203,6 +204,7 @@ public partial class LorbeLiaForm : CustomMaterialRoundedForm
                         _bPwokService = true;
                         SuspendLayout();
                         ShowSystemVariables();
+                        RefreshDateTables((int)nmWeek.Value);
                         ShowAdvancedSettings();
                         ResumeLayout();
                     }

@@ -328,6 +328,8 @@ namespace Tests.LorbeLia
             Show(_nw.Driver);
             Tab(5, _nw.Driver.MasterPassword);
             Assert.Equal(new[] { "alpha", "L1" }, new[] { Get<TextBox>("txtCommonVariable1").Text, Get<TextBox>("txtAuditLine").Text });
+            // The date table shown (1) is read with the tab, so that Save writes back its names.
+            Assert.Equal(new[] { "MON", "JAN" }, new[] { Get<TextBox>("tdia0").Text, Get<TextBox>("tmes0").Text });
 
             Run(() => Set("nmMonth", 2));
             Assert.Equal(2, Number("nmWeek"));
