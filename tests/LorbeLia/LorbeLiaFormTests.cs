@@ -469,5 +469,27 @@ namespace Tests.LorbeLia
                 Assert.Equal(new[] { "20", "20" }, new[] { grid.AdvancedLabelPropertieses[0].Value, row.SubItems[1].Text });
             }
         }
+
+        [Fact]
+        public void EscapeInTheFormatParameterEditorKeepsTheValue()
+        {
+            _settings.AdvancedLabelProperties_InDoc = new List<PrinterDriver.strucAdvancedLabelProperties>
+            {
+                new PrinterDriver.strucAdvancedLabelProperties { Key = "OFFSET_X", Name = "X-Offset", Min = 0, Max = 100, Mask = "", Value = "10" }
+            };
+            var driver = new NWIM53LTiPD();
+            Show(driver);
+            Tab(3, driver.Password);
+            Run(() => Get<TabControl>("tabControl1").SelectedIndex = 1);
+            var grid = Get<EditableAdvancedProperties>("lvVariables");
+            grid.SMKMouseDown(grid, new MouseEventArgs(MouseButtons.Left, 1, grid.Columns[0].Width + 10, grid.Items[0].Bounds.Y + 2, 0));
+            Run(() => grid.SMKDoubleClick(grid, EventArgs.Empty));
+            Assert.True(grid.EditBox.Focused);
+
+            grid.EditBox.Text = "20";
+            Run(() => typeof(EditableAdvancedProperties).GetMethod("EditOver", Members).Invoke(grid, new object[] { grid.EditBox, new KeyPressEventArgs((char)27) }));
+            Run(() => grid.Focus());
+            Assert.Equal(new[] { "10", "10" }, new[] { grid.AdvancedLabelPropertieses[0].Value, grid.Items[0].SubItems[1].Text });
+        }
     }
 }

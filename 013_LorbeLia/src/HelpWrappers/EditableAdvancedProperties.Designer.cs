@@ -47,7 +47,10 @@ namespace LorbeLia.HelpWrappers
 			if (e.KeyChar == '\r')
 				SaveItem();
 			if (e.KeyChar == 27)
+			{
+				EditBox.Text = _subItemText;
 				EditBox.Hide();
+			}
 		}
 
 		private void FocusOver(object sender, EventArgs e)
