@@ -491,5 +491,26 @@ namespace Tests.LorbeLia
             Run(() => grid.Focus());
             Assert.Equal(new[] { "10", "10" }, new[] { grid.AdvancedLabelPropertieses[0].Value, grid.Items[0].SubItems[1].Text });
         }
+
+        [Fact]
+        public void FormatParameterEditorTakesTheMaskOfEachRow()
+        {
+            _settings.AdvancedLabelProperties_InDoc = new List<PrinterDriver.strucAdvancedLabelProperties>
+            {
+                new PrinterDriver.strucAdvancedLabelProperties { Key = "HEADS", Name = "Heads", Min = 1, Max = 12, Mask = "99", Value = "1" },
+                new PrinterDriver.strucAdvancedLabelProperties { Key = "OFFSET_X", Name = "X-Offset", Min = 0, Max = 1000, Mask = "", Value = "10" }
+            };
+            var driver = new NWIM53LTiPD();
+            Show(driver);
+            Tab(3, driver.Password);
+            Run(() => Get<TabControl>("tabControl1").SelectedIndex = 1);
+            var grid = Get<EditableAdvancedProperties>("lvVariables");
+            foreach (ListViewItem row in grid.Items)
+            {
+                grid.SMKMouseDown(grid, new MouseEventArgs(MouseButtons.Left, 1, grid.Columns[0].Width + 10, row.Bounds.Y + 2, 0));
+                grid.SMKDoubleClick(grid, EventArgs.Empty);
+            }
+            Assert.Equal("", grid.EditBox.Mask);
+        }
     }
 }

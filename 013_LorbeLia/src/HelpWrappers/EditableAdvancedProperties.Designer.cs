@@ -150,10 +150,7 @@ namespace LorbeLia.HelpWrappers
                 {
                     if (li.SubItems[0].Text.ToLower() == alp.Name.ToLower())
                     {
-                        if (alp.Mask != "")
-                        {
-                            EditBox.Mask = alp.Mask;
-                        }
+                        EditBox.Mask = alp.Mask;
                     }
                 }
 
