@@ -417,18 +417,24 @@ namespace Tests.LorbeLia
             Assert.True(_form.IsDisposed);
         }
 
-        [Fact]
-        public void FormatParameterEditorFitsTheValueColumn()
+        static PrinterDriver.strucAdvancedLabelProperties OffsetX() =>
+            new PrinterDriver.strucAdvancedLabelProperties { Key = "OFFSET_X", Name = "X-Offset", Min = 0, Max = 100, Mask = "", Value = "10" };
+
+        /// <summary>Opens the format parameter grid of the print format tab with the document's label properties given.</summary>
+        EditableAdvancedProperties FormatParameters(params PrinterDriver.strucAdvancedLabelProperties[] properties)
         {
-            _settings.AdvancedLabelProperties_InDoc = new List<PrinterDriver.strucAdvancedLabelProperties>
-            {
-                new PrinterDriver.strucAdvancedLabelProperties { Key = "OFFSET_X", Name = "X-Offset", Min = 0, Max = 100, Mask = "", Value = "10" }
-            };
+            _settings.AdvancedLabelProperties_InDoc = properties.ToList();
             var driver = new NWIM53LTiPD();
             Show(driver);
             Tab(3, driver.Password);
             Run(() => Get<TabControl>("tabControl1").SelectedIndex = 1);
-            var grid = Get<EditableAdvancedProperties>("lvVariables");
+            return Get<EditableAdvancedProperties>("lvVariables");
+        }
+
+        [Fact]
+        public void FormatParameterEditorFitsTheValueColumn()
+        {
+            var grid = FormatParameters(OffsetX());
 
             grid.SMKMouseDown(grid, new MouseEventArgs(MouseButtons.Left, 1, grid.Columns[0].Width + 10, grid.Items[0].Bounds.Y + 2, 0));
             grid.SMKDoubleClick(grid, EventArgs.Empty);
@@ -438,24 +444,16 @@ namespace Tests.LorbeLia
         [Fact]
         public void FormatParametersKeepValuesOutsideTheirRange()
         {
-            _settings.AdvancedLabelProperties_InDoc = new List<PrinterDriver.strucAdvancedLabelProperties>
-            {
-                new PrinterDriver.strucAdvancedLabelProperties { Key = "OFFSET_X", Name = "X-Offset", Min = 0, Max = 100, Mask = "", Value = "10" }
-            };
-            var driver = new NWIM53LTiPD();
-            Show(driver);
-            Tab(3, driver.Password);
-            Run(() => Get<TabControl>("tabControl1").SelectedIndex = 1);
-            var grid = Get<EditableAdvancedProperties>("lvVariables");
+            var grid = FormatParameters(OffsetX());
             var row = grid.Items[0];
             var column = Get<ColumnHeader>("columnHeader3").Width;
 
-            void Edit(string value)
+            void Edit(string value, char key = '\r')
             {
                 grid.SMKMouseDown(grid, new MouseEventArgs(MouseButtons.Left, 1, column + 10, row.Bounds.Y + 2, 0));
-                grid.SMKDoubleClick(grid, EventArgs.Empty);
+                Run(() => grid.SMKDoubleClick(grid, EventArgs.Empty));
                 grid.EditBox.Text = value;
-                typeof(EditableAdvancedProperties).GetMethod("EditOver", Members).Invoke(grid, new object[] { grid.EditBox, new KeyPressEventArgs('\r') });
+                Run(() => typeof(EditableAdvancedProperties).GetMethod("EditOver", Members).Invoke(grid, new object[] { grid.EditBox, new KeyPressEventArgs(key) }));
             }
 
             Edit("150");
@@ -468,43 +466,16 @@ namespace Tests.LorbeLia
                 Edit(value);
                 Assert.Equal(new[] { "20", "20" }, new[] { grid.AdvancedLabelPropertieses[0].Value, row.SubItems[1].Text });
             }
-        }
-
-        [Fact]
-        public void EscapeInTheFormatParameterEditorKeepsTheValue()
-        {
-            _settings.AdvancedLabelProperties_InDoc = new List<PrinterDriver.strucAdvancedLabelProperties>
-            {
-                new PrinterDriver.strucAdvancedLabelProperties { Key = "OFFSET_X", Name = "X-Offset", Min = 0, Max = 100, Mask = "", Value = "10" }
-            };
-            var driver = new NWIM53LTiPD();
-            Show(driver);
-            Tab(3, driver.Password);
-            Run(() => Get<TabControl>("tabControl1").SelectedIndex = 1);
-            var grid = Get<EditableAdvancedProperties>("lvVariables");
-            grid.SMKMouseDown(grid, new MouseEventArgs(MouseButtons.Left, 1, grid.Columns[0].Width + 10, grid.Items[0].Bounds.Y + 2, 0));
-            Run(() => grid.SMKDoubleClick(grid, EventArgs.Empty));
-            Assert.True(grid.EditBox.Focused);
-
-            grid.EditBox.Text = "20";
-            Run(() => typeof(EditableAdvancedProperties).GetMethod("EditOver", Members).Invoke(grid, new object[] { grid.EditBox, new KeyPressEventArgs((char)27) }));
+            // Escape keeps the value, also when the editor then loses its focus.
+            Edit("30", (char)27);
             Run(() => grid.Focus());
-            Assert.Equal(new[] { "10", "10" }, new[] { grid.AdvancedLabelPropertieses[0].Value, grid.Items[0].SubItems[1].Text });
+            Assert.Equal(new[] { "20", "20" }, new[] { grid.AdvancedLabelPropertieses[0].Value, row.SubItems[1].Text });
         }
 
         [Fact]
         public void FormatParameterEditorTakesTheMaskOfEachRow()
         {
-            _settings.AdvancedLabelProperties_InDoc = new List<PrinterDriver.strucAdvancedLabelProperties>
-            {
-                new PrinterDriver.strucAdvancedLabelProperties { Key = "HEADS", Name = "Heads", Min = 1, Max = 12, Mask = "99", Value = "1" },
-                new PrinterDriver.strucAdvancedLabelProperties { Key = "OFFSET_X", Name = "X-Offset", Min = 0, Max = 1000, Mask = "", Value = "10" }
-            };
-            var driver = new NWIM53LTiPD();
-            Show(driver);
-            Tab(3, driver.Password);
-            Run(() => Get<TabControl>("tabControl1").SelectedIndex = 1);
-            var grid = Get<EditableAdvancedProperties>("lvVariables");
+            var grid = FormatParameters(new PrinterDriver.strucAdvancedLabelProperties { Key = "HEADS", Name = "Heads", Min = 1, Max = 12, Mask = "99", Value = "1" }, OffsetX());
             foreach (ListViewItem row in grid.Items)
             {
                 grid.SMKMouseDown(grid, new MouseEventArgs(MouseButtons.Left, 1, grid.Columns[0].Width + 10, row.Bounds.Y + 2, 0));
