@@ -342,8 +342,8 @@ namespace Quavedex.SLIcAPI
                 retVal.RestartRequired = typeData[1] != 0;
                 retVal.Debug = typeData[2] != 0;
                 retVal.Name = Encoding.UTF8.GetString(fields.ToArray()[0]);
-                retVal.Unit = Encoding.UTF8.GetString(fields.ToArray()[2]);
                 retVal.TypeRange = Encoding.UTF8.GetString(fields.ToArray()[1]);
+                retVal.Unit = Encoding.UTF8.GetString(fields.ToArray()[2]);
                 retVal.Raw = typeData;
             }
             return retVal;
