@@ -1969,14 +1969,14 @@ namespace XL7000
 						{
 						    if (columnInfo.IsNumeric)
 						    {
-						        // int.Parse throws on empty or decimal text, and the exception
-						        // propagates out of the LostFocus handler.
-						        var num = int.Parse(listView.SelectedItems[0].SubItems[1].Text);
+						        // Empty or decimal text is refused as out of range, with the
+						        // entered text in the message.
+						        var text = listView.SelectedItems[0].SubItems[1].Text;
                                 // The int and uint operands are both promoted to long, so a
                                 // negative entry is compared correctly against Max.
-                                if (num > columnInfo.Max || num < columnInfo.Min)
+                                if (!int.TryParse(text, out var num) || num > columnInfo.Max || num < columnInfo.Min)
 						        {
-						            MessageBox.Show(string.Format(XL7000_Res.MsgOutOfRange, num, columnInfo.Min, columnInfo.Max));
+						            MessageBox.Show(string.Format(XL7000_Res.MsgOutOfRange, text, columnInfo.Min, columnInfo.Max));
 						            cancel = true;
 						        }
 						    }

@@ -171,13 +171,15 @@ namespace Tests.XL7000
             Assert.Equal("#00", grid.InputVariables.Single(c => c.Name == "Offset").Mask);
 
             Edit("Density", "11");
-            Assert.Single(_modals.Texts);
+            Edit("Density", "");
+            Assert.Equal(2, _modals.Texts.Count);
+            Assert.Contains("( not in range 1..10)", _modals.Texts[1]);
             Assert.Equal("Density=5", Rows(grid)[0]);
             Edit("Density", "7");
             Edit("Offset", "-3");
             Call("cmdSpeichern_Click");
 
-            Assert.Single(_modals.Texts);
+            Assert.Equal(2, _modals.Texts.Count);
             Assert.Equal(new byte[] { 7 }, _driver.RequestConfiguration("Density"));
             Assert.Equal(new byte[] { 0xFD }, _driver.RequestConfiguration("Offset"));
         }
