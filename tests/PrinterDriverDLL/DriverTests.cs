@@ -34,6 +34,8 @@ namespace Tests.PrinterDriverDLL
             Assert.Equal("0", calc.GetResult("\"open"));
             calc.Expression = "(1+2";
             Assert.False(calc.IsExpressionValid);
+            calc.Expression = "1+(2+)";
+            Assert.False(calc.IsExpressionValid);
         }
 
         [Fact]

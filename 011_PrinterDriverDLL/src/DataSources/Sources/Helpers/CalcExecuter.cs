@@ -19,6 +19,11 @@ namespace PrinterDriverDLL.DataSources.Sources.Helpers
         /// </summary>
         private bool _lastActionOk = false;
         /// <summary>
+        /// Set true by every run that fails, also a nested one for a group in parentheses whose
+        /// "0" the outer run goes on with; IsExpressionValid clears it before its run.
+        /// </summary>
+        private bool _anyRunFailed = false;
+        /// <summary>
         /// Only names listed here are treated as prefix functions by CalculateOperatorPairs;
         /// "substr", "replace", "toupper" and "tolower" have cases in Calculate but are not listed,
         /// so they are never reached through this path.
@@ -90,8 +95,9 @@ namespace PrinterDriverDLL.DataSources.Sources.Helpers
             get
             {
                 _lastActionOk = false;
+                _anyRunFailed = false;
                 GetResult();
-                return _lastActionOk;
+                return _lastActionOk && !_anyRunFailed;
             }
         }
 
@@ -174,6 +180,7 @@ namespace PrinterDriverDLL.DataSources.Sources.Helpers
                 // expression as invalid instead of throwing.
                 Logger.Log(ex, "", this);
                 _lastActionOk = false;
+                _anyRunFailed = true;
                 res = "0";
             }
 
