@@ -1,4 +1,5 @@
 using System;
+using System.Drawing;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -14,6 +15,7 @@ using PrinterDriverDLL;
 using PrinterDriverDLL.Components;
 using PrinterDriverDLL.DataSources.Sources;
 using PrinterDriverDLL.DataSources.Sources.Helpers;
+using PrinterDriverDLL.DataSources.ViewLayer;
 using Xunit;
 
 namespace Tests.LorbeLia
@@ -69,6 +71,9 @@ namespace Tests.LorbeLia
 
             Assert.Contains(header, format);
             Assert.Contains(records, r => r.StartsWith("T,", StringComparison.Ordinal) && r.EndsWith(";Hello NW", StringComparison.Ordinal));
+            // Its Y is the line top plus the font's ascent in points times 3: the baseline.
+            using (Font font = ((TextProxy)DocumentFactory.GetInstance().PrintableObjectList.GetObjByName("text")).Font)
+                Assert.Contains("T,0020," + (20 + font.FontFamily.GetCellAscent(FontStyle.Regular) * font.Size / font.FontFamily.GetEmHeight(FontStyle.Regular) * 3).ToString("0000") + ",", format);
             Assert.Contains("B,0020,0160,1,2,1,0,4,2,2,80;NW12345\r", format);
             Assert.Contains("L,0020,0190,1,003,0490,0000,1\r", format);
             Assert.Contains("D,1,0,0,0,0,0,.;D:2,M:2,A:2", format);

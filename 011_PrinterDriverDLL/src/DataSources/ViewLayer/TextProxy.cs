@@ -94,23 +94,23 @@ namespace PrinterDriverDLL.DataSources.ViewLayer
 
             FontFamily fontFamily = font.FontFamily;
             float emHeight = fontFamily.GetEmHeight(FontStyle.Regular);
-            float lineSpacing = fontFamily.GetLineSpacing(FontStyle.Regular) * (font.Size / emHeight);
+            float ascent = fontFamily.GetCellAscent(FontStyle.Regular) * (font.Size / emHeight);
 
             // If the regular-style metrics give NaN, bold metrics are tried for bold fonts;
             // otherwise no offset is added.
-            if (float.IsNaN(lineSpacing))
+            if (float.IsNaN(ascent))
             {
                 if (font.Bold)
                 {
                     emHeight = fontFamily.GetEmHeight(FontStyle.Bold);
-                    lineSpacing = fontFamily.GetLineSpacing(FontStyle.Bold) * (font.Size / emHeight);
+                    ascent = fontFamily.GetCellAscent(FontStyle.Bold) * (font.Size / emHeight);
                 }
                 else
-                    lineSpacing = 0;
+                    ascent = 0;
             }
 
             font.Dispose();
-            return textOriginY + lineSpacing;
+            return textOriginY + ascent;
         }
 
         public string[] GetRealLines()
