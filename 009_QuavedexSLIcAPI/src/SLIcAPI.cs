@@ -1424,7 +1424,7 @@ namespace Quavedex.SLIcAPI
             if (bytesString.StartsWith(JSON_DELIMITER, StringComparison.Ordinal) &&
                 bytes[bytes.Length - 1] == JSON_DELIMITER_END)
             {
-                foreach (string a in buffer.Split(new[] { JSON_DELIMITER }, StringSplitOptions.None))
+                foreach (string a in SplitJson(buffer))
                 {
                     if (a.Length == 0) continue;
 
@@ -1459,6 +1459,34 @@ namespace Quavedex.SLIcAPI
             }
 
             return ret;
+        }
+
+        /// <summary>
+        /// Splits the buffer before each '{' that opens a message (outside strings and nested objects);
+        /// a last message still open is left out, to be read when the rest arrives.
+        /// </summary>
+        private static IEnumerable<string> SplitJson(string buffer)
+        {
+            int depth = 0, start = 0;
+            bool inString = false, escaped = false;
+            for (int i = 0; i < buffer.Length; i++)
+            {
+                char c = buffer[i];
+                if (inString)
+                {
+                    if (escaped) escaped = false;
+                    else if (c == '\\') escaped = true;
+                    else if (c == '"') inString = false;
+                }
+                else if (c == '"') inString = true;
+                else if (c == '}') depth--;
+                else if (c == '{' && depth++ == 0)
+                {
+                    yield return buffer.Substring(start, i - start);
+                    start = i + 1;
+                }
+            }
+            if (depth == 0) yield return buffer.Substring(start);
         }
 
         private bool ProcessMessage(IMessage message)

@@ -5,6 +5,7 @@ using System.Security.Cryptography;
 using System.Text;
 using Quavedex.SLIcAPI;
 using Quavedex.SLIcAPI.Connection;
+using Quavedex.SLIcAPI.Messages;
 using Quavedex.SLIcAPI.Variables;
 using SLIcPrinter;
 using Xunit;
@@ -219,6 +220,12 @@ namespace Tests.QuavedexSLIcAPI
                 Assert.IsType<FileConnection>(_api.Open(file));
 
                 Assert.Equal("recorded", Text(_api.Methods.Echo(Encoding.UTF8.GetBytes("anything"))));
+
+                // a notification whose text holds braces, then the answer
+                File.WriteAllText(file, "{\"$id\":\"1\",\"NotificationType\":1,\"Module\":2,\"Code\":\"NoFormat\",\"Text\":\"Label {A} missing\"}"
+                    + "{\"$id\":\"1\",\"RESPONSE_ID\":16,\"DATA\":\"b2s=\",\"MESSAGE_TYPE\":48}");
+                Assert.Equal("ok", Text(_api.Methods.Echo(Encoding.UTF8.GetBytes("anything"))));
+                Assert.Equal("Label {A} missing", Assert.IsType<NotificationMessage>(Assert.Single(_api.Commands.Notifications)).Notification.Text);
             }
             finally
             {
