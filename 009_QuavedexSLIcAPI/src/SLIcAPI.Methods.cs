@@ -102,10 +102,10 @@ namespace Quavedex.SLIcAPI
                         {
                             var buffer = new byte[2048];
                             EndPoint localEndPort = new IPEndPoint(IPAddress.Any, 0);
-                            socket.ReceiveFrom(buffer, ref localEndPort);
-                            if (buffer.Length != 0)
+                            var length = socket.ReceiveFrom(buffer, ref localEndPort);
+                            if (length != 0)
                             {
-                                var unit = Encoding.UTF8.GetString(buffer);
+                                var unit = Encoding.UTF8.GetString(buffer, 0, length);
                                 var ipPort = localEndPort.ToString().Split(":".ToCharArray());
                                 var deviceIP = ipPort[0];
                                 if (!results.ContainsKey(deviceIP))

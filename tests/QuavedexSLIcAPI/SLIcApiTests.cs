@@ -1,8 +1,11 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Security.Cryptography;
 using System.Text;
+using System.Threading.Tasks;
 using Quavedex.SLIcAPI;
 using Quavedex.SLIcAPI.Connection;
 using Quavedex.SLIcAPI.Messages;
@@ -99,6 +102,20 @@ namespace Tests.QuavedexSLIcAPI
                     other.CloseDevice();
                     Directory.Delete(second.LabelFolder, true);
                 }
+            }
+        }
+
+        [Fact]
+        public void FindsADeviceByItsDiscoveryReply()
+        {
+            using (var device = new UdpClient(30721)) // answers each discovery broadcast with a short name
+            {
+                Task.Run(() =>
+                {
+                    var from = new IPEndPoint(IPAddress.Any, 0);
+                    while (true) { device.Receive(ref from); device.Send(Encoding.UTF8.GetBytes("SLIc"), 4, from); }
+                });
+                Assert.Contains("SLIc", _api.Methods.Find_Devices().Values);
             }
         }
 
