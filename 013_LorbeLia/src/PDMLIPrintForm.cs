@@ -1868,12 +1868,12 @@ namespace LorbeLia
                 {
                     if (colInfo.IsNumeric)
                     {
-                        // Numeric entries must parse as int. Anything else throws out of this
-                        // handler.
-                        int number = int.Parse(listView.SelectedItems[0].SubItems[1].Text);
-                        if (number > colInfo.Max || number < colInfo.Min)
+                        // Numeric entries must be whole numbers in range. Anything else, also an
+                        // empty or decimal entry, is refused like a value out of range.
+                        string entry = listView.SelectedItems[0].SubItems[1].Text;
+                        if (!long.TryParse(entry, out long number) || number > colInfo.Max || number < colInfo.Min)
                         {
-                            MessageBox.Show(string.Format(MsgOutOfRange, number, colInfo.Min, colInfo.Max));
+                            MessageBox.Show(string.Format(MsgOutOfRange, entry, colInfo.Min, colInfo.Max));
                             validateFailed = true;
                         }
                     }

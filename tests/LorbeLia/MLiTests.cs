@@ -363,10 +363,13 @@ namespace Tests.LorbeLia
             Edit("SERVICE_MODE_CONTRAST", "150");
             Assert.Contains("(150 not in range 0..100)", Assert.Single(_modals.Texts));
             Assert.Contains("SERVICE_MODE_CONTRAST=50", Rows(grid));
+            Edit("SERVICE_MODE_CONTRAST", "1.5");
+            Assert.Contains("(1.5 not in range 0..100)", _modals.Texts.Last());
+            Assert.Contains("SERVICE_MODE_CONTRAST=50", Rows(grid));
             Edit("SERVICE_MODE_CONTRAST", "60");
             Call("cmdSpeichern_Click");
 
-            Assert.Single(_modals.Texts);
+            Assert.Equal(2, _modals.Texts.Count);
             Assert.Equal(new byte[] { 60 }, _driver.RequestConfiguration("SERVICE_MODE_CONTRAST"));
         }
 
