@@ -257,6 +257,9 @@ namespace LorbeLia
                     }
                 }
 
+                // Loading the printer clock into the pickers is no change of it.
+                pickerTime_changed = false;
+                _pickerDate_changed = false;
                 Cursor.Current = Cursors.Default;
                 Cursor = Cursors.Default;
             }
@@ -321,6 +324,9 @@ namespace LorbeLia
                             ;
                         }
 
+                    // Loading the printer clock into the pickers is no change of it.
+                    pickerTime_changed = false;
+                    _pickerDate_changed = false;
                     grpFirmwareUpdate.Visible = PrinterDriver.IsUnicodePrinter;
                 }
                 else
@@ -2484,8 +2490,8 @@ namespace LorbeLia
         }
 
         /// <summary>
-        /// Any value change sets the flag, including programmatic ones, so loading values from the
-        /// printer also marks them as changed.
+        /// Any value change sets the flag, including programmatic ones. ShowPrinterSettings and
+        /// ShowAdvancedSettings clear it after loading the printer clock.
         /// </summary>
         private void pickerDate_ValueChanged(object sender, EventArgs e)
         {

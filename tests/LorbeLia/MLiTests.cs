@@ -442,6 +442,9 @@ namespace Tests.LorbeLia
             var date = Get<DateTimePicker>("pickerDate");
             var time = Get<DateTimePicker>("pickerTime");
             Assert.Equal(new DateTime(2029, 3, 4, 5, 6, 7), date.Value.Date.Add(time.Value.TimeOfDay));
+            _driver.SetPrinterDateTime("20290304060000");
+            Call("cmdSpeichern_Click");
+            Assert.Equal("20290304060000", _driver.RequestPrinterDateTime());
 
             date.Value = new DateTime(2030, 1, 2);
             time.Value = new DateTime(2030, 1, 2, 3, 4, 5);
