@@ -63,8 +63,8 @@ namespace XL7000
 		private bool _bPwokService;
 		private bool _isOffline;
 		/// <summary>
-		/// Set by the ValueChanged events of the pickers, which also fire when ShowPrinterSettings
-		/// or ShowAdvancedSettings load the printer clock into them. SetAdvancedSettings writes the
+		/// Set by the ValueChanged events of the pickers; ShowPrinterSettings and ShowAdvancedSettings
+		/// clear it after loading the printer clock into them. SetAdvancedSettings writes the
 		/// clock only when this flag or pickerTime_changed is set, and then clears both.
 		/// </summary>
 		private bool _pickerDate_changed;
@@ -368,6 +368,9 @@ namespace XL7000
                     {
                     }
                 }
+                // Loading the printer clock into the pickers is no change of it.
+                this.pickerTime_changed = false;
+                this._pickerDate_changed = false;
                 Cursor.Current = Cursors.Default;
 				this.Cursor = Cursors.Default;
 			}
@@ -428,6 +431,9 @@ namespace XL7000
                         {
                         }
                     }
+                    // Loading the printer clock into the pickers is no change of it.
+                    this.pickerTime_changed = false;
+                    this._pickerDate_changed = false;
 					// The firmware group becomes visible only once the printer has answered as
 					// connected.
 					this.grpFirmwareUpdate.Visible = true;
@@ -454,7 +460,7 @@ namespace XL7000
 				    return;
                 Cursor.Current = Cursors.WaitCursor;
                 // The clock is written only after a picker changed, which includes the pickers
-                // being loaded from the printer or set from the PC clock.
+                // being set from the PC clock.
                 if (this.pickerTime_changed || this._pickerDate_changed)
                 {
                     this.pickerTime_changed = false;

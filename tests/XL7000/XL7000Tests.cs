@@ -245,6 +245,9 @@ namespace Tests.XL7000
             var date = Get<DateTimePicker>("pickerDate");
             var time = Get<DateTimePicker>("pickerTime");
             Assert.InRange((DateTime.Now - date.Value.Date.Add(time.Value.TimeOfDay)).TotalMinutes, -1, 1);
+            _driver.SetPrinterDateTime("20290304060000");
+            Call("cmdSpeichern_Click");
+            Assert.StartsWith("202903040600", _driver.RequestPrinterDateTime());
 
             date.Value = new DateTime(2030, 1, 2);
             time.Value = new DateTime(2030, 1, 2, 3, 4, 5);
