@@ -1978,9 +1978,9 @@ namespace XL7000
 						        // Empty or decimal text is refused as out of range, with the
 						        // entered text in the message.
 						        var text = listView.SelectedItems[0].SubItems[1].Text;
-                                // The int and uint operands are both promoted to long, so a
-                                // negative entry is compared correctly against Max.
-                                if (!int.TryParse(text, out var num) || num > columnInfo.Max || num < columnInfo.Min)
+                                // Read as long, as Min and Max, so a uint32 value above int's range
+                                // and a negative entry are compared correctly.
+                                if (!long.TryParse(text, out var num) || num > columnInfo.Max || num < columnInfo.Min)
 						        {
 						            MessageBox.Show(string.Format(XL7000_Res.MsgOutOfRange, text, columnInfo.Min, columnInfo.Max));
 						            cancel = true;
